@@ -1,0 +1,536 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using System;
+using ZendeBex;
+
+public class ExperiencePortraitPanel : UI2DPanel
+{
+	//信息欄
+	[Header("Bottom Info")]
+	[ObjectBinder("bind_InfoBar", false)]
+	public InfoPanel BottomInfo;
+
+	//內容簡介
+	[ObjectBinderRoot]
+	[ObjectBinder("bind_ContentDetail", false)]
+	public ContentDetailView ContentDetail;
+
+	[Header("Experience")]
+	[ObjectBinder("bind_SceneSelectionScrollView", false)]
+	public SceneSelectionScrollView SceneSelectionScrollView;
+
+	private VeerAssetImmersiveVideo _CurrentVideoComp
+	{
+		get
+		{
+			if (CurrentContentInfo == null)
+				return null;
+
+			return ExperienceSceneAdmin.Instance.GetCurrentVideoPanoInfo();
+		}
+	}
+
+	private bool _HasVideoEnded = false;
+
+	/// <summary>
+	/// 回呼功能(Coroutine)
+	/// </summary>
+	public delegate void CoroutineCallBack();
+
+	public float _CallBackDelay = 1.5f;
+
+	#region Override
+	protected override void InternalInit()
+	{
+		base.InternalInit();
+
+		CheckCloseMainUI(true, true);
+
+		// Uses += on the events, so running this more than once adds duplicate handlers.
+		InitBottomInfo();
+		InitSceneSelectionScrollView();
+
+		MessageHubModule.Register(this, "ContentPlayerModule_OnVideoStartBuffering", HandleOnVideoStartBufferingMessage);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnVideoFinishBuffering", HandleOnVideoFinishBufferingMessage);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnExperienceVideoEnd", HandleOnExperienceVideoEndMessage);
+		// This message has two handlers here: one hides the loading icon and the other rebuilds
+		// the resolution list.
+		MessageHubModule.Register(this, "ContentPlayerModule_OnVideoFinishBuffering", ExpressResolution);
+
+		MessageHubModule.Register(this, "ContentPlayerModule_OnPhotoPanoPlayEnd", HandleOnPanoPhotoEndMessage);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnPhotoPanoBeginPlay", HandleOnPanoPhotoPlayMessage);
+
+		MessageHubModule.Register(this, "ExperienceMessage_OnExperienceSimpleInfoLoaded", HandleOnExperienceSimpleInfoLoaded);
+		MessageHubModule.Register(this, "ExperienceMessage_OnEndLoadScene", HandleOnEndLoadSceneMessage);
+		MessageHubModule.Register(this, "ExperienceMessage_OnExperienceSimpleInfoLoaded", ExpressAsMediaStatePlaying);
+		// The resolution list is rebuilt after each scene load as well as after buffering, because
+		// every scene can carry its own video.
+		MessageHubModule.Register(this, "ExperienceMessage_OnEndLoadScene", ExpressResolution);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnVideoStartChangingResolution", PlayPauseReplayPart.Express);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnVideoFinishChangingResolution", PlayPauseReplayPart.Express);
+		// When the video ends, the play/pause part switches to replay and the resolution text is
+		// marked as ended.
+		MessageHubModule.Register(this, "ContentPlayerModule_OnExperienceVideoEnd", PlayPauseReplayPart.SetAsReplay);
+		MessageHubModule.Register(this, "ContentPlayerModule_OnExperienceVideoEnd", ExpressVideoEnd);
+		MessageHubModule.Register(this, "ExperienceMessage_OnEndPlayExperience", CheckHideTimeLine);
+	}
+
+	void HandleAction()
+	{
+
+	}
+
+	void HandleOnPanoPhotoEndMessage()
+	{
+		ExperienceSceneAdmin.Instance.Timeline.SetStateEnd();
+		PlayPauseReplayPart.Express();
+	}
+
+	void HandleOnPanoPhotoPlayMessage()
+	{
+		ExperienceSceneAdmin.Instance.Timeline.SetStatePlay();
+		PlayPauseReplayPart.Express();
+	}
+
+	private void InitBottomInfo()
+	{
+		// Opening or dragging the bottom info panel hides the main UI so the two do not overlap.
+		BottomInfo.OnOpenEvent += () =>
+		{
+			CheckCloseMainUI(false, false);
+		};
+		BottomInfo.OnDragEvent += () =>
+		{
+			CheckCloseMainUI(false, false);
+		};
+	}
+
+	private void InitSceneSelectionScrollView()
+	{
+		SceneSelectionScrollView.ActionOnSelectScene = 
+			
+			(string sceneUid) =>
+		{
+			PlayerControllerExperience.Instance.GotoScene(sceneUid);
+		};
+	}
+
+	protected override void InternalLoad()
+	{
+		// The share popup is closed without animation before the main UI opens, because
+		// CanOpenMainUI refuses while it is open.
+		SharePopup.Close(isAnimationOff: true);
+		HUDCanvas.Instance.loadingImage.SetActive(false);
+
+		ExpressAuto();
+
+		CheckOpenMainUI(true, true);
+	}
+
+	public void ExpressAuto()
+	{
+		ExpressFirst();
+		PlayPauseReplayPart.Express();
+		ProgressBarPart.Express();
+		ExpressContentInfo();
+		ExpressLikeBtn();
+		ExpressBookmarkBtn();
+		ExpressFollow();
+		ExpressContentEdit();
+		SceneSelectionScrollView.Init(PlayerControllerExperience.CurrentExperienceSimpleInfo);
+	}
+
+	private void CheckHideTimeLine()
+	{
+		// A missing experience info makes this throw. The exception is swallowed, so the timeline
+		// simply stays visible.
+		try
+		{
+			if (PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine)
+			{
+				ContentProgressBar.gameObject.SetActive(false);
+			}
+		}
+		catch { }
+	}
+
+	private void ExpressContentEdit()
+	{
+		//發佈內容,進入遊戲才會出現
+		BtnContentMore.gameObject.SetActive(false);
+	}
+
+	private void ExpressFirst()
+	{
+		// Each load resets the info panel and closes it without animation, so old content never
+		// shows.
+		BottomInfo.Reset(true);
+
+		BottomInfo.CloseInfoPanel(isAnimationOff: true);
+	}
+
+	private void ExpressContentInfo()
+	{
+		ContentDetail.Express(CurrentContentInfo);
+	}
+
+    private void ExpressLikeBtn()
+    {
+        if (LikeButton != null && CurrentContentInfo != null)
+        {
+            LikeButton.Express();
+        }
+    }
+
+    private void ExpressBookmarkBtn()
+    {
+        if (BookmarkButton != null && CurrentContentInfo != null)
+        {
+            BookmarkButton.Express();
+        }
+    }
+
+    private void ExpressFollow()
+    {
+        // A null content or user is swallowed here, and the follow button is left unchanged.
+        try
+        {
+            FollowButton.Express(CurrentContentInfo.User);
+        }
+        catch { }
+    }
+
+    protected override void InternalCache()
+	{
+	}
+
+	public override void PanelUpdate()
+	{
+		base.PanelUpdate();
+
+		// Runs every frame, so the progress bar and the highlighted scene follow playback without
+		// needing messages.
+		ProgressBarPart.UpdateProgressBar();
+		UpdateSceneSelectScroll();
+    }
+
+	void UpdateSceneSelectScroll()
+	{
+		SceneSelectionScrollView.SetSelectedIndex(PlayerControllerExperience.Instance.GetCurrentSceneIndex());
+	}
+
+	public override void PanelLateUpdate()
+	{
+
+	}
+
+	protected override bool IsDragRotationBiasEnabled()
+	{
+		//基本面板拖曳開關
+		if (!base.IsDragRotationBiasEnabled())
+		{
+			return false;
+		}
+
+		// Dragging the view is disabled while the share popup or the info panel is open.
+		if (! SharePopup.bIsOpen && !BottomInfo.IsOpened()) {
+				return true;
+		}
+		return false;
+	}
+
+	protected override void OnEndPressingRegardAsClickNothing()
+	{
+		base.OnEndPressingRegardAsClickNothing();
+
+		// Only one thing closes per tap: an open card first, then the info panel if it can
+		// retract.
+		if (CardObject.IsAnyCardOpen)
+		{
+			CardObject.CheckCloseCurrentCard();
+			return;
+		}
+
+		if (BottomInfo.bCanRetract)
+		{
+			BottomInfo.CloseInfoPanel(false);
+			return;
+		}
+	}
+	#endregion Override
+
+	public override bool CanOpenMainUI()
+	{
+		if(SharePopup.bIsOpen) //是否處於分享界面
+			return false;
+
+		return true;
+	}
+
+	public override bool CanCloseMainUI()
+	{
+		// During onboarding, the main UI stays up until onboarding allows it to be hidden.
+		if(OnBoardingManager.Instance.bEffective && !OnBoardingManager.Instance.CanHide2DUI())
+			return false;
+
+		return true;
+	}
+
+	public override void OnPlayingBeforeBegin()
+	{
+		SharePopup.Close(isAnimationOff: true);
+	}
+
+	public override void OnPlayingBegin()
+	{
+		ExpressAuto ();
+	}
+
+	public override void OnBeforeBackToNative()
+	{
+	}
+
+	private void HandleOnExperienceSimpleInfoLoaded()
+	{
+		SceneSelectionScrollView.Init(PlayerControllerExperience.CurrentExperienceSimpleInfo);
+	}
+
+	#region Coroutine
+	/// <summary>
+	/// 延遲執行(無參數、不帶回傳值)
+	/// </summary>
+	IEnumerator DelayInvoke(float delay , CoroutineCallBack callBack)
+	{
+		yield return new WaitForSeconds(delay);
+		callBack();
+	}
+	#endregion Coroutine
+
+	#region Representation
+	void HandleOnVideoStartBufferingMessage()
+	{
+		_HasVideoEnded = false;
+		// While the environment is dimmed, the loading icon is shown only after _CallBackDelay, so
+		// short buffering shows no icon.
+		if (PlayerControllerExperience.Instance.bEnvitonmentDimmed)
+		{
+			// Unity cannot start a coroutine on an inactive object, so the delayed icon is skipped
+			// in that case.
+			if (this.gameObject.activeSelf)
+			{
+				// Stops earlier pending icon timers so only one is ever waiting. This also stops
+				// any other coroutine on this panel.
+				StopAllCoroutines();
+				StartCoroutine(DelayInvoke(_CallBackDelay, () => {
+					this.LoadingIcon.gameObject.SetActive(true);
+				}));
+			}
+		}
+		else
+		{
+			this.LoadingIcon.gameObject.SetActive(true);
+		}
+    }
+
+	void HandleOnVideoFinishBufferingMessage()
+	{
+		// Cancels a pending delayed icon so it cannot appear after buffering has finished.
+		StopAllCoroutines();
+
+		this.LoadingIcon.gameObject.SetActive(false);
+		PlayerManager.EPlayerManagerState _VideoState = PlayerManager.Instance.CurrentPlayerManagerState;
+
+        if (_VideoState == PlayerManager.EPlayerManagerState.PlayExperience)
+		{
+			ProgressBarPart.Express();
+		}
+	}
+
+	void HandleOnExperienceVideoEndMessage()
+	{
+		PlayPauseReplayPart.Express();
+	}
+
+	void HandleOnEndLoadSceneMessage()
+	{
+		ProgressBarPart.Express();
+		PlayPauseReplayPart.Express();
+    }
+
+    public void StaBtn_UpNextPlayNext()
+    {
+        PlayerListManager.Instance.PlayNextContent(true);
+    }
+
+    public void StaBtn_UpnextReplay()
+    {
+        PlayerManager.Instance.VideoCtrl.Replay();
+    }
+
+    public void ExpressAsMediaStatePlaying()
+	{
+        try
+        {
+            // The timeline is shown only when the info allows it, the entity is an Experience, and
+            // the experience admin controls the timeline.
+            if (PlayerControllerExperience.CurrentExperienceSimpleInfo == null || !PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine)
+            {
+                if (ProgressBarPart.UIRootPanel.CurrentEntityType == EEntityType.Experience)
+                {
+                    var controlMode = ExperienceSceneAdmin.Instance.TimelineControlMode;
+                    if (controlMode == ExperienceTimeLineControlMode.ExperienceAdmin)
+                    {
+                        ContentProgressBar.gameObject.SetActive(true);
+                    }
+                }
+            }
+        }
+		catch {
+			BelnoRex.Log("CurrentExperienceSimpleInfo missing");
+		}
+		BtnReplay.gameObject.SetActive(false);//收回重播功能
+
+		try
+		{
+			// A "low" entry with resolution -1 hides the picker. If the lookup throws, the button
+			// keeps its previous state.
+			if (ExperienceSceneAdmin.Instance.GetCurrentVideoPanoInfo().GetPlayVideoInfo("low").resolution != -1)
+			{
+				BtnResolutionSelect.gameObject.SetActive(true);
+			}
+			else
+			{
+				BtnResolutionSelect.gameObject.SetActive(false);
+			}
+		}
+		catch
+		{
+		}
+
+		TopBarActionBtnRoot.SetActive(true);//顯示日誌列的右邊三顆按鈕
+		BtnViewMode.gameObject.SetActive(true);//顯示螢幕模式按鈕
+		BtnRecenter.gameObject.SetActive(true);//顯示重新取景鍵
+    }
+
+    #region Resolution
+    void ExpressResolution()
+	{
+		if(_CurrentVideoComp != null)
+		{
+			// With no video, the list keeps its old entries, but the selected text is still
+			// refreshed.
+			ResolutionSelectPanel.Init(_CurrentVideoComp.VideoUrlInfoList, PlayerControllerVideo.HighestResolution);
+		}
+		ResolutionSelectPanel.RefreshSelectedResolutionText(true);
+	}
+
+	public void StaBtn_SelectResolution()
+	{
+		// The picker opens only for video experiences that have not ended.
+		if(!ExperienceSceneAdmin.Instance.IsVideoPanoExperience() || _HasVideoEnded)
+		{
+			return;
+		}
+		ResolutionSelectPanel.Open();
+	}
+
+	public void ExpressVideoEnd()
+	{
+		try
+		{
+			_HasVideoEnded = true;
+			ResolutionSelectPanel.RefreshSelectedResolutionTextAsVideoEnd(true);
+		}
+		catch
+		{
+			BelnoRex.LogWarning("Experience video end extremely.....");
+		}
+	}
+	#endregion Resolution
+    #endregion Representation
+
+    public void DisableUIElements()
+    {
+        /**
+         * 控制項Interactable = false（不可用的狀態）
+            1.清晰度切換
+            2.分享、右上角的按鈕
+            3.like、bookmark、collection按鈕
+            4.播放、暫停、重播、上一部、下一部按鈕
+            5.進度條旁邊的重心
+            6.進度條拖曳
+         */
+
+        BtnResolutionSelect.interactable = false;
+        BtnShare.interactable = false;
+        BtnContentMore.interactable = false;
+
+        try
+        {
+            // If one lookup throws, the buttons after it keep their old state.
+            LikeButton.GetComponent<ExpressButton>().interactable = false;
+            BookmarkButton.GetComponent<ExpressButton>().interactable = false;
+            AddCollectionButton.GetComponent<ExpressButton>().interactable = false;
+        }
+        catch (Exception e)
+        {
+            BelnoRex.LogWarning("get express button error: " + e.Message + e.StackTrace);
+        }
+
+        BtnPlay.interactable = false;
+        BtnPause.interactable = false;
+        BtnReplay.interactable = false;
+        BtnPlayNext.interactable = false;
+        BtnPlayPrev.interactable = false;
+        BtnRecenter.interactable = false;
+        ContentProgressBar.ProgressBarSlider.interactable = false;
+
+    }
+
+    public void AvailableUIElements()
+    {
+        // Resolution and play/pause are enabled again only when the player controller allows it.
+        // The other controls are always enabled.
+        if (PlayerControllerExperience.Instance.InteractBtnResolutionAndPlayPauseInContentPlayerPanel)
+        {
+            BtnResolutionSelect.interactable = true;
+        }
+        BtnShare.interactable = true;
+        BtnContentMore.interactable = true;
+        try
+        {
+            LikeButton.GetComponent<ExpressButton>().interactable = true;
+            BookmarkButton.GetComponent<ExpressButton>().interactable = true;
+            AddCollectionButton.GetComponent<ExpressButton>().interactable = true;
+        }
+        catch (Exception e)
+        {
+            BelnoRex.LogWarning("get express button error: " + e.Message + e.StackTrace);
+        }
+        if (PlayerControllerExperience.Instance.InteractBtnResolutionAndPlayPauseInContentPlayerPanel)
+        {
+            BtnPlay.interactable = true;
+            BtnPause.interactable = true;
+        }
+
+        BtnReplay.interactable = true;
+        BtnPlayNext.interactable = true;
+        BtnPlayPrev.interactable = true;
+        BtnRecenter.interactable = true;
+        ContentProgressBar.ProgressBarSlider.interactable = true;
+    }
+
+    public void DisableProgressBar()
+    {
+        ContentProgressBar.ProgressBarSlider.interactable = false;
+    }
+
+    public void AvailableProgressBar()
+    {
+        ContentProgressBar.ProgressBarSlider.interactable = true;
+    }
+
+
+}

@@ -1,0 +1,39 @@
+using System;
+using BestHTTP;
+
+public class ObjectApiInfo : BaseApiInfo
+{
+	public Type DataTargetType;
+	public Type DataBaseType;
+	public string[] ObjectJsonParser;
+	public Type HelperType;
+
+	/// <summary>
+	/// The parser argument is named listJsonParser but it is stored as ObjectJsonParser.
+	/// </summary>
+	public ObjectApiInfo
+		(
+		string apiId
+		, string api
+		, HTTPMethods apiMethod
+
+		, string[] requiredField
+		, string[] requiredHeader
+		, int requiredFormatCount
+
+		, Type dataTargetType
+		, Type dataBaseType
+		, string[] listJsonParser
+		, Type helperType
+		) 
+		:
+		base(apiId, api, apiMethod, requiredField, requiredHeader, requiredFormatCount)
+	{
+
+		DataBaseType = dataBaseType;
+		DataTargetType = dataTargetType;
+		ObjectJsonParser = listJsonParser;
+
+		HelperType = helperType;
+	}
+}

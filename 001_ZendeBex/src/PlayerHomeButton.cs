@@ -1,0 +1,9 @@
+using UnityEngine;
+using ZendeBex;
+
+public class PlayerHomeButton : MonoBehaviour
+{
+	public void OnClick()
+	{
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Share outcome; branch on success before using error.
+/// </summary>
+public delegate void ShareCallback(bool success, string error);

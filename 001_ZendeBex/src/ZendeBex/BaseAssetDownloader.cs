@@ -1,0 +1,21 @@
+using BestHTTP;
+using UnityEngine;
+
+namespace ZendeBex
+{
+    /// <summary>
+    /// Downloads one asset; GetDownloadProcess reports progress and IsDone reports when it has
+    /// finished.
+    /// </summary>
+    public abstract class BaseAssetDownloader
+    {
+        public int DownloadId;
+        public PreloadState State;
+
+        public abstract void StartDownload(OnDownloadAssetFinished callback);
+
+        public abstract float GetDownloadProcess();
+
+        public abstract bool IsDone();
+    }
+}
