@@ -159,7 +159,7 @@ public class App : MonoSingleton<App>
         // Showing the native window waits one frame, at frame end, so the teardown above can take
         // effect first.
         var fx = 1;
-        StartCoroutine (CoroutineHelper.WaitForFrameOnFrameEnd (fx, delegate {
+        StartCoroutine (CoroutineUtils.WaitForFrameOnFrameEnd (fx, delegate {
             PlatformServiceSDK.NativeShowNativeWindow ();
         }));
     }
@@ -230,7 +230,7 @@ public class App : MonoSingleton<App>
 
         // The native side is told the player is ready only two frames after start-up, once modules
         // and the viewer are set.
-        StartCoroutine (CoroutineHelper.WaitForFrameOnFrameEnd(2, PlatformServiceSDK.NativeOnPlayerInit));
+        StartCoroutine (CoroutineUtils.WaitForFrameOnFrameEnd(2, PlatformServiceSDK.NativeOnPlayerInit));
     }
 
     void InitModule()

@@ -8,7 +8,7 @@ using VeerYeast;
 /// Owns the player view mode, the panel shown for the current content type and view type, the
 /// camera field of view and the drag bias added to head rotation.
 /// </summary>
-public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, VeerYeast.IModule, IModuleUpdate, IModuleLateUpdate, IModuleFixedUpdate
+public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, IModule, IModuleUpdate, IModuleLateUpdate, IModuleFixedUpdate
 {
     /// <summary>
     /// Keyed by entity type, then view type; an entry is null when the registered panel type is

@@ -65,34 +65,34 @@ public class AppTest : GUITestBase
         // Playback starts one frame later; each type picks its own test JSON and local or remote
         // entry point.
         if (TestEntityType == EEntityType.LocalVideo) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayLocalContent (TestContentLocalVideoJson.text);
             }));
         } else if (TestEntityType == EEntityType.LocalVideoScreenshot) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 // Reuses the local video JSON, turning "LocalVideo" into "LocalVideoScreenshot" to
                 // select the screenshot type.
                 MonoSingleton<PlatformMessage>.Instance.PlayLocalContent (TestContentLocalVideoJson.text.Replace ("LocalVideo", "LocalVideoScreenshot"));
             }));
         } else if (TestEntityType == EEntityType.Video) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayContent (TestContentVideoJson.text);
             }));
         } else if (TestEntityType == EEntityType.Image) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayContent (TestContentPhotoJson.text);
             }));
         } else if (TestEntityType == EEntityType.LocalImage) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayLocalContent (TestContentLocalPhotoJson.text);
             }));
         } else if (TestEntityType == EEntityType.LocalImageOrientation) {
             // Uses the same JSON as LocalImage; only the selected entity type differs.
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayLocalContent (TestContentLocalPhotoJson.text);
             }));
         } else if (TestEntityType == EEntityType.Experience) {
-            StartCoroutine (CoroutineHelper.WaitForFrame (1, delegate {
+            StartCoroutine (CoroutineUtils.WaitForFrame (1, delegate {
                 MonoSingleton<PlatformMessage>.Instance.PlayContent (TestContentExperienceJson.text);
             }));
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 using ZendeBex;
 
 /// <summary>
@@ -83,7 +83,7 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
 
     public Transform AudioSourceContainer
     {
-        get { return RalvoNia.MonoSingleton<AppHierarchy>.Instance.ExperienceAudioSourceContainer; }
+        get { return VeerYeast.MonoSingleton<AppHierarchy>.Instance.ExperienceAudioSourceContainer; }
     }
 
     protected override void DeserilizeMyComponentInternal(JSONObject inComponentsJson)

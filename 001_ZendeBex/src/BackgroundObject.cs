@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using RalvoNia;
+using VeerYeast;
 using RenlaVia;
 using ZendeBex;
 

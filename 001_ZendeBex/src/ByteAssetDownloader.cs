@@ -41,7 +41,7 @@ public class ByteAssetDownloader : BaseAssetDownloader
                 }
 
                 var receivedOK = false;
-                if (result == SimpleHttpResult.Ok)
+                if (result == SimpleHttpResult.Success)
                 {
                     // Any Ok result counts as success, including an empty body, unlike the text
                     // downloader.

@@ -223,7 +223,7 @@ public class CardObject : ExperienceObject, IDisplayAction, IAddAddonAction, IDe
         /// </summary>
         public void GetRegularPhotoCallback(SimpleHttpResult reqResult, string assetString, int reqId, string error)
         {
-            if (reqResult != SimpleHttpResult.SUCCESS)
+            if (reqResult != SimpleHttpResult.Success)
             {
                 BelnoRex.LogWarning(" GetAssetsCallback not Success ...");
             }

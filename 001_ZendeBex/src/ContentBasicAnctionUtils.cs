@@ -1,5 +1,5 @@
 using System;
-using RalvoNia;
+using VeerYeast;
 
 public static class ContentBasicAnctionUtils
 {

@@ -94,7 +94,7 @@ public class ContentDetailView : MonoBehaviour
     {
         try
         {
-            UploadDateText.text = VcamUtils.DeltaDateString(contentInfo.TimeDeltaCreatedAt);
+            UploadDateText.text = SpecialConvertUtils.DeltaDateString(contentInfo.TimeDeltaCreatedAt);
         }
         catch
         {

@@ -66,7 +66,7 @@ public class ContentDownloadManager
 					// Downloads restored from disk never resume on their own. The user has to
 					// start each one again.
 					contentDownloader.Status = ContentDownloaderStatus.Paused;
-					contentDownloader.FinishedCallback = new OnDownloadingContentFinished(this.QueueItemFinishedCallback);
+					contentDownloader.FinishedCallback = new ContentDownloader.OnDownloadingContentFinished(this.QueueItemFinishedCallback);
 					// An entry whose downloaded size has reached its total size is dropped here.
 					// It is not moved to the finished list.
 					if (contentDownloader.DownloadedSize < contentDownloader.TotalSize)
@@ -215,7 +215,7 @@ public class ContentDownloadManager
 			BelnoRex.LogWarning(" AddContentToQueue falsed for content entity type not supported : " + content.EntityType);
 			return false;
 		}
-		contentDownloader.FinishedCallback = new OnDownloadingContentFinished(this.QueueItemFinishedCallback);
+		contentDownloader.FinishedCallback = new ContentDownloader.OnDownloadingContentFinished(this.QueueItemFinishedCallback);
 		this._DownloadingList.Add(contentDownloader);
 		MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemAdded");
 		// The new item is started, if a slot is free, before the queue is saved.

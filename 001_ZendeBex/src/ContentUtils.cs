@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 public static class ContentUtils
 {
 	public const string Thumbnail_Key_Normal = "url_normal";
@@ -115,7 +115,7 @@ public static class ContentUtils
 	/// Tags set on the content win; otherwise they come from the entity for Video and Image only,
 	/// and other types get a new empty list.
 	/// </summary>
-	public static List<TagInfo> GetTagList(this ContentInfo content)
+	public static List<VideoTagInfo> GetTagList(this ContentInfo content)
 	{
 		if (content.Tags != null)
 		{
@@ -129,7 +129,7 @@ public static class ContentUtils
 		{
 			return content.EntityAsImageInfo().tags;
 		}
-		return new List<TagInfo>();
+		return new List<VideoTagInfo>();
 	}
 
 	/// <summary>

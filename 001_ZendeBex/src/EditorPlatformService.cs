@@ -296,7 +296,7 @@ public class EditorPlatformService : IPlatformServiceInterface
             BelnoRex.Log("NativeGetRecommendList called, video uid = " + uid);
             // The 0.5 s delay keeps the reply asynchronous, as a native reply would be, so callers
             // cannot rely on it arriving before this method returns.
-            App.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(0.5f, delegate
+            App.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(0.5f, delegate
             {
                 PlaylistManager.Instance.OnGetRecommendVideoList(AppTest.Instance.TestRecommendVideoListJson.text);
             }));
@@ -306,7 +306,7 @@ public class EditorPlatformService : IPlatformServiceInterface
             if (type == 3)
             {
                 BelnoRex.Log("NativeGetPhotoRecommendList called, photo uid = " + uid);
-                App.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(0.5f, delegate
+                App.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(0.5f, delegate
                 {
                     PlaylistManager.Instance.OnGetRecommendPhotoList(AppTest.Instance.TestRecommendPhotoListJson.text);
                 }));
@@ -380,7 +380,7 @@ public class EditorPlatformService : IPlatformServiceInterface
     {
         // Unlike NativeSaveScreenshot, this never calls OnShareFinished, so a share flow waiting
         // on that callback does not finish in the editor.
-        ShareManager.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(1f, delegate
+        ShareManager.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(1f, delegate
         {
             BelnoRex.Log("test NativeShareScreenshot in editor");
         }));
@@ -405,7 +405,7 @@ public class EditorPlatformService : IPlatformServiceInterface
     public void NativeSaveScreenshot(string path)
     {
         BelnoRex.Log("NativeSaveScreenshot Called, path: " + path);
-        ShareManager.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(1f, delegate
+        ShareManager.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(1f, delegate
         {
             // Saving fakes the native completion message after 1 s, so the share UI can be tested
             // end to end.
@@ -417,7 +417,7 @@ public class EditorPlatformService : IPlatformServiceInterface
     public void NativeShareVideo(int video_id, string channel)
     {
         BelnoRex.Log("NativeShareVideo Called, video_id: " + video_id + ", channel: " + channel);
-        ShareManager.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(0.5f, delegate
+        ShareManager.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(0.5f, delegate
         {
             BelnoRex.Log("test NativeShareVideo in editor");
         }));
@@ -426,7 +426,7 @@ public class EditorPlatformService : IPlatformServiceInterface
     public void NativeShareImage(int image_id, string channel)
     {
         BelnoRex.Log("NativeShareImage Called, image_id: " + image_id + ", channel: " + channel);
-        ShareManager.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(0.5f, delegate
+        ShareManager.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(0.5f, delegate
         {
             BelnoRex.Log("test NativeShareImage in editor");
         }));
@@ -435,7 +435,7 @@ public class EditorPlatformService : IPlatformServiceInterface
     public void NativeShareExperience(string safe_id, string channel)
     {
         BelnoRex.Log("NativeShareExperience Called, safe_id: " + safe_id + ", channel: " + channel);
-        ShareManager.Instance.StartCoroutine(CoroutineHelper.WaitForSecond(0.5f, delegate
+        ShareManager.Instance.StartCoroutine(CoroutineUtils.WaitForSecond(0.5f, delegate
         {
             BelnoRex.Log("test NativeShareExperience in editor");
         }));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Tracks one piece of content at a time, video or photo, and turns per-frame player state into

@@ -359,8 +359,8 @@ public static class HttpApiConst
             "/collections",
             BestHTTP.HTTPMethods.Get,
             new string[] { GET_SEARCH_COLLECTION_FIELD_QUERY }, null, 0,
-            typeof(CollectionContent),
-            typeof(CollectionContent),
+            typeof(CollectionInfo),
+            typeof(CollectionInfo),
             null, null,
             null);
 

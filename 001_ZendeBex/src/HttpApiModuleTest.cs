@@ -64,7 +64,7 @@ public class HttpApiModuleTest : GUITestBase
         // ProcessedContentInfo, so each failure logs its own message.
         SimpleHttpReq req = HttpApiUtils.SendPaginatedListApiRequestSyncParse(instance, (result, list, reqId, pagination) =>
         {
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" SendPaginatedListApi failed ...");
                 return;
@@ -99,7 +99,7 @@ public class HttpApiModuleTest : GUITestBase
 
             BelnoRex.Log(" Test_MoreVideo result : " + result);
 
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
 
                 return;
@@ -157,7 +157,7 @@ public class HttpApiModuleTest : GUITestBase
 
         HttpApiUtils.SendObjectApiRequestAsyncParse(instance, (result, targetObject, reqId)=>
         {
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" guess geolocation req failed ... ");
                 return;
@@ -186,7 +186,7 @@ public class HttpApiModuleTest : GUITestBase
 
         HttpApiUtils.SendBaseApiRequest(instance, (result, res, reqId)=>
         {
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" refresh token req failed ... ");
                 return;
@@ -206,7 +206,7 @@ public class HttpApiModuleTest : GUITestBase
 
         HttpApiUtils.SendBaseApiRequest(instance, (result, res, reqId)=>
         {
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" refresh token req failed ... ");
                 return;
@@ -225,7 +225,7 @@ public class HttpApiModuleTest : GUITestBase
 
         HttpApiUtils.SendBaseApiRequest(instance, (result, res, reqId) =>
         {
-            if (result != SimpleHttpResult.Successed)
+            if (result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" refresh token req failed ... ");
                 return;
@@ -242,7 +242,7 @@ public class HttpApiModuleTest : GUITestBase
         // int.MinValue is passed as the last constructor argument instead of a default.
         SimpleHttpReq req = new SimpleHttpReq(url.ToUrl(), (result, res, redId) =>
             {
-                if (result != SimpleHttpResult.Successed)
+                if (result != SimpleHttpResult.Success)
                 {
                     return;
                 }
@@ -264,7 +264,7 @@ public class HttpApiModuleTest : GUITestBase
 
         HttpApiUtils.SendObjectApiRequestSyncParse(instance, (result, targetObject, reqId)=>
         {
-            if(result != SimpleHttpResult.Successed)
+            if(result != SimpleHttpResult.Success)
             {
                 BelnoRex.Log(" get content info failed ...");
             }

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using RalvoNia;
+using VeerYeast;
 
 public class InputFieldTexDrawAdapter : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Owns the avatar, thumbnail and content-download caches; they are created in LoadModule, so they

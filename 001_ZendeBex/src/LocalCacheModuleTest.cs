@@ -1,5 +1,5 @@
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 
 public class LocalCacheModuleTest : GUITestBase
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RalvoNia;
+using VeerYeast;
 
 
 #if UNITY_ANDROID
@@ -320,7 +320,7 @@ public class  LocalVideoScreenshotPanel : UI2DPanel {
 
 		App.PlatformServiceSDK.NativeSetUploadScreenshot(_ScreenshowSavePathTemp);
 
-		RalvoNia.MonoSingleton<App>.Instance.BackToNativeUI();
+		VeerYeast.MonoSingleton<App>.Instance.BackToNativeUI();
 	}
 
 	public void StaBtn_ScreenshotCancel()

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using RalvoNia;
+using VeerYeast;
 using DG.Tweening;
 using UnityEngine.Events;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Language ids here are also the file names of the localization assets under Resources.

@@ -621,9 +621,9 @@ public class Manager : MonoBehaviour {
         HUDCanvas.instance.HideHUDInfo();
 
          // Reset OnBoarding/TIPS...
-         if (OnBoardingManager.instance != null)
+         if (OnBoardingManager.Instance != null)
          {
-             OnBoardingManager.instance.ResetOnBoarding();
+             OnBoardingManager.Instance.ResetOnBoarding();
          }
         
     }
@@ -742,7 +742,7 @@ public class Manager : MonoBehaviour {
         PlayerUIController.instance.OnShowNativeWindow(true);
 
         // Clean PlaylistManager textures...
-        PlaylistManager.instance.CleanListsTexture();
+        PlaylistManager.Instance.CleanListsTexture();
     }
 
     private class LoginData
@@ -768,7 +768,7 @@ public class Manager : MonoBehaviour {
         PlayerUIController.instance.OnShowNativeWindow(false);
 
         // Clean PlaylistManager textures...
-        PlaylistManager.instance.CleanListsTexture();
+        PlaylistManager.Instance.CleanListsTexture();
 
         StartCoroutine(DoBackToNativeUI());
     }
@@ -832,17 +832,17 @@ public class Manager : MonoBehaviour {
 
     public void ShowVRGlassShop()
     {
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            if (OnBoardingManager.instance.IsItemActive("vrtips"))
+            if (OnBoardingManager.Instance.IsItemActive("vrtips"))
             {
-                OnBoardingManager.instance.ProcessEvent("vrtipsfinish", false);
+                OnBoardingManager.Instance.ProcessEvent("vrtipsfinish", false);
                 VeerEvent veerEvent = new VeerEvent("onboarding/portrait_glass_click");
                 NativeVeeREvent(veerEvent.event_name, veerEvent.ToJson());
             }
-            else if (OnBoardingManager.instance.IsItemActive("vrpage1"))
+            else if (OnBoardingManager.Instance.IsItemActive("vrpage1"))
             {
-                OnBoardingManager.instance.ProcessEvent("vrpage1finish", false);
+                OnBoardingManager.Instance.ProcessEvent("vrpage1finish", false);
                 VeerEvent veerEvent = new VeerEvent("onboarding/landscape_glass_click");
                 NativeVeeREvent(veerEvent.event_name, veerEvent.ToJson());
             }

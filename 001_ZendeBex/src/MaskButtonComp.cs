@@ -45,7 +45,7 @@ public class MaskButtonComp : ExperienceComponent
         OwnerObject.ExpressedGameObject.transform.LookAt(Camera.main.transform);
         // A world-space canvas needs its own GraphicRaycaster, or it never receives clicks.
         OwnerObject.ExpressedGameObject.AddComponent<GraphicRaycaster>();
-        DramevikSiteMaskImagePrefab maskButton = null;
+        VeerSiteMaskImagePrefab maskButton = null;
         RectTransform rectTrans = maskButton.GetComponent<RectTransform>();
         rectTrans.localPosition = Vector3.zero;
         rectTrans.localRotation = Quaternion.Euler(0f, 180f, 0f);

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using BestHTTP;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Shows 360 photos from the online catalogue: picks a resolution within the GPU texture limit,

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using BestHTTP;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Plays a photo from the device through the same download path, with adjustable field of view and

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Field of view in degrees; zero in the source info means unset and is replaced with 360 by 180

@@ -163,26 +163,26 @@ public class PlayerLocalUIController : MonoBehaviour
                 // shown whatever the code is.
                 if (errCount > 5)
                 {
-                    ErrorText = Localization.instance.GetLocalizedString("ErrorLocalTextUnknown", "\x0008" + "未知错误, 无法播放视频") + "(Error: " + errorCode.ToString() + ")";
+                    ErrorText = Localization.GetLocalizedString("ErrorLocalTextUnknown", "\x0008" + "未知错误, 无法播放视频") + "(Error: " + errorCode.ToString() + ")";
 
                 }
                 else if (errorCode == errorPlayer)
                 {
-                    ErrorText = Localization.instance.GetLocalizedString("ErrorLocalTextCompatibility2", "手机无法兼容此视频格式") + "(Error: " + errorCode.ToString() + ")";
+                    ErrorText = Localization.GetLocalizedString("ErrorLocalTextCompatibility2", "手机无法兼容此视频格式") + "(Error: " + errorCode.ToString() + ")";
                 }
                 else if (errorCode == errorNotSupported)
                 {
-                    ErrorText = Localization.instance.GetLocalizedString("ErrorLocalTextCompatibility1", "手机无法兼容此视频");
+                    ErrorText = Localization.GetLocalizedString("ErrorLocalTextCompatibility1", "手机无法兼容此视频");
                 }
                 else if(errorCode == errorLoad)
                 {
                     
-                    ErrorText = Localization.instance.GetLocalizedString("ErrorLocalTextNetwork", "数据读取错误");
+                    ErrorText = Localization.GetLocalizedString("ErrorLocalTextNetwork", "数据读取错误");
                 }
                 else
                 {
                     
-                    ErrorText = Localization.instance.GetLocalizedString("ErrorLocalTextUnknown", "未知错误, 无法播放视频") + "(Error: " + errorCode.ToString() + ")";
+                    ErrorText = Localization.GetLocalizedString("ErrorLocalTextUnknown", "未知错误, 无法播放视频") + "(Error: " + errorCode.ToString() + ")";
                 }
                 // The text above is localized for the user. The text built below is a fixed string
                 // for the host app, prefixed with the numeric code.
@@ -280,10 +280,10 @@ public class PlayerLocalUIController : MonoBehaviour
         {
             PlayerUIController.instance.enabled = false;
             this.enabled = true;
-            if (OnBoardingManager.instance != null)
+            if (OnBoardingManager.Instance != null)
             {
-                OnBoardingManager.instance.DisableOnBoarding();
-                OnBoardingManager.instance.gameObject.SetActive(false);
+                OnBoardingManager.Instance.DisableOnBoarding();
+                OnBoardingManager.Instance.gameObject.SetActive(false);
             }
             RefreshPlayerUI();
         }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RalvoNia;
+using VeerYeast;
 
 public class PlayerManager : Singleton<PlayerManager>
 {

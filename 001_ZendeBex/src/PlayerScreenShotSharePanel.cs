@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using Picker;
-using BelnoRex;
-using RalvoNia;
+using BelnoRexNameSpace;
+using VeerYeast;
 using DG.Tweening;
 
 /// <summary>

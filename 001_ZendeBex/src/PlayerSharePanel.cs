@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Picker;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// 分享面板

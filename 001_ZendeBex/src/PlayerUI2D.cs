@@ -110,7 +110,7 @@ public class PlayerUI2D : PlayerUI
         head = Camera.main.GetComponentInParent<GvrHead>();
         if (recommendList)
         {
-            PlaylistManager.instance.RegisterRecommendVideoList(recommendList);
+            PlaylistManager.Instance.RegisterRecommendVideoList(recommendList);
         }
     }
 
@@ -310,7 +310,7 @@ public class PlayerUI2D : PlayerUI
                 {
                     // Whole seconds remaining, rounded down. At t = 2.3 with 6 seconds total, it
                     // shows 3.
-                    nextProgressText.text = Mathf.FloorToInt(nextVideoTime - t) + Localization.instance.GetLocalizedString("NextAutoplayText", "秒后自动播放");
+                    nextProgressText.text = Mathf.FloorToInt(nextVideoTime - t) + Localization.GetLocalizedString("NextAutoplayText", "秒后自动播放");
                 }
             }
         }
@@ -318,26 +318,26 @@ public class PlayerUI2D : PlayerUI
 
     void LateUpdate()
     {
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
             // A yaw above 45 and below 315 degrees means the view is more than 45 degrees off
             // forward in either direction, which triggers the recenter hint.
             float anglethreshold = head.transform.rotation.eulerAngles.y;
-            if (anglethreshold > 45 && anglethreshold < 315 && !OnBoardingManager.instance.IsItemActive("recenter"))
+            if (anglethreshold > 45 && anglethreshold < 315 && !OnBoardingManager.Instance.IsItemActive("recenter"))
             {
-                OnBoardingManager.instance.ProcessEvent("recenter", false);
-                OnBoardingManager.instance.ProcessEvent("screenshothide", false);
+                OnBoardingManager.Instance.ProcessEvent("recenter", false);
+                OnBoardingManager.Instance.ProcessEvent("screenshothide", false);
             }
 
             if (Input.deviceOrientation == DeviceOrientation.FaceUp)
             {
                 if (mainCanvas.alpha == 0)
                 {
-                    OnBoardingManager.instance.ProcessEvent("orient", false);
+                    OnBoardingManager.Instance.ProcessEvent("orient", false);
                 }
                 else
                 {
-                    OnBoardingManager.instance.ProcessEvent("orienthide", false);
+                    OnBoardingManager.Instance.ProcessEvent("orienthide", false);
                 }
                 lastOrientation = Input.deviceOrientation;
             }
@@ -348,7 +348,7 @@ public class PlayerUI2D : PlayerUI
                 if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft || Input.deviceOrientation == DeviceOrientation.LandscapeRight || Input.deviceOrientation == DeviceOrientation.Portrait || Input.deviceOrientation == DeviceOrientation.PortraitUpsideDown)
                 {
                     lastOrientation = Input.deviceOrientation;
-                    OnBoardingManager.instance.ProcessEvent("orientfinish", false);
+                    OnBoardingManager.Instance.ProcessEvent("orientfinish", false);
                 }
             }
         }
@@ -553,7 +553,7 @@ public class PlayerUI2D : PlayerUI
         if (recommendList)
         {
             recommendList.gameObject.SetActive(true);
-            recommendList.Open(PlaylistManager.instance.recommendList);
+            recommendList.Open(PlaylistManager.Instance.recommendList);
             // Scrolls the recommend list back to the top each time it opens.
             recommendList.GetComponent<ScrollRect>().verticalNormalizedPosition = 1;
             if (this.gameObject.activeInHierarchy)
@@ -835,9 +835,9 @@ public class PlayerUI2D : PlayerUI
             return;
         }
         bool notBlocked = true;
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            notBlocked = OnBoardingManager.instance.CanHide2DUI();
+            notBlocked = OnBoardingManager.Instance.CanHide2DUI();
         }
         if (notBlocked)
         {
@@ -895,9 +895,9 @@ public class PlayerUI2D : PlayerUI
         // The drag offset is cleared together with the recenter, or the view would stay turned
         // after recentering.
         tempEulerAngle = Vector3.zero;
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            OnBoardingManager.instance.ProcessEvent("recenterfinish", false);
+            OnBoardingManager.Instance.ProcessEvent("recenterfinish", false);
         }
     }
 

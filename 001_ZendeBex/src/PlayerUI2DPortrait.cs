@@ -148,7 +148,7 @@ public class PlayerUI2DPortrait : PlayerUI
 
         if (recommendList)
         {
-            PlaylistManager.instance.RegisterRecommendVideoList(recommendList);
+            PlaylistManager.Instance.RegisterRecommendVideoList(recommendList);
         }
 
         playButtonRt = buttonPlayPause.GetComponent<RectTransform>();
@@ -471,7 +471,7 @@ public class PlayerUI2DPortrait : PlayerUI
                 if(nextProgressText != null)
                 {
                     // Floor of the remaining seconds: at t 4.2 of 6 the label shows 1.
-                    nextProgressText.text = Mathf.FloorToInt(nextVideoTime - t) + Localization.instance.GetLocalizedString("NextAutoplayText", "秒后自动播放");
+                    nextProgressText.text = Mathf.FloorToInt(nextVideoTime - t) + Localization.GetLocalizedString("NextAutoplayText", "秒后自动播放");
                 }
             }
         }
@@ -482,7 +482,7 @@ public class PlayerUI2DPortrait : PlayerUI
 	void LateUpdate()
 	{
 
-        if(OnBoardingManager.instance != null)
+        if(OnBoardingManager.Instance != null)
         {
             //recenter
 
@@ -491,9 +491,9 @@ public class PlayerUI2DPortrait : PlayerUI
 
             // The recenter hint is raised when head yaw leaves the ±45 degree window around
             // forward. Euler y is in 0..360, so 315 stands for −45.
-            if (currentY > 45f && currentY < 315f && !OnBoardingManager.instance.IsItemActive("recenter"))
+            if (currentY > 45f && currentY < 315f && !OnBoardingManager.Instance.IsItemActive("recenter"))
             {
-                OnBoardingManager.instance.ProcessEvent("recenter", false);
+                OnBoardingManager.Instance.ProcessEvent("recenter", false);
             }
 
             // Lying face up shows the orientation hint while the controls are hidden and hides it
@@ -504,16 +504,16 @@ public class PlayerUI2DPortrait : PlayerUI
                 if(mainCanvas.alpha == 0)
                 {
                     //do recenter onboarding
-                    if (OnBoardingManager.instance.IsItemActive("orient"))
+                    if (OnBoardingManager.Instance.IsItemActive("orient"))
                     {
-                        OnBoardingManager.instance.ProcessEvent("orient", false);
+                        OnBoardingManager.Instance.ProcessEvent("orient", false);
                     
                     }
                 }
                 else
                 {
                     //force hide 
-                    OnBoardingManager.instance.ProcessEvent("orienthide", false);
+                    OnBoardingManager.Instance.ProcessEvent("orienthide", false);
                 }
 
                 lastOrientation = Input.deviceOrientation;
@@ -529,7 +529,7 @@ public class PlayerUI2DPortrait : PlayerUI
                    Input.deviceOrientation == DeviceOrientation.PortraitUpsideDown)
                 {
                     lastOrientation = Input.deviceOrientation;
-                    OnBoardingManager.instance.ProcessEvent("orientfinish", false);
+                    OnBoardingManager.Instance.ProcessEvent("orientfinish", false);
                 }
             }
         }
@@ -672,7 +672,7 @@ public class PlayerUI2DPortrait : PlayerUI
 
         if (recommendList)
         {
-            PlaylistManager.instance.RegisterRecommendVideoList(recommendList);
+            PlaylistManager.Instance.RegisterRecommendVideoList(recommendList);
         }
 
         if (this.currentVideoInfo != null)
@@ -790,7 +790,7 @@ public class PlayerUI2DPortrait : PlayerUI
         {
             recommendList.gameObject.SetActive(true);
 
-            recommendList.Open(PlaylistManager.instance.recommendList);
+            recommendList.Open(PlaylistManager.Instance.recommendList);
 
             recommendList.GetComponent<UnityEngine.UI.ScrollRect>().verticalNormalizedPosition = 1f;
         }
@@ -1135,9 +1135,9 @@ public class PlayerUI2DPortrait : PlayerUI
         }
         bool allowHide = true;
 
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            allowHide = OnBoardingManager.instance.CanHide2DUI();
+            allowHide = OnBoardingManager.Instance.CanHide2DUI();
         }
 
 		// Onboarding can keep the controls visible. Whether or not it does, the like login panel
@@ -1204,9 +1204,9 @@ public class PlayerUI2DPortrait : PlayerUI
         tempEulerAngle = Vector3.zero;
 
         //OnBoarding
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            OnBoardingManager.instance.ProcessEvent("recenterfinish", false);
+            OnBoardingManager.Instance.ProcessEvent("recenterfinish", false);
         }
     }
 

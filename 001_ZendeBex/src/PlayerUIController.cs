@@ -167,9 +167,9 @@ public class PlayerUIController : MonoBehaviour {
 				}
 			}
 
-			if(seekPercent*100f>50 && OnBoardingManager.instance != null){
-				if(!OnBoardingManager.instance.IsItemActive("screenshot")){
-					OnBoardingManager.instance.ProcessEvent("screenshot");
+			if(seekPercent*100f>50 && OnBoardingManager.Instance != null){
+				if(!OnBoardingManager.Instance.IsItemActive("screenshot")){
+					OnBoardingManager.Instance.ProcessEvent("screenshot");
 				}
 			}
 
@@ -307,17 +307,17 @@ public class PlayerUIController : MonoBehaviour {
 				// After more than five error transitions without reaching PLAYING, the generic
 				// message is shown whatever the code is. errCount resets on PLAYING.
 				if(errCount > 5){
-					msg = Localization.instance.GetLocalizedString("ErrorTextUnknown", "o_o? 播放不了吗？跟后台妹子抱怨一下") +
+					msg = Localization.GetLocalizedString("ErrorTextUnknown", "o_o? 播放不了吗？跟后台妹子抱怨一下") +
 						"(Error: " + errorCode + ")";
 				}else if(errorCode == errorPlayer){
-					msg = Localization.instance.GetLocalizedString("ErrorTextCompatibility2", "－_－这个视频暂时无法匹配你的手机\n去设置>反馈里跟后台妹子抱怨下吧。")+
+					msg = Localization.GetLocalizedString("ErrorTextCompatibility2", "－_－这个视频暂时无法匹配你的手机\n去设置>反馈里跟后台妹子抱怨下吧。")+
 						"(Error: " + errorCode + ")";
 				}else if(errorCode == errorNotSupported){
-					msg = Localization.instance.GetLocalizedString("ErrorTextCompatibility1", "－_－这个视频暂时无法匹配你的手机\n播下一个视频试试看");
+					msg = Localization.GetLocalizedString("ErrorTextCompatibility1", "－_－这个视频暂时无法匹配你的手机\n播下一个视频试试看");
 				}else if(errorCode == errorLoad){
-					msg = Localization.instance.GetLocalizedString("ErrorTextNetwork", "＋_＋连接不给力，换个更好的网络或者刷新试试看？");
+					msg = Localization.GetLocalizedString("ErrorTextNetwork", "＋_＋连接不给力，换个更好的网络或者刷新试试看？");
 				}else{
-					msg = Localization.instance.GetLocalizedString("ErrorTextUnknown", "o_o? 播放不了吗？跟后台妹子抱怨一下")+
+					msg = Localization.GetLocalizedString("ErrorTextUnknown", "o_o? 播放不了吗？跟后台妹子抱怨一下")+
 						"(Error: " + errorCode + ")";
 				}
 				HUDCanvas.instance.ShowHUDInfo(msg);
@@ -632,7 +632,7 @@ public class PlayerUIController : MonoBehaviour {
 
 			GvrViewer.Instance.Recenter();
 			
-			PlaylistManager.instance.UpdatePlaylistManager(videoInfo,
+			PlaylistManager.Instance.UpdatePlaylistManager(videoInfo,
 				(success)=>{
 					// Backslashes are stripped, and a path with no scheme is treated as a local
 					// file.
@@ -658,9 +658,9 @@ public class PlayerUIController : MonoBehaviour {
 
 	IEnumerator TryPlayDelayForOnBoarding(){
 		yield return new WaitForEndOfFrame();
-		if(OnBoardingManager.instance != null){
-			OnBoardingManager.instance.ProcessEvent("startplay");
-			autoplay = OnBoardingManager.instance.GetShouldAutoPlay();
+		if(OnBoardingManager.Instance != null){
+			OnBoardingManager.Instance.ProcessEvent("startplay");
+			autoplay = OnBoardingManager.Instance.GetShouldAutoPlay();
 		}
 	}
 
@@ -874,8 +874,8 @@ public class PlayerUIController : MonoBehaviour {
 		if(mode == 0){
 			GvrViewer.Instance.VRModeEnabled = !GvrViewer.Instance.VRModeEnabled;
 			if(GvrViewer.Instance.VRModeEnabled){
-				if(OnBoardingManager.instance != null){
-					OnBoardingManager.instance.ProcessEvent("entervrmode");
+				if(OnBoardingManager.Instance != null){
+					OnBoardingManager.Instance.ProcessEvent("entervrmode");
 				}
 				// VR mode allows only landscape and forces portrait to LandscapeLeft. Flat mode
 				// re-enables all rotations.
@@ -903,10 +903,10 @@ public class PlayerUIController : MonoBehaviour {
 			Screen.orientation = ScreenOrientation.AutoRotation;
 		}else if(mode == 2){
 			GvrViewer.Instance.VRModeEnabled = true;
-			if(OnBoardingManager.instance != null){
-				OnBoardingManager.instance.ProcessEvent("entervrmode");
-				if(OnBoardingManager.instance.IsItemActive("vrtips")){
-					OnBoardingManager.instance.ProcessEvent("vrtipsfinish");
+			if(OnBoardingManager.Instance != null){
+				OnBoardingManager.Instance.ProcessEvent("entervrmode");
+				if(OnBoardingManager.Instance.IsItemActive("vrtips")){
+					OnBoardingManager.Instance.ProcessEvent("vrtipsfinish");
 				}
 			}
 			Screen.autorotateToLandscapeLeft = true;

@@ -112,13 +112,13 @@ public class PlayerUIVR : PlayerUI
 
         // Called even when recommendVideoButton is unset, so recommendVideoList must still be
         // assigned.
-        PlaylistManager.instance.RegisterRecommendVideoList(recommendVideoList.GetComponent<SceneVideoList>());
+        PlaylistManager.Instance.RegisterRecommendVideoList(recommendVideoList.GetComponent<SceneVideoList>());
     }
 
     void OnRecommendVideoButtonGazeStart()
     {
         // With no recommendations the list stays hidden and is never tweened.
-        if (PlaylistManager.instance.GetRecommendCount() == 0)
+        if (PlaylistManager.Instance.GetRecommendCount() == 0)
         {
             return;
         }
@@ -138,7 +138,7 @@ public class PlayerUIVR : PlayerUI
 
     void OnRecommendVideoButtonGazeExit()
     {
-        if (PlaylistManager.instance.GetRecommendCount() == 0)
+        if (PlaylistManager.Instance.GetRecommendCount() == 0)
         {
             return;
         }
@@ -434,7 +434,7 @@ public class PlayerUIVR : PlayerUI
 
             if (recommendVideoButton)
             {
-                if (PlaylistManager.instance.GetRecommendCount() > 0)
+                if (PlaylistManager.Instance.GetRecommendCount() > 0)
                 {
                     recommendVideoButton.gameObject.SetActive(true);
                 }
@@ -481,7 +481,7 @@ public class PlayerUIVR : PlayerUI
 
         if (nextInfo != null)
         {
-            currentTitle.text = Localization.instance.GetLocalizedString("NextVideo", "即将播放") + ": " + nextInfo.title;
+            currentTitle.text = Localization.GetLocalizedString("NextVideo", "即将播放") + ": " + nextInfo.title;
             buttonNextVideo.gameObject.SetActive(false);
             buttonPrevVideo.gameObject.SetActive(false);
             nextProgress.gameObject.SetActive(true);
@@ -497,7 +497,7 @@ public class PlayerUIVR : PlayerUI
             nextProgress.gameObject.SetActive(false);
             buttonNextVideo.gameObject.SetActive(false);
             buttonPrevVideo.gameObject.SetActive(false);
-            currentTitle.text = Localization.instance.GetLocalizedString("AllVideoPlayed", "已经都看完啦");
+            currentTitle.text = Localization.GetLocalizedString("AllVideoPlayed", "已经都看完啦");
             buttonPlayPause.gameObject.SetActive(false);
             ShowActionUI();
             nextCancelButton.gameObject.SetActive(false);
@@ -654,9 +654,9 @@ public class PlayerUIVR : PlayerUI
 
     void ShowControllerUI()
     {
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            if (!OnBoardingManager.instance.CanShowVRUI())
+            if (!OnBoardingManager.Instance.CanShowVRUI())
             {
                 return;
             }
@@ -682,10 +682,10 @@ public class PlayerUIVR : PlayerUI
         TweenCGAlpha.Tween(controllerCanvas.gameObject, 0.4f, 1f, EnableControlChildren);
         trigger = true;
         seekBar.enabled = true;
-        if (OnBoardingManager.instance != null)
+        if (OnBoardingManager.Instance != null)
         {
-            OnBoardingManager.instance.ProcessEvent("vrcontrollerfinish");
-            OnBoardingManager.instance.ProcessEvent("vractionfinish");
+            OnBoardingManager.Instance.ProcessEvent("vrcontrollerfinish");
+            OnBoardingManager.Instance.ProcessEvent("vractionfinish");
         }
         //显示准心
         HUDCanvas.instance.reticle.gameObject.SetActive(true);
@@ -726,9 +726,9 @@ public class PlayerUIVR : PlayerUI
         if (gameObject.activeInHierarchy)
         {
             TweenCGAlpha.Tween(actionCanvas.gameObject, 0.4f, 1f, EnableActionChildren);
-            if (OnBoardingManager.instance != null)
+            if (OnBoardingManager.Instance != null)
             {
-                OnBoardingManager.instance.ProcessEvent("vractionfinish");
+                OnBoardingManager.Instance.ProcessEvent("vractionfinish");
             }
         }
 

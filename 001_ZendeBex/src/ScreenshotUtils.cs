@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using System.IO;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Renders the dedicated screenshot camera off-screen with the main camera's field of view and

@@ -1,5 +1,5 @@
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 
 /// <summary>
 /// Forwards share and screenshot requests to the platform SDK and relays the single result back to
@@ -61,7 +61,7 @@ public class ShareManager : MonoSingleton<ShareManager>
 	{
 		try
 		{
-			ShareFinishedData shareFinishedData = FastJson.Deserialize<ShareFinishedData>(result);
+			ScreenshotRefreshInfo shareFinishedData = FastJson.Deserialize<ScreenshotRefreshInfo>(result);
 			if (this.shareCallback != null)
 			{
 				this.shareCallback(shareFinishedData.success, shareFinishedData.message);

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RalvoNia;
+using VeerYeast;
 
 public class StaticResourceModule : Singleton<StaticResourceModule>, IModule
 {

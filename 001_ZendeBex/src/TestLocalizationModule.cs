@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RalvoNia;
+using VeerYeast;
 
 public class TestLocalizationModule : MonoBehaviour
 {

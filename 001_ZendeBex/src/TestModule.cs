@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 
 public class TestModule : MonoSingleton<TestModule>, IModule
 {

@@ -43,7 +43,7 @@ public class TextAssetDownloader : BaseAssetDownloader
 
                 var receivedOK = false;
 
-                if (result == SimpleHttpResult.Ok)
+                if (result == SimpleHttpResult.Success)
                 {
                     DownloadedText = res.DataAsText;
 

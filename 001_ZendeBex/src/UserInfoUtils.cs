@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using RalvoNia;
+using VeerYeast;
 public static class UserInfoUtils
 {
 	/// <summary>

@@ -1,4 +1,4 @@
-using RalvoNia;
+using VeerYeast;
 
 public class UserModule : Singleton<UserModule>, IModule
 {

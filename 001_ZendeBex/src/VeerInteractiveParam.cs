@@ -319,7 +319,7 @@ using UnityEngine;
     public enum EVRPlatform
     {
         /// <summary>
-        /// Values are implicit, from 0 for Unknow up to 13 for the last member; inserting a member
+        /// Values are implicit, from 0 for Unknow up to 15 for the last member; inserting a member
         /// shifts every later value.
         /// </summary>
         Unknow,
@@ -335,7 +335,9 @@ using UnityEngine;
         Steam,
         Pico,
         ViveWave,
-        DPVR
+        DPVR,
+        Default,
+        IphoneVR
     };
 
     /// <summary>

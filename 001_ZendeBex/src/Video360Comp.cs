@@ -1,7 +1,7 @@
 using UnityEngine;
 using BelnoRexNameSpace;
 using ZendeBex;
-using DramevikYeast;
+using VeerYeast;
 
 /// <summary>
 /// Marks the experience as video-driven. It creates no visual itself.

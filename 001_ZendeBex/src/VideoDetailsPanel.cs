@@ -24,8 +24,8 @@ public class VideoDetailsPanel : MonoBehaviour
     public void Init(VideoInfo videoInfo)
     {
         creatorName.text = videoInfo.user.profile.name;
-        videoTitle.text = EmojiData.instance.ProcessEmojiString(videoInfo.title);
-        videoDescription.text = EmojiData.instance.ProcessEmojiString(videoInfo.info);
+        videoTitle.text = EmojiData.Instance.ProcessEmojiString(videoInfo.title);
+        videoDescription.text = EmojiData.Instance.ProcessEmojiString(videoInfo.info);
         string tag = string.Empty;
         for (int i = 0; i < videoInfo.tags.Count; i++)
         {
@@ -41,7 +41,7 @@ public class VideoDetailsPanel : MonoBehaviour
         // The duration is counted from DateTime's zero value, so 125 seconds prints as "02:05".
         time = time.AddSeconds(videoInfo.duration);
         videoDuration.text = time.ToString("mm:ss");
-        uploadDate.text = Utility.DeltaDateString(videoInfo.time_delta_created_at);
+        uploadDate.text = SpecialConvertUtils.DeltaDateString(videoInfo.time_delta_created_at);
         viewCount.text = Utility.DisplayCount(videoInfo.view_count);
         // Drop the previous video's request first so its avatar cannot replace this video's
         // avatar.

@@ -267,8 +267,8 @@ public class ContentPlayerPanel : ExpressPanel, IExpressViewUpdate
     }
     private void ExpressLikeRelated()
     {
-        BtnLike.gameObject.SetActive(!CurrentProcessedContent.Content.bInternalHaveILiked);
-        BtnDeleteLike.gameObject.SetActive(CurrentProcessedContent.Content.bInternalHaveILiked);
+        BtnLike.gameObject.SetActive(!CurrentProcessedContent.Content.bHaveILiked);
+        BtnDeleteLike.gameObject.SetActive(CurrentProcessedContent.Content.bHaveILiked);
     }
 
     private void StaBtn_PlayUpNext_HoverBegin()

@@ -1,6 +1,6 @@
 using UnityEngine;
 using BelnoRexNameSpace;
-using DramevikYeast;
+using VeerYeast;
 
 namespace ZendeBex
 {
@@ -10,7 +10,7 @@ namespace ZendeBex
     public class ExperienceCoreAdmin : MonoSingleton<ExperienceCoreAdmin>
     {
         public static bool bStreamingMode = true;
-        public DramevikAssetParser AssetAdmin = new DramevikAssetParser();
+        public VeerAssetParser AssetAdmin = new VeerAssetParser();
 
         private static JSONObject _ExperienceScriptJson;
         private static JSONObject _AssetJson;
@@ -23,7 +23,7 @@ namespace ZendeBex
         /// </summary>
         public static float ExperienceVolume
         {
-            get { return DramevikYeast.Singleton<ContentPlayerModule>.Instance.PlayerManager.MediaVolume; }
+            get { return VeerYeast.Singleton<ContentPlayerModule>.Instance.PlayerManager.MediaVolume; }
             set
             {
                 foreach (var volumeModule in ExperienceVolumeList)

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BelnoRexNameSpace;
-using DramevikYeast;
+using VeerYeast;
 
 namespace ZendeBex
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using BelnoRexNameSpace;
-using DramevikYeast;
+using VeerYeast;
 
 namespace ZendeBex
 {

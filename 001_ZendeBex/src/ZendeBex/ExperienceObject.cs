@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BelnoRexNameSpace;
-using DramevikYeast;
+using VeerYeast;
 
 namespace ZendeBex
 {

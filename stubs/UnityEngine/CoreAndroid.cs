@@ -1,0 +1,247 @@
+// Stand-in for Unity's Android Java bridge (the engine is not rebuilt): calls go, by reflection, to a .NET class
+// whose full name is the Java class name; with no such class or member a line is logged and default is returned.
+using System;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        private readonly string _ClassName;
+        private readonly Type _Type;
+        private readonly object _Instance;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            _ClassName = className;
+            _Type = AndroidBridge.FindType(className);
+            if (_Type == null)
+            {
+                Debug.Log("AndroidJavaObject: no class " + className);
+                return;
+            }
+            try
+            {
+                _Instance = Activator.CreateInstance(_Type, AndroidBridge.Unwrap(args));
+            }
+            catch (Exception e)
+            {
+                Debug.Log("AndroidJavaObject: can't create " + className + ": " + e.Message);
+            }
+        }
+
+        // Used for the class form (statics only) and to wrap a returned object.
+        internal AndroidJavaObject(string className, Type type, object instance)
+        {
+            _ClassName = className;
+            _Type = type;
+            _Instance = instance;
+        }
+
+        internal object Instance { get { return _Instance; } }
+
+        public void Call(string methodName, params object[] args)
+        {
+            AndroidBridge.Call<object>(_ClassName, _Type, _Instance, methodName, args);
+        }
+
+        public ReturnType Call<ReturnType>(string methodName, params object[] args)
+        {
+            return AndroidBridge.Call<ReturnType>(_ClassName, _Type, _Instance, methodName, args);
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            AndroidBridge.Call<object>(_ClassName, _Type, null, methodName, args);
+        }
+
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+        {
+            return AndroidBridge.Call<ReturnType>(_ClassName, _Type, null, methodName, args);
+        }
+
+        public FieldType Get<FieldType>(string fieldName)
+        {
+            return AndroidBridge.Get<FieldType>(_ClassName, _Type, _Instance, fieldName);
+        }
+
+        public FieldType GetStatic<FieldType>(string fieldName)
+        {
+            return AndroidBridge.Get<FieldType>(_ClassName, _Type, null, fieldName);
+        }
+
+        public void Set<FieldType>(string fieldName, FieldType val)
+        {
+            AndroidBridge.Set(_ClassName, _Type, _Instance, fieldName, val);
+        }
+
+        public void SetStatic<FieldType>(string fieldName, FieldType val)
+        {
+            AndroidBridge.Set(_ClassName, _Type, null, fieldName, val);
+        }
+
+        public void Dispose()
+        {
+            IDisposable d = _Instance as IDisposable;
+            if (d != null) d.Dispose();
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, AndroidBridge.FindTypeOrLog(className), null)
+        {
+        }
+    }
+
+    internal static class AndroidBridge
+    {
+        public static Type FindType(string className)
+        {
+            string name = className.Replace('$', '+');
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(name, false);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        public static Type FindTypeOrLog(string className)
+        {
+            Type t = FindType(className);
+            if (t == null) Debug.Log("AndroidJavaClass: no class " + className);
+            return t;
+        }
+
+        public static object[] Unwrap(object[] args)
+        {
+            if (args == null) return new object[0];
+            object[] res = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                AndroidJavaObject o = args[i] as AndroidJavaObject;
+                res[i] = o != null ? o.Instance : args[i];
+            }
+            return res;
+        }
+
+        private static BindingFlags Flags(object instance)
+        {
+            return BindingFlags.Public | (instance == null ? BindingFlags.Static : BindingFlags.Instance);
+        }
+
+        public static T Call<T>(string className, Type type, object instance, string methodName, object[] args)
+        {
+            object[] a = Unwrap(args);
+            if (type == null)
+            {
+                Debug.Log("AndroidJava: " + className + "." + methodName + " (no class)");
+                return default(T);
+            }
+            foreach (MethodInfo m in type.GetMethods(Flags(instance)))
+            {
+                if (m.Name != methodName || m.IsGenericMethodDefinition) continue;
+                object[] converted;
+                if (!TryConvertArgs(m.GetParameters(), a, out converted)) continue;
+                object r;
+                try
+                {
+                    r = m.Invoke(instance, converted);
+                }
+                catch (TargetInvocationException e)
+                {
+                    // The callee's own exception, as if the Java side had thrown it.
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    throw;
+                }
+                return ConvertResult<T>(r);
+            }
+            Debug.Log("AndroidJava: " + className + "." + methodName + " (no such method)");
+            return default(T);
+        }
+
+        public static T Get<T>(string className, Type type, object instance, string fieldName)
+        {
+            if (type != null)
+            {
+                FieldInfo f = type.GetField(fieldName, Flags(instance));
+                if (f != null) return ConvertResult<T>(f.GetValue(instance));
+                PropertyInfo p = type.GetProperty(fieldName, Flags(instance));
+                if (p != null && p.CanRead) return ConvertResult<T>(p.GetValue(instance));
+            }
+            Debug.Log("AndroidJava: " + className + "." + fieldName + " (no such field)");
+            return default(T);
+        }
+
+        public static void Set(string className, Type type, object instance, string fieldName, object val)
+        {
+            if (type != null)
+            {
+                AndroidJavaObject o = val as AndroidJavaObject;
+                if (o != null) val = o.Instance;
+                FieldInfo f = type.GetField(fieldName, Flags(instance));
+                if (f != null)
+                {
+                    f.SetValue(instance, ConvertTo(val, f.FieldType));
+                    return;
+                }
+                PropertyInfo p = type.GetProperty(fieldName, Flags(instance));
+                if (p != null && p.CanWrite)
+                {
+                    p.SetValue(instance, ConvertTo(val, p.PropertyType));
+                    return;
+                }
+            }
+            Debug.Log("AndroidJava: " + className + "." + fieldName + " (no such field)");
+        }
+
+        private static bool TryConvertArgs(ParameterInfo[] ps, object[] args, out object[] converted)
+        {
+            converted = null;
+            if (ps.Length != args.Length) return false;
+            object[] res = new object[args.Length];
+            for (int i = 0; i < ps.Length; i++)
+            {
+                Type pt = ps[i].ParameterType;
+                object v = args[i];
+                if (v == null)
+                {
+                    if (pt.IsValueType) return false;
+                    continue;
+                }
+                if (pt.IsInstanceOfType(v))
+                {
+                    res[i] = v;
+                    continue;
+                }
+                try
+                {
+                    res[i] = ConvertTo(v, pt);
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+            converted = res;
+            return true;
+        }
+
+        private static object ConvertTo(object v, Type t)
+        {
+            if (v == null || t.IsInstanceOfType(v)) return v;
+            if (t.IsEnum) return Enum.ToObject(t, v);
+            return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private static T ConvertResult<T>(object r)
+        {
+            if (r == null) return default(T);
+            if (r is T) return (T)r;
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(r.GetType().FullName, r.GetType(), r);
+            if (typeof(T) == typeof(string)) return (T)(object)r.ToString();
+            return (T)ConvertTo(r, typeof(T));
+        }
+    }
+}

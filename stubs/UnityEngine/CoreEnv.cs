@@ -1,0 +1,230 @@
+// Stand-in for Unity's environment classes (the engine is not rebuilt): Application, Screen, Input, SystemInfo, Debug, Random.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese = 6,
+        English = 10,
+        Japanese = 22,
+        Spanish = 34,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
+        Unknown = 42
+    }
+
+    public static class Application
+    {
+        public static string version { get; set; } = "1.0.0";
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        // The folder the environment variable ZENDEBEX_DATA_PATH chooses; by default one under the system temp folder.
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("ZENDEBEX_DATA_PATH");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Path.GetTempPath(), "ZendeBex", "persistent");
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(Resources.RootPath, "StreamingAssets"); }
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            PlayerLoop.Quit();
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL: " + url);
+        }
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        Landscape = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5
+    }
+
+    public enum DeviceOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        FaceUp = 5
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static bool autorotateToPortrait { get; set; } = true;
+        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27,
+        JoystickButton0 = 330,
+        JoystickButton1 = 331
+    }
+
+    // Input state a program or test sets; "down"/"up" keys and buttons last for one frame.
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> _Held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _Down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _Up = new HashSet<KeyCode>();
+        private static readonly bool[] _MouseHeld = new bool[3];
+        private static readonly bool[] _MouseDown = new bool[3];
+        private static readonly bool[] _MouseUp = new bool[3];
+        private static readonly Dictionary<string, float> _Axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
+
+        public static bool GetKey(KeyCode key) { return _Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return _Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return _Up.Contains(key); }
+
+        public static void SetKeyDown(KeyCode key)
+        {
+            _Down.Add(key);
+            _Held.Add(key);
+        }
+
+        public static void SetKeyUp(KeyCode key)
+        {
+            _Up.Add(key);
+            _Held.Remove(key);
+        }
+
+        public static bool GetMouseButton(int button) { return _MouseHeld[button]; }
+        public static bool GetMouseButtonDown(int button) { return _MouseDown[button]; }
+        public static bool GetMouseButtonUp(int button) { return _MouseUp[button]; }
+
+        public static void SetMouseButtonDown(int button)
+        {
+            _MouseDown[button] = true;
+            _MouseHeld[button] = true;
+        }
+
+        public static void SetMouseButtonUp(int button)
+        {
+            _MouseUp[button] = true;
+            _MouseHeld[button] = false;
+        }
+
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            return _Axes.TryGetValue(axisName, out v) ? v : 0f;
+        }
+
+        public static void SetAxis(string axisName, float value) { _Axes[axisName] = value; }
+
+        public static int touchCount { get; set; }
+
+        internal static void EndFrame()
+        {
+            _Down.Clear();
+            _Up.Clear();
+            for (int i = 0; i < 3; i++)
+            {
+                _MouseDown[i] = false;
+                _MouseUp[i] = false;
+            }
+        }
+
+        internal static void ResetState()
+        {
+            EndFrame();
+            _Held.Clear();
+            _Axes.Clear();
+            touchCount = 0;
+            for (int i = 0; i < 3; i++) _MouseHeld[i] = false;
+            mousePosition = Vector3.zero;
+        }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel { get; set; } = "ZendeBex Host";
+        public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
+        public static int maxTextureSize { get; set; } = 8192;
+        public static UnityEngine.Rendering.GraphicsDeviceType graphicsDeviceType { get; set; } = UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
+
+        private static void Write(string prefix, object message)
+        {
+            string text = prefix + (message == null ? "Null" : message.ToString());
+            if (prefix.Length == 0) Console.Out.WriteLine(text);
+            else Console.Error.WriteLine(text);
+        }
+    }
+
+    public static class Random
+    {
+        private static readonly System.Random _Rng = new System.Random();
+
+        public static float Range(float min, float max)
+        {
+            return min + (float)_Rng.NextDouble() * (max - min);
+        }
+
+        // Integer form: the upper bound is excluded.
+        public static int Range(int min, int max)
+        {
+            return max <= min ? min : _Rng.Next(min, max);
+        }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for Unity's text assets and font types: Font, FontStyle, TextAnchor, TextAsset (the engine is not rebuilt).
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum FontStyle
+    {
+        Normal = 0,
+        Bold = 1,
+        Italic = 2,
+        BoldAndItalic = 3
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft = 0,
+        UpperCenter = 1,
+        UpperRight = 2,
+        MiddleLeft = 3,
+        MiddleCenter = 4,
+        MiddleRight = 5,
+        LowerLeft = 6,
+        LowerCenter = 7,
+        LowerRight = 8
+    }
+
+    // A font is only a name here; nothing is drawn.
+    public class Font : Object
+    {
+        public Font() { }
+
+        // No glyph atlas exists; nothing to prepare.
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly byte[] _Bytes;
+        private readonly string _Text;
+
+        public TextAsset(string text)
+        {
+            _Text = text ?? "";
+            _Bytes = Encoding.UTF8.GetBytes(_Text);
+        }
+
+        public TextAsset(byte[] bytes)
+        {
+            _Bytes = bytes ?? new byte[0];
+            _Text = Encoding.UTF8.GetString(_Bytes);
+        }
+
+        public string text { get { return _Text; } }
+
+        public byte[] bytes { get { return _Bytes; } }
+    }
+}
