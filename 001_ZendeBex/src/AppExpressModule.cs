@@ -251,7 +251,7 @@ public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, IModu
         CurrentViewType = GetViewType();
         UIRootPanel panel = null;
 
-        if (entityType == EEntityType.None || CurrentViewType == EViewType.None)
+        if (entityType == EEntityType.Unknow || CurrentViewType == EViewType.Unknow)
         {
             BelnoRex.LogWarning("refresh panel is strange ... currentEntityType : " + entityType + " viewType : " + CurrentViewType);
         }

@@ -70,10 +70,10 @@ public abstract class ContentDownloader
     /// path returned by GetContentDownloadRootPath decides the separator.
     /// </summary>
     public string DownloadFolderRootPath { get { return ContentDownloadUtilities.GetContentDownloadRootPath(SafeId); } }
-    public string ContentInfoSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.DownloadingContentJsonFileName; } }
+    public string ContentInfoSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.CONTENT_INFO_FILE_NAME; } }
     public string ContentThumbnailUrl { get; private set; }
-    public string ContentThumbnailSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.DownloadingContentThumbnailFileName; } }
-    public string UserAvatarSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.DownloadingUserAvatarFileName; } }
+    public string ContentThumbnailSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.CONTENT_THUMBNAIL_FILE_NAME; } }
+    public string UserAvatarSavePath { get { return DownloadFolderRootPath + ContentDownloadConst.USER_AVATAR_FILE_NAME; } }
     public ContentInfo DownloadingContent { get; protected set; }
     #endregion
 

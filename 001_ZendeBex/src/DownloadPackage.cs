@@ -68,7 +68,7 @@ public class DownloadPackage
 		// run only downloads units still in NotLoad.
 		foreach(BaseAssetDownloader preloadUnit in _DownloaderDic.Values)
 		{
-			if(preloadUnit.State == DownloaderState.NotLoad)
+			if(preloadUnit.State == DownloaderState.NotStart)
 			{
 				preloadUnit.DownloadId = _DownloadId;
 

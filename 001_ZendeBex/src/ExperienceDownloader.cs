@@ -12,11 +12,11 @@ using ZendeBex;
 /// </summary>
 public class ExperienceDownloader : ContentDownloader {
     public string ScriptFileSavePath {
-        get { return DownloadFolderRootPath + _Script_FILE_LOCAL_NAME; }
+        get { return DownloadFolderRootPath + ContentDownloadConst.SCRIPT_FILE_NAME; }
     }
 
     public string AssetFileSavePath {
-        get { return DownloadFolderRootPath + _ASSET_FILE_LOCAL_NAME; }
+        get { return DownloadFolderRootPath + ContentDownloadConst.ASSET_FILE_NAME; }
     }
 
     /// <summary>

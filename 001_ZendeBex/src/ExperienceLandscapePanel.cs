@@ -112,7 +112,7 @@ public class ExperienceLandscapePanel : UI2DPanel
 	{
 		// The share popup is closed without animation before the main UI opens, because
 		// CanOpenMainUI refuses while it is open.
-		SharePopup.Close(isAnimationOff: true);
+		SharePopup.Close(immediate: true);
 		HUDCanvas.Instance.loadingImage.SetActive(false);
 
 		ExpressAuto();
@@ -254,7 +254,7 @@ public class ExperienceLandscapePanel : UI2DPanel
 
 	public override void OnPlayingBeforeBegin()
 	{
-		SharePopup.Close(isAnimationOff: true);
+		SharePopup.Close(immediate: true);
 	}
 
 	public override void OnPlayingBegin()
@@ -401,7 +401,7 @@ public class ExperienceLandscapePanel : UI2DPanel
 		{
 			return;
 		}
-		ResolutionSelectPanel.Open();
+		ResolutionSelectPanel.Open(null);
 	}
 
 	public void ExpressVideoEnd()

@@ -121,7 +121,7 @@ public class ExperiencePortraitPanel : UI2DPanel
 	{
 		// The share popup is closed without animation before the main UI opens, because
 		// CanOpenMainUI refuses while it is open.
-		SharePopup.Close(isAnimationOff: true);
+		SharePopup.Close(immediate: true);
 		HUDCanvas.Instance.loadingImage.SetActive(false);
 
 		ExpressAuto();
@@ -168,7 +168,7 @@ public class ExperiencePortraitPanel : UI2DPanel
 		// shows.
 		BottomInfo.Reset(true);
 
-		BottomInfo.CloseInfoPanel(isAnimationOff: true);
+		BottomInfo.CloseInfoPanel(immediate: true);
 	}
 
 	private void ExpressContentInfo()
@@ -280,7 +280,7 @@ public class ExperiencePortraitPanel : UI2DPanel
 
 	public override void OnPlayingBeforeBegin()
 	{
-		SharePopup.Close(isAnimationOff: true);
+		SharePopup.Close(immediate: true);
 	}
 
 	public override void OnPlayingBegin()
@@ -433,7 +433,7 @@ public class ExperiencePortraitPanel : UI2DPanel
 		{
 			return;
 		}
-		ResolutionSelectPanel.Open();
+		ResolutionSelectPanel.Open(null);
 	}
 
 	public void ExpressVideoEnd()

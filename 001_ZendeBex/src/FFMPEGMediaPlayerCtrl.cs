@@ -919,11 +919,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
                     AudioProcessorBase processor = activeAudioProcessor;
 
                     if (processor != null)
-                        if (!processor.Init(Call_SetVolume, OnAudioRead, () => { activeAudioProcessor = null; }))
-                        {
-                            errorCode = ERROR_CANNOT_OPEN_AUDIO_CODEC;
-                            return;
-                        }
+                        processor.Init(pAudioCodecContext->sample_rate, pAudioCodecContext->channels);
 
                     m_fVolume = 1.0f;
 

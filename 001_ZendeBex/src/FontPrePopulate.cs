@@ -25,10 +25,10 @@ public class FontPrePopulate : MonoSingleton<FontPrePopulate>
         yield break;
         foreach (TextStyleInfo info in TextStyleRegister.GeDic().Values)
         {
-            Font f = info.Font;
+            Font f = FontRegister.GetInfo(info.FontId).Font;
             // Rasterises the characters at the style's size and font style so later text needs no
             // glyph upload.
-            f.RequestCharactersInTexture(_PRECACHE_FONT_GLYPHS_STRING, info.Size, info.FontStyle);
+            f.RequestCharactersInTexture(_PRECACHE_FONT_GLYPHS_STRING, info.FontSize, FontStyle.Normal);
         }
     }
 }

@@ -40,7 +40,7 @@ public class ImageLandscapePanel : UI2DPanel
     {
         // Close any share popup left from the previous content first, because an open popup blocks
         // CanOpenMainUI and the reopen below.
-        SharePopup.Close(MomentNow: true);
+        SharePopup.Close(immediate: true);
         HUDCanvas.Instance.loadingImage.SetActive(value: false);
 
         ExpressAuto();
@@ -188,7 +188,7 @@ public class ImageLandscapePanel : UI2DPanel
     {
         // The share popup is closed before the next content starts, so it never stays over new
         // content.
-        SharePopup.Close(MomentNow: true);
+        SharePopup.Close(immediate: true);
     }
 
     public override void OnPlayingBegin()

@@ -74,7 +74,7 @@ public class ImagePortraitPanel : UI2DPanel
 
     protected override void InternalLoad()
     {
-        SharePopup.Close(MomentNow: true);
+        SharePopup.Close(immediate: true);
         HUDCanvas.Instance.loadingImage.SetActive(value: false);
 
         ExpressAuto();
@@ -219,7 +219,7 @@ public class ImagePortraitPanel : UI2DPanel
         // A tap on empty space folds the bottom info bar, but only when it says it can retract.
         if (BottomInfo.bCanRetract)
         {
-            BottomInfo.CloseInfoPanel(bInstant: false);
+            BottomInfo.CloseInfoPanel(immediate: false);
         }
     }
 
@@ -247,7 +247,7 @@ public class ImagePortraitPanel : UI2DPanel
 
     public override void OnPlayingBeforeBegin()
     {
-        SharePopup.Close(MomentNow: true);
+        SharePopup.Close(immediate: true);
         // The info bar is closed instantly, not animated, before the next content begins.
         BottomInfo.CloseInfoPanel(true);
     }

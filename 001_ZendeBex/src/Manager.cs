@@ -618,7 +618,7 @@ public class Manager : MonoBehaviour {
         }
 
         // Force hide the HUDInfo...
-        HUDCanvas.instance.HideHUDInfo();
+        HUDCanvas.Instance.HideHUDInfo();
 
          // Reset OnBoarding/TIPS...
          if (OnBoardingManager.Instance != null)
@@ -676,7 +676,7 @@ public class Manager : MonoBehaviour {
         }
 
         // Force hide the HUDInfo...
-        HUDCanvas.instance.HideHUDInfo();
+        HUDCanvas.Instance.HideHUDInfo();
     }
 
 	public void PlayLocalVideoForScreenshot(string data)
@@ -717,7 +717,7 @@ public class Manager : MonoBehaviour {
 		}
 
 		// Force hide the HUDInfo...
-		HUDCanvas.instance.HideHUDInfo();
+		HUDCanvas.Instance.HideHUDInfo();
 	}
 
     public void ToggleVRMode(string param)
@@ -787,7 +787,7 @@ public class Manager : MonoBehaviour {
             JSONObject json = new JSONObject(data, -2, false, false);
             if (json["code"].i != 200)
             {
-                if (HUDCanvas.instance != null)
+                if (HUDCanvas.Instance != null)
                 {
                     
                 }
@@ -797,7 +797,7 @@ public class Manager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            if (HUDCanvas.instance != null)
+            if (HUDCanvas.Instance != null)
             {
                 Debug.Log(ex.Message);
                 Debug.Log(ex.StackTrace);
@@ -813,7 +813,7 @@ public class Manager : MonoBehaviour {
     {
         if (req == null || res == null)
         {
-            if (HUDCanvas.instance != null)
+            if (HUDCanvas.Instance != null)
             {
                 
             }

@@ -320,7 +320,7 @@ public class OnBoardingManager : MonoSingleton<OnBoardingManager>
 				item.landscapeItem.SetActive(true);
 				if (item.onShowed != null)
 				{
-					item.onShowed();
+					item.onShowed.Invoke();
 				}
 			}
 		}
@@ -337,7 +337,7 @@ public class OnBoardingManager : MonoSingleton<OnBoardingManager>
 				item.portraitItem.SetActive(true);
 				if (item.onShowed != null)
 				{
-					item.onShowed();
+					item.onShowed.Invoke();
 				}
 			}
 		}
@@ -351,7 +351,7 @@ public class OnBoardingManager : MonoSingleton<OnBoardingManager>
 				item.portraitItem.SetActive(true);
 				if (item.onShowed != null)
 				{
-					item.onShowed();
+					item.onShowed.Invoke();
 				}
 			}
 		}
@@ -395,7 +395,7 @@ public class OnBoardingManager : MonoSingleton<OnBoardingManager>
 		}
 		if (item.onFinished != null) 
 		{
-			item.onFinished ();
+			item.onFinished.Invoke();
 		}
 		item.active = false;
 
@@ -429,7 +429,7 @@ public class OnBoardingManager : MonoSingleton<OnBoardingManager>
 		}
 		if (item.onHided != null) 
 		{
-			item.onHided ();
+			item.onHided.Invoke();
 		}
 		item.active = false;
 	}

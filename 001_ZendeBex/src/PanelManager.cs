@@ -93,7 +93,7 @@ public partial class PanelManager : ExpressPanel
     public void ClosePanel()
     {
         AddUninteractableResaon(UNINTERACTABLE_REASON_CLOSE_PANEL);
-        this.DefaultViewAlphaTween(1f, 0f, 0.3f).Tween.OnComplete(() =>
+        ExpressUIUtils.DefaultViewAlphaTween(this, 1f, 0f, 0.3f).Tween.OnComplete(() =>
         {
             foreach (var item in PanelHookDic)
             {
@@ -130,7 +130,7 @@ public partial class PanelManager : ExpressPanel
         }
 
         // Input stays blocked until the 0.3 s fade-in finishes.
-        this.DefaultViewAlphaTween(0f, 1f, 0.3f).Tween.OnComplete(() =>
+        ExpressUIUtils.DefaultViewAlphaTween(this, 0f, 1f, 0.3f).Tween.OnComplete(() =>
         {
             RemoveUninteractableResaon(UNINTERACTABLE_REASON_CLOSE_PANEL);
         });

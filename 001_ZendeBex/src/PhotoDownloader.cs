@@ -27,7 +27,7 @@ public class PhotoDownloader : ContentDownloader {
     public string PhotoFileSaveName {
         // The file name is the resolution followed by the photo type, for example 2048 plus the
         // type suffix.
-        get { return TargetResolution + _PHOTO_TYPE; }
+        get { return TargetResolution + ContentDownloadConst.PHOTO_FILE_NAME; }
     }
 
     public string PhotoSavePath {

@@ -94,6 +94,6 @@ public class PhotoPanoComp : ExperienceComponent
             return;
         }
 
-        ZendeBex.ExperiencePreloadManager.Instance.AddPreloadAsset(_Asset, VeerAssetType.ImmersivePhoto);
+        ZendeBex.ExperiencePreloadManager.Instance.AddPreloadAsset(_Asset, AssetType.Image360);
     }
 }

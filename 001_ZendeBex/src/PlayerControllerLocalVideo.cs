@@ -12,6 +12,9 @@ public class VideoFOVSetting
 {
     public int Horizontal = 0;
     public int Vertical = 0;
+    // The older PlayerLocalUIController spells them in lower case.
+    public int horizontal { get { return Horizontal; } set { Horizontal = value; } }
+    public int vertical { get { return Vertical; } set { Vertical = value; } }
 };
 
 /// <summary>

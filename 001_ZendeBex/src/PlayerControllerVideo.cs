@@ -67,7 +67,7 @@ public class PlayerControllerVideo : PlayerControllerBase
         // Posted on every new source so listeners read CurrentResolutionIndex again; it was set
         // while the URL was chosen just above.
         VeerYeast.Singleton<ContentPlayerModule>.Instance.Post("ContentPlayerModule_OnVideoResolutionChanged");
-        EventManager.Instance.SendEventVideoPlayStart(contentInfo, this.CurrentResolutionIndex);
+        EventManager.Instance.SendEventVideoPlayStart(contentInfo, this.CurrentResolutionIndex, MediaPlayerCtrl.m_bAutoPlay);
     }
 
     private void OnVideoEnd()
@@ -113,7 +113,7 @@ public class PlayerControllerVideo : PlayerControllerBase
 
         if (target == null)
         {
-            target = VideoInfoUtils.GetVideoUrlWithTargetResolution(_CurrentVideoInfo, defaultRe);
+            target = VideoInfoUtils.GetVideoUrlWithTargetResolution(_CurrentVideoInfo, defaultRe, false);
         }
 
         if (target == null)

@@ -186,7 +186,7 @@ public class PlayerLocalUIController : MonoBehaviour
                 }
                 // The text above is localized for the user. The text built below is a fixed string
                 // for the host app, prefixed with the numeric code.
-                HUDCanvas.instance.ShowHUDInfo(ErrorText, 0);
+                HUDCanvas.Instance.ShowHUDInfo(ErrorText, 0);
 
 
                 if (errorCode == errorPlayer)
@@ -307,7 +307,7 @@ public class PlayerLocalUIController : MonoBehaviour
             string src = string.Empty;
             currentVideoInfo = videoInfo;
             
-            HUDCanvas.instance.HideHUDInfo();
+            HUDCanvas.Instance.HideHUDInfo();
             src = videoInfo.url;
 
             changingRes = false;

@@ -143,9 +143,9 @@ public class PlayerUI2D : PlayerUI
             videoSharePanel.SetActive(false);
         }
 
-        if (HUDCanvas.instance != null)
+        if (HUDCanvas.Instance != null)
         {
-            HUDCanvas.instance.loadingImage.SetActive(false);
+            HUDCanvas.Instance.loadingImage.SetActive(false);
         }
         if (likeButton != null && currentVideoInfo != null)
         {
@@ -196,7 +196,7 @@ public class PlayerUI2D : PlayerUI
             {
                 pressing = true;
             }
-            if (resolutionSelectPanel.opened)
+            if (resolutionSelectPanel.bIsOpened)
             {
                 resolutionSelectPanel.Close();
             }
@@ -255,7 +255,7 @@ public class PlayerUI2D : PlayerUI
         // closed. Otherwise only the countdown branch can run.
         if (currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.END &&
             currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR &&
-            !resolutionSelectPanel.opened)
+            !resolutionSelectPanel.bIsOpened)
         {
             if (Input.GetMouseButtonUp(0) && click == 0)
             {
@@ -553,7 +553,7 @@ public class PlayerUI2D : PlayerUI
         if (recommendList)
         {
             recommendList.gameObject.SetActive(true);
-            recommendList.Open(PlaylistManager.Instance.recommendList);
+            recommendList.Open(PlaylistManager.Instance.RecommendVideoList);
             // Scrolls the recommend list back to the top each time it opens.
             recommendList.GetComponent<ScrollRect>().verticalNormalizedPosition = 1;
             if (this.gameObject.activeInHierarchy)

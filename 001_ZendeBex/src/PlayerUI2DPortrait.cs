@@ -169,11 +169,11 @@ public class PlayerUI2DPortrait : PlayerUI
 
         infoPanelRt = infoPanel.GetComponent<RectTransform>();
 
-        infoPanel.onCloseEvent += OnInfoPanelClose;
+        infoPanel.OnCloseEvent += OnInfoPanelClose;
 
-        infoPanel.onOpenEvent += OnInfoPanelOpen;
+        infoPanel.OnOpenEvent += OnInfoPanelOpen;
 
-        infoPanel.onDragEvent += OnInfoPanelDrag;
+        infoPanel.OnDragEvent += OnInfoPanelDrag;
 
     }
 
@@ -218,7 +218,7 @@ public class PlayerUI2DPortrait : PlayerUI
     void OnInfoPanelOpen()
     {
   
-        if (infoPanel.recommendTab.isOn && infoPanel.recommendVideosPanel.activeInHierarchy)
+        if (infoPanel.recommendTab.isOn && infoPanel.recommendPanel.activeInHierarchy)
         {
             if(!newplay) {
 
@@ -263,9 +263,9 @@ public class PlayerUI2DPortrait : PlayerUI
             videoSharePanel.SetActive(false);
         }
 
-        if(HUDCanvas.instance != null) {
+        if(HUDCanvas.Instance != null) {
 
-            HUDCanvas.instance.loadingImage.SetActive(false);
+            HUDCanvas.Instance.loadingImage.SetActive(false);
 
         }
 
@@ -322,7 +322,7 @@ public class PlayerUI2DPortrait : PlayerUI
                 pressing = true;
             }
 
-            if(resolutionSelectPanel.opened)
+            if(resolutionSelectPanel.bIsOpened)
             {
                 resolutionSelectPanel.Close();
             }
@@ -394,7 +394,7 @@ public class PlayerUI2DPortrait : PlayerUI
 
         if (currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.END && 
             currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR &&
-            !resolutionSelectPanel.opened) 
+            !resolutionSelectPanel.bIsOpened) 
         {
         //The player is not playing the last video or viewing error information
             if (Input.GetMouseButtonUp(0) && clickCount == 0 && EventSystem.current.currentSelectedGameObject == null)
@@ -660,7 +660,7 @@ public class PlayerUI2DPortrait : PlayerUI
 
         if(infoPanel)
         {
-            infoPanel.Init();
+            infoPanel.Reset();
 
             // When this UI is not in the active hierarchy, the info panel is closed immediately
             // without animation.
@@ -739,7 +739,7 @@ public class PlayerUI2DPortrait : PlayerUI
         {
 
             // At the end of a video the info panel shows recommendations and cannot be retracted.
-            infoPanel.canRetract = false;
+            infoPanel.bCanRetract = false;
 
             infoPanel.ShowRecommend();
 
@@ -790,7 +790,7 @@ public class PlayerUI2DPortrait : PlayerUI
         {
             recommendList.gameObject.SetActive(true);
 
-            recommendList.Open(PlaylistManager.Instance.recommendList);
+            recommendList.Open(PlaylistManager.Instance.RecommendVideoList);
 
             recommendList.GetComponent<UnityEngine.UI.ScrollRect>().verticalNormalizedPosition = 1f;
         }

@@ -320,7 +320,7 @@ public class PlayerUIController : MonoBehaviour {
 					msg = Localization.GetLocalizedString("ErrorTextUnknown", "o_o? 播放不了吗？跟后台妹子抱怨一下")+
 						"(Error: " + errorCode + ")";
 				}
-				HUDCanvas.instance.ShowHUDInfo(msg);
+				HUDCanvas.Instance.ShowHUDInfo(msg);
 				// A second, fixed message per code is built for the native error report, separate
 				// from the localized text shown to the user.
 				if(errorCode == errorPlayer){
@@ -401,7 +401,7 @@ public class PlayerUIController : MonoBehaviour {
 
 			currentVideoInfo = videoInfo;
 			selectedResolution = -1;
-			HUDCanvas.instance.HideHUDInfo();
+			HUDCanvas.Instance.HideHUDInfo();
 			
 			if(videoInfo.media == null){
 				Debug.Log("VideoInfo.media is null");
@@ -632,7 +632,7 @@ public class PlayerUIController : MonoBehaviour {
 
 			GvrViewer.Instance.Recenter();
 			
-			PlaylistManager.Instance.UpdatePlaylistManager(videoInfo,
+			PlaylistManager.Instance.UpdatePlaylistManager(EEntityType.Video, videoInfo.uid,
 				(success)=>{
 					// Backslashes are stripped, and a path with no scheme is treated as a local
 					// file.

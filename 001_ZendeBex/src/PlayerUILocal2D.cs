@@ -96,9 +96,9 @@ public class PlayerUILocal2D : PlayerUI
            
         head.OnHeadUpdated += OnHeadUpdate;
 
-        if(HUDCanvas.instance != null)
+        if(HUDCanvas.Instance != null)
         {
-            HUDCanvas.instance.loadingImage.SetActive(false);
+            HUDCanvas.Instance.loadingImage.SetActive(false);
         }
 
         // Unknown never matches a real orientation, so the next LateUpdate always reapplies the
@@ -137,10 +137,10 @@ public class PlayerUILocal2D : PlayerUI
 			}
 
 			if (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject == null) {
-				if (fovSettings.opened) {
+				if (fovSettings.bIsOpened) {
 					fovSettings.Close ();
 				}
-				if (stereoSettings.opened) {
+				if (stereoSettings.bIsOpened) {
 					stereoSettings.Close ();
 				}
 			}
@@ -186,8 +186,8 @@ public class PlayerUILocal2D : PlayerUI
         // timer are ignored there.
         if (currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.END
 			&& currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR
-			&& !fovSettings.opened
-			&& !stereoSettings.opened
+			&& !fovSettings.bIsOpened
+			&& !stereoSettings.bIsOpened
 			&& !customFOVPanel.gameObject.activeSelf) {
 
 			if (Input.GetMouseButtonUp (0) && buttonDown == 0) {
@@ -333,7 +333,7 @@ public class PlayerUILocal2D : PlayerUI
 			recenterButton.gameObject.SetActive (false);
 
 			fovSettings.Init (null, PlayerLocalUIController.instance.GetCurrentFOVSetting());
-			stereoSettings.Init (PlayerLocalUIController.instance.GetCurrentStereoSetting());
+			stereoSettings.Init (StereoTypeUtils.StringToStereoType(PlayerLocalUIController.instance.GetCurrentStereoSetting().ToString()));
 		}
         else {
 			currentTitle.text = string.Empty;

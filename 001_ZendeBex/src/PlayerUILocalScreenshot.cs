@@ -73,9 +73,9 @@ public class PlayerUILocalScreenshot : PlayerUI
         }
         head.OnHeadUpdated += OnHeadUpdate;
 
-        if (HUDCanvas.instance != null)
+        if (HUDCanvas.Instance != null)
         {
-            HUDCanvas.instance.loadingImage.SetActive(false);
+            HUDCanvas.Instance.loadingImage.SetActive(false);
         }
     }
 

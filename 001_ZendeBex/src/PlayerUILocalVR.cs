@@ -51,7 +51,7 @@ public class PlayerUILocalVR : PlayerUI
 	void Start()
 	{
 		childSelectables = GetComponentsInChildren<Selectable>();
-		imageLoading = HUDCanvas.instance.loadingImage;
+		imageLoading = HUDCanvas.Instance.loadingImage;
 
 		head = Camera.main.GetComponentInParent<GvrHead>();
 
@@ -133,7 +133,7 @@ public class PlayerUILocalVR : PlayerUI
 			imageLoading.SetActive(false);
 		}
 
-		HUDCanvas.instance.reticle.gameObject.SetActive(false);
+		HUDCanvas.Instance.reticle.gameObject.SetActive(false);
 	}
 
 	void Update()
@@ -267,7 +267,7 @@ public class PlayerUILocalVR : PlayerUI
 		{
 			imageLoading.SetActive(true && gameObject.activeInHierarchy);
 		}
-		HUDCanvas.instance.reticle.gameObject.SetActive(false);
+		HUDCanvas.Instance.reticle.gameObject.SetActive(false);
 	}
 
 	public override void OnPlayingBegin(object currentVideoInfo)
@@ -332,7 +332,7 @@ public class PlayerUILocalVR : PlayerUI
 		// before Start.
 		if(imageLoading == null)
 		{
-			imageLoading = HUDCanvas.instance.loadingImage;
+			imageLoading = HUDCanvas.Instance.loadingImage;
 		}
 
 		// The per-state setup runs only when the state changes. currentState is updated last, so
@@ -471,7 +471,7 @@ public class PlayerUILocalVR : PlayerUI
 		TweenCGAlpha.Tween(controllerCanvas.gameObject, 0.4f, 1, EnableControlChildren);
 		trigger = true;
 		seekBar.enabled = true;
-		HUDCanvas.instance.reticle.gameObject.SetActive(true);
+		HUDCanvas.Instance.reticle.gameObject.SetActive(true);
 	}
 
 	void HideControllerUI()
@@ -485,7 +485,7 @@ public class PlayerUILocalVR : PlayerUI
 		// still needs it.
 		if(actionCanvas.alpha == 0)
 		{
-			HUDCanvas.instance.reticle.gameObject.SetActive(false);
+			HUDCanvas.Instance.reticle.gameObject.SetActive(false);
 		}
 	}
 
@@ -507,7 +507,7 @@ public class PlayerUILocalVR : PlayerUI
 		}
 		if(gameObject.activeInHierarchy == true)
 		TweenCGAlpha.Tween(actionCanvas.gameObject, 0.4f, 1, EnableActionChildren);
-		HUDCanvas.instance.reticle.gameObject.SetActive(true);
+		HUDCanvas.Instance.reticle.gameObject.SetActive(true);
 	}
 
 	void HideActionUI()
@@ -520,7 +520,7 @@ public class PlayerUILocalVR : PlayerUI
 		TweenCGAlpha.Tween(actionCanvas.gameObject, 0.4f, 0);
 		if(controllerCanvas.alpha == 0)
 		{
-			HUDCanvas.instance.reticle.gameObject.SetActive(false);
+			HUDCanvas.Instance.reticle.gameObject.SetActive(false);
 		}
 	}
 

@@ -97,7 +97,7 @@ public class PlayerUIVR : PlayerUI
         reticle.globalOnGazeExit += OnGazeExit;
         reticle.globalOnGazeTrigger += OnGazeTrigger;
 
-        imageLoading = HUDCanvas.instance.loadingImage;
+        imageLoading = HUDCanvas.Instance.loadingImage;
 
         head = Camera.main.GetComponentInParent<GvrHead>();
 
@@ -118,7 +118,7 @@ public class PlayerUIVR : PlayerUI
     void OnRecommendVideoButtonGazeStart()
     {
         // With no recommendations the list stays hidden and is never tweened.
-        if (PlaylistManager.Instance.GetRecommendCount() == 0)
+        if (PlaylistManager.Instance.GetRecommendVideoCount() == 0)
         {
             return;
         }
@@ -138,7 +138,7 @@ public class PlayerUIVR : PlayerUI
 
     void OnRecommendVideoButtonGazeExit()
     {
-        if (PlaylistManager.Instance.GetRecommendCount() == 0)
+        if (PlaylistManager.Instance.GetRecommendVideoCount() == 0)
         {
             return;
         }
@@ -238,9 +238,9 @@ public class PlayerUIVR : PlayerUI
             imageLoading.SetActive(false);
         }
 
-        if (HUDCanvas.instance.reticle != null)
+        if (HUDCanvas.Instance.reticle != null)
         {
-            HUDCanvas.instance.reticle.gameObject.SetActive(false);
+            HUDCanvas.Instance.reticle.gameObject.SetActive(false);
         }
     }
 
@@ -406,7 +406,7 @@ public class PlayerUIVR : PlayerUI
 
         nextGroup.SetActive(false);
         nextProgress.gameObject.SetActive(false);
-        HUDCanvas.instance.reticle.gameObject.SetActive(false);
+        HUDCanvas.Instance.reticle.gameObject.SetActive(false);
     }
 
     public override void OnPlayingBegin(object currentVideoInfo)
@@ -434,7 +434,7 @@ public class PlayerUIVR : PlayerUI
 
             if (recommendVideoButton)
             {
-                if (PlaylistManager.Instance.GetRecommendCount() > 0)
+                if (PlaylistManager.Instance.GetRecommendVideoCount() > 0)
                 {
                     recommendVideoButton.gameObject.SetActive(true);
                 }
@@ -526,7 +526,7 @@ public class PlayerUIVR : PlayerUI
     {
         if (imageLoading == null)
         {
-            imageLoading = HUDCanvas.instance.loadingImage;
+            imageLoading = HUDCanvas.Instance.loadingImage;
         }
 
         // The UI changes only on a state transition; repeated OnUpdate calls with the same state
@@ -688,7 +688,7 @@ public class PlayerUIVR : PlayerUI
             OnBoardingManager.Instance.ProcessEvent("vractionfinish");
         }
         //显示准心
-        HUDCanvas.instance.reticle.gameObject.SetActive(true);
+        HUDCanvas.Instance.reticle.gameObject.SetActive(true);
     }
 
     void HideControllerUI()
@@ -702,7 +702,7 @@ public class PlayerUIVR : PlayerUI
         // The reticle is hidden only when both canvases are hidden.
         if (actionCanvas.alpha == 0)
         {
-            HUDCanvas.instance.reticle.gameObject.SetActive(false);
+            HUDCanvas.Instance.reticle.gameObject.SetActive(false);
         }
     }
 
@@ -732,7 +732,7 @@ public class PlayerUIVR : PlayerUI
             }
         }
 
-        HUDCanvas.instance.reticle.gameObject.SetActive(true);
+        HUDCanvas.Instance.reticle.gameObject.SetActive(true);
     }
 
     void HideActionUI()
@@ -748,7 +748,7 @@ public class PlayerUIVR : PlayerUI
 
         if (controllerCanvas.alpha == 0)
         {
-            HUDCanvas.instance.reticle.gameObject.SetActive(false);
+            HUDCanvas.Instance.reticle.gameObject.SetActive(false);
         }
     }
 

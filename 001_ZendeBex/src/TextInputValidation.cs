@@ -13,7 +13,7 @@ public class TextInputValidation : MonoBehaviour
     void Awake()
     {
         inputField = GetComponent<InputField>();
-        inputField.onValueChange.AddListener(OnValueChanged);
+        inputField.onValueChanged.AddListener(OnValueChanged);
     }
 
     void OnValueChanged(string v)

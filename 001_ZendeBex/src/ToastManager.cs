@@ -23,11 +23,11 @@ public static class ToastManager
         {
             if (RawInputModule.CurrentFrameScreenOrientation == ScreenOrientation.LandscapeLeft)
             {
-                return App.Hierarchy.AppExpressUIToastRootLandscape;
+                return AppHierarchy.Instance.AppExpressUIToastRootLandscape;
             }
             else if (RawInputModule.CurrentFrameScreenOrientation == ScreenOrientation.Portrait)
             {
-                return App.Hierarchy.AppExpressUIToastRootPortrait;
+                return AppHierarchy.Instance.AppExpressUIToastRootPortrait;
             }
             return null;
         }
@@ -92,7 +92,7 @@ public static class ToastManager
 
                 Image simpleToastBg_Img = simpleToast_Can.gameObject.BindImage("simple_toast_bg");
                 simpleToastBg_Img.type = Image.Type.Sliced;
-                simpleToastBg_Img.sprite = App.Hierarchy.ToastBg;
+                simpleToastBg_Img.sprite = AppHierarchy.Instance.ToastBg;
                 simpleToastBg_Img.ApplyColorStyle(ColorStyleRegister.BLACK4);
 
                 ExpressText simpleToastText_Txt = simpleToastBg_Img.gameObject.BindExpressText("simple_toast_text");

@@ -25,7 +25,7 @@ public class VideoDownloader : ContentDownloader {
     }
 
     public string VideoFileSaveName {
-        get { return TargetResolution + _VIDEO_TYPE; }
+        get { return TargetResolution + ContentDownloadConst.VIDEO_FILE_NAME; }
     }
 
     public string VideoSavePath {

@@ -144,7 +144,7 @@ namespace ContentPlayerPanelPart
                 ExperienceTimeLineControlMode mode = VeerYeast.Singleton<ExperienceSceneAdmin>.Instance.TimelineControlMode;
                 switch (mode)
                 {
-                    case ExperienceTimeLineControlMode.Disable:
+                    case ExperienceTimeLineControlMode.None:
                         {
                              ExpressAsDisable();
                         }

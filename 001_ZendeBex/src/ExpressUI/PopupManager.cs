@@ -126,7 +126,7 @@ namespace ExpressUI
                         // Only pop-ups that are fully shown get dimmed to half alpha. The other
                         // pop-ups still record the reason, but their alpha is left alone.
                         if (popup.bStableShow)
-                            popup.StartAlphaTween(0.5f, true);
+                            popup.StartAlphaTween(0.5f, true, null);
                     }
                 }
             }
@@ -145,7 +145,7 @@ namespace ExpressUI
                 {
                     popup.RemoveUninteractableResaon(reason);
                     if (popup.bStableShow)
-                        popup.StartAlphaTween(1f, true);
+                        popup.StartAlphaTween(1f, true, null);
                 }
             }
         }

@@ -18,12 +18,12 @@ public class AssetImmersivePhotoDownloader : BaseAssetDownloader
 	{
 		if (_Asset == null)
 		{
-			State = PreloadState.Failed;
+			State = DownloaderState.Failed;
 			callback(false, "url is null or empty ...");
 			return;
 		}
 		DownloadedImmersivePhoto = null;
-		State = PreloadState.Loading;
+		State = DownloaderState.Downloading;
 		string defaultTexturePath = null;
 		if (_Asset.PhotoInfoList != null && _Asset.PhotoInfoList.Count > 0)
 		{
@@ -34,7 +34,7 @@ public class AssetImmersivePhotoDownloader : BaseAssetDownloader
 		}
 		else
 		{
-			State = PreloadState.Failed;
+			State = DownloaderState.Failed;
 			callback(false, null);
 			return;
 		}
@@ -42,11 +42,11 @@ public class AssetImmersivePhotoDownloader : BaseAssetDownloader
 		{
 			if (texture2d == null)
 			{
-				State = PreloadState.Failed;
+				State = DownloaderState.Failed;
 				callback(false, null);
 				return;
 			}
-			State = PreloadState.Success;
+			State = DownloaderState.Success;
 			DownloadedImmersivePhoto = texture2d;
 			callback(true, null);
 		});
@@ -57,8 +57,8 @@ public class AssetImmersivePhotoDownloader : BaseAssetDownloader
 	/// </summary>
 	public override float GetDownloadProcess()
 	{
-		if (State == PreloadState.Failed ||
-			State == PreloadState.Success)
+		if (State == DownloaderState.Failed ||
+			State == DownloaderState.Success)
 		{
 			return 1;
 		}
@@ -67,7 +67,7 @@ public class AssetImmersivePhotoDownloader : BaseAssetDownloader
 
 	public override bool IsDone()
 	{
-		return State == PreloadState.Success;
+		return State == DownloaderState.Success;
 	}
 }
 }

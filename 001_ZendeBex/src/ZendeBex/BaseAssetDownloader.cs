@@ -10,7 +10,7 @@ namespace ZendeBex
     public abstract class BaseAssetDownloader
     {
         public int DownloadId;
-        public PreloadState State;
+        public DownloaderState State;
 
         public abstract void StartDownload(OnDownloadAssetFinished callback);
 

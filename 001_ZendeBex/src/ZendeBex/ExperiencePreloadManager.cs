@@ -18,7 +18,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 		_PreloadDic.Clear();
 	}
 
-	public void AddPreloadAsset(VeerAssetBase veerAsset, VeerAssetType inType)
+	public void AddPreloadAsset(VeerAssetBase veerAsset, AssetType inType)
 	{
 		if (veerAsset == null)
 		{
@@ -34,7 +34,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 		// Only immersive photos get a downloader here; any other type is silently not preloaded.
 		switch (inType)
 		{
-			case VeerAssetType.ImmersivePhoto:
+			case AssetType.Image360:
 				_PreloadDic.Add(veerAsset, new AssetImmersivePhotoDownloader(veerAsset as VeerAssetImmersivePhoto));
 				break;
 			default:
@@ -66,7 +66,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 		{
 
 			// reload
-			if (unit.State == PreloadState.None)
+			if (unit.State == DownloaderState.NotStart)
 			{
 				unit.DownloadId = thisId;
 				unit.StartDownload((success, error) =>
@@ -84,7 +84,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 			}
 
 			// success
-			else if (unit.State == PreloadState.Success)
+			else if (unit.State == DownloaderState.Success)
 			{
 				unit.DownloadId = thisId;
 				_PreloadSuccessCount++;
@@ -92,7 +92,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 			}
 
 			// failed
-			else if (unit.State == PreloadState.Failed)
+			else if (unit.State == DownloaderState.Failed)
 			{
 				unit.DownloadId = thisId;
 				_PreloadFailedCount++;
@@ -100,7 +100,7 @@ public class ExperiencePreloadManager : MonoSingleton<ExperiencePreloadManager>
 			}
 
 			// loading
-			else if (unit.State == PreloadState.Loading)
+			else if (unit.State == DownloaderState.Downloading)
 			{
 				unit.DownloadId = thisId;
 				BelnoRex.LogError("strange ... a preload unit is in loading state when StartLoadAllAsset ...");

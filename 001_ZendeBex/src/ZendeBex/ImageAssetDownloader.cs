@@ -29,10 +29,10 @@ public class ImageAssetDownloader : BaseAssetDownloader {
 
 	public override void StartDownload(OnDownloadAssetFinished callback)
 	{
-        State = PreloadState.Loading;
+        State = DownloaderState.Downloading;
 		if (string.IsNullOrEmpty(Url))
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "url is null or empty ...");
 			return;
 		}
@@ -42,12 +42,12 @@ public class ImageAssetDownloader : BaseAssetDownloader {
 			DownloadedTexture = null;
 			if (texture == null)
 			{
-                State = PreloadState.Failed;
+                State = DownloaderState.Failed;
 				callback(false, "preload failed ...");
 			}
 			else
 			{
-                State = PreloadState.Success;
+                State = DownloaderState.Success;
 				DownloadedTexture = texture;
 				callback(true, null);
 			}
@@ -61,7 +61,7 @@ public class ImageAssetDownloader : BaseAssetDownloader {
 
     public override bool IsDone()
     {
-        return State == PreloadState.Success;
+        return State == DownloaderState.Success;
     }
 }
 }

@@ -17,11 +17,11 @@ public class MP3AssetDownloader : BaseAssetDownloader {
 
 	public override void StartDownload(OnDownloadAssetFinished callback)
 	{
-        State = PreloadState.Loading;
+        State = DownloaderState.Downloading;
         DownloadedClip = null;
 		if (string.IsNullOrEmpty(Url))
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "url is null or empty ...");
 			return;
 		}
@@ -49,12 +49,12 @@ public class MP3AssetDownloader : BaseAssetDownloader {
 		DownloadedClip = _WWW.GetAudioClip (false, true,  AudioType.MPEG);
 		if (DownloadedClip != null)
 		{
-            State = PreloadState.Success;
+            State = DownloaderState.Success;
 			callback(true, null);
 		}
 		else
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "WWW streaming download MP3 failed : " + Url);
 		}
 	}
@@ -70,7 +70,7 @@ public class MP3AssetDownloader : BaseAssetDownloader {
 
     public override bool IsDone()
     {
-        return State == PreloadState.Success;
+        return State == DownloaderState.Success;
     }
 
 	/// <summary>

@@ -17,11 +17,11 @@ public class OggAssetDownloader : BaseAssetDownloader {
 
 	public override void StartDownload(OnDownloadAssetFinished callback)
 	{
-        State = PreloadState.Loading;
+        State = DownloaderState.Downloading;
         DownloadedClip = null;
 		if (string.IsNullOrEmpty(Url))
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "url is null or empty ...");
 			return;
 		}
@@ -41,12 +41,12 @@ public class OggAssetDownloader : BaseAssetDownloader {
 		DownloadedClip = _WWW.GetAudioClip (true, true, AudioType.OGGVORBIS);
 		if (DownloadedClip != null)
 		{
-            State = PreloadState.Success;
+            State = DownloaderState.Success;
 			callback(true, null);
 		}
 		else
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "WWW streaming download Ogg failed : " + Url);
 		}
 	}
@@ -62,7 +62,7 @@ public class OggAssetDownloader : BaseAssetDownloader {
 
     public override bool IsDone()
     {
-        return State == PreloadState.Success;
+        return State == DownloaderState.Success;
     }
 
 	/// <summary>

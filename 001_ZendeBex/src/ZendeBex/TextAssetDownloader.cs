@@ -15,11 +15,11 @@ public class TextAssetDownloader : BaseAssetDownloader {
 
 	public override void StartDownload(OnDownloadAssetFinished callback)
 	{
-        State = PreloadState.Loading;
+        State = DownloaderState.Downloading;
 
 		if (string.IsNullOrEmpty(Url))
 		{
-            State = PreloadState.Failed;
+            State = DownloaderState.Failed;
 			callback(false, "url is null or empty ...");
 			return;
 		}
@@ -38,11 +38,11 @@ public class TextAssetDownloader : BaseAssetDownloader {
 			}
 
       		if (isSuccessful) {
-                State = PreloadState.Success;
+                State = DownloaderState.Success;
 				callback(true, null);
 			}
 			else {
-                State = PreloadState.Failed;
+                State = DownloaderState.Failed;
                 callback(false, "preload failed ...");
 			}
 		});
@@ -57,7 +57,7 @@ public class TextAssetDownloader : BaseAssetDownloader {
 
     public override bool IsDone()
     {
-        return State == PreloadState.Success;
+        return State == DownloaderState.Success;
     }
 }
 }

@@ -24,7 +24,7 @@ public class Video360AssetDownloader : BaseAssetDownloader {
 
     public override bool IsDone()
     {
-        return State == PreloadState.Success;
+        return State == DownloaderState.Success;
     }
 }
 }
