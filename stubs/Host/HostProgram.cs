@@ -1,0 +1,160 @@
+// Stand-in for the Unity player and the native Android app that host the scripts (neither is rebuilt): loads the
+// scene, runs the player loop, and sends the native app's messages to the scene as typed commands.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using com.solbedex.veervr.unity;
+using UnityEngine;
+
+/// <summary>
+/// Start builds the host (settings, server, scene); Command runs one command and Frames runs
+/// frames, both on the caller's thread. Main does the same with a ~60 fps loop and commands read
+/// from stdin.
+/// </summary>
+public class HostProgram
+{
+    public const string Usage = "commands: PlayContent <file> | PlayLocalContent <file> | OnGetRecommendVideoList <file> | "
+        + "OnGetRecommendPhotoList <file> | OnShareFinished <file> | OnLoginFinished <text> | UnityTaskCallback <id,bool,json> | back | quit";
+
+    public HostSettings Settings { get; private set; }
+    public HostServer Server { get; private set; }
+    public GameObject SceneRoot { get; private set; }
+    public bool bQuit { get; private set; }
+
+    private bool _bBackPressed;
+
+    public static HostProgram Start(string settingsPath)
+    {
+        HostProgram host = new HostProgram();
+        host.Settings = HostSettings.Load(settingsPath);
+        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", host.Settings.DataPath);
+        Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", host.Settings.ResourcesPath);
+        Screen.width = (int)host.Settings.ScreenWidth;
+        Screen.height = (int)host.Settings.ScreenHeight;
+        Screen.orientation = Screen.width >= Screen.height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+
+        host.Server = new HostServer(host.Settings.ServerFolder, host.Settings.ServerPort);
+        host.Server.Start();
+        VEUnityHelper.Setup(host.Settings, host.Server.Url);
+
+        host.SceneRoot = HostScene.Build();
+        return host;
+    }
+
+    public void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            PlayerLoop.RunFrame();
+            // The back key is held for one frame.
+            if (_bBackPressed)
+            {
+                _bBackPressed = false;
+                Input.SetKeyUp(KeyCode.Escape);
+            }
+        }
+    }
+
+    /// <summary>The native app's UnitySendMessage: calls the method on the scripts of the named object.</summary>
+    public void UnitySendMessage(string objectName, string methodName, string message)
+    {
+        GameObject target = GameObject.Find(objectName);
+        if (target == null)
+        {
+            Console.WriteLine("host: no object " + objectName);
+            return;
+        }
+        target.SendMessage(methodName, message);
+    }
+
+    public void Command(string line)
+    {
+        string text = line.Trim();
+        int space = text.IndexOf(' ');
+        string name = space < 0 ? text : text.Substring(0, space);
+        string argument = space < 0 ? string.Empty : text.Substring(space + 1).Trim();
+        switch (name)
+        {
+            case "":
+                break;
+            case "PlayContent":
+            case "PlayLocalContent":
+            case "OnGetRecommendVideoList":
+            case "OnGetRecommendPhotoList":
+            case "OnShareFinished":
+                if (!File.Exists(argument))
+                {
+                    Console.WriteLine("host: no file " + argument);
+                    break;
+                }
+                UnitySendMessage(HostScene.RootName, name, File.ReadAllText(argument));
+                break;
+            case "OnLoginFinished":
+            case "UnityTaskCallback":
+                UnitySendMessage(HostScene.RootName, name, argument);
+                break;
+            case "back":
+                Input.SetKeyDown(KeyCode.Escape);
+                _bBackPressed = true;
+                break;
+            case "quit":
+                Stop();
+                break;
+            default:
+                Console.WriteLine("host: unknown command " + name);
+                Console.WriteLine(Usage);
+                break;
+        }
+    }
+
+    /// <summary>Quits the player (OnApplicationQuit) and stops the server.</summary>
+    public void Stop()
+    {
+        if (bQuit)
+        {
+            return;
+        }
+        bQuit = true;
+        PlayerLoop.Quit();
+        Server.Stop();
+    }
+
+    public static int Main(string[] args)
+    {
+        if (args.Length < 1)
+        {
+            Console.WriteLine("usage: Host <settings.json>");
+            return 2;
+        }
+        HostProgram host = Start(args[0]);
+        Console.WriteLine("host: server " + host.Server.Url);
+        Console.WriteLine(Usage);
+
+        Thread input = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string command = line;
+                PlayerLoop.Post(() => host.Command(command));
+            }
+            PlayerLoop.Post(() => host.Command("quit"));
+        });
+        input.IsBackground = true;
+        input.Start();
+
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!host.bQuit)
+        {
+            long frameStart = clock.ElapsedMilliseconds;
+            host.Frames(1);
+            int wait = 16 - (int)(clock.ElapsedMilliseconds - frameStart);
+            if (wait > 0)
+            {
+                Thread.Sleep(wait);
+            }
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,150 @@
+// Stand-in for the Unity player's scene load (the scene file is not in the repository): the scene's objects, built in code.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VeerRegister;
+
+public static class HostScene
+{
+    /// <summary>The scene's root, carrying App, AppHierarchy and PlatformMessage; the native app's messages go to it.</summary>
+    public const string RootName = "App";
+
+    /// <summary>
+    /// Builds the objects the scene holds and the scripts reach on start-up and playback, with
+    /// blank placeholders for missing art. Every root stays inactive until the references are
+    /// filled; then the root with App is activated first and the others after it (Awake, OnEnable),
+    /// and the next frame runs their Start.
+    /// </summary>
+    public static GameObject Build()
+    {
+        List<GameObject> roots = new List<GameObject>();
+        Func<string, Transform, Type[], GameObject> make = delegate (string name, Transform parent, Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            if (parent == null)
+            {
+                go.SetActive(false);
+                roots.Add(go);
+            }
+            else
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type t in components)
+            {
+                go.AddComponent(t);
+            }
+            return go;
+        };
+        Type[] none = new Type[0];
+        Type[] rect = new Type[] { typeof(RectTransform) };
+
+        GameObject root = make(RootName, null, none);
+
+        GameObject eventSystem = make("EventSystem", null, new Type[] { typeof(EventSystem) });
+
+        // Google VR rig: the viewer, the head carrying the main camera and its two eyes; the screenshot camera.
+        make("GvrViewerMain", null, new Type[] { typeof(GvrViewer) });
+        GameObject head = make("Head", null, new Type[] { typeof(GvrHead) });
+        GameObject mainCamera = make("Main Camera", head.transform, new Type[] { typeof(Camera), typeof(StereoController) });
+        mainCamera.tag = "MainCamera";
+        make("Main Camera Left", mainCamera.transform, new Type[] { typeof(GvrEye) });
+        make("Main Camera Right", mainCamera.transform, new Type[] { typeof(GvrEye) });
+        GameObject screenshotCamera = make("ScreenshotCamera", null, new Type[] { typeof(Camera) });
+
+        // World: the two eye spheres the content is drawn on, experience objects, audio sources and world canvas.
+        GameObject world = make("WorldObjectRoot", null, none);
+        GameObject contentRoot = make("ContentObjectRoot", world.transform, none);
+        GameObject leftSphere = make("LeftSphere", contentRoot.transform, new Type[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(SphereMirror) });
+        leftSphere.layer = LayerMask.NameToLayer("Left");
+        leftSphere.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        GameObject rightSphere = make("RightSphere", contentRoot.transform, new Type[] { typeof(MeshFilter), typeof(MeshRenderer), typeof(SphereMirror) });
+        rightSphere.layer = LayerMask.NameToLayer("Right");
+        rightSphere.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        GameObject experienceObjectRoot = make("ExperienceObjectRoot", world.transform, none);
+        GameObject experienceAudio = make("ExperienceAudioSourceContainer", world.transform, none);
+        GameObject experienceCanvas = make("ExperienceWorldCanvasRoot", world.transform, new Type[] { typeof(RectTransform), typeof(Canvas) });
+        GameObject cardAnnotationRoot = make("CardAnnotationRoot", experienceCanvas.transform, rect);
+        GameObject layout0Annotation = make("CardLayout0Annotation", cardAnnotationRoot.transform, new Type[] { typeof(RectTransform), typeof(ExperienceCardLayout0) });
+        GameObject layout1Annotation = make("CardLayout1Annotation", cardAnnotationRoot.transform, new Type[] { typeof(RectTransform), typeof(ExperienceCardLayout1) });
+
+        // Video players: both back ends draw on the spheres.
+        GameObject legacyCtrl = make("LegacyMediaPlayerCtrl", null, new Type[] { typeof(LegacyMediaPlayerCtrl) });
+        GameObject ffmpegCtrl = make("FFMPEGMediaPlayerCtrl", null, new Type[] { typeof(FFMPEGMediaPlayerCtrl) });
+
+        // Screen UI: one object per player panel class AppExpressModule looks up (UIRegister), the VR-mode
+        // overlay, modal cards, toast roots and the root for other UI.
+        GameObject canvas = make("Canvas", null, new Type[] { typeof(RectTransform), typeof(Canvas) });
+        List<Type> panelTypes = new List<Type>();
+        foreach (Dictionary<EViewType, Type> views in UIRegister.UIRootDic.Values)
+        {
+            foreach (Type panelType in views.Values)
+            {
+                if (panelType != null && !panelTypes.Contains(panelType))
+                {
+                    panelTypes.Add(panelType);
+                    make(panelType.Name, canvas.transform, new Type[] { typeof(RectTransform), panelType });
+                }
+            }
+        }
+        GameObject vrMode2DPanel = make("VRMode2DPanel", canvas.transform, new Type[] { typeof(RectTransform), typeof(VRMode2DPanel) });
+        GameObject cardModalRoot = make("CardModalRoot", canvas.transform, new Type[] { typeof(RectTransform), typeof(Button) });
+        GameObject layout0Modal = make("CardLayout0Modal", cardModalRoot.transform, new Type[] { typeof(RectTransform), typeof(ExperienceCardLayout0) });
+        GameObject layout1Modal = make("CardLayout1Modal", cardModalRoot.transform, new Type[] { typeof(RectTransform), typeof(ExperienceCardLayout1) });
+        GameObject toastRootLandscape = make("AppExpressUIToastRootLandscape", canvas.transform, rect);
+        GameObject toastRootPortrait = make("AppExpressUIToastRootPortrait", canvas.transform, rect);
+        GameObject otherUIRoot = make("OtherUIRoot", canvas.transform, rect);
+
+        // Cards are shown when an experience opens one.
+        foreach (GameObject card in new GameObject[] { cardModalRoot, cardAnnotationRoot, layout0Modal, layout1Modal, layout0Annotation, layout1Annotation })
+        {
+            card.SetActive(false);
+        }
+
+        Texture2D placeholder = new Texture2D(2, 2);
+        placeholder.name = "PlaceholderTexture";
+        Texture2D userPlaceholder = new Texture2D(2, 2);
+        userPlaceholder.name = "UserPlaceholderTexture";
+
+        AppHierarchy hierarchy = root.AddComponent<AppHierarchy>();
+        hierarchy.EventSystem = eventSystem.GetComponent<EventSystem>();
+        hierarchy.WorldObjectRoot = world.transform;
+        hierarchy.ContentObjectRoot = contentRoot.transform;
+        hierarchy.LeftSphere = leftSphere;
+        hierarchy.RightSphere = rightSphere;
+        hierarchy.FFMPEGCtrl = ffmpegCtrl.GetComponent<FFMPEGMediaPlayerCtrl>();
+        hierarchy.LegacyCtrl = legacyCtrl.GetComponent<LegacyMediaPlayerCtrl>();
+        hierarchy.ScreenshotCamera = screenshotCamera.GetComponent<Camera>();
+        hierarchy.PlaceholderTexture = placeholder;
+        hierarchy.UserPlaceholderTexture = userPlaceholder;
+        hierarchy.FastUIMaterial = new Material(Shader.Find("UI/Default"));
+        hierarchy.VRMode2DPanelInst = vrMode2DPanel.GetComponent<VRMode2DPanel>();
+        hierarchy.VideoVRPanel = canvas.GetComponentInChildren<VideoVRPanel>(true);
+        hierarchy.OtherUIRoot = otherUIRoot.transform;
+        hierarchy.ExperienceObjectRoot = experienceObjectRoot.transform;
+        hierarchy.ExperienceWorldCanvasRoot = experienceCanvas.GetComponent<RectTransform>();
+        hierarchy.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
+        hierarchy.ExperiencePortraitPanel = canvas.GetComponentInChildren<ExperiencePortraitPanel>(true);
+        hierarchy.ExperienceLandscapePanel = canvas.GetComponentInChildren<ExperienceLandscapePanel>(true);
+        hierarchy.AppExpressUIToastRootLandscape = toastRootLandscape.transform;
+        hierarchy.AppExpressUIToastRootPortrait = toastRootPortrait.transform;
+        hierarchy.ToastBg = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+        hierarchy.CardModalRoot = cardModalRoot;
+        hierarchy.CardAnnotationRoot = cardAnnotationRoot;
+        hierarchy.CardLayout0Modal = layout0Modal.GetComponent<ExperienceCardLayout0>();
+        hierarchy.CardLayout1Modal = layout1Modal.GetComponent<ExperienceCardLayout1>();
+        hierarchy.CardLayout0Annotation = layout0Annotation.GetComponent<ExperienceCardLayout0>();
+        hierarchy.CardLayout1Annotation = layout1Annotation.GetComponent<ExperienceCardLayout1>();
+        hierarchy.ExperienceAudioSourceContainer = experienceAudio.transform;
+        root.AddComponent<App>();
+        root.AddComponent<PlatformMessage>();
+
+        foreach (GameObject go in roots)
+        {
+            go.SetActive(true);
+        }
+        return root;
+    }
+}
