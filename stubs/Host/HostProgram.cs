@@ -131,6 +131,10 @@ public class HostProgram
         Console.WriteLine("host: server " + host.Server.Url);
         Console.WriteLine(Usage);
 
+        // Like the native app, send nothing before the player is up: Start runs in the first frame,
+        // OnPlayerInit comes at the end of the third.
+        host.Frames(3);
+
         Thread input = new Thread(() =>
         {
             string line;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's scene load (the scene file is not in the repository): the scene's objects, built in code.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -74,9 +75,36 @@ public static class HostScene
         GameObject legacyCtrl = make("LegacyMediaPlayerCtrl", null, new Type[] { typeof(LegacyMediaPlayerCtrl) });
         GameObject ffmpegCtrl = make("FFMPEGMediaPlayerCtrl", null, new Type[] { typeof(FFMPEGMediaPlayerCtrl) });
 
+        // Head-up layer: the loading image the panels show and hide.
+        GameObject hud = make("HUDCanvas", null, new Type[] { typeof(RectTransform), typeof(Canvas), typeof(HUDCanvas) });
+        hud.GetComponent<HUDCanvas>().loadingImage = make("LoadingImage", hud.transform, rect);
+
         // Screen UI: one object per player panel class AppExpressModule looks up (UIRegister), the VR-mode
         // overlay, modal cards, toast roots and the root for other UI.
         GameObject canvas = make("Canvas", null, new Type[] { typeof(RectTransform), typeof(Canvas) });
+        // A panel's parts are the children its [ObjectBinder] fields name (bound on Init), with the field's component.
+        Action<Component> addParts = null;
+        addParts = delegate (Component owner)
+        {
+            for (Type t = owner.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    ObjectBinderAttribute binder = (ObjectBinderAttribute)Attribute.GetCustomAttribute(field, typeof(ObjectBinderAttribute));
+                    if (binder == null || ObjectBinderUtils.FindDescendant(owner.transform, binder.ObjectName) != null)
+                    {
+                        continue;
+                    }
+                    Type partType = field.FieldType;
+                    bool bComponent = typeof(Component).IsAssignableFrom(partType) && partType != typeof(Transform) && !partType.IsAbstract;
+                    GameObject part = make(binder.ObjectName, owner.transform, bComponent ? new Type[] { typeof(RectTransform), partType } : rect);
+                    if (bComponent && field.IsDefined(typeof(ObjectBinderRootAttribute), false))
+                    {
+                        addParts(part.GetComponent(partType));
+                    }
+                }
+            }
+        };
         List<Type> panelTypes = new List<Type>();
         foreach (Dictionary<EViewType, Type> views in UIRegister.UIRootDic.Values)
         {
@@ -85,7 +113,8 @@ public static class HostScene
                 if (panelType != null && !panelTypes.Contains(panelType))
                 {
                     panelTypes.Add(panelType);
-                    make(panelType.Name, canvas.transform, new Type[] { typeof(RectTransform), panelType });
+                    GameObject panel = make(panelType.Name, canvas.transform, new Type[] { typeof(RectTransform), panelType });
+                    addParts(panel.GetComponent(panelType));
                 }
             }
         }
@@ -96,6 +125,29 @@ public static class HostScene
         GameObject toastRootLandscape = make("AppExpressUIToastRootLandscape", canvas.transform, rect);
         GameObject toastRootPortrait = make("AppExpressUIToastRootPortrait", canvas.transform, rect);
         GameObject otherUIRoot = make("OtherUIRoot", canvas.transform, rect);
+
+        // Parts' own references read on the way in: the resolution selectors' text and fading group (the video
+        // panels write and open them; closed at first), the follow buttons' login popup (hidden with its panel).
+        foreach (PlayerResolutionSelection2D selection in canvas.GetComponentsInChildren<PlayerResolutionSelection2D>(true))
+        {
+            selection.gameObject.AddComponent<CanvasGroup>();
+            selection.CurrentResolutionText = make("CurrentResolutionText", selection.transform, new Type[] { typeof(RectTransform), typeof(Text) }).GetComponent<Text>();
+            selection.gameObject.SetActive(false);
+        }
+        foreach (FollowButton follow in canvas.GetComponentsInChildren<FollowButton>(true))
+        {
+            follow.LoginRoot = make("LoginRoot", follow.transform, rect);
+        }
+        // The experience panels' scene list buttons (hooked in Awake); the screenshot popup, closed at first.
+        foreach (SceneSelectionScrollView scenes in canvas.GetComponentsInChildren<SceneSelectionScrollView>(true))
+        {
+            scenes.showScenes = make("showScenes", scenes.transform, new Type[] { typeof(RectTransform), typeof(Button) }).GetComponent<Button>();
+            scenes.hideScenes = make("hideScenes", scenes.transform, new Type[] { typeof(RectTransform), typeof(Button) }).GetComponent<Button>();
+        }
+        foreach (PlayerScreenShotSharePanel screenshotPopup in canvas.GetComponentsInChildren<PlayerScreenShotSharePanel>(true))
+        {
+            screenshotPopup.gameObject.SetActive(false);
+        }
 
         // Cards are shown when an experience opens one.
         foreach (GameObject card in new GameObject[] { cardModalRoot, cardAnnotationRoot, layout0Modal, layout1Modal, layout0Annotation, layout1Annotation })

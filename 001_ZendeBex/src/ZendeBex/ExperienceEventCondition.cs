@@ -10,7 +10,7 @@ namespace ZendeBex
     public class ExperienceEventCondition : ExperienceEvent
     {
         [JsonTarget("condition")]
-        public string Condition;
+        public string Condition = "";
 
         public bool bExecuteOnBegin;
         public bool bExecuteOnMid;

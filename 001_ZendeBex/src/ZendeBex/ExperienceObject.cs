@@ -52,13 +52,13 @@ namespace ZendeBex
 
         public void DeserilizeMyComponent(JSONObject inComponentsJson)
         {
+            ComponentList = new List<ExperienceComponent>();
             if (inComponentsJson == null)
             {
                 BelnoRex.LogError("Experience", "scene deserilize components' json is null or not array ...");
                 return;
             }
             // Components that fail to parse are dropped. Order follows the JSON array.
-            ComponentList = new List<ExperienceComponent>();
             var compCount = inComponentsJson.Count;
             for (int i = 0; i < compCount; i++)
             {

@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using UnityEngine;
+using VeerYeast;
+using Xunit;
+
+public class PlayerTests : IDisposable
+{
+    private readonly MediaPlayerCtrl _Native;
+
+    // The scene objects the player reaches (the scene file is not in the repository), then the
+    // player module loaded as App loads it.
+    public PlayerTests()
+    {
+        PlayerLoop.Reset();
+        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zendebex-player-" + Guid.NewGuid().ToString("N")));
+        AppHierarchy hierarchy = new GameObject("App").AddComponent<AppHierarchy>();
+        hierarchy.ContentObjectRoot = new GameObject("ContentObjectRoot").transform;
+        hierarchy.ExperienceWorldCanvasRoot = new GameObject("ExperienceWorldCanvasRoot").AddComponent<RectTransform>();
+        hierarchy.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
+        hierarchy.LeftSphere = Sphere("LeftSphere");
+        hierarchy.RightSphere = Sphere("RightSphere");
+        hierarchy.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
+        hierarchy.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
+        Singleton<DataModule>.Instance.LoadModule();
+        Singleton<ContentPlayerModule>.Instance.LoadModule();
+        _Native = hierarchy.LegacyCtrl.GetComponent<MediaPlayerCtrl>();
+    }
+
+    public void Dispose()
+    {
+        Singleton<PlayerManager>.Instance.SetStatePlayNothing();
+    }
+
+    private static GameObject Sphere(string name)
+    {
+        GameObject sphere = new GameObject(name);
+        sphere.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sphere"));
+        sphere.AddComponent<SphereMirror>();
+        return sphere;
+    }
+
+    // uid 0: no recommendation list is asked for (that request runs on the App object).
+    private static string VideoJson(string media)
+    {
+        return "{\"safe_id\":\"v1\",\"entity_type\":\"Video\",\"entity\":{\"uid\":0,\"safe_id\":\"v1\","
+            + "\"horizontal_degree\":360,\"vertical_degree\":180,\"stereo_type\":\"\",\"media\":[" + media + "]}}";
+    }
+
+    private static string Media(int resolution, string url)
+    {
+        return "{\"resolution\":" + resolution + ",\"name\":\"" + resolution + "P\",\"url\":\"" + url + "\"}";
+    }
+
+    [Fact]
+    public void AVideoPlaysToItsEndAndTheEndIsPosted()
+    {
+        int ends = 0;
+        MessageHubModule.Register(this, "ContentPlayerModule_OnVideoEnd", () => ends++);
+        PlayerManager manager = Singleton<PlayerManager>.Instance;
+
+        manager.PlayContent(VideoJson(Media(1080, "http://host/v_1080.mp4")));
+        PlayerLoop.RunFrames(3);
+        // App.Update ticks the module like this every frame.
+        Singleton<ContentPlayerModule>.Instance.UpdateModule();
+
+        Assert.Equal(PlayerManager.EPlayerManagerState.PlayVideo, manager.CurrentPlayerManagerState);
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, _Native.GetCurrentState());
+        Assert.Equal(MediaPlayerState.Playing, manager.VideoCtrl.MediaPlayerState);
+        Assert.Equal(0, ends);
+
+        // The stand-in's video lasts 60 s.
+        PlayerLoop.RunFrames(61, 1f);
+        Singleton<ContentPlayerModule>.Instance.UpdateModule();
+
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.END, _Native.GetCurrentState());
+        Assert.Equal(MediaPlayerState.End, manager.VideoCtrl.MediaPlayerState);
+        Assert.Equal(1, ends);
+    }
+
+    // The quality asked for is max(platform default, 1080); with no native host the default reads 0.
+    [Theory]
+    [InlineData("720:http://h/720,2160:http://h/4k,1080:http://h/1080", "http://h/1080", 1)]
+    [InlineData("720:http://h/720,2160:file:///sdcard/v.mp4", "file:///sdcard/v.mp4", 1)]
+    [InlineData("720:/sdcard/v.mp4", "file:///sdcard/v.mp4", 0)]
+    public void TheStartingQualityIsALocalCopyOrTheHighestAtOrUnderTheTarget(string media, string expectedUrl, int expectedIndex)
+    {
+        string json = string.Empty;
+        foreach (string item in media.Split(','))
+        {
+            int colon = item.IndexOf(':');
+            json += (json.Length > 0 ? "," : "") + Media(int.Parse(item.Substring(0, colon)), item.Substring(colon + 1));
+        }
+
+        Singleton<PlayerManager>.Instance.PlayContent(VideoJson(json));
+
+        Assert.Equal(expectedUrl, _Native.m_strFileName);
+        // The index is into the media sorted by resolution, as the quality menu lists them.
+        Assert.Equal(expectedIndex, Singleton<PlayerManager>.Instance.VideoCtrl.CurrentResolutionIndex);
+    }
+
+    [Fact]
+    public void AVideoWithNoQualityAtOrUnderTheTargetEndsInALoadError()
+    {
+        PlayerManager manager = Singleton<PlayerManager>.Instance;
+
+        manager.PlayContent(VideoJson(Media(2160, "http://h/4k")));
+        PlayerLoop.RunFrames(3);
+        Singleton<ContentPlayerModule>.Instance.UpdateModule();
+
+        Assert.Equal(MediaPlayerState.Error, manager.VideoCtrl.MediaPlayerState);
+        Assert.Equal((int)E_MEDIAPLAYER_ERROR_CODE.ERROR_EXOPLAYER_LOADERROR, manager.VideoCtrl.GetErrorCode());
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY, _Native.GetCurrentState());
+    }
+}

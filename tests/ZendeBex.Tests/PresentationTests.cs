@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VeerYeast;
+using Xunit;
+
+public class PresentationTests
+{
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    // Runs action and returns what it logged (BelnoRex -> Debug -> Console).
+    private static string CaptureLog(Action action)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter oldOut = Console.Out, oldErr = Console.Error;
+        Console.SetOut(log);
+        Console.SetError(log);
+        try { action(); }
+        finally { Console.SetOut(oldOut); Console.SetError(oldErr); }
+        return log.ToString();
+    }
+
+    private static LocalVideoScreenshotPanel BuildScreenshotPanel(bool bWithFlasher)
+    {
+        GameObject root = new GameObject("LocalVideoScreenshotPanel");
+        LocalVideoScreenshotPanel panel = root.AddComponent<LocalVideoScreenshotPanel>();
+        Child(root, "bind_MainRoot").AddComponent<CanvasGroup>();
+        GameObject result = Child(root, "bind_screenshot_result_panel");
+        result.SetActive(false);
+        Child(result, "bind_screenshot_image").AddComponent<RawImage>();
+        if (bWithFlasher)
+        {
+            Child(root, "bind_screenshot_flasher").AddComponent<Flasher>();
+        }
+        return panel;
+    }
+
+    [Fact]
+    public void PanelInitBindsItsFieldsFromChildrenAndReportsAMissingOne()
+    {
+        PlayerLoop.Reset();
+        LocalVideoScreenshotPanel panel = BuildScreenshotPanel(true);
+
+        string log = CaptureLog(panel.Init);
+
+        Assert.Equal("bind_screenshot_result_panel", panel.ScreenshotResultPanel.name);
+        // Found under an inactive child.
+        Assert.Equal("bind_screenshot_image", panel.ScreenshotImage.name);
+        Assert.NotNull(panel.ScreenshotFlasher);
+        // The base class field is bound too, and InternalInit closes that main UI.
+        Assert.Equal(0f, panel.MainRoot.alpha);
+        Assert.False(panel.MainRoot.blocksRaycasts);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.DoesNotContain("ObjectBinder", log);
+
+        LocalVideoScreenshotPanel broken = BuildScreenshotPanel(false);
+        log = CaptureLog(broken.Init);
+        Assert.Contains("bind_screenshot_flasher", log);
+        Assert.Null(broken.ScreenshotFlasher);
+        Assert.NotNull(broken.ScreenshotImage);
+    }
+
+    [Fact]
+    public void BinderKeepsInspectorValuesAndBindsNestedComponentsUnderThemselves()
+    {
+        PlayerLoop.Reset();
+        LocalVideoScreenshotPanel panel = BuildScreenshotPanel(true);
+        // Same name as a child of the like button, but outside it.
+        Child(panel.gameObject, "bind_unliked_image").AddComponent<Image>();
+        GameObject likeGo = Child(panel.gameObject, "bind_LikeButton");
+        LikeContentButton like = likeGo.AddComponent<LikeContentButton>();
+        Image unliked = Child(likeGo, "bind_unliked_image").AddComponent<Image>();
+        Child(likeGo, "bind_liked_image").AddComponent<Image>();
+        Child(likeGo, "bind_login_for_like_popup");
+        Image preset = Child(panel.gameObject, "Preset").AddComponent<Image>();
+        like.LikedImage = preset;
+
+        panel.Init();
+
+        Assert.Same(like, panel.LikeButton);
+        Assert.Same(unliked, like.UnlikedImage);
+        // bind_liked_image is bound with bHardcode false: the value set in the Inspector stays.
+        Assert.Same(preset, like.LikedImage);
+    }
+
+    private static ExpressButton BuildButton(Vector3 localPosition)
+    {
+        GameObject parent = new GameObject("Bar");
+        GameObject go = Child(parent, "Btn");
+        go.transform.localPosition = localPosition;
+        return go.AddComponent<ExpressButton>();
+    }
+
+    [Fact]
+    public void StylesApplyByIdAndTheButtonFollowsTheStyle()
+    {
+        PlayerLoop.Reset();
+        ExpressButton button = BuildButton(Vector3.zero);
+        Image icon = Child(button.gameObject, "Icon").AddComponent<Image>();
+
+        ButtonStyle.ApplyButtonStyle(button, "keybutton");
+        ColorStyle.ApplyColorStyle(icon, "red");
+
+        Assert.Equal(Color.white, button.colors.normalColor);
+        Assert.Equal(ColorStyleRegister.BLUE.Color, button.colors.highlightedColor);
+        Assert.Equal(ColorStyleRegister.RED.Color, icon.color);
+
+        button.OnPointerEnter(new PointerEventData(null));
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(new Vector3(1.1f, 1.1f, 1.1f), button.transform.localScale);
+    }
+
+    [Fact]
+    public void ButtonStyleRules()
+    {
+        PlayerLoop.Reset();
+
+        // Multi-graphic preset: the extra graphics take the multi colours, the button the first four.
+        ExpressButton gradient = BuildButton(Vector3.zero);
+        ButtonStyle.ApplyButtonStyle(gradient, "gradientbutton");
+        Assert.Equal(ColorStyleRegister.GRADIENTDEFAULT.Color, gradient.colors.normalColor);
+        Assert.Equal(Color.white, gradient.GraphicsColorBlock.normalColor);
+        Assert.Equal(ColorStyleRegister.ALPHA40.Color, gradient.GraphicsColorBlock.disabledColor);
+
+        // Position targets are offsets from where the button stands.
+        ExpressButton like = BuildButton(new Vector3(3f, 0f, 5f));
+        ButtonStyle.ApplyButtonStyle(like, "likebutton");
+        Assert.True(like.EnablePositionTransition);
+        Assert.Equal(new Vector3(3f, 0f, -5f), like.HoverLocalPosition);
+        Assert.Equal(new Vector3(3f, 0f, 0f), like.PressLocalPosition);
+
+        // An unknown id is reported and leaves the button as it was.
+        ExpressButton plain = BuildButton(Vector3.zero);
+        ColorBlock before = plain.colors;
+        string log = CaptureLog(() => ButtonStyle.ApplyButtonStyle(plain, "nosuchstyle"));
+        Assert.Contains("nosuchstyle from Bar/Btn", log);
+        Assert.Equal(before, plain.colors);
+        Assert.False(plain.EnableScaleTransition);
+    }
+
+    [Fact]
+    public void ExpressModuleLoadsThePanelOfTheContentAndViewType()
+    {
+        PlayerLoop.Reset();
+        Singleton<DataModule>.Instance.LoadModule();
+        AppExpressModule module = MonoSingleton<AppExpressModule>.Instance;
+        AppHierarchy.Instance.VRMode2DPanelInst = new GameObject("VRMode2DPanel").AddComponent<VRMode2DPanel>();
+        GameObject head = new GameObject("Head");
+        head.AddComponent<GvrHead>();
+        GameObject cam = Child(head, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        AppHierarchy.Instance.ContentObjectRoot = new GameObject("ContentObjectRoot").transform;
+        foreach (string side in new[] { "Left", "Right" })
+        {
+            GameObject sphere = new GameObject(side + "Sphere");
+            sphere.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Sphere"));
+            sphere.AddComponent<SphereMirror>();
+            if (side == "Left") AppHierarchy.Instance.LeftSphere = sphere; else AppHierarchy.Instance.RightSphere = sphere;
+        }
+        ImageVRPanel imageVR = new GameObject("ImageVRPanel").AddComponent<ImageVRPanel>();
+        VideoVRPanel videoVR = new GameObject("VideoVRPanel").AddComponent<VideoVRPanel>();
+
+        module.LoadModule();
+        Assert.True(imageVR.bInited);
+        Assert.False(imageVR.gameObject.activeSelf);
+
+        Singleton<PlayerManager>.Instance.PlayContent(new ContentInfo { EntityType = "Photo" });
+        // From the unset mode the first switch goes to normal view; this scene has no 2D image panel.
+        module.SwitchViewMode();
+        Assert.Null(module.CurrentPanel);
+
+        module.SwitchViewMode();
+        Assert.Equal(EViewType.VR, module.CurrentViewType);
+        Assert.Same(imageVR, module.CurrentPanel);
+        Assert.True(imageVR.gameObject.activeSelf);
+        Assert.False(videoVR.gameObject.activeSelf);
+        Assert.True(AppHierarchy.Instance.VRMode2DPanelInst.gameObject.activeSelf);
+
+        module.SwitchViewMode();
+        Assert.Null(module.CurrentPanel);
+        Assert.False(imageVR.gameObject.activeSelf);
+    }
+}
