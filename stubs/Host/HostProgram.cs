@@ -32,7 +32,10 @@ public class HostProgram
         Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", host.Settings.ResourcesPath);
         Screen.width = (int)host.Settings.ScreenWidth;
         Screen.height = (int)host.Settings.ScreenHeight;
-        Screen.orientation = Screen.width >= Screen.height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+        // The device is held the way the screen size says.
+        bool bLandscape = Screen.width >= Screen.height;
+        Screen.orientation = bLandscape ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+        Input.deviceOrientation = bLandscape ? DeviceOrientation.LandscapeLeft : DeviceOrientation.Portrait;
 
         host.Server = new HostServer(host.Settings.ServerFolder, host.Settings.ServerPort);
         host.Server.Start();

@@ -14,9 +14,11 @@ public static class HostScene
 
     /// <summary>
     /// Builds the objects the scene holds and the scripts reach on start-up and playback, with
-    /// blank placeholders for missing art. Every root stays inactive until the references are
-    /// filled; then the root with App is activated first and the others after it (Awake, OnEnable),
-    /// and the next frame runs their Start.
+    /// blank placeholders for missing art: the root with App, AppHierarchy and PlatformMessage and
+    /// what AppHierarchy references, the Google VR rig, the video players, the HUD, and one object
+    /// per player panel with the parts its [ObjectBinder] fields name. Every root stays inactive
+    /// until the references are filled; then the root with App is activated first and the others
+    /// after it (Awake, OnEnable), and the next frame runs their Start.
     /// </summary>
     public static GameObject Build()
     {
@@ -82,6 +84,7 @@ public static class HostScene
         // Screen UI: one object per player panel class AppExpressModule looks up (UIRegister), the VR-mode
         // overlay, modal cards, toast roots and the root for other UI.
         GameObject canvas = make("Canvas", null, new Type[] { typeof(RectTransform), typeof(Canvas) });
+
         // A panel's parts are the children its [ObjectBinder] fields name (bound on Init), with the field's component.
         Action<Component> addParts = null;
         addParts = delegate (Component owner)

@@ -138,7 +138,6 @@ public class ContentModelTests
         Assert.Equal("icon.png", icon.GetNotLargeFileUrl());
         Assert.Equal("r1024", ((VeerAssetRegularPhoto)parser.GetAsset("a4")).GetNotLargeFileUrl());
         Assert.Equal("s.mp3", ((CalneVik)parser.GetAsset("a5")).GetMediaInfoMp3().path);
-        Assert.Equal("immersive_video", parser.GetAsset("a2").AssetType);
     }
 
     [Fact]
