@@ -8,7 +8,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         private readonly string _ClassName;
-        private readonly Type _Type;
+        private Type _Type;
         private readonly object _Instance;
 
         public AndroidJavaObject(string className, params object[] args)
@@ -40,44 +40,47 @@ namespace UnityEngine
 
         internal object Instance { get { return _Instance; } }
 
+        // Looked up again while missing: the class's assembly may load after this object was made.
+        private Type ClassType { get { return _Type ?? (_Type = AndroidBridge.FindType(_ClassName)); } }
+
         public void Call(string methodName, params object[] args)
         {
-            AndroidBridge.Call<object>(_ClassName, _Type, _Instance, methodName, args);
+            AndroidBridge.Call<object>(_ClassName, ClassType, _Instance, methodName, args);
         }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
-            return AndroidBridge.Call<ReturnType>(_ClassName, _Type, _Instance, methodName, args);
+            return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, _Instance, methodName, args);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            AndroidBridge.Call<object>(_ClassName, _Type, null, methodName, args);
+            AndroidBridge.Call<object>(_ClassName, ClassType, null, methodName, args);
         }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
-            return AndroidBridge.Call<ReturnType>(_ClassName, _Type, null, methodName, args);
+            return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, null, methodName, args);
         }
 
         public FieldType Get<FieldType>(string fieldName)
         {
-            return AndroidBridge.Get<FieldType>(_ClassName, _Type, _Instance, fieldName);
+            return AndroidBridge.Get<FieldType>(_ClassName, ClassType, _Instance, fieldName);
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            return AndroidBridge.Get<FieldType>(_ClassName, _Type, null, fieldName);
+            return AndroidBridge.Get<FieldType>(_ClassName, ClassType, null, fieldName);
         }
 
         public void Set<FieldType>(string fieldName, FieldType val)
         {
-            AndroidBridge.Set(_ClassName, _Type, _Instance, fieldName, val);
+            AndroidBridge.Set(_ClassName, ClassType, _Instance, fieldName, val);
         }
 
         public void SetStatic<FieldType>(string fieldName, FieldType val)
         {
-            AndroidBridge.Set(_ClassName, _Type, null, fieldName, val);
+            AndroidBridge.Set(_ClassName, ClassType, null, fieldName, val);
         }
 
         public void Dispose()
