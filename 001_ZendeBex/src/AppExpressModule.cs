@@ -135,6 +135,12 @@ public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, IModu
         // Adds the bias to whatever rotation the head already has; ExpressRecenter zeroes the
         // bias.
         Head.transform.localRotation = Head.transform.localRotation.AddEularAngle(AppExpressSession.RotationDragBias);
+
+        // Without rotation tracking nothing resets the head, so the bias is kept in its rotation.
+        if (!Head.trackRotation)
+        {
+            AppExpressSession.RotationDragBias = Vector3.zero;
+        }
     }
 
     private void UpdatePressInput() { _PressInput.PressInputUpdate(); }
@@ -394,8 +400,7 @@ public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, IModu
         // Headset viewing needs landscape, so the screen is rotated and locked.
         RawInputModule.RotateToLandscapeAndLock(false);
 
-        // This posts the same "set as normal" message that SetViewModeNormal posts.
-        MessageHubModule.Post(this, "AppExpressModule_OnViewModeSetAsNormal");
+        MessageHubModule.Post(this, "AppExpressModule_OnViewModeSetAsVR");
         MessageHubModule.Post(this, "AppExpressModule_OnViewModeChange");
     }
 

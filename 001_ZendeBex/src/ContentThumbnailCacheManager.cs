@@ -65,6 +65,7 @@ public class ContentThumbnailCacheManager
 			{
 				return;
 			}
+			ContentDownloadUtilities.SaveTextureToJPGFile(s.texture, path);
 		});
 	}
 

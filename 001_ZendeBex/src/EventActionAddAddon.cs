@@ -149,7 +149,7 @@ public class EventActionAddAddon : ExperienceEventAction
             if (itemObject == null || itemObject.ExpressedGameObject == null)
             {
                 Debug.LogWarning("target object is null : " + uid);
-                return;
+                continue;
             }
 
             itemObject.ExpressedGameObject.SetActive(true);

@@ -138,7 +138,7 @@ public class EventActionDeleteAddon : ExperienceEventAction
             if (itemObject == null || itemObject.ExpressedGameObject == null)
             {
                 Debug.LogWarning("target object is null : " + uid);
-                return;
+                continue;
             }
 
             itemObject.ExpressedGameObject.SetActive(true);

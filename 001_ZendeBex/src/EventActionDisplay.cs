@@ -196,7 +196,7 @@ public class EventActionDisplay : ExperienceEventAction
             if (itemObject == null || itemObject.ExpressedGameObject == null)
             {
                 Debug.LogWarning("target object is null : " + uid);
-                return;
+                continue;
             }
 
             // 调用targetObject的Display逆交互行为

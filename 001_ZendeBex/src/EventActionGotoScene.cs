@@ -33,7 +33,7 @@ public class EventActionGotoScene : ExperienceEventAction
     
     /// <summary>
     /// Set when a load has been deferred until the scene ends. Once it is set, a later run loads
-    /// without the fade delay.
+    /// without the fade delay. It is cleared each time the scene expresses the event again.
     /// </summary>
     public bool TranslateToSceneTrigger = false;
 
@@ -41,11 +41,10 @@ public class EventActionGotoScene : ExperienceEventAction
     {
         BelnoRex.Log("Experience" , " EventActionGotoScene goto scene : " + SceneUid );
         MessageHubModule.Post(this , "ExperienceMessage_OnGotoSceneActionTrigger");
-        // The first run with afterSceneEnd only posts the delay message and clears the flag, so
+        // The first run with afterSceneEnd only posts the delay message and sets the trigger, so
         // the real load happens on a later Execute.
-        if (afterSceneEnd)
+        if (afterSceneEnd && !TranslateToSceneTrigger)
         {
-            afterSceneEnd = false;
             TranslateToSceneTrigger = true;
             MessageHubModule.Post(this, "ExperienceMessage_OnGotoSceneActionDelayTransition" ,this);
             return;
@@ -73,11 +72,6 @@ public class EventActionGotoScene : ExperienceEventAction
                             VeerYeast.Singleton<ExperienceSceneAdmin>.Instance.DelayLoadScene(SceneUid, keepCurAngle, orientation, (float)transition[TRANSITION_DURATION]);
                         }
                         else
-                        {
-                            VeerYeast.Singleton<ExperienceSceneAdmin>.Instance.LoadScene(SceneUid, keepCurAngle, orientation);
-                        }
-
-                        if (TranslateToSceneTrigger)
                         {
                             VeerYeast.Singleton<ExperienceSceneAdmin>.Instance.LoadScene(SceneUid, keepCurAngle, orientation);
                         }
@@ -110,6 +104,6 @@ public class EventActionGotoScene : ExperienceEventAction
     }
     protected override void ExpressEventActionInternal()
     {
-        
+        TranslateToSceneTrigger = false;
     }
 }

@@ -61,7 +61,7 @@ public class EventPhotoStreamingBase : EventPhotoBase
 		collection_content_safe_id = PhotoEventEnv.collection_content_safe_id;
 		if (PhotoEventEnv.play_id == Guid.Empty)
 		{
-			PhotoEventEnv.play_id = Guid.Empty;
+			PhotoEventEnv.play_id = Guid.NewGuid();
 		}
 		play_id = PhotoEventEnv.play_id.ToString();
 		// If play start never set a mode, one is chosen here from the VR viewer state and stored
@@ -238,9 +238,8 @@ public class EventVideoStreamingBase
 	{
 		if(VideoEventEnv.play_id == Guid.Empty)
 		{
-			VideoEventEnv.play_id = Guid.Empty;
+			VideoEventEnv.play_id = Guid.NewGuid();
 		}
-		// After play end this is the all-zero Guid string until the next play start.
 		play_id = VideoEventEnv.play_id.ToString();
 		safe_id = VideoEventEnv.safe_id;						
 		video_id = VideoEventEnv.video_id;

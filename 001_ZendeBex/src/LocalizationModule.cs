@@ -139,6 +139,7 @@ public class LocalizationModule : Singleton<LocalizationModule> , IModule
         if (txtAsset == null)
         {
                 BelnoRex.LogError(" LocalizationModule can not get localization file : " + localizationFilePath);
+                return;
         }
 
         JSONObject localizationJson = JSONObject.Create(txtAsset.text, -2, false, false);
@@ -149,8 +150,8 @@ public class LocalizationModule : Singleton<LocalizationModule> , IModule
 
         BelnoRex.Log(" LocalizationModule set localization language success : " + targetLanguageId);
 
-        // The current id and the JSON are both set here, after loading, whether or not the load
-        // errors above were logged.
+        // The current id and the JSON are both set here, after loading, whether or not the parse
+        // error above was logged; a missing file keeps the previous language.
         CurrentLanguageId = targetLanguageId;
 
         Instance._LocalizationJson = localizationJson;

@@ -591,7 +591,7 @@ public class PlayerControllerExperience : PlayerControllerBase
             case ExperienceTimeLineControlMode.None:
                 return;
             case ExperienceTimeLineControlMode.ExperienceAdmin:
-                Singleton<ExperienceSceneAdmin>.Instance.Timeline.SetStatePlay();
+                Singleton<ExperienceSceneAdmin>.Instance.ExperiencePlay();
                 MonoSingleton<App>.Instance.StartCoroutine(
                     CoroutineUtils.WaitForFrame(1, expPanelP.PlayPauseReplayPart.Express));
                     MonoSingleton<App>.Instance.StartCoroutine(
@@ -602,6 +602,7 @@ public class PlayerControllerExperience : PlayerControllerBase
                 // The video is resumed only from Paused; other player states are left alone.
                 if (MediaPlayerCtrl.GetCurrentState() == MediaPlayerState.Paused)
                     MediaPlayerCtrl.Play();
+                Singleton<ExperienceSceneAdmin>.Instance.ExperiencePlay();
                 MonoSingleton<App>.Instance.StartCoroutine(
                     CoroutineUtils.WaitForFrame(1, expPanelP.PlayPauseReplayPart.Express));
                     MonoSingleton<App>.Instance.StartCoroutine(
@@ -619,7 +620,7 @@ public class PlayerControllerExperience : PlayerControllerBase
             case ExperienceTimeLineControlMode.None:
                 return;
             case ExperienceTimeLineControlMode.ExperienceAdmin:
-                Singleton<ExperienceSceneAdmin>.Instance.Timeline.SetStatePause();
+                Singleton<ExperienceSceneAdmin>.Instance.ExperiencePause();
                 MonoSingleton<App>.Instance.StartCoroutine(
                     CoroutineUtils.WaitForFrame(1, expPanelP.PlayPauseReplayPart.Express));
                     MonoSingleton<App>.Instance.StartCoroutine(
@@ -630,6 +631,7 @@ public class PlayerControllerExperience : PlayerControllerBase
                 if (MediaPlayerCtrl.GetCurrentState() == MediaPlayerState.Playing)
                 {
                     MediaPlayerCtrl.Pause();
+                    Singleton<ExperienceSceneAdmin>.Instance.ExperiencePause();
 
                     MessageHubModule.Post(Singleton<ContentPlayerModule>.Instance, "ContentPlayerModule_OnVideoPause");
                 }

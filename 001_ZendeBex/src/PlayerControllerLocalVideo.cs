@@ -133,7 +133,7 @@ public class PlayerControllerLocalVideo : PlayerControllerBase, ILocalContentSet
 			}
 
 			//shows the error in the UI
-			if (curState == MediaPlayerState.Error) {
+			if (curState == MediaPlayerState.Error && Singleton<PlayerManager>.Instance.CurrentCtrl == this) {
 				
 			 	_ErrorCount++;
 

@@ -173,14 +173,17 @@ public class PlayerControllerVideo : PlayerControllerBase
         }
 
         BelnoRex.Log(" change resolution success from " + CurrentResolutionIndex + " to " + resolutionIndex);
-        // The index changes before any new URL is loaded; the code below only seeks to the saved
-        // position.
         CurrentResolutionIndex = resolutionIndex;
         _ChangeResolutionReseekPos = MediaPlayerCtrl.GetSeekPosition();
         BelnoRex.Log(" Change Resolution Seek Position : " + _ChangeResolutionReseekPos);
         _bOnChangeResolutionFinishedReseeked = false;
 
         MediaPlayerCtrl.SeekTo(_ChangeResolutionReseekPos);
+        // The new stream resumes at the saved position; the texture stays paused until
+        // UpdateVideoController sees it playing again.
+        _bIsChangingResolution = true;
+        MediaPlayerCtrl.m_bPauseUpdateTexture = true;
+        MediaPlayerCtrl.Load(VideoUrl, true);
         MediaPlayerCtrl.m_bAutoPlay = true;
 
         VeerYeast.Singleton<EventManager>.Instance.EventOnVideoChangeResolution(_CurrentVideoInfo, CurrentResolutionIndex);
@@ -271,7 +274,8 @@ public class PlayerControllerVideo : PlayerControllerBase
                     _ChangeResolutionReseekPos = 0;
                 }
             }
-            if (state == MediaPlayerState.Error)
+            // The local video controller reports the errors of the shared player while it plays.
+            if (state == MediaPlayerState.Error && Singleton<PlayerManager>.Instance.CurrentCtrl != Singleton<PlayerManager>.Instance.LocalVideoCtrl)
             {
                 // Counts errors in a row with no successful play between them.
                 _ErrorCode++;

@@ -66,6 +66,7 @@ public class UserAvatarCacheManager
 			{
 				return;
 			}
+			ContentDownloadUtilities.SaveTextureToPNGFile(s.texture, path);
 		});
 	}
 

@@ -119,6 +119,41 @@ public class ContentModelTests
     }
 
     [Fact]
+    public void ResolutionPickedAfterThePlayEndedStartsAPlayWithItsOwnId()
+    {
+        Assert.NotNull(App.PlatformServiceSDK);
+        AndroidJavaClass oldHelper = AndroidSDK.HelperClass;
+        AndroidSDK.HelperClass = new AndroidJavaClass("ContentModelTests$NativeHost");
+        NativeHost.Events.Clear();
+        try
+        {
+            ContentInfo content = ContentUtils.ContentDeserialize(VideoJson);
+            EventManager events = Singleton<EventManager>.Instance;
+            events.SendEventVideoPlayStart(content, 0, true);
+            events.SendEventVideoPlayEnd();
+            // As PlayerControllerVideo reports a resolution picked on the end screen: the video plays again.
+            events.EventOnVideoChangeResolution(content.EntityAsVideoInfo(), 0);
+        }
+        finally
+        {
+            AndroidSDK.HelperClass = oldHelper;
+        }
+
+        Assert.Equal(3, NativeHost.Events.Count);
+        Guid first = PlayId(NativeHost.Events[0]);
+        Assert.Equal(first, PlayId(NativeHost.Events[1]));
+        Assert.StartsWith("streaming/play_start {", NativeHost.Events[2]);
+        Guid again = PlayId(NativeHost.Events[2]);
+        Assert.NotEqual(Guid.Empty, again);
+        Assert.NotEqual(first, again);
+    }
+
+    private static Guid PlayId(string sent)
+    {
+        return Guid.Parse(JsonDocument.Parse(sent.Substring(sent.IndexOf('{'))).RootElement.GetProperty("play_id").GetString());
+    }
+
+    [Fact]
     public void ExperienceAssetsOfEveryTypeAreParsed()
     {
         Singleton<DataModule>.Instance.LoadModule();

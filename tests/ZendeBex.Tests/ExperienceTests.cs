@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -28,6 +29,8 @@ public class ExperienceTests : IDisposable
     public ExperienceTests()
     {
         PlayerLoop.Reset();
+        // A scene jump bans clicks until it is done; a test stopped in the middle of one leaves it set.
+        ExpressButton.IsBanningClick = false;
         Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zendebex-exp-" + Guid.NewGuid().ToString("N")));
         new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
         AppHierarchy hierarchy = new GameObject("App").AddComponent<AppHierarchy>();
@@ -40,6 +43,8 @@ public class ExperienceTests : IDisposable
         hierarchy.RightSphere = Sphere("RightSphere");
         hierarchy.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
         hierarchy.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
+        hierarchy.ExperienceAudioSourceContainer = new GameObject("ExperienceAudioSourceContainer").transform;
+        hierarchy.VideoVRPanel = new GameObject("VideoVRPanel").AddComponent<VideoVRPanel>();
         new DataModule().LoadModule();
         Singleton<ContentPlayerModule>.Instance.LoadModule();
 
@@ -113,5 +118,144 @@ public class ExperienceTests : IDisposable
         Assert.Equal(500f, _Admin.Timeline.CurrentTimeInMs);
         Assert.False(Shown("o1"));
         Assert.True(Shown("o2"));
+    }
+
+    private static string Text(string ouid, string events = "")
+    {
+        return @"{""ouid"":""" + ouid + @""",""type"":""Text"",""location"":[0.5,0.5],""comps"":[{""cuid"":""c" + ouid
+            + @""",""type"":""Text"",""style"":{""color"":""#FFF""},""content"":""" + ouid + @"""" + events + "}]}";
+    }
+
+    private static string Trigger(string condition, string action, string target)
+    {
+        return @"{""condition"":""" + condition + @""",""actions"":[{""type"":""" + action + @""",""target"":" + target + "}]}";
+    }
+
+    // Replaces the constructor's experience with another script, as a new experience does.
+    private static void Play(string script)
+    {
+        Assert.True(MonoSingleton<ExperienceCoreAdmin>.Instance.ParseExperienceScript(script));
+        MonoSingleton<ExperienceCoreAdmin>.Instance.StartPlayExperience();
+    }
+
+    // A seek runs or undoes the actions of the events it passes; a target that is not in the
+    // scene must not keep the other targets from showing or hiding.
+    [Fact]
+    public void ASeekOverActionsWithAMissingTargetStillShowsAndHidesTheOthers()
+    {
+        Play(@"{""properties"":{""euid"":""e2""},""scenes"":[{""suid"":""s1"",""duration"":5000,""objects"":["
+            + Text("o1") + "," + Text("o2") + @"],""triggers"":["
+            + Trigger("T,1000", "AddAddonAction", @"[""gone"",""o1""]") + ","
+            + Trigger("T,2000", "DisplayAction", @"[""gone"",""o2""]") + ","
+            + Trigger("T,3000", "DeleteAddonAction", @"[""gone"",""o1""]") + "]}]}");
+
+        _Admin.Timeline.SetTimeInPercentage(0.5f);
+        Assert.True(Shown("o1"));
+        Assert.True(Shown("o2"));
+        _Admin.Timeline.SetTimeInPercentage(0.8f);
+        Assert.False(Shown("o1"));
+
+        _Admin.Timeline.SetTimeInPercentage(0.5f);
+        Assert.True(Shown("o1"));
+        _Admin.Timeline.SetTimeInPercentage(0.3f);
+        Assert.False(Shown("o2"));
+        Assert.True(Shown("o1"));
+    }
+
+    // "T,end" is read as an end condition like "T,END", and an end event runs again when the
+    // scene is replayed to its end.
+    [Fact]
+    public void AnEndTriggerInLowerCaseRunsAgainWhenTheSceneIsReplayedToItsEnd()
+    {
+        Play(@"{""properties"":{""euid"":""e3""},""scenes"":[{""suid"":""s1"",""duration"":2000,""objects"":["
+            + Text("o1") + @"],""triggers"":["
+            + Trigger("T,1000", "DisplayAction", @"[""o1""]") + ","
+            + Trigger("T,end", "DeleteAddonAction", @"[""o1""]") + "]}]}");
+
+        PlayerLoop.RunFrames(24, 0.05f);
+        Assert.True(Shown("o1"));
+        PlayerLoop.RunFrames(30, 0.05f);
+        Assert.False(Shown("o1"));
+
+        PlayerControllerExperience.Instance.Replay();
+        PlayerLoop.RunFrames(24, 0.05f);
+        Assert.True(Shown("o1"));
+        PlayerLoop.RunFrames(30, 0.05f);
+        Assert.False(Shown("o1"));
+    }
+
+    // A trigger's goto with afterSceneEnd waits for the scene's end, loads the target once, and
+    // waits again when the scene is visited a second time.
+    [Fact]
+    public void ADeferredGotoLoadsItsSceneOnceAtTheEndAndWaitsAgainOnTheNextVisit()
+    {
+        Play(@"{""properties"":{""euid"":""e4""},""scenes"":[{""suid"":""s1"",""duration"":2000,""objects"":["
+            + Text("o1") + @"],""triggers"":[{""condition"":""T,500"",""actions"":[{""type"":""GotoSceneAction"",""target"":""s2"","
+            + @"""afterSceneEnd"":true,""transition"":{""type"":""fade_to_black"",""duration"":300}}]}]},"
+            + @"{""suid"":""s2"",""objects"":[" + Text("o3", @",""events"":[{""type"":""onClick"",""actions"":[{""type"":""GotoSceneAction"",""target"":""s1""}]}]") + "]}]}");
+        int loads = 0;
+        MessageHubModule.Register(this, "ExperienceMessage_OnBeginLoadScene", () => loads++);
+        ExperienceScene s1 = _Admin.SuidSceneDic["s1"];
+        ExperienceScene s2 = _Admin.SuidSceneDic["s2"];
+
+        for (int visit = 0; visit < 2; visit++)
+        {
+            PlayerLoop.RunFrames(20, 0.05f);
+            Assert.Same(s1, _Admin.CurrentScene);
+            PlayerLoop.RunFrames(25, 0.05f);
+            Assert.Same(s2, _Admin.CurrentScene);
+            Assert.Equal(2 * visit + 1, loads);
+
+            PlayerLoop.RunFrames(10, 0.05f);
+            ((ExperienceEventOnClick)s2.ObjectList[0].GetExperienceComponentById("co3").CompEventList.Single()).Btn.onClick.Invoke();
+            Assert.Same(s1, _Admin.CurrentScene);
+            Assert.Equal(2 * visit + 2, loads);
+        }
+    }
+
+    // A player panel as far as the experience controller reaches it: its play/pause buttons.
+    private static T Panel<T>() where T : UIRootPanel
+    {
+        T panel = new GameObject(typeof(T).Name).AddComponent<T>();
+        ExpressButton button = new GameObject("Button").AddComponent<ExpressButton>();
+        typeof(UIRootPanel).GetProperty("PlayPauseReplayPart").SetValue(panel, new ContentPlayerPanelPart.PlayPauseReplayPart(panel, button, button, button));
+        return panel;
+    }
+
+    // Pausing the experience pauses the audio it plays; playing it again resumes the audio. The
+    // scene's clock is its duration, or its panorama video.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PausingTheExperiencePausesItsPlayingAudioAndPlayingResumesIt(bool bVideo)
+    {
+        string ogg = Path.Combine(Path.GetTempPath(), "zendebex-exp-" + Guid.NewGuid().ToString("N") + ".ogg");
+        File.WriteAllBytes(ogg, new byte[] { 1, 2, 3 });
+        MonoSingleton<AppHierarchy>.Instance.ExperiencePortraitPanel = Panel<ExperiencePortraitPanel>();
+        MonoSingleton<AppHierarchy>.Instance.ExperienceLandscapePanel = Panel<ExperienceLandscapePanel>();
+        JSONObject assetJson;
+        Assert.True(MonoSingleton<ExperienceCoreAdmin>.Instance.AssetAdmin.AddAssetAdditional(
+            @"[{""type"":""audio"",""id"":""a1"",""medias"":[{""type"":""ogg"",""size"":3,""path"":""" + new Uri(ogg).AbsoluteUri + @"""}]},"
+            + @"{""type"":""immersive_video"",""id"":""v1"",""medias"":[{""resolution"":1080,""path"":""http://host/v_1080.mp4""}]}]", out assetJson));
+        Play(@"{""properties"":{""euid"":""e5""},""scenes"":[{""suid"":""s1"",""duration"":5000,""objects"":["
+            + (bVideo ? @"{""ouid"":""bg"",""type"":""Background"",""comps"":[{""cuid"":""cv"",""type"":""VideoPano"",""auid"":""v1""}]}," : "")
+            + @"{""ouid"":""au"",""type"":""Audio"",""location"":[0.5,0.5],""comps"":[{""cuid"":""cs"",""type"":""Sound"",""auid"":""a1"",""autoPlay"":true,""loop"":true}]}"
+            + @"],""triggers"":[" + Trigger("T,100", "DisplayAction", @"[""au""]") + "]}]}");
+        AudioObject audio = Assert.IsType<AudioObject>(_Admin.GetObjectByOuid("au"));
+        for (int i = 0; i < 200 && audio.CurrentAudioObjectState != AudioObjectState.Playing; i++)
+        {
+            PlayerLoop.RunFrame(0.05f);
+            Thread.Sleep(5);
+        }
+        Assert.True(audio.AudioSource.isPlaying);
+        Assert.Equal(bVideo ? ExperienceTimeLineControlMode.ExperienceVideo : ExperienceTimeLineControlMode.ExperienceAdmin, _Admin.TimelineControlMode);
+
+        PlayerControllerExperience.Instance.Pause();
+        Assert.Equal(ExperienceTimelineState.Paused, PlayerControllerExperience.Instance.GetCurrentIsPlaying());
+        Assert.False(audio.AudioSource.isPlaying);
+        PlayerControllerExperience.Instance.Play();
+        PlayerLoop.RunFrame(0.05f);
+        Assert.Equal(ExperienceTimelineState.Playing, PlayerControllerExperience.Instance.GetCurrentIsPlaying());
+        Assert.True(audio.AudioSource.isPlaying);
     }
 }

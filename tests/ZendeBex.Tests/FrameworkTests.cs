@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -8,6 +9,17 @@ public class FrameworkTests
 {
     private const string Config = DataModule.GLOBAL_CONFIG;
     private readonly string _DataPath;
+
+    // The native app's helper class, as AndroidPlatformService reaches it: the device language.
+    public static class NativeHost
+    {
+        public static string LanguageId = "en";
+
+        public static string GetLanguageId()
+        {
+            return LanguageId;
+        }
+    }
 
     public FrameworkTests()
     {
@@ -48,7 +60,70 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void TurningThePhoneReachesTheExpressModuleAndNoOtherHandler()
+    public void DeviceLanguageWithoutItsStringFileLeavesTheStartGoingInTheLastLanguage()
+    {
+        string resources = Path.Combine(_DataPath, "Resources");
+        Directory.CreateDirectory(Path.Combine(resources, "Localization"));
+        File.WriteAllText(Path.Combine(resources, "Localization", "en.json"), "{\"views\": [\"{0} view\", \"{0} views\"]}");
+        Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", resources);
+        Assert.NotNull(App.PlatformServiceSDK);
+        AndroidJavaClass oldHelper = AndroidSDK.HelperClass;
+        AndroidSDK.HelperClass = new AndroidJavaClass("FrameworkTests$NativeHost");
+        try
+        {
+            NativeHost.LanguageId = "en-US";
+            Singleton<LocalizationModule>.Instance.LoadModule();
+            // Chinese is supported, but this build has no Localization/zh_CN: App.Start goes on.
+            NativeHost.LanguageId = "zh-CN";
+            Singleton<LocalizationModule>.Instance.LoadModule();
+        }
+        finally
+        {
+            AndroidSDK.HelperClass = oldHelper;
+            Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", null);
+        }
+
+        Assert.Equal("en", LocalizationModule.CurrentLanguageId);
+        Assert.Equal("3 views", LocalizationModule.GetLocalizedIntString("views", 3));
+    }
+
+    [Fact]
+    public void AnAvatarShownOnceIsKeptOnDiskForTheNextStart()
+    {
+        Directory.CreateDirectory(_DataPath);
+        string image = Path.Combine(_DataPath, "avatar.png");
+        byte[] png = new Texture2D(4, 2).EncodeToPNG();
+        File.WriteAllBytes(image, png);
+        Singleton<DynamicResourceModule>.Instance.LoadModule();
+        Singleton<LocalCacheModule>.Instance.LoadModule();
+        UserInfo user = new UserInfo { uid = 7, profile = new UserProfile { avatar_url = new Uri(image).AbsoluteUri } };
+
+        Sprite shown = null;
+        user.GetUserAvatarAsync(delegate (Sprite s) { shown = s; });
+        for (int i = 0; i < 500 && shown == null; i++)
+        {
+            PlayerLoop.RunFrame();
+            Thread.Sleep(2);
+        }
+
+        Assert.NotNull(shown);
+        string cached = UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + ContentDownloadUtilities.UrlTrimToFileName(user.profile.avatar_url) + ".png";
+        Assert.Equal(png, File.ReadAllBytes(cached));
+
+        // A content thumbnail shown once is kept the same way.
+        ContentInfo content = ContentInfo.CreateInstance();
+        content.ThumbnailDic[ContentUtils.Thumbnail_Key_Normal_Small] = new Uri(image).AbsoluteUri;
+        string thumb = ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + ContentDownloadUtilities.UrlTrimToFileName(content.GetThumbnailUrl(ContentUtils.Thumbnail_Key_Normal_Small)) + ".jpg";
+        content.GetThumbnailSmallAsync(delegate (Texture2D t) { });
+        for (int i = 0; i < 500 && !File.Exists(thumb); i++)
+        {
+            PlayerLoop.RunFrame();
+            Thread.Sleep(2);
+        }
+        Assert.True(File.Exists(thumb));
+    }
+
+    private static Camera BuildExpressScene()
     {
         GameObject head = new GameObject("Head");
         head.AddComponent<GvrHead>();
@@ -57,6 +132,13 @@ public class FrameworkTests
         cam.tag = "MainCamera";
         Camera camera = cam.AddComponent<Camera>();
         AppHierarchy.Instance.VRMode2DPanelInst = new GameObject("VRMode2DPanel").AddComponent<VRMode2DPanel>();
+        return camera;
+    }
+
+    [Fact]
+    public void TurningThePhoneReachesTheExpressModuleAndNoOtherHandler()
+    {
+        Camera camera = BuildExpressScene();
 
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         Singleton<RawInputModule>.Instance.LoadModule();
@@ -79,6 +161,27 @@ public class FrameworkTests
         finally
         {
             Screen.orientation = ScreenOrientation.LandscapeLeft;
+            AppExpressSession.bCancelAutoUpnext = false;
+        }
+    }
+
+    [Fact]
+    public void ADestroyedModuleNoLongerHearsMessages()
+    {
+        BuildExpressScene();
+        AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
+        express.LoadModule();
+        UnityEngine.Object.DestroyImmediate(express.gameObject);
+        AppExpressSession.bCancelAutoUpnext = true;
+        try
+        {
+            // The player's video end goes to the listeners still in the scene only.
+            Singleton<ContentPlayerModule>.Instance.Post("ContentPlayerModule_OnVideoEnd");
+
+            Assert.True(AppExpressSession.bCancelAutoUpnext);
+        }
+        finally
+        {
             AppExpressSession.bCancelAutoUpnext = false;
         }
     }

@@ -21,7 +21,8 @@ public class HostTests
         string settings = File.ReadAllText(Path.Combine(hostDir, "settings.json"))
             .Replace("\"serverFolder\": \"server\"", "\"serverFolder\": " + Json(Path.Combine(hostDir, "server")))
             .Replace("\"resourcesPath\": \"../../001_ZendeBex/Resources\"", "\"resourcesPath\": " + Json(Path.Combine(hostDir, "../../001_ZendeBex/Resources")))
-            .Replace("\"dataPath\": \"\"", "\"dataPath\": " + Json(Path.Combine(dir, "data")));
+            .Replace("\"dataPath\": \"\"", "\"dataPath\": " + Json(Path.Combine(dir, "data")))
+            .Replace("\"serverPort\": 18765", "\"serverPort\": 0");
         File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
 
         HostProgram host = HostProgram.Start(Path.Combine(dir, "settings.json"));
@@ -32,7 +33,9 @@ public class HostTests
             host.Frames(1);
             Assert.Contains("native: OnPlayerInit", VEUnityHelper.Calls);
 
-            host.Command("PlayContent " + Path.Combine(hostDir, "samples/photo.json"));
+            string photo = Path.Combine(dir, "photo.json");
+            File.WriteAllText(photo, File.ReadAllText(Path.Combine(hostDir, "samples/photo.json")).Replace("http://127.0.0.1:18765/", host.Server.Url));
+            host.Command("PlayContent " + photo);
             host.Frames(5);
             Assert.Equal(PlayerManager.EPlayerManagerState.PlayImage, PlayerManager.Instance.CurrentPlayerManagerState);
             Assert.IsType<PlayerControllerImage>(PlayerManager.Instance.CurrentCtrl);

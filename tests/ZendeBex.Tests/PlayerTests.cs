@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using VeerYeast;
@@ -7,6 +8,23 @@ using Xunit;
 public class PlayerTests : IDisposable
 {
     private readonly MediaPlayerCtrl _Native;
+    private readonly AndroidJavaClass _OldHelper;
+
+    // The host app's side of the native calls the player makes.
+    public static class NativeHost
+    {
+        public static readonly List<string> PlayerErrors = new List<string>();
+
+        public static int GetHighestResolution()
+        {
+            return 2160;
+        }
+
+        public static void PlayerError(string message)
+        {
+            PlayerErrors.Add(message);
+        }
+    }
 
     // The scene objects the player reaches (the scene file is not in the repository), then the
     // player module loaded as App loads it.
@@ -25,11 +43,27 @@ public class PlayerTests : IDisposable
         Singleton<DataModule>.Instance.LoadModule();
         Singleton<ContentPlayerModule>.Instance.LoadModule();
         _Native = hierarchy.LegacyCtrl.GetComponent<MediaPlayerCtrl>();
+        // The service is made first, so the helper it sets up is the one put back afterwards.
+        Assert.NotNull(App.PlatformServiceSDK);
+        _OldHelper = AndroidSDK.HelperClass;
+        AndroidSDK.HelperClass = new AndroidJavaClass("PlayerTests$NativeHost");
+        NativeHost.PlayerErrors.Clear();
     }
 
     public void Dispose()
     {
         Singleton<PlayerManager>.Instance.SetStatePlayNothing();
+        AndroidSDK.HelperClass = _OldHelper;
+    }
+
+    // Frames as App runs them: the engine updates the objects, then App.Update ticks the module.
+    private static void RunFrames(int n, float deltaTime)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            PlayerLoop.RunFrame(deltaTime);
+            Singleton<ContentPlayerModule>.Instance.UpdateModule();
+        }
     }
 
     private static GameObject Sphere(string name)
@@ -99,6 +133,32 @@ public class PlayerTests : IDisposable
         Assert.Equal(expectedIndex, Singleton<PlayerManager>.Instance.VideoCtrl.CurrentResolutionIndex);
     }
 
+    // The quality menu item hands the index into the sorted media to the controller.
+    [Fact]
+    public void AQualitySwitchLoadsTheNewStreamAndResumesWhereItWas()
+    {
+        PlayerControllerVideo videoCtrl = Singleton<PlayerManager>.Instance.VideoCtrl;
+        Singleton<PlayerManager>.Instance.PlayContent(VideoJson(Media(1080, "http://h/1080") + "," + Media(720, "http://h/720")));
+        RunFrames(3, 1f / 60f);
+        RunFrames(10, 1f);
+        int position = _Native.GetSeekPosition();
+
+        videoCtrl.ChangeResolution(0);
+        // The rest of the click's frame: a real stream needs frames to load, the stand-in only one.
+        Singleton<ContentPlayerModule>.Instance.UpdateModule();
+
+        Assert.Equal("http://h/720", _Native.m_strFileName);
+        Assert.True(videoCtrl.IsChangingResolution());
+
+        RunFrames(4, 1f / 60f);
+
+        Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, _Native.GetCurrentState());
+        Assert.InRange(_Native.GetSeekPosition(), position, position + 1000);
+        Assert.Equal(0, videoCtrl.CurrentResolutionIndex);
+        Assert.False(videoCtrl.IsChangingResolution());
+        Assert.False(_Native.m_bPauseUpdateTexture);
+    }
+
     [Fact]
     public void AVideoWithNoQualityAtOrUnderTheTargetEndsInALoadError()
     {
@@ -111,5 +171,23 @@ public class PlayerTests : IDisposable
         Assert.Equal(MediaPlayerState.Error, manager.VideoCtrl.MediaPlayerState);
         Assert.Equal((int)E_MEDIAPLAYER_ERROR_CODE.ERROR_EXOPLAYER_LOADERROR, manager.VideoCtrl.GetErrorCode());
         Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY, _Native.GetCurrentState());
+    }
+
+    // Both video controllers watch the one shared player; only the one playing tells the host.
+    [Theory]
+    [InlineData("{\"safe_id\":\"v1\",\"entity_type\":\"Video\",\"entity\":{\"uid\":0,\"safe_id\":\"v1\",\"stereo_type\":\"\",\"media\":[{\"resolution\":1080,\"url\":\"http://h/1080\"}]}}",
+        "10099 ERROR_EXOPLAYER_DECODERERROR, extra: 0")]
+    [InlineData("{\"entity_type\":\"LocalVideo\",\"entity\":{\"uid\":\"local-1\",\"url\":\"file:///sdcard/a.mp4\",\"stereo_type\":\"\"}}",
+        "10099 解码器初始化错误")]
+    public void APlayerErrorIsReportedToTheHostOnce(string json, string report)
+    {
+        Singleton<PlayerManager>.Instance.PlayContent(json);
+        RunFrames(3, 1f / 60f);
+
+        // The native player reports that its decoder failed.
+        _Native.OnVideoError((MediaPlayerCtrl.MEDIAPLAYER_ERROR)10099, 0);
+        RunFrames(1, 1f / 60f);
+
+        Assert.Equal(report, Assert.Single(NativeHost.PlayerErrors));
     }
 }

@@ -145,10 +145,10 @@ public class PresentationTests
         Assert.False(plain.EnableScaleTransition);
     }
 
-    [Fact]
-    public void ExpressModuleLoadsThePanelOfTheContentAndViewType()
+    // The scene AppExpressModule.LoadModule needs: the VR mode 2D panel, a head with the main
+    // camera, the content root and the spheres.
+    private static AppExpressModule BuildExpressScene()
     {
-        PlayerLoop.Reset();
         Singleton<DataModule>.Instance.LoadModule();
         AppExpressModule module = MonoSingleton<AppExpressModule>.Instance;
         AppHierarchy.Instance.VRMode2DPanelInst = new GameObject("VRMode2DPanel").AddComponent<VRMode2DPanel>();
@@ -165,6 +165,14 @@ public class PresentationTests
             sphere.AddComponent<SphereMirror>();
             if (side == "Left") AppHierarchy.Instance.LeftSphere = sphere; else AppHierarchy.Instance.RightSphere = sphere;
         }
+        return module;
+    }
+
+    [Fact]
+    public void ExpressModuleLoadsThePanelOfTheContentAndViewType()
+    {
+        PlayerLoop.Reset();
+        AppExpressModule module = BuildExpressScene();
         ImageVRPanel imageVR = new GameObject("ImageVRPanel").AddComponent<ImageVRPanel>();
         VideoVRPanel videoVR = new GameObject("VideoVRPanel").AddComponent<VideoVRPanel>();
 
@@ -172,12 +180,19 @@ public class PresentationTests
         Assert.True(imageVR.bInited);
         Assert.False(imageVR.gameObject.activeSelf);
 
+        int vrPosts = 0, normalPosts = 0;
+        MessageHubModule.Register(this, AppExpressModuleMessage.OnViewModeSetAsVR, () => vrPosts++);
+        MessageHubModule.Register(this, AppExpressModuleMessage.OnViewModeSetAsNormal, () => normalPosts++);
+
         Singleton<PlayerManager>.Instance.PlayContent(new ContentInfo { EntityType = "Photo" });
         // From the unset mode the first switch goes to normal view; this scene has no 2D image panel.
         module.SwitchViewMode();
         Assert.Null(module.CurrentPanel);
+        Assert.Equal(1, normalPosts);
 
         module.SwitchViewMode();
+        Assert.Equal(1, vrPosts);
+        Assert.Equal(1, normalPosts);
         Assert.Equal(EViewType.VR, module.CurrentViewType);
         Assert.Same(imageVR, module.CurrentPanel);
         Assert.True(imageVR.gameObject.activeSelf);
@@ -187,5 +202,55 @@ public class PresentationTests
         module.SwitchViewMode();
         Assert.Null(module.CurrentPanel);
         Assert.False(imageVR.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DragTurnsTheViewOnceOnADeviceWithoutGyroscope()
+    {
+        PlayerLoop.Reset();
+        AppExpressModule module = BuildExpressScene();
+        module.LoadModule();
+        // As App.InitGvrViewer sets it when the device has no gyroscope.
+        module.Head.trackRotation = false;
+        AppExpressSession.RotationDragBias = Vector3.zero;
+
+        // A 30 px drag to the right on nothing, handed on as UIRootPanel.PanelUpdate does.
+        Input.mousePosition = new Vector3(100f, 100f, 0f);
+        Input.SetMouseButtonDown(0);
+        module.UpdateModule();
+        PlayerLoop.RunFrame();
+        Input.mousePosition = new Vector3(130f, 100f, 0f);
+        module.UpdateModule();
+        AppExpressSession.ProcessDragBias(module._PressInput);
+        Input.SetMouseButtonUp(0);
+        module.UpdateModule();
+
+        PlayerLoop.RunFrames(10);
+        Assert.Equal(357f, module.Head.transform.localRotation.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void GazeOnAButtonClicksItOnceAfterTheDwell()
+    {
+        PlayerLoop.Reset();
+        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+        GameObject hud = new GameObject("ReticleCanvas");
+        hud.AddComponent<Canvas>().worldCamera = camera;
+        GameObject reticleGo = Child(hud, "Reticle");
+        Child(reticleGo, "Gaze").AddComponent<PlayerReticleGaze>();
+        PlayerReticle reticle = reticleGo.AddComponent<PlayerReticle>();
+        Button button = new GameObject("Btn").AddComponent<Button>();
+        GazeActionUIButton gazeButton = button.gameObject.AddComponent<GazeActionUIButton>();
+        int clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+
+        // What the gaze input module does when the gaze lands on the button: the object gets the
+        // pointer enter, the pointer (reticle) gets the gaze start.
+        gazeButton.OnPointerEnter(new PointerEventData(null));
+        reticle.OnGazeStart(camera, button.gameObject, new Vector3(0f, 0f, 5f), true);
+
+        // triggerTime is 2 s; 3 s of dwell fires it once (continuousGaze is off).
+        PlayerLoop.RunFrames(180);
+        Assert.Equal(1, clicks);
     }
 }

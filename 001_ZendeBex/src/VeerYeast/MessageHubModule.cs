@@ -4,12 +4,14 @@ using VeerYeast;
 
 /// <summary>
 /// 消息广播模块: a string-keyed publish/subscribe hub. Post calls every handler registered under
-/// the message id, in registration order. Nothing unregisters, so the owner is not kept.
+/// the message id, in registration order. Nothing unregisters: a handler whose owner is a
+/// destroyed UnityEngine.Object is dropped at the next Post instead of being called.
 /// </summary>
 public class MessageHubModule : Singleton<MessageHubModule>, IModule
 {
     private class MessageHandler
     {
+        public object Owner;
         public Action Handler;
         public Action<object> HandlerWithParam;
     }
@@ -30,7 +32,7 @@ public class MessageHubModule : Singleton<MessageHubModule>, IModule
 
     public static void Register(object owner, string msgId, Action handler)
     {
-        AddHandler(msgId, new MessageHandler { Handler = handler });
+        AddHandler(msgId, new MessageHandler { Owner = owner, Handler = handler });
     }
 
     /// <summary>
@@ -38,7 +40,7 @@ public class MessageHubModule : Singleton<MessageHubModule>, IModule
     /// </summary>
     public static void Register(object owner, string msgId, Action<object> handler)
     {
-        AddHandler(msgId, new MessageHandler { HandlerWithParam = handler });
+        AddHandler(msgId, new MessageHandler { Owner = owner, HandlerWithParam = handler });
     }
 
     public static void Post(object sender, string msgId, object param = null)
@@ -54,7 +56,12 @@ public class MessageHubModule : Singleton<MessageHubModule>, IModule
         MessageHandler[] handlers = handlerList.ToArray();
         for (int i = 0; i < handlers.Length; ++i)
         {
-            if (handlers[i].Handler != null)
+            UnityEngine.Object ownerObject = handlers[i].Owner as UnityEngine.Object;
+            if (!ReferenceEquals(ownerObject, null) && ownerObject == null)
+            {
+                handlerList.Remove(handlers[i]);
+            }
+            else if (handlers[i].Handler != null)
             {
                 handlers[i].Handler();
             }

@@ -222,9 +222,9 @@ public class ExperienceTimeline
             {
                 _OnUpdateNeedExecuteEventListTemp[i].Execute();
 
-                // Events whose condition contains "END" or "T,0,=" are never marked executed, so
-                // they can fire again.
-                if (!(_OnUpdateNeedExecuteEventListTemp[i].Condition.Contains("END")) && !(_OnUpdateNeedExecuteEventListTemp[i].Condition.Contains("T,0,=")))
+                // Events whose condition contains "end" (in any case, as ParseCondition reads it) or
+                // "T,0,=" are never marked executed, so they can fire again.
+                if (!(_OnUpdateNeedExecuteEventListTemp[i].Condition.ToUpper().Contains("END")) && !(_OnUpdateNeedExecuteEventListTemp[i].Condition.Contains("T,0,=")))
                 {
                     _OnUpdateNeedExecuteEventListTemp[i].bExecutedByTimeLine = true;
                 }
