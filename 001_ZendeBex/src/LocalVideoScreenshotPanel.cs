@@ -288,6 +288,7 @@ public class  LocalVideoScreenshotPanel : UI2DPanel {
 
 		var screenshowTex = new Texture2D(1920, 1080, TextureFormat.ARGB32, false);
 		byte[] bytes = System.IO.File.ReadAllBytes(_ScreenshowSavePathTemp);
+		screenshowTex.LoadImage(bytes);
 
 		if (ScreenshotImage.texture != null)
 		{

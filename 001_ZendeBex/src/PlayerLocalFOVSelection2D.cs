@@ -167,7 +167,7 @@ public class PlayerLocalFOVSelection2D : MonoBehaviour
                 }
             }
 
-            PlayerControllerLocalVideo.Instance.SetFOVSetting(fov);
+            PlayerManager.Instance.GetCurrentLocalContentSettingController().SetFOVSetting(fov);
 
             currentFov.text = displayText; 
         }

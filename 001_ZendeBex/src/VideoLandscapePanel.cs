@@ -168,7 +168,7 @@ public class VideoLandscapePanel : UI2DPanel
         BelnoRex.Log("ExpressAsMediaState change from " + _CurrentMediaState + " to " + _state);
 
         _CurrentMediaState = _state;
-        if (_state == MediaPlayerState.Unknow)
+        if (_state == MediaPlayerState.NotReady)
         {
             ExpressAsMediaStateNotReady();
         }
@@ -202,7 +202,7 @@ public class VideoLandscapePanel : UI2DPanel
     {
         bool isSwitchResolution = Singleton<PlayerManager>.Instance.VideoCtrl.IsChangingResolution();
         // While a resolution switch is in progress the top bar and recenter button stay visible,
-        // so they do not flicker as the player briefly reports Unknow.
+        // so they do not flicker as the player briefly reports NotReady.
         if (isSwitchResolution == false)
         {
             this.TopBarActionBtnRoot.SetActive(false);

@@ -253,4 +253,80 @@ public class PresentationTests
         PlayerLoop.RunFrames(180);
         Assert.Equal(1, clicks);
     }
+
+    // A local photo playing on the player as ContentPlayerModule loads it, the FOV dropdown of its
+    // settings with the six items Init needs.
+    private static PlayerLocalFOVSelectItem[] BuildLocalPhotoFOVDropdown(string stereoType)
+    {
+        BuildExpressScene();
+        AppHierarchy.Instance.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
+        AppHierarchy.Instance.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
+        AppHierarchy.Instance.ExperienceWorldCanvasRoot = new GameObject("ExperienceWorldCanvasRoot").AddComponent<RectTransform>();
+        AppHierarchy.Instance.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
+        Singleton<ContentPlayerModule>.Instance.LoadModule();
+        Singleton<PlayerManager>.Instance.PlayContent("{\"entity_type\":\"LocalPhoto\",\"entity\":{\"uid\":\"p1\",\"url\":\"file:///sdcard/p.jpg\",\"stereo_type\":\"" + stereoType + "\"}}");
+
+        GameObject settingGo = new GameObject("LocalContentSetting");
+        PlayerLocalVRMediaSetting setting = settingGo.AddComponent<PlayerLocalVRMediaSetting>();
+        GameObject fovGo = Child(settingGo, "FOVSelection");
+        PlayerLocalFOVSelection2D selection = fovGo.AddComponent<PlayerLocalFOVSelection2D>();
+        selection.splitterItem = Child(fovGo, "Splitter");
+        selection.currentFov = Child(fovGo, "CurrentFov").AddComponent<Text>();
+        GameObject panel = Child(fovGo, "Panel");
+        panel.AddComponent<CanvasGroup>();
+        selection.panel = panel.AddComponent<RectTransform>();
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject item = Child(panel, "Item" + i);
+            item.AddComponent<Button>();
+            Child(item, "Text").AddComponent<Text>();
+            item.AddComponent<PlayerLocalFOVSelectItem>();
+        }
+        setting.fovSelection = selection;
+        setting.Init();
+        return panel.GetComponentsInChildren<PlayerLocalFOVSelectItem>(true);
+    }
+
+    [Fact]
+    public void AFOVPresetOnALocalPhotoKeepsThePhotosStereoLayout()
+    {
+        PlayerLoop.Reset();
+        PlayerLocalFOVSelectItem[] items = BuildLocalPhotoFOVDropdown("top_bottom");
+
+        // "180 x 180".
+        items[1].OnClick();
+
+        Material sphere = Singleton<PlayerEnvironmentController>.Instance.LeftSphereRenderer.sharedMaterial;
+        // Top/bottom: the left eye sees only the top half of the frame.
+        Assert.Equal(0.5f, sphere.GetFloat("_VMax"));
+    }
+
+    // The host program (scene, server, native app) as HostTests starts it, three frames on: the
+    // player is up.
+    [Fact]
+    public void TheLandscapeVideoPanelHidesThePlayingControlsWhileTheNextVideoIsNotReady()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        host.Frames(3);
+        try
+        {
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(5);
+            VideoLandscapePanel panel = Assert.IsType<VideoLandscapePanel>(MonoSingleton<AppExpressModule>.Instance.CurrentPanel);
+            Assert.True(panel.BtnScreenshot.gameObject.activeSelf);
+            Assert.True(panel.TopBarActionBtnRoot.activeSelf);
+
+            // The next video starts loading (the player stand-in is ready one frame later).
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+
+            Assert.Equal(MediaPlayerState.NotReady, PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl.GetCurrentState());
+            Assert.False(panel.BtnScreenshot.gameObject.activeSelf);
+            Assert.False(panel.TopBarActionBtnRoot.activeSelf);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
 }
