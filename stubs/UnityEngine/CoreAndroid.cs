@@ -11,25 +11,6 @@ namespace UnityEngine
         private Type _Type;
         private readonly object _Instance;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            _ClassName = className;
-            _Type = AndroidBridge.FindType(className);
-            if (_Type == null)
-            {
-                Debug.Log("AndroidJavaObject: no class " + className);
-                return;
-            }
-            try
-            {
-                _Instance = Activator.CreateInstance(_Type, AndroidBridge.Unwrap(args));
-            }
-            catch (Exception e)
-            {
-                Debug.Log("AndroidJavaObject: can't create " + className + ": " + e.Message);
-            }
-        }
-
         // Used for the class form (statics only) and to wrap a returned object.
         internal AndroidJavaObject(string className, Type type, object instance)
         {
@@ -43,16 +24,6 @@ namespace UnityEngine
         // Looked up again while missing: the class's assembly may load after this object was made.
         private Type ClassType { get { return _Type ?? (_Type = AndroidBridge.FindType(_ClassName)); } }
 
-        public void Call(string methodName, params object[] args)
-        {
-            AndroidBridge.Call<object>(_ClassName, ClassType, _Instance, methodName, args);
-        }
-
-        public ReturnType Call<ReturnType>(string methodName, params object[] args)
-        {
-            return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, _Instance, methodName, args);
-        }
-
         public void CallStatic(string methodName, params object[] args)
         {
             AndroidBridge.Call<object>(_ClassName, ClassType, null, methodName, args);
@@ -63,24 +34,9 @@ namespace UnityEngine
             return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, null, methodName, args);
         }
 
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            return AndroidBridge.Get<FieldType>(_ClassName, ClassType, _Instance, fieldName);
-        }
-
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             return AndroidBridge.Get<FieldType>(_ClassName, ClassType, null, fieldName);
-        }
-
-        public void Set<FieldType>(string fieldName, FieldType val)
-        {
-            AndroidBridge.Set(_ClassName, ClassType, _Instance, fieldName, val);
-        }
-
-        public void SetStatic<FieldType>(string fieldName, FieldType val)
-        {
-            AndroidBridge.Set(_ClassName, ClassType, null, fieldName, val);
         }
 
         public void Dispose()
@@ -175,28 +131,6 @@ namespace UnityEngine
             }
             Debug.Log("AndroidJava: " + className + "." + fieldName + " (no such field)");
             return default(T);
-        }
-
-        public static void Set(string className, Type type, object instance, string fieldName, object val)
-        {
-            if (type != null)
-            {
-                AndroidJavaObject o = val as AndroidJavaObject;
-                if (o != null) val = o.Instance;
-                FieldInfo f = type.GetField(fieldName, Flags(instance));
-                if (f != null)
-                {
-                    f.SetValue(instance, ConvertTo(val, f.FieldType));
-                    return;
-                }
-                PropertyInfo p = type.GetProperty(fieldName, Flags(instance));
-                if (p != null && p.CanWrite)
-                {
-                    p.SetValue(instance, ConvertTo(val, p.PropertyType));
-                    return;
-                }
-            }
-            Debug.Log("AndroidJava: " + className + "." + fieldName + " (no such field)");
         }
 
         private static bool TryConvertArgs(ParameterInfo[] ps, object[] args, out object[] converted)

@@ -44,13 +44,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return _GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return _GameObject.GetComponentInParent<T>(); }
-        public T GetComponentInParent<T>(bool includeInactive) { return _GameObject.GetComponentInParent<T>(includeInactive); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _GameObject.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { _GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { _GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { _GameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { _GameObject.SendMessage(methodName, value, options); }
 
         internal override void DestroyNow()
         {
@@ -162,11 +156,6 @@ namespace UnityEngine
             return PlayerLoop.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.StopCoroutine(this, routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             PlayerLoop.StopCoroutine(this, routine);
@@ -180,11 +169,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             PlayerLoop.StopCoroutinesOf(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
     // Returned by Resources.UnloadUnusedAssets, which finishes at once.
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
     }
 
     // An instruction that keeps the coroutine waiting while keepWaiting is true (checked once a frame).
@@ -50,18 +49,6 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
 
         public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float _Until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            _Until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < _Until; } }
     }
 
     // One running coroutine: the routine and what it waits for.

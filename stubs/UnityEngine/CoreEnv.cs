@@ -7,15 +7,7 @@ namespace UnityEngine
 {
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
-    }
-
-    public enum RuntimePlatform
-    {
-        IPhonePlayer = 8,
-        Android = 11
     }
 
     public enum SystemLanguage
@@ -31,12 +23,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string version { get; set; } = "1.0.0";
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static string version { get; } = "1.0.0";
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         // The folder the environment variable ZENDEBEX_DATA_PATH chooses; by default one under the system temp folder.
         public static string persistentDataPath
@@ -54,17 +43,6 @@ namespace UnityEngine
         {
             get { return Path.Combine(Resources.RootPath, "StreamingAssets"); }
         }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            PlayerLoop.Quit();
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("Application.OpenURL: " + url);
-        }
     }
 
     public enum ScreenOrientation
@@ -80,7 +58,6 @@ namespace UnityEngine
 
     public enum DeviceOrientation
     {
-        Unknown = 0,
         Portrait = 1,
         PortraitUpsideDown = 2,
         LandscapeLeft = 3,
@@ -101,7 +78,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         JoystickButton0 = 330,
         JoystickButton1 = 331
@@ -121,7 +97,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
 
-        public static bool GetKey(KeyCode key) { return _Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return _Up.Contains(key); }
 
@@ -159,8 +134,6 @@ namespace UnityEngine
             return _Axes.TryGetValue(axisName, out v) ? v : 0f;
         }
 
-        public static void SetAxis(string axisName, float value) { _Axes[axisName] = value; }
-
         public static int touchCount { get; set; }
 
         internal static void EndFrame()
@@ -187,10 +160,10 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceModel { get; set; } = "ZendeBex Host";
-        public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
-        public static int maxTextureSize { get; set; } = 8192;
-        public static UnityEngine.Rendering.GraphicsDeviceType graphicsDeviceType { get; set; } = UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3;
+        public static string deviceModel { get; } = "ZendeBex Host";
+        public static string operatingSystem { get; } = Environment.OSVersion.ToString();
+        public static int maxTextureSize { get; } = 8192;
+        public static UnityEngine.Rendering.GraphicsDeviceType graphicsDeviceType { get; } = UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3;
     }
 
     public static class Debug
@@ -202,7 +175,6 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
 
         private static void Write(string prefix, object message)
         {

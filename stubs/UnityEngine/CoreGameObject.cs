@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
+        RequireReceiver = 0
     }
 
     public sealed class GameObject : Object
@@ -20,8 +19,6 @@ namespace UnityEngine
         internal bool _bActiveApplied;
         // A registered prefab: kept out of the scene (no messages, not found), only cloned.
         internal bool _bAsset;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true)
         {
@@ -131,10 +128,7 @@ namespace UnityEngine
             foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 RequireComponent req = (RequireComponent)attr;
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.AttachTo(this);
@@ -253,11 +247,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T), false);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
         private Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (Transform t = _Transform; !ReferenceEquals(t, null); t = t.parent)
@@ -311,19 +300,9 @@ namespace UnityEngine
 
         // SendMessage: calls the method of that name on every script of this object.
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)

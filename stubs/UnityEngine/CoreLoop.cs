@@ -281,14 +281,6 @@ namespace UnityEngine
             return r.Handle;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (CoroutineRunner r in _Coroutines.ToArray())
-            {
-                if (ReferenceEquals(r.Owner, owner) && ReferenceEquals(r.Routine, routine)) Stop(r);
-            }
-        }
-
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine c)
         {
             if (c == null) return;

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _Parent; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform p)
@@ -111,16 +109,6 @@ namespace UnityEngine
             else localPosition = o.localPosition;
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (!ReferenceEquals(t._Parent, null)) t = t._Parent;
-                return t;
-            }
-        }
-
         public int childCount { get { return ChildList.Count; } }
 
         public Transform GetChild(int index)
@@ -166,19 +154,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in ChildList.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return ReferenceEquals(_Parent, null) ? 0 : _Parent.ChildList.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (ReferenceEquals(_Parent, null)) return;
@@ -188,8 +163,6 @@ namespace UnityEngine
             if (index > list.Count) index = list.Count;
             list.Insert(index, this);
         }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
@@ -233,12 +206,6 @@ namespace UnityEngine
             set { _LocalRotation = ReferenceEquals(_Parent, null) ? value : Quaternion.Inverse(_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get
@@ -248,12 +215,6 @@ namespace UnityEngine
                 return new Vector3(ps.x * _LocalScale.x, ps.y * _LocalScale.y, ps.z * _LocalScale.z);
             }
         }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         private static float Div(float a, float b)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         private readonly CancellationTokenSource _Cancel = new CancellationTokenSource();
         private volatile bool _bDone;
         private byte[] _Bytes;
-        private string _Error;
         private long _Received;
         private long _Length = -1;
 
@@ -41,31 +40,7 @@ namespace UnityEngine
             }
         }
 
-        // null on success, as in Unity.
-        public string error { get { return _bDone ? _Error : null; } }
-
         public byte[] bytes { get { return _bDone && _Bytes != null ? _Bytes : new byte[0]; } }
-
-        public string text
-        {
-            get
-            {
-                byte[] b = bytes;
-                int start = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-                return System.Text.Encoding.UTF8.GetString(b, start, b.Length - start);
-            }
-        }
-
-        // A new texture each time it is read, as in Unity.
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D tex = new Texture2D(2, 2);
-                tex.LoadImage(bytes);
-                return tex;
-            }
-        }
 
         public void LoadImageIntoTexture(Texture2D tex)
         {
@@ -113,13 +88,12 @@ namespace UnityEngine
                             }
                             _Bytes = ms.ToArray();
                         }
-                        if (!resp.IsSuccessStatusCode) _Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                _Error = e.Message;
+                // A failed read ends with no bytes.
             }
             _bDone = true;
         }

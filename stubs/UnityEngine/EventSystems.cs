@@ -52,8 +52,8 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 delta { get; set; }
-        public bool dragging { get; set; }
+        public Vector2 delta { get; }
+        public bool dragging { get; }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {

@@ -19,17 +19,10 @@ namespace UnityEngine
             _Height = height;
         }
 
-        public float x { get { return _X; } set { _X = value; } }
-        public float y { get { return _Y; } set { _Y = value; } }
-        public float width { get { return _Width; } set { _Width = value; } }
-        public float height { get { return _Height; } set { _Height = value; } }
-
-        public Vector2 size { get { return new Vector2(_Width, _Height); } }
-
-        public Vector2 center { get { return new Vector2(_X + _Width / 2f, _Y + _Height / 2f); } }
-
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
+        public float x { get { return _X; } }
+        public float y { get { return _Y; } }
+        public float width { get { return _Width; } }
+        public float height { get { return _Height; } }
 
         public float xMin { get { return _X; } }
         public float yMin { get { return _Y; } }
@@ -72,12 +65,6 @@ namespace UnityEngine
 
         private int _Mask;
 
-        public int value
-        {
-            get { return _Mask; }
-            set { _Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask) { return mask._Mask; }
 
         public static implicit operator LayerMask(int intVal)
@@ -85,12 +72,6 @@ namespace UnityEngine
             LayerMask mask;
             mask._Mask = intVal;
             return mask;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= _LayerNames.Length) return "";
-            return _LayerNames[layer];
         }
 
         public static int NameToLayer(string layerName)

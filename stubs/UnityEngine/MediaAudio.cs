@@ -5,10 +5,8 @@ namespace UnityEngine
 {
     public enum AudioType
     {
-        UNKNOWN = 0,
         MPEG = 13,
-        OGGVORBIS = 14,
-        WAV = 20
+        OGGVORBIS = 14
     }
 
     // Holds sample data in memory; length is samples / frequency.

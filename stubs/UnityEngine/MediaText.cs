@@ -27,8 +27,6 @@ namespace UnityEngine
     // A font is only a name here; nothing is drawn.
     public class Font : Object
     {
-        public Font() { }
-
         // No glyph atlas exists; nothing to prepare.
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
     }
@@ -38,12 +36,6 @@ namespace UnityEngine
         private readonly byte[] _Bytes;
         private readonly string _Text;
 
-        public TextAsset(string text)
-        {
-            _Text = text ?? "";
-            _Bytes = Encoding.UTF8.GetBytes(_Text);
-        }
-
         public TextAsset(byte[] bytes)
         {
             _Bytes = bytes ?? new byte[0];
@@ -51,7 +43,5 @@ namespace UnityEngine
         }
 
         public string text { get { return _Text; } }
-
-        public byte[] bytes { get { return _Bytes; } }
     }
 }

@@ -69,8 +69,6 @@ namespace UnityEngine
             return _Floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-
         public void SetColor(string name, Color value) { _Colors[name] = value; }
 
         // Unset colours read as white, the usual shader default for "_Color".
@@ -98,26 +96,12 @@ namespace UnityEngine
         private Material[] _SharedMaterials = new Material[0];
         private bool _bInstanced;
 
-        public bool enabled { get; set; } = true;
-
-        public int sortingOrder { get; set; }
-
         public Material sharedMaterial
         {
             get { return _SharedMaterials.Length > 0 ? _SharedMaterials[0] : null; }
             set
             {
                 _SharedMaterials = new Material[] { value };
-                _bInstanced = false;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])_SharedMaterials.Clone(); }
-            set
-            {
-                _SharedMaterials = value == null ? new Material[0] : (Material[])value.Clone();
                 _bInstanced = false;
             }
         }
@@ -131,16 +115,6 @@ namespace UnityEngine
                 return sharedMaterial;
             }
             set { sharedMaterial = value; _bInstanced = true; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                MakeInstances();
-                return sharedMaterials;
-            }
-            set { sharedMaterials = value; _bInstanced = true; }
         }
 
         private void MakeInstances()

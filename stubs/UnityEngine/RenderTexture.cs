@@ -25,13 +25,11 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1
     }
 
     public enum TextureWrapMode
     {
-        Repeat = 0,
         Clamp = 1
     }
 
@@ -85,14 +83,6 @@ namespace UnityEngine
         public void Apply() { }
 
         public void Compress(bool highQuality) { }
-
-        public bool Resize(int width, int height)
-        {
-            _Width = width;
-            _Height = height;
-            _ImageBytes = null;
-            return true;
-        }
 
         public byte[] EncodeToPNG()
         {
@@ -259,27 +249,17 @@ namespace UnityEngine
         }
 
         public static RenderTexture active { get; set; }
-
-        // There is no GPU memory to allocate or free.
-        public bool Create() { return true; }
-
-        public void Release() { }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
-        // pivot is given relative to the rect (0..1) and kept in pixels, as Unity reports it.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) return null;
             Sprite sprite = new Sprite();
             sprite.texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             return sprite;
         }
     }

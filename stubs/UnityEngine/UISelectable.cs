@@ -40,7 +40,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return targetGraphic as Image; }
-            set { targetGraphic = value; }
         }
 
         public virtual void Select()
@@ -83,7 +82,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return _OnClick; }
-            set { _OnClick = value; }
         }
 
         /// <summary>Runs onClick when the button is active and interactable.</summary>
@@ -139,15 +137,14 @@ namespace UnityEngine.UI
         private float _Value;
         private SliderEvent _OnValueChanged = new SliderEvent();
 
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
-        public RectTransform handleRect { get; set; }
+        public float minValue { get; } = 0f;
+        public float maxValue { get; } = 1f;
+        public bool wholeNumbers { get; }
+        public RectTransform handleRect { get; }
 
         public SliderEvent onValueChanged
         {
             get { return _OnValueChanged; }
-            set { _OnValueChanged = value; }
         }
 
         /// <summary>Clamped to minValue..maxValue (rounded when wholeNumbers); a change raises onValueChanged.</summary>
@@ -185,11 +182,11 @@ namespace UnityEngine.UI
     /// <summary>Holds the scroll position; there is no layout pass to move the content.</summary>
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content { get; set; }
+        public RectTransform content { get; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Scrollbar horizontalScrollbar { get; set; }
-        public Scrollbar verticalScrollbar { get; set; }
+        public Scrollbar horizontalScrollbar { get; }
+        public Scrollbar verticalScrollbar { get; }
         public float verticalNormalizedPosition { get; set; }
     }
 
@@ -205,7 +202,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged
         {
             get { return _OnValueChanged; }
-            set { _OnValueChanged = value; }
         }
 
         /// <summary>Setting a different text raises onValueChanged.</summary>

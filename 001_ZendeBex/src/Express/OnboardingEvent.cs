@@ -5,13 +5,10 @@ using System.Collections.Generic;
 /// </summary>
 public class OnboardingEvent
 {
-    public string OnboardingEventId { get; private set; }
-
     private readonly List<OnboardingItemBase> _Items = new List<OnboardingItemBase>();
 
     public void Init(string onboardingEventId)
     {
-        OnboardingEventId = onboardingEventId;
     }
 
     /// <summary>

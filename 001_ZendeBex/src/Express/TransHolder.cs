@@ -19,10 +19,4 @@ public class TransHolder
         trans.localPosition = Position;
         trans.localRotation = Quaternion.Euler(RotationEuler);
     }
-
-    public void SetAsWorld(Transform trans)
-    {
-        trans.position = Position;
-        trans.rotation = Quaternion.Euler(RotationEuler);
-    }
 }

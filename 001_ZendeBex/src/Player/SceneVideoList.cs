@@ -23,8 +23,6 @@ public class SceneVideoList : MonoBehaviour, IDataList<VideoInfo>
     private List<SceneVideoItemBase> _Items = new List<SceneVideoItemBase>();
     private int _CurrentPage = 0;
 
-    public int CurrentPage { get { return _CurrentPage; } }
-
     /// <summary>
     /// Number of pages, at least 1.
     /// </summary>

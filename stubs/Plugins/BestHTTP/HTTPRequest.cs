@@ -40,24 +40,17 @@ namespace BestHTTP
         // Limits the wait for the answer and for each read of the body.
         public TimeSpan Timeout = TimeSpan.FromSeconds(60);
         public TimeSpan ConnectTimeout = TimeSpan.FromSeconds(20);
-        public object Tag;
         public OnRequestFinishedDelegate Callback;
 
         public Uri Uri { get; private set; }
         public Uri CurrentUri { get; private set; }
         public HTTPRequestStates State { get; private set; }
         public HTTPResponse Response { get; private set; }
-        public Exception Exception { get; private set; }
 
         private readonly List<KeyValuePair<string, string>> _Headers = new List<KeyValuePair<string, string>>();
         private CancellationTokenSource _AbortCts;
         // Counts the sends, so results of an earlier send are dropped.
         private int _SendId;
-
-        public HTTPRequest(Uri uri)
-            : this(uri, HTTPMethods.Get, true, false, null)
-        {
-        }
 
         public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback)
             : this(uri, HTTPMethods.Get, true, false, callback)
@@ -66,11 +59,6 @@ namespace BestHTTP
 
         public HTTPRequest(Uri uri, bool isKeepAlive, bool disableCache, OnRequestFinishedDelegate callback)
             : this(uri, HTTPMethods.Get, isKeepAlive, disableCache, callback)
-        {
-        }
-
-        public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
-            : this(uri, methodType, true, false, callback)
         {
         }
 
@@ -111,7 +99,6 @@ namespace BestHTTP
             }
             State = HTTPRequestStates.Queued;
             Response = null;
-            Exception = null;
             CurrentUri = Uri;
             _AbortCts = new CancellationTokenSource();
             int sendId = ++_SendId;
@@ -251,7 +238,7 @@ namespace BestHTTP
                 {
                     response.Data = whole.ToArray();
                 }
-                UnityEngine.PlayerLoop.Post(() => Complete(sendId, HTTPRequestStates.Finished, response, finalUri, null));
+                UnityEngine.PlayerLoop.Post(() => Complete(sendId, HTTPRequestStates.Finished, response, finalUri));
             }
             catch (Exception ex)
             {
@@ -272,7 +259,7 @@ namespace BestHTTP
                         state = HTTPRequestStates.ConnectionTimedOut;
                     }
                 }
-                UnityEngine.PlayerLoop.Post(() => Complete(sendId, state, null, Uri, ex));
+                UnityEngine.PlayerLoop.Post(() => Complete(sendId, state, null, Uri));
             }
             finally
             {
@@ -293,10 +280,10 @@ namespace BestHTTP
             if (!File.Exists(path))
             {
                 body = new MemoryStream();
-                return new HTTPResponse(404, "Not Found");
+                return new HTTPResponse(404);
             }
             body = File.OpenRead(path);
-            return new HTTPResponse(200, "OK");
+            return new HTTPResponse(200);
         }
 
         // Main thread.
@@ -316,7 +303,7 @@ namespace BestHTTP
         }
 
         // Main thread.
-        private void Complete(int sendId, HTTPRequestStates state, HTTPResponse response, Uri finalUri, Exception ex)
+        private void Complete(int sendId, HTTPRequestStates state, HTTPResponse response, Uri finalUri)
         {
             if (sendId != _SendId || (State != HTTPRequestStates.Queued && State != HTTPRequestStates.Processing))
             {
@@ -329,7 +316,6 @@ namespace BestHTTP
             State = state;
             Response = response;
             CurrentUri = finalUri;
-            Exception = ex;
             if (Callback != null)
             {
                 Callback(this, response);

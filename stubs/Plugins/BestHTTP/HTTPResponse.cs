@@ -13,7 +13,6 @@ namespace BestHTTP
     public class HTTPResponse : IDisposable
     {
         public int StatusCode { get; private set; }
-        public string Message { get; private set; }
         public Dictionary<string, List<string>> Headers { get; private set; }
         public byte[] Data { get; internal set; }
         public bool IsStreamingFinished { get; internal set; }
@@ -48,15 +47,14 @@ namespace BestHTTP
         private List<byte[]> _Fragments = new List<byte[]>();
         private bool _bDeliveryPosted;
 
-        internal HTTPResponse(int statusCode, string message)
+        internal HTTPResponse(int statusCode)
         {
             StatusCode = statusCode;
-            Message = message;
             Headers = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
         }
 
         internal HTTPResponse(HttpResponseMessage answer)
-            : this((int)answer.StatusCode, answer.ReasonPhrase)
+            : this((int)answer.StatusCode)
         {
             foreach (KeyValuePair<string, IEnumerable<string>> header in answer.Headers)
             {

@@ -5,12 +5,7 @@ using UnityEngine;
 [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
 public class ConditionalHideAttribute : PropertyAttribute
 {
-    public string ConditionalSourceField;
-    public bool HideInInspector;
-
     public ConditionalHideAttribute(string conditionalSourceField, bool hideInInspector)
     {
-        ConditionalSourceField = conditionalSourceField;
-        HideInInspector = hideInInspector;
     }
 }

@@ -5,7 +5,6 @@ namespace FFmpeg.AutoGen
 {
     public enum AVMediaType
     {
-        AVMEDIA_TYPE_UNKNOWN = -1,
         AVMEDIA_TYPE_VIDEO = 0,
         AVMEDIA_TYPE_AUDIO = 1
     }
@@ -21,12 +20,10 @@ namespace FFmpeg.AutoGen
 
     public enum AVCodecID
     {
-        AV_CODEC_ID_NONE = 0
     }
 
     public enum AVClassCategory
     {
-        AV_CLASS_CATEGORY_NA = 0
     }
 
     public struct AVRational
@@ -63,7 +60,7 @@ namespace FFmpeg.AutoGen
         public int channels;
     }
 
-    // Handled only through pointers (or, for AVMediaCodecContext, held as a field); no field is read.
+    // Handled only through pointers; no field is read.
     public struct AVCodec { }
     public struct AVCodecParameters { }
     public struct AVDictionary { }
@@ -73,7 +70,5 @@ namespace FFmpeg.AutoGen
     public struct AVOption { }
     public struct AVBuffer { }
     public struct AVBSFInternal { }
-    public struct AVMediaCodecContext { }
     public struct SwsContext { }
-    public struct SwsFilter { }
 }

@@ -8,7 +8,6 @@ namespace FFmpeg.AutoGen
         private const int ENOENT = 2;
         private const int ENOSYS = 38;
 
-        public const long AV_NOPTS_VALUE = long.MinValue;
         /// <summary>FFERRTAG('E','O','F',' ').</summary>
         public const int AVERROR_EOF = -('E' | ('O' << 8) | ('F' << 16) | (' ' << 24));
         public const int AVSEEK_FLAG_BACKWARD = 1;
@@ -77,11 +76,6 @@ namespace FFmpeg.AutoGen
             return AVERROR(ENOSYS);
         }
 
-        public static int av_find_best_stream(AVFormatContext* ic, AVMediaType type, int wanted_stream_nb, int related_stream, AVCodec** decoder_ret, int flags)
-        {
-            return AVERROR(ENOSYS);
-        }
-
         public static int av_read_frame(AVFormatContext* s, AVPacket* pkt)
         {
             return AVERROR_EOF;
@@ -105,23 +99,6 @@ namespace FFmpeg.AutoGen
             return null;
         }
 
-        public static AVCodecContext* avcodec_alloc_context3(AVCodec* codec)
-        {
-            return (AVCodecContext*)NativeMemory.AllocZeroed((nuint)sizeof(AVCodecContext));
-        }
-
-        public static void avcodec_free_context(AVCodecContext** avctx)
-        {
-            if (avctx == null) return;
-            NativeMemory.Free(*avctx);
-            *avctx = null;
-        }
-
-        public static int avcodec_parameters_to_context(AVCodecContext* codec, AVCodecParameters* par)
-        {
-            return AVERROR(ENOSYS);
-        }
-
         public static int avcodec_open2(AVCodecContext* avctx, AVCodec* codec, AVDictionary** options)
         {
             return AVERROR(ENOSYS);
@@ -135,17 +112,6 @@ namespace FFmpeg.AutoGen
         public static int avcodec_receive_frame(AVCodecContext* avctx, AVFrame* frame)
         {
             return AVERROR_EOF;
-        }
-
-        // Scaling: no context can be made.
-        public static SwsContext* sws_getContext(int srcW, int srcH, AVPixelFormat srcFormat, int dstW, int dstH, AVPixelFormat dstFormat, int flags, SwsFilter* srcFilter, SwsFilter* dstFilter, double* param)
-        {
-            return null;
-        }
-
-        public static int sws_scale(SwsContext* c, sbyte** srcSlice, int* srcStride, int srcSliceY, int srcSliceH, sbyte** dst, int* dstStride)
-        {
-            return 0;
         }
     }
 }

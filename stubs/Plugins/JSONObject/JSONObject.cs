@@ -35,7 +35,6 @@ public class JSONObject
     /// <summary>Number of fields or elements; 0 for other values.</summary>
     public int Count { get { return list == null ? 0 : list.Count; } }
 
-    public static JSONObject nullJO { get { return new JSONObject(Type.NULL); } }
     public static JSONObject obj { get { return new JSONObject(Type.OBJECT); } }
     public static JSONObject arr { get { return new JSONObject(Type.ARRAY); } }
 
@@ -63,11 +62,6 @@ public class JSONObject
     public static JSONObject Create()
     {
         return new JSONObject();
-    }
-
-    public static JSONObject Create(Type t)
-    {
-        return new JSONObject(t);
     }
 
     /// <summary>
@@ -148,13 +142,6 @@ public class JSONObject
     public JSONObject this[int index]
     {
         get { return list != null && index >= 0 && index < list.Count ? list[index] : null; }
-        set
-        {
-            if (list != null && index >= 0 && index < list.Count)
-            {
-                list[index] = value ?? new JSONObject();
-            }
-        }
     }
 
     public bool HasField(string key)
@@ -211,11 +198,6 @@ public class JSONObject
         AddField(key, Create(val));
     }
 
-    public void AddField(string key, double val)
-    {
-        AddField(key, Create((float)val));
-    }
-
     /// <summary>Replaces the first field of that name, or adds it.</summary>
     public void SetField(string key, JSONObject val)
     {
@@ -230,43 +212,13 @@ public class JSONObject
         }
     }
 
-    public void RemoveField(string key)
-    {
-        int index = IndexOfKey(key);
-        if (index >= 0)
-        {
-            keys.RemoveAt(index);
-            list.RemoveAt(index);
-        }
-    }
-
     public void Add(JSONObject val)
     {
         MakeArray();
         list.Add(val ?? new JSONObject());
     }
 
-    public void Add(string val)
-    {
-        Add(StringObject(val));
-    }
-
     public void Add(bool val)
-    {
-        Add(Create(val));
-    }
-
-    public void Add(int val)
-    {
-        Add(Create(val));
-    }
-
-    public void Add(long val)
-    {
-        Add(Create(val));
-    }
-
-    public void Add(float val)
     {
         Add(Create(val));
     }
@@ -282,31 +234,6 @@ public class JSONObject
         i = 0;
         useInt = false;
         b = false;
-    }
-
-    /// <summary>A deep copy.</summary>
-    public JSONObject Copy()
-    {
-        JSONObject copy = new JSONObject();
-        copy.type = type;
-        copy.str = str;
-        copy.n = n;
-        copy.i = i;
-        copy.useInt = useInt;
-        copy.b = b;
-        if (list != null)
-        {
-            copy.list = new List<JSONObject>(list.Count);
-            foreach (JSONObject item in list)
-            {
-                copy.list.Add(item.Copy());
-            }
-        }
-        if (keys != null)
-        {
-            copy.keys = new List<string>(keys);
-        }
-        return copy;
     }
 
     private void SetType(Type t)
@@ -374,16 +301,13 @@ public class JSONObject
     // --- casts ---
 
     public static explicit operator JSONObject(int val) { return Create(val); }
-    public static explicit operator JSONObject(long val) { return Create(val); }
     public static explicit operator JSONObject(float val) { return Create(val); }
     public static explicit operator JSONObject(string val) { return StringObject(val); }
     public static explicit operator JSONObject(bool val) { return Create(val); }
 
     // Numbers read i when the value was an integer and n otherwise; a null object reads 0 / false.
     public static explicit operator int(JSONObject j) { return j == null ? 0 : j.useInt ? (int)j.i : (int)j.n; }
-    public static explicit operator long(JSONObject j) { return j == null ? 0 : j.useInt ? j.i : (long)j.n; }
     public static explicit operator float(JSONObject j) { return j == null ? 0 : j.useInt ? j.i : j.n; }
-    public static explicit operator double(JSONObject j) { return j == null ? 0 : j.useInt ? j.i : (double)j.n; }
     public static explicit operator string(JSONObject j) { return j == null ? null : j.str; }
     public static explicit operator bool(JSONObject j) { return j != null && j.b; }
 
@@ -399,11 +323,6 @@ public class JSONObject
         StringBuilder sb = new StringBuilder();
         Write(sb, pretty, 0);
         return sb.ToString();
-    }
-
-    public string Print(bool pretty = false)
-    {
-        return ToString(pretty);
     }
 
     private void Write(StringBuilder sb, bool pretty, int depth)
