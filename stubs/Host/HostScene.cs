@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,8 +16,9 @@ public static class HostScene
     /// <summary>
     /// Builds the objects the scene holds and the scripts reach on start-up and playback, with
     /// blank placeholders for missing art: the root with App, AppHierarchy and PlatformMessage and
-    /// what AppHierarchy references, the Google VR rig, the video players, the HUD, and one object
-    /// per player panel with the parts its [ObjectBinder] fields name. Every root stays inactive
+    /// what AppHierarchy references, the Google VR rig, the video players, the HUD and reticle, and
+    /// one object per player panel with the parts its [ObjectBinder] fields name and those its parts
+    /// hold as set in the editor (lists' cell prefabs are inactive objects). Every root stays inactive
     /// until the references are filled; then the root with App is activated first and the others
     /// after it (Awake, OnEnable), and the next frame runs their Start.
     /// </summary>
@@ -43,6 +45,11 @@ public static class HostScene
         };
         Type[] none = new Type[0];
         Type[] rect = new Type[] { typeof(RectTransform) };
+        // A UI child: a RectTransform and the component.
+        Func<string, Transform, Type, Component> part = delegate (string name, Transform parent, Type type)
+        {
+            return make(name, parent, new Type[] { typeof(RectTransform), type }).GetComponent(type);
+        };
 
         GameObject root = make(RootName, null, none);
 
@@ -77,9 +84,14 @@ public static class HostScene
         GameObject legacyCtrl = make("LegacyMediaPlayerCtrl", null, new Type[] { typeof(LegacyMediaPlayerCtrl) });
         GameObject ffmpegCtrl = make("FFMPEGMediaPlayerCtrl", null, new Type[] { typeof(FFMPEGMediaPlayerCtrl) });
 
-        // Head-up layer: the loading image the panels show and hide.
+        // Head-up layer: the loading image the panels show and hide; the gaze reticle on its canvas before the eyes.
         GameObject hud = make("HUDCanvas", null, new Type[] { typeof(RectTransform), typeof(Canvas), typeof(HUDCanvas) });
         hud.GetComponent<HUDCanvas>().loadingImage = make("LoadingImage", hud.transform, rect);
+        Canvas reticleCanvas = (Canvas)part("ReticleCanvas", mainCamera.transform, typeof(Canvas));
+        reticleCanvas.worldCamera = mainCamera.GetComponent<Camera>();
+        PlayerReticle reticle = (PlayerReticle)part("Reticle", reticleCanvas.transform, typeof(PlayerReticle));
+        part("Gaze", reticle.transform, typeof(PlayerReticleGaze));
+        hud.GetComponent<HUDCanvas>().reticle = reticle;
 
         // Screen UI: one object per player panel class AppExpressModule looks up (UIRegister), the VR-mode
         // overlay, modal cards, toast roots and the root for other UI.
@@ -141,12 +153,92 @@ public static class HostScene
         {
             follow.LoginRoot = make("LoginRoot", follow.transform, rect);
         }
-        // The experience panels' scene list buttons (hooked in Awake); the screenshot popup, closed at first.
+        // The experience panels' scene list: its buttons (hooked in Awake), its scroller and the cell prefab
+        // (a thumbnail, a title and a button; kept inactive outside the scene, as a prefab asset is).
+        Func<string, GameObject> prefab = delegate (string name)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(false);
+            return go;
+        };
+        GameObject sceneItem = prefab("SceneSelectItem");
+        SceneSelectItem sceneItemView = sceneItem.AddComponent<SceneSelectItem>();
+        sceneItemView.ThumbnailRawImage = (RawImage)part("Thumbnail", sceneItem.transform, typeof(RawImage));
+        sceneItemView.TitleText = (Text)part("Title", sceneItem.transform, typeof(Text));
+        sceneItemView.Button = sceneItem.AddComponent<Button>();
+        sceneItemView.Button.targetGraphic = sceneItemView.ThumbnailRawImage;
         foreach (SceneSelectionScrollView scenes in canvas.GetComponentsInChildren<SceneSelectionScrollView>(true))
         {
             scenes.showScenes = make("showScenes", scenes.transform, new Type[] { typeof(RectTransform), typeof(Button) }).GetComponent<Button>();
             scenes.hideScenes = make("hideScenes", scenes.transform, new Type[] { typeof(RectTransform), typeof(Button) }).GetComponent<Button>();
+            part("Scroller", scenes.transform, typeof(EnhancedScroller));
+            scenes.itemPrefab = sceneItemView;
         }
+        // The progress bars' sliders.
+        foreach (ProgressBarEnhanced bar in canvas.GetComponentsInChildren<ProgressBarEnhanced>(true))
+        {
+            bar.ProgressBarSlider = bar.gameObject.AddComponent<Slider>();
+        }
+        // The local video VR panel's parts: its two floating canvases, buttons, texts, setting panel and gaze seek bar.
+        foreach (LocalVideoVRPanel vr in canvas.GetComponentsInChildren<LocalVideoVRPanel>(true))
+        {
+            vr.controllerCanvas = (CanvasGroup)part("ControllerCanvas", vr.transform, typeof(CanvasGroup));
+            vr.controllerCanvas.gameObject.AddComponent<SphereTransform>();
+            vr.actionCanvas = (CanvasGroup)part("ActionCanvas", vr.transform, typeof(CanvasGroup));
+            vr.actionCanvas.gameObject.AddComponent<SphereTransform>();
+            vr.buttonNextVideo = (Button)part("NextVideo", vr.transform, typeof(Button));
+            vr.buttonPrevVideo = (Button)part("PrevVideo", vr.transform, typeof(Button));
+            vr.buttonReplay = (Button)part("Replay", vr.transform, typeof(Button));
+            vr.currentTitle = (Text)part("CurrentTitle", vr.transform, typeof(Text));
+            vr.currentTime = (Text)part("CurrentTime", vr.transform, typeof(Text));
+            vr.durationTime = (Text)part("DurationTime", vr.transform, typeof(Text));
+            vr.settingPanel = make("SettingPanel", vr.transform, rect);
+            vr.triggerExceptions = new RectTransform[0];
+            Image seekBar = (Image)part("SeekBar", vr.transform, typeof(Image));
+            Slider previewSlider = (Slider)part("PreviewSlider", seekBar.transform, typeof(Slider));
+            previewSlider.handleRect = part("Handle", previewSlider.transform, typeof(Image)).GetComponent<RectTransform>();
+            vr.seekBar = seekBar.gameObject.AddComponent<SeekBarCtrlVR>();
+            vr.seekBar.seekSlider = (Slider)part("SeekSlider", seekBar.transform, typeof(Slider));
+            vr.seekBar.previewSlider = previewSlider;
+            vr.seekBar.previewTime = (Text)part("PreviewTime", seekBar.transform, typeof(Text));
+        }
+        // The portrait panels' info bar: its two tabs and their pages (opened on the recommendations tab).
+        foreach (InfoPanel info in canvas.GetComponentsInChildren<InfoPanel>(true))
+        {
+            info.infoTab = (Toggle)part("InfoTab", info.transform, typeof(Toggle));
+            info.recommendTab = (Toggle)part("RecommendTab", info.transform, typeof(Toggle));
+            info.videoDetailPanel = make("VideoDetailPanel", info.transform, rect);
+            info.recommendScroller = (EnhancedScroller)part("RecommendPanel", info.transform, typeof(EnhancedScroller));
+            info.recommendPanel = info.recommendScroller.gameObject;
+        }
+        // The recommendation lists scroll (the up-next cards put them back at the top); the scrolled ones build
+        // their cells from a prefab: a video cell (title, thumbnail), a photo row (one image per photo of a line).
+        SceneVideoItem2DEnhanced videoCell = prefab("SceneVideoItem2DEnhanced").AddComponent<SceneVideoItem2DEnhanced>();
+        videoCell.title = (Text)part("Title", videoCell.transform, typeof(Text));
+        videoCell.thumbnail = (RawImage)part("Thumbnail", videoCell.transform, typeof(RawImage));
+        foreach (MonoBehaviour list in canvas.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (list is SceneVideoList || list is SceneVideoListEnhanced || list is ScenePhotoListEnhanced)
+            {
+                list.gameObject.AddComponent<ScrollRect>();
+            }
+            if (list is SceneVideoListEnhanced)
+            {
+                ((SceneVideoListEnhanced)list).itemPrefab = videoCell;
+            }
+            if (list is ScenePhotoListEnhanced)
+            {
+                ScenePhotoListEnhanced photos = (ScenePhotoListEnhanced)list;
+                ScenePhotoItem2DEnhanced photoCell = prefab("ScenePhotoItem2DEnhanced").AddComponent<ScenePhotoItem2DEnhanced>();
+                photoCell.images = new RawImage[photos.itemCountPerLine];
+                for (int i = 0; i < photoCell.images.Length; i++)
+                {
+                    photoCell.images[i] = (RawImage)part("Image" + i, photoCell.transform, typeof(RawImage));
+                }
+                photos.itemPrefab = photoCell;
+            }
+        }
+        // The screenshot popup, closed at first.
         foreach (PlayerScreenShotSharePanel screenshotPopup in canvas.GetComponentsInChildren<PlayerScreenShotSharePanel>(true))
         {
             screenshotPopup.gameObject.SetActive(false);

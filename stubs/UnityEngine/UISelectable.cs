@@ -140,7 +140,7 @@ namespace UnityEngine.UI
         public float minValue { get; } = 0f;
         public float maxValue { get; } = 1f;
         public bool wholeNumbers { get; }
-        public RectTransform handleRect { get; }
+        public RectTransform handleRect { get; set; }
 
         public SliderEvent onValueChanged
         {

@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using com.solbedex.veervr.unity;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
+using ZendeBex;
 
 public class HostTests
 {
@@ -24,6 +28,8 @@ public class HostTests
             .Replace("\"dataPath\": \"\"", "\"dataPath\": " + Json(Path.Combine(dir, "data")))
             .Replace("\"serverPort\": 18765", "\"serverPort\": 0");
         File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
+        // The scripts read the server's address once per process; each start here has its own server.
+        typeof(HttpApiUtils).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         HostProgram host = HostProgram.Start(Path.Combine(dir, "settings.json"));
         foreach (string sample in Directory.GetFiles(Path.Combine(HostDir, "samples")))
         {
@@ -55,6 +61,39 @@ public class HostTests
 
             host.Command("quit");
             Assert.True(File.Exists(ContentDownloadUtilities.GetReplacedSeparatorDownloadRootPath() + "downloaded"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// An experience sent as PlayContent fetches its script and its scenes' thumbnails from the
+    /// server and plays in the landscape panel: the first scene runs, the scene list shows both
+    /// scenes and the progress bar follows the scene's timeline.
+    /// </summary>
+    [Fact]
+    public void StartPlayExperience()
+    {
+        string dir;
+        HostProgram host = StartHost(out dir);
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
+            for (int i = 0; i < 400 && PlayerControllerExperience.CurrentExperienceSimpleInfo == null; i++)
+            {
+                host.Frames(1);
+                Thread.Sleep(5);
+            }
+            host.Frames(30);
+
+            Assert.Equal(PlayerManager.EPlayerManagerState.PlayExperience, PlayerManager.Instance.CurrentPlayerManagerState);
+            Assert.Equal("s1", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
+            ExperienceLandscapePanel panel = Assert.IsType<ExperienceLandscapePanel>(MonoSingleton<AppExpressModule>.Instance.CurrentPanel);
+            Assert.Equal(2, panel.SceneSelectionScrollView.GetComponentInChildren<EnhancedScroller>(true).NumberOfCells);
+            Assert.True(panel.ContentProgressBar.ProgressBarSlider.value > 0f);
         }
         finally
         {
