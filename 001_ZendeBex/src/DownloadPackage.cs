@@ -65,7 +65,7 @@ public class DownloadPackage
 		_DownloadId = AssetDownloadModule.AutoGetDownloadId();
 
 		// Units that already succeeded or failed are counted as finished right away, so a second
-		// run only downloads units still in NotLoad.
+		// run only downloads units still in NotStart.
 		foreach(BaseAssetDownloader preloadUnit in _DownloaderDic.Values)
 		{
 			if(preloadUnit.State == DownloaderState.NotStart)

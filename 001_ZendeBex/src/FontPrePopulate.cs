@@ -26,7 +26,7 @@ public class FontPrePopulate : MonoSingleton<FontPrePopulate>
         foreach (TextStyleInfo info in TextStyleRegister.GeDic().Values)
         {
             Font f = FontRegister.GetInfo(info.FontId).Font;
-            // Rasterises the characters at the style's size and font style so later text needs no
+            // Rasterises the characters at the style's size in the normal style so later text needs no
             // glyph upload.
             f.RequestCharactersInTexture(_PRECACHE_FONT_GLYPHS_STRING, info.FontSize, FontStyle.Normal);
         }

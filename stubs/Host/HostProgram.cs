@@ -17,9 +17,7 @@ public class HostProgram
     public const string Usage = "commands: PlayContent <file> | PlayLocalContent <file> | OnGetRecommendVideoList <file> | "
         + "OnGetRecommendPhotoList <file> | OnShareFinished <file> | OnLoginFinished <text> | UnityTaskCallback <id,bool,json> | back | quit";
 
-    public HostSettings Settings { get; private set; }
     public HostServer Server { get; private set; }
-    public GameObject SceneRoot { get; private set; }
     public bool bQuit { get; private set; }
 
     private bool _bBackPressed;
@@ -27,21 +25,21 @@ public class HostProgram
     public static HostProgram Start(string settingsPath)
     {
         HostProgram host = new HostProgram();
-        host.Settings = HostSettings.Load(settingsPath);
-        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", host.Settings.DataPath);
-        Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", host.Settings.ResourcesPath);
-        Screen.width = (int)host.Settings.ScreenWidth;
-        Screen.height = (int)host.Settings.ScreenHeight;
+        HostSettings settings = HostSettings.Load(settingsPath);
+        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", settings.DataPath);
+        Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", settings.ResourcesPath);
+        Screen.width = (int)settings.ScreenWidth;
+        Screen.height = (int)settings.ScreenHeight;
         // The device is held the way the screen size says.
         bool bLandscape = Screen.width >= Screen.height;
         Screen.orientation = bLandscape ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
         Input.deviceOrientation = bLandscape ? DeviceOrientation.LandscapeLeft : DeviceOrientation.Portrait;
 
-        host.Server = new HostServer(host.Settings.ServerFolder, host.Settings.ServerPort);
+        host.Server = new HostServer(settings.ServerFolder, settings.ServerPort);
         host.Server.Start();
-        VEUnityHelper.Setup(host.Settings, host.Server.Url);
+        VEUnityHelper.Setup(settings, host.Server.Url);
 
-        host.SceneRoot = HostScene.Build();
+        HostScene.Build();
         return host;
     }
 

@@ -22,7 +22,7 @@ public static class HostScene
     /// until the references are filled; then the root with App is activated first and the others
     /// after it (Awake, OnEnable), and the next frame runs their Start.
     /// </summary>
-    public static GameObject Build()
+    public static void Build()
     {
         List<GameObject> roots = new List<GameObject>();
         Func<string, Transform, Type[], GameObject> make = delegate (string name, Transform parent, Type[] components)
@@ -292,6 +292,5 @@ public static class HostScene
         {
             go.SetActive(true);
         }
-        return root;
     }
 }

@@ -5,50 +5,40 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    // Only the class form is made (AndroidJavaClass): statics only.
+    public class AndroidJavaObject
     {
         private readonly string _ClassName;
         private Type _Type;
-        private readonly object _Instance;
 
-        // Used for the class form (statics only) and to wrap a returned object.
-        internal AndroidJavaObject(string className, Type type, object instance)
+        internal AndroidJavaObject(string className, Type type)
         {
             _ClassName = className;
             _Type = type;
-            _Instance = instance;
         }
-
-        internal object Instance { get { return _Instance; } }
 
         // Looked up again while missing: the class's assembly may load after this object was made.
         private Type ClassType { get { return _Type ?? (_Type = AndroidBridge.FindType(_ClassName)); } }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            AndroidBridge.Call<object>(_ClassName, ClassType, null, methodName, args);
+            AndroidBridge.Call<object>(_ClassName, ClassType, methodName, args);
         }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
-            return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, null, methodName, args);
+            return AndroidBridge.Call<ReturnType>(_ClassName, ClassType, methodName, args);
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            return AndroidBridge.Get<FieldType>(_ClassName, ClassType, null, fieldName);
-        }
-
-        public void Dispose()
-        {
-            IDisposable d = _Instance as IDisposable;
-            if (d != null) d.Dispose();
+            return AndroidBridge.Get<FieldType>(_ClassName, ClassType, fieldName);
         }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, AndroidBridge.FindTypeOrLog(className), null)
+        public AndroidJavaClass(string className) : base(className, AndroidBridge.FindTypeOrLog(className))
         {
         }
     }
@@ -73,32 +63,18 @@ namespace UnityEngine
             return t;
         }
 
-        public static object[] Unwrap(object[] args)
-        {
-            if (args == null) return new object[0];
-            object[] res = new object[args.Length];
-            for (int i = 0; i < args.Length; i++)
-            {
-                AndroidJavaObject o = args[i] as AndroidJavaObject;
-                res[i] = o != null ? o.Instance : args[i];
-            }
-            return res;
-        }
+        // Only statics are reached: the scripts call CallStatic and GetStatic.
+        private const BindingFlags Statics = BindingFlags.Public | BindingFlags.Static;
 
-        private static BindingFlags Flags(object instance)
+        public static T Call<T>(string className, Type type, string methodName, object[] args)
         {
-            return BindingFlags.Public | (instance == null ? BindingFlags.Static : BindingFlags.Instance);
-        }
-
-        public static T Call<T>(string className, Type type, object instance, string methodName, object[] args)
-        {
-            object[] a = Unwrap(args);
+            object[] a = args ?? new object[0];
             if (type == null)
             {
                 Debug.Log("AndroidJava: " + className + "." + methodName + " (no class)");
                 return default(T);
             }
-            foreach (MethodInfo m in type.GetMethods(Flags(instance)))
+            foreach (MethodInfo m in type.GetMethods(Statics))
             {
                 if (m.Name != methodName || m.IsGenericMethodDefinition) continue;
                 object[] converted;
@@ -106,7 +82,7 @@ namespace UnityEngine
                 object r;
                 try
                 {
-                    r = m.Invoke(instance, converted);
+                    r = m.Invoke(null, converted);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -120,14 +96,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        public static T Get<T>(string className, Type type, object instance, string fieldName)
+        public static T Get<T>(string className, Type type, string fieldName)
         {
             if (type != null)
             {
-                FieldInfo f = type.GetField(fieldName, Flags(instance));
-                if (f != null) return ConvertResult<T>(f.GetValue(instance));
-                PropertyInfo p = type.GetProperty(fieldName, Flags(instance));
-                if (p != null && p.CanRead) return ConvertResult<T>(p.GetValue(instance));
+                FieldInfo f = type.GetField(fieldName, Statics);
+                if (f != null) return ConvertResult<T>(f.GetValue(null));
+                PropertyInfo p = type.GetProperty(fieldName, Statics);
+                if (p != null && p.CanRead) return ConvertResult<T>(p.GetValue(null));
             }
             Debug.Log("AndroidJava: " + className + "." + fieldName + " (no such field)");
             return default(T);
@@ -167,7 +143,6 @@ namespace UnityEngine
 
         private static object ConvertTo(object v, Type t)
         {
-            if (v == null || t.IsInstanceOfType(v)) return v;
             if (t.IsEnum) return Enum.ToObject(t, v);
             return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
         }
@@ -176,7 +151,6 @@ namespace UnityEngine
         {
             if (r == null) return default(T);
             if (r is T) return (T)r;
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(r.GetType().FullName, r.GetType(), r);
             if (typeof(T) == typeof(string)) return (T)(object)r.ToString();
             return (T)ConvertTo(r, typeof(T));
         }

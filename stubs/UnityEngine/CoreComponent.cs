@@ -54,8 +54,6 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the game object instead.");
                 return;
             }
-            Behaviour b = this as Behaviour;
-            if (b != null) b.OnDeactivated();
             DestroyAsPartOfObject();
             if (!ReferenceEquals(_GameObject, null)) _GameObject.RemoveComponent(this);
         }
@@ -158,7 +156,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine)
         {
-            PlayerLoop.StopCoroutine(this, routine);
+            PlayerLoop.StopCoroutine(routine);
         }
 
         // In Unity this stops only coroutines started by name; the scripts start none by name, so nothing stops.

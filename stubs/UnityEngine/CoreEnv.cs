@@ -86,13 +86,11 @@ namespace UnityEngine
     // Input state a program or test sets; "down"/"up" keys and buttons last for one frame.
     public static class Input
     {
-        private static readonly HashSet<KeyCode> _Held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _Up = new HashSet<KeyCode>();
         private static readonly bool[] _MouseHeld = new bool[3];
         private static readonly bool[] _MouseDown = new bool[3];
         private static readonly bool[] _MouseUp = new bool[3];
-        private static readonly Dictionary<string, float> _Axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
@@ -103,13 +101,11 @@ namespace UnityEngine
         public static void SetKeyDown(KeyCode key)
         {
             _Down.Add(key);
-            _Held.Add(key);
         }
 
         public static void SetKeyUp(KeyCode key)
         {
             _Up.Add(key);
-            _Held.Remove(key);
         }
 
         public static bool GetMouseButton(int button) { return _MouseHeld[button]; }
@@ -128,10 +124,10 @@ namespace UnityEngine
             _MouseHeld[button] = false;
         }
 
+        // No axis is driven here.
         public static float GetAxis(string axisName)
         {
-            float v;
-            return _Axes.TryGetValue(axisName, out v) ? v : 0f;
+            return 0f;
         }
 
         public static int touchCount { get; set; }
@@ -150,8 +146,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             EndFrame();
-            _Held.Clear();
-            _Axes.Clear();
             touchCount = 0;
             for (int i = 0; i < 3; i++) _MouseHeld[i] = false;
             mousePosition = Vector3.zero;

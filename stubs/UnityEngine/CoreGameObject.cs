@@ -5,11 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> ComponentList = new List<Component>();
@@ -244,15 +239,15 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            return (T)(object)GetComponentInParent(typeof(T), false);
+            return (T)(object)GetComponentInParent(typeof(T));
         }
 
-        private Component GetComponentInParent(Type type, bool includeInactive)
+        private Component GetComponentInParent(Type type)
         {
             for (Transform t = _Transform; !ReferenceEquals(t, null); t = t.parent)
             {
                 GameObject go = t.gameObject;
-                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 Component c = go.GetComponent(type);
                 if (c != null) return c;
             }
@@ -298,14 +293,9 @@ namespace UnityEngine
             return null;
         }
 
-        // SendMessage: calls the method of that name on every script of this object.
+        // SendMessage: calls the method of that name on every script of this object; with none an error is logged, as in Unity.
 
         public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool bReceived = false;
             // Inactive objects get no messages, as in Unity.
@@ -317,7 +307,7 @@ namespace UnityEngine
                 bReceived = true;
                 MessageCache.Invoke(c, m, m.GetParameters().Length == 0 ? null : new object[] { value });
             }
-            if (!bReceived && options == SendMessageOptions.RequireReceiver)
+            if (!bReceived)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }

@@ -15,7 +15,7 @@ namespace UnityEngine
             public int GetHashCode(object o) { return RuntimeHelpers.GetHashCode(o); }
         }
 
-        public static Object Clone(Object original, Transform parent, bool bWorldSpace)
+        public static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject;
@@ -39,19 +39,17 @@ namespace UnityEngine
                 CopyFields(p.Key, p.Value, p.Key.GetType(), map, 0);
             }
 
+            // Under a parent the clone keeps the original's local placement (copied by CloneTree), else it takes its world placement.
             Transform rt = root.transform;
             Transform srcT = srcGo.transform;
-            if (!ReferenceEquals(parent, null) && !bWorldSpace)
+            if (!ReferenceEquals(parent, null))
             {
                 rt.SetParentForClone(parent);
-                rt.CopyLocalFrom(srcT);
             }
             else
             {
-                // The clone takes the original's world placement.
                 rt.position = srcT.position;
                 rt.rotation = srcT.rotation;
-                if (!ReferenceEquals(parent, null)) rt.SetParent(parent, true);
             }
 
             root.UpdateActiveState();
@@ -83,7 +81,6 @@ namespace UnityEngine
             {
                 GameObject cc = CloneTree(child.gameObject, map, pairs);
                 cc.transform.SetParentForClone(go.transform);
-                cc.transform.CopyLocalFrom(child);
             }
             return go;
         }
@@ -98,7 +95,7 @@ namespace UnityEngine
         // for the stand-in's own UnityEngine types (whose fields stand for Unity's serialized state) every field.
         private static void CopyFields(object src, object dst, Type type, Dictionary<object, object> map, int depth)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; MessageCache.IsBelowEngineBase(t); t = t.BaseType)
             {
                 bool bEngineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

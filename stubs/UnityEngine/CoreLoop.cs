@@ -36,25 +36,32 @@ namespace UnityEngine
     {
         private static readonly ConcurrentDictionary<ValueTuple<Type, string, int>, MethodInfo> _Cache = new ConcurrentDictionary<ValueTuple<Type, string, int>, MethodInfo>();
 
+        // A class below the engine's bases (MonoBehaviour, Behaviour, Component, Object): where messages and serialized fields are looked for.
+        public static bool IsBelowEngineBase(Type t)
+        {
+            return t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object);
+        }
+
         public static MethodInfo Find(Type type, string name, int paramCount)
         {
+            // The factory reads the key only, so no closure is made on each (per-frame) call.
             return _Cache.GetOrAdd(ValueTuple.Create(type, name, paramCount), delegate (ValueTuple<Type, string, int> k)
             {
-                for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                for (Type t = k.Item1; IsBelowEngineBase(t); t = t.BaseType)
                 {
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (m.Name == name && m.GetParameters().Length == paramCount && !m.IsGenericMethodDefinition) return m;
+                        if (m.Name == k.Item2 && m.GetParameters().Length == k.Item3 && !m.IsGenericMethodDefinition) return m;
                     }
                 }
                 return null;
             });
         }
 
-        // A method taking no argument or one argument the value fits (SendMessage, StartCoroutine(string)).
+        // A method taking no argument or one argument the value fits (SendMessage).
         public static MethodInfo FindForValue(Type type, string name, object value)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; IsBelowEngineBase(t); t = t.BaseType)
             {
                 MethodInfo noArg = null;
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -149,27 +156,27 @@ namespace UnityEngine
                 }
             }
 
-            List<Behaviour> behaviours = LiveBehaviours();
-            foreach (Behaviour b in behaviours)
+            List<MonoBehaviour> scripts = LiveScripts();
+            foreach (MonoBehaviour b in scripts)
             {
                 if (!b._bStarted && IsRunning(b))
                 {
                     b._bStarted = true;
                     object r = SendLifecycle(b, "Start");
                     IEnumerator routine = r as IEnumerator;
-                    if (routine != null && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, routine);
+                    if (routine != null) StartCoroutine(b, routine);
                 }
             }
-            foreach (Behaviour b in behaviours)
+            foreach (MonoBehaviour b in scripts)
             {
                 if (b._bStarted && IsRunning(b)) SendLifecycle(b, "Update");
             }
             ResumeCoroutines();
-            foreach (Behaviour b in behaviours)
+            foreach (MonoBehaviour b in scripts)
             {
                 if (b._bStarted && IsRunning(b)) SendLifecycle(b, "LateUpdate");
             }
-            foreach (Behaviour b in behaviours)
+            foreach (MonoBehaviour b in scripts)
             {
                 if (b._bStarted && IsRunning(b)) SendLifecycle(b, "FixedUpdate");
             }
@@ -179,20 +186,21 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        private static bool IsRunning(Behaviour b)
+        private static bool IsRunning(MonoBehaviour b)
         {
-            return !b._bDestroyed && b._bAwoken && b.enabled && b.gameObject._bActiveApplied && b is MonoBehaviour;
+            return !b._bDestroyed && b._bAwoken && b.enabled && b.gameObject._bActiveApplied;
         }
 
-        private static List<Behaviour> LiveBehaviours()
+        // The scripts (MonoBehaviours) of the active objects: only they get messages.
+        private static List<MonoBehaviour> LiveScripts()
         {
-            List<Behaviour> list = new List<Behaviour>();
+            List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (GameObject go in SnapshotGameObjects())
             {
                 if (go._bDestroyed || !go._bActiveApplied) continue;
                 foreach (Component c in go.ComponentList)
                 {
-                    Behaviour b = c as Behaviour;
+                    MonoBehaviour b = c as MonoBehaviour;
                     if (b != null) list.Add(b);
                 }
             }
@@ -214,9 +222,9 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            foreach (Behaviour b in LiveBehaviours())
+            foreach (MonoBehaviour b in LiveScripts())
             {
-                if (b._bDestroyed || !(b is MonoBehaviour)) continue;
+                if (b._bDestroyed) continue;
                 MethodInfo m = MessageCache.Find(b.GetType(), "OnApplicationPause", 1);
                 if (m != null) MessageCache.Invoke(b, m, new object[] { paused });
             }
@@ -224,7 +232,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (Behaviour b in LiveBehaviours())
+            foreach (MonoBehaviour b in LiveScripts())
             {
                 if (b._bDestroyed) continue;
                 SendLifecycle(b, "OnApplicationQuit");
@@ -281,13 +289,9 @@ namespace UnityEngine
             return r.Handle;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine c)
+        internal static void StopCoroutine(Coroutine c)
         {
-            if (c == null) return;
-            foreach (CoroutineRunner r in _Coroutines.ToArray())
-            {
-                if (ReferenceEquals(r.Handle, c)) Stop(r);
-            }
+            if (c != null) Stop(c.Runner);
         }
 
         internal static void StopCoroutinesOf(MonoBehaviour owner)
@@ -301,9 +305,7 @@ namespace UnityEngine
         private static void Stop(CoroutineRunner r)
         {
             r.Stopped = true;
-            _Coroutines.Remove(r);
-            _EndOfFrame.Remove(r);
-            _AfterFixed.Remove(r);
+            Finished(r);
         }
 
         internal static void Finished(CoroutineRunner r)
@@ -327,7 +329,7 @@ namespace UnityEngine
         {
             foreach (CoroutineRunner r in _Coroutines.ToArray())
             {
-                if (r.Stopped || r.Done || !_Coroutines.Contains(r)) continue;
+                if (r.Stopped || r.Done) continue;
                 if (r.Owner._bDestroyed || !r.Owner.gameObject.activeInHierarchy)
                 {
                     Stop(r);

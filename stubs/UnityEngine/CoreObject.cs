@@ -128,7 +128,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)ObjectCloner.Clone(original, parent, false);
+            return (T)ObjectCloner.Clone(original, parent);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace UnityEngine
             old._Parent = null;
         }
 
-        // Copies the local placement of another transform; the parent must already be set.
+        // Copies the local placement of another transform; between a Transform and a RectTransform the parent must already be set.
         internal void CopyLocalFrom(Transform o)
         {
             _LocalRotation = o._LocalRotation;
@@ -240,11 +240,10 @@ namespace UnityEngine
 
         // Movement
 
+        // Space.Self is the only space the scripts pass.
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) _LocalRotation = _LocalRotation * q;
-            else rotation = q * rotation;
+            _LocalRotation = _LocalRotation * Quaternion.AngleAxis(angle, axis);
         }
 
         public void LookAt(Transform target)

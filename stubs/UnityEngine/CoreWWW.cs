@@ -50,7 +50,7 @@ namespace UnityEngine
         // Audio is not decoded: the clip stands for the downloaded data (null when nothing arrived).
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
-            if (Interlocked.Read(ref _Received) <= 0 && !(_bDone && _Bytes != null && _Bytes.Length > 0)) return null;
+            if (Interlocked.Read(ref _Received) <= 0) return null;
             return AudioClip.Create(url, 0, 1, 44100, stream);
         }
 

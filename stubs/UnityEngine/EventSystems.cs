@@ -86,18 +86,14 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             bool bHandled = false;
-            foreach (Component component in target.GetComponents<Component>())
+            foreach (T handler in target.GetComponents<T>())
             {
-                if (!(component is T))
-                {
-                    continue;
-                }
-                Behaviour behaviour = component as Behaviour;
+                Behaviour behaviour = handler as Behaviour;
                 if (behaviour != null && !behaviour.isActiveAndEnabled)
                 {
                     continue;
                 }
-                functor((T)(object)component, eventData);
+                functor(handler, eventData);
                 bHandled = true;
             }
             return bHandled;

@@ -33,13 +33,11 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        private readonly byte[] _Bytes;
         private readonly string _Text;
 
         public TextAsset(byte[] bytes)
         {
-            _Bytes = bytes ?? new byte[0];
-            _Text = Encoding.UTF8.GetString(_Bytes);
+            _Text = Encoding.UTF8.GetString(bytes ?? new byte[0]);
         }
 
         public string text { get { return _Text; } }

@@ -27,8 +27,6 @@ namespace UnityEngine
         private readonly Dictionary<string, float> _Floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Color> _Colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, Texture> _Textures = new Dictionary<string, Texture>();
-        private readonly Dictionary<string, Vector2> _Offsets = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> _Scales = new Dictionary<string, Vector2>();
 
         public Material(Shader shader)
         {
@@ -43,8 +41,6 @@ namespace UnityEngine
             _Floats = new Dictionary<string, float>(source._Floats);
             _Colors = new Dictionary<string, Color>(source._Colors);
             _Textures = new Dictionary<string, Texture>(source._Textures);
-            _Offsets = new Dictionary<string, Vector2>(source._Offsets);
-            _Scales = new Dictionary<string, Vector2>(source._Scales);
         }
 
         public Shader shader { get; set; }
@@ -86,51 +82,42 @@ namespace UnityEngine
             return _Textures.TryGetValue(name, out value) ? value : null;
         }
 
-        public void SetTextureOffset(string name, Vector2 value) { _Offsets[name] = value; }
+        // Nothing is drawn and nothing reads the texture placement back, so it is not kept.
+        public void SetTextureOffset(string name, Vector2 value) { }
 
-        public void SetTextureScale(string name, Vector2 value) { _Scales[name] = value; }
+        public void SetTextureScale(string name, Vector2 value) { }
     }
 
     public class Renderer : Component
     {
-        private Material[] _SharedMaterials = new Material[0];
+        private Material _SharedMaterial;
         private bool _bInstanced;
 
         public Material sharedMaterial
         {
-            get { return _SharedMaterials.Length > 0 ? _SharedMaterials[0] : null; }
+            get { return _SharedMaterial; }
             set
             {
-                _SharedMaterials = new Material[] { value };
+                _SharedMaterial = value;
                 _bInstanced = false;
             }
         }
 
-        // As in Unity, the first access makes private copies of the shared materials.
+        // As in Unity, the first access makes a private copy of the shared material.
         public Material material
         {
             get
             {
-                MakeInstances();
-                return sharedMaterial;
+                if (!_bInstanced && _SharedMaterial != null)
+                {
+                    Material copy = new Material(_SharedMaterial);
+                    copy.name = _SharedMaterial.name + " (Instance)";
+                    _SharedMaterial = copy;
+                }
+                _bInstanced = true;
+                return _SharedMaterial;
             }
             set { sharedMaterial = value; _bInstanced = true; }
-        }
-
-        private void MakeInstances()
-        {
-            if (_bInstanced) return;
-            _SharedMaterials = (Material[])_SharedMaterials.Clone();
-            for (int i = 0; i < _SharedMaterials.Length; i++)
-            {
-                if (_SharedMaterials[i] != null)
-                {
-                    Material copy = new Material(_SharedMaterials[i]);
-                    copy.name = _SharedMaterials[i].name + " (Instance)";
-                    _SharedMaterials[i] = copy;
-                }
-            }
-            _bInstanced = true;
         }
     }
 

@@ -10,10 +10,7 @@ public class BelnoRexTests
     public void SavesTaggedAndUntaggedLinesAndHidesForbiddenTag()
     {
         string dir = Path.Combine(Path.GetTempPath(), "belnorex-" + Guid.NewGuid().ToString("N"));
-        StringWriter console = new StringWriter();
-        TextWriter oldOut = Console.Out;
-        Console.SetOut(console);
-        try
+        string console = TestSetup.CaptureLog(() =>
         {
             BelnoRex.SetSaveLog(true, dir, "Main", ".txt");
             BelnoRex.AddStandaloneCacheTag("Net");
@@ -22,11 +19,7 @@ public class BelnoRexTests
             BelnoRex.Log("Net", "net message");
             BelnoRex.LogWarning("Hidden", "secret message");
             BelnoRex.SaveLogToFile();
-        }
-        finally
-        {
-            Console.SetOut(oldOut);
-        }
+        });
 
         string[] main = File.ReadAllLines(Path.Combine(dir, "Main.txt"));
         Assert.Equal(2, main.Length);
@@ -36,7 +29,7 @@ public class BelnoRexTests
         string[] net = File.ReadAllLines(Path.Combine(dir, "Main_Net.txt"));
         Assert.Equal(new[] { "   0--Debug Net--net message" }, net);
 
-        Assert.Contains("net message", console.ToString());
-        Assert.DoesNotContain("secret message", console.ToString());
+        Assert.Contains("net message", console);
+        Assert.DoesNotContain("secret message", console);
     }
 }

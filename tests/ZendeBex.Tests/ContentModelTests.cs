@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using UnityEngine;
 using VeerYeast;
@@ -27,7 +26,7 @@ public class ContentModelTests
     public ContentModelTests()
     {
         PlayerLoop.Reset();
-        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zendebex-cm-" + Guid.NewGuid().ToString("N")));
+        TestSetup.NewDataPath("zendebex-cm-");
     }
 
     [Theory]
@@ -89,10 +88,7 @@ public class ContentModelTests
     [Fact]
     public void PlayStartEventCarriesTheVideoAndPlayKeys()
     {
-        // The service is made first, so the helper it sets up is the one put back afterwards.
-        Assert.NotNull(App.PlatformServiceSDK);
-        AndroidJavaClass oldHelper = AndroidSDK.HelperClass;
-        AndroidSDK.HelperClass = new AndroidJavaClass("ContentModelTests$NativeHost");
+        AndroidJavaClass oldHelper = TestSetup.UseNativeHost("ContentModelTests$NativeHost");
         NativeHost.Events.Clear();
         try
         {
@@ -121,9 +117,7 @@ public class ContentModelTests
     [Fact]
     public void ResolutionPickedAfterThePlayEndedStartsAPlayWithItsOwnId()
     {
-        Assert.NotNull(App.PlatformServiceSDK);
-        AndroidJavaClass oldHelper = AndroidSDK.HelperClass;
-        AndroidSDK.HelperClass = new AndroidJavaClass("ContentModelTests$NativeHost");
+        AndroidJavaClass oldHelper = TestSetup.UseNativeHost("ContentModelTests$NativeHost");
         NativeHost.Events.Clear();
         try
         {

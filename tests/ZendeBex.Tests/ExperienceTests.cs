@@ -31,18 +31,11 @@ public class ExperienceTests : IDisposable
         PlayerLoop.Reset();
         // A scene jump bans clicks until it is done; a test stopped in the middle of one leaves it set.
         ExpressButton.IsBanningClick = false;
-        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zendebex-exp-" + Guid.NewGuid().ToString("N")));
-        new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-        AppHierarchy hierarchy = new GameObject("App").AddComponent<AppHierarchy>();
-        hierarchy.ContentObjectRoot = new GameObject("ContentObjectRoot").transform;
+        TestSetup.NewDataPath("zendebex-exp-");
+        TestSetup.MainCamera();
+        AppHierarchy hierarchy = TestSetup.PlayerObjects();
         hierarchy.ExperienceObjectRoot = new GameObject("ExperienceObjectRoot").transform;
-        hierarchy.ExperienceWorldCanvasRoot = new GameObject("ExperienceWorldCanvasRoot").AddComponent<RectTransform>();
-        hierarchy.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
         hierarchy.CardAnnotationRoot = new GameObject("CardAnnotationRoot");
-        hierarchy.LeftSphere = Sphere("LeftSphere");
-        hierarchy.RightSphere = Sphere("RightSphere");
-        hierarchy.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
-        hierarchy.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
         hierarchy.ExperienceAudioSourceContainer = new GameObject("ExperienceAudioSourceContainer").transform;
         hierarchy.VideoVRPanel = new GameObject("VideoVRPanel").AddComponent<VideoVRPanel>();
         new DataModule().LoadModule();
@@ -55,14 +48,6 @@ public class ExperienceTests : IDisposable
     public void Dispose()
     {
         MonoSingleton<ExperienceCoreAdmin>.Instance.StopPlayExperience();
-    }
-
-    private static GameObject Sphere(string name)
-    {
-        GameObject sphere = new GameObject(name);
-        sphere.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sphere"));
-        sphere.AddComponent<SphereMirror>();
-        return sphere;
     }
 
     private bool Shown(string ouid)

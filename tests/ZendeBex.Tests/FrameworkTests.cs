@@ -24,8 +24,7 @@ public class FrameworkTests
     public FrameworkTests()
     {
         PlayerLoop.Reset();
-        _DataPath = Path.Combine(Path.GetTempPath(), "zendebex-fw-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", _DataPath);
+        _DataPath = TestSetup.NewDataPath("zendebex-fw-");
     }
 
     [Fact]
@@ -66,9 +65,7 @@ public class FrameworkTests
         Directory.CreateDirectory(Path.Combine(resources, "Localization"));
         File.WriteAllText(Path.Combine(resources, "Localization", "en.json"), "{\"views\": [\"{0} view\", \"{0} views\"]}");
         Environment.SetEnvironmentVariable("ZENDEBEX_RESOURCES_PATH", resources);
-        Assert.NotNull(App.PlatformServiceSDK);
-        AndroidJavaClass oldHelper = AndroidSDK.HelperClass;
-        AndroidSDK.HelperClass = new AndroidJavaClass("FrameworkTests$NativeHost");
+        AndroidJavaClass oldHelper = TestSetup.UseNativeHost("FrameworkTests$NativeHost");
         try
         {
             NativeHost.LanguageId = "en-US";
@@ -123,22 +120,10 @@ public class FrameworkTests
         Assert.True(File.Exists(thumb));
     }
 
-    private static Camera BuildExpressScene()
-    {
-        GameObject head = new GameObject("Head");
-        head.AddComponent<GvrHead>();
-        GameObject cam = new GameObject("Main Camera");
-        cam.transform.SetParent(head.transform, false);
-        cam.tag = "MainCamera";
-        Camera camera = cam.AddComponent<Camera>();
-        AppHierarchy.Instance.VRMode2DPanelInst = new GameObject("VRMode2DPanel").AddComponent<VRMode2DPanel>();
-        return camera;
-    }
-
     [Fact]
     public void TurningThePhoneReachesTheExpressModuleAndNoOtherHandler()
     {
-        Camera camera = BuildExpressScene();
+        Camera camera = TestSetup.ExpressObjects();
 
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         Singleton<RawInputModule>.Instance.LoadModule();
@@ -168,7 +153,7 @@ public class FrameworkTests
     [Fact]
     public void ADestroyedModuleNoLongerHearsMessages()
     {
-        BuildExpressScene();
+        TestSetup.ExpressObjects();
         AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
         express.LoadModule();
         UnityEngine.Object.DestroyImmediate(express.gameObject);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -31,22 +30,12 @@ public class PlayerTests : IDisposable
     public PlayerTests()
     {
         PlayerLoop.Reset();
-        Environment.SetEnvironmentVariable("ZENDEBEX_DATA_PATH", Path.Combine(Path.GetTempPath(), "zendebex-player-" + Guid.NewGuid().ToString("N")));
-        AppHierarchy hierarchy = new GameObject("App").AddComponent<AppHierarchy>();
-        hierarchy.ContentObjectRoot = new GameObject("ContentObjectRoot").transform;
-        hierarchy.ExperienceWorldCanvasRoot = new GameObject("ExperienceWorldCanvasRoot").AddComponent<RectTransform>();
-        hierarchy.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
-        hierarchy.LeftSphere = Sphere("LeftSphere");
-        hierarchy.RightSphere = Sphere("RightSphere");
-        hierarchy.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
-        hierarchy.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
+        TestSetup.NewDataPath("zendebex-player-");
+        AppHierarchy hierarchy = TestSetup.PlayerObjects();
         Singleton<DataModule>.Instance.LoadModule();
         Singleton<ContentPlayerModule>.Instance.LoadModule();
         _Native = hierarchy.LegacyCtrl.GetComponent<MediaPlayerCtrl>();
-        // The service is made first, so the helper it sets up is the one put back afterwards.
-        Assert.NotNull(App.PlatformServiceSDK);
-        _OldHelper = AndroidSDK.HelperClass;
-        AndroidSDK.HelperClass = new AndroidJavaClass("PlayerTests$NativeHost");
+        _OldHelper = TestSetup.UseNativeHost("PlayerTests$NativeHost");
         NativeHost.PlayerErrors.Clear();
     }
 
@@ -64,14 +53,6 @@ public class PlayerTests : IDisposable
             PlayerLoop.RunFrame(deltaTime);
             Singleton<ContentPlayerModule>.Instance.UpdateModule();
         }
-    }
-
-    private static GameObject Sphere(string name)
-    {
-        GameObject sphere = new GameObject(name);
-        sphere.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sphere"));
-        sphere.AddComponent<SphereMirror>();
-        return sphere;
     }
 
     // uid 0: no recommendation list is asked for (that request runs on the App object).

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,23 +7,16 @@ using Xunit;
 
 public class PresentationTests
 {
+    public PresentationTests()
+    {
+        PlayerLoop.Reset();
+    }
+
     private static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
         return go;
-    }
-
-    // Runs action and returns what it logged (BelnoRex -> Debug -> Console).
-    private static string CaptureLog(Action action)
-    {
-        StringWriter log = new StringWriter();
-        TextWriter oldOut = Console.Out, oldErr = Console.Error;
-        Console.SetOut(log);
-        Console.SetError(log);
-        try { action(); }
-        finally { Console.SetOut(oldOut); Console.SetError(oldErr); }
-        return log.ToString();
     }
 
     private static LocalVideoScreenshotPanel BuildScreenshotPanel(bool bWithFlasher)
@@ -45,10 +37,9 @@ public class PresentationTests
     [Fact]
     public void PanelInitBindsItsFieldsFromChildrenAndReportsAMissingOne()
     {
-        PlayerLoop.Reset();
         LocalVideoScreenshotPanel panel = BuildScreenshotPanel(true);
 
-        string log = CaptureLog(panel.Init);
+        string log = TestSetup.CaptureLog(panel.Init);
 
         Assert.Equal("bind_screenshot_result_panel", panel.ScreenshotResultPanel.name);
         // Found under an inactive child.
@@ -61,7 +52,7 @@ public class PresentationTests
         Assert.DoesNotContain("ObjectBinder", log);
 
         LocalVideoScreenshotPanel broken = BuildScreenshotPanel(false);
-        log = CaptureLog(broken.Init);
+        log = TestSetup.CaptureLog(broken.Init);
         Assert.Contains("bind_screenshot_flasher", log);
         Assert.Null(broken.ScreenshotFlasher);
         Assert.NotNull(broken.ScreenshotImage);
@@ -70,7 +61,6 @@ public class PresentationTests
     [Fact]
     public void BinderKeepsInspectorValuesAndBindsNestedComponentsUnderThemselves()
     {
-        PlayerLoop.Reset();
         LocalVideoScreenshotPanel panel = BuildScreenshotPanel(true);
         // Same name as a child of the like button, but outside it.
         Child(panel.gameObject, "bind_unliked_image").AddComponent<Image>();
@@ -101,7 +91,6 @@ public class PresentationTests
     [Fact]
     public void StylesApplyByIdAndTheButtonFollowsTheStyle()
     {
-        PlayerLoop.Reset();
         ExpressButton button = BuildButton(Vector3.zero);
         Image icon = Child(button.gameObject, "Icon").AddComponent<Image>();
 
@@ -120,8 +109,6 @@ public class PresentationTests
     [Fact]
     public void ButtonStyleRules()
     {
-        PlayerLoop.Reset();
-
         // Multi-graphic preset: the extra graphics take the multi colours, the button the first four.
         ExpressButton gradient = BuildButton(Vector3.zero);
         ButtonStyle.ApplyButtonStyle(gradient, "gradientbutton");
@@ -139,39 +126,25 @@ public class PresentationTests
         // An unknown id is reported and leaves the button as it was.
         ExpressButton plain = BuildButton(Vector3.zero);
         ColorBlock before = plain.colors;
-        string log = CaptureLog(() => ButtonStyle.ApplyButtonStyle(plain, "nosuchstyle"));
+        string log = TestSetup.CaptureLog(() => ButtonStyle.ApplyButtonStyle(plain, "nosuchstyle"));
         Assert.Contains("nosuchstyle from Bar/Btn", log);
         Assert.Equal(before, plain.colors);
         Assert.False(plain.EnableScaleTransition);
     }
 
-    // The scene AppExpressModule.LoadModule needs: the VR mode 2D panel, a head with the main
-    // camera, the content root and the spheres.
+    // The scene AppExpressModule.LoadModule needs, with what the player draws on.
     private static AppExpressModule BuildExpressScene()
     {
         Singleton<DataModule>.Instance.LoadModule();
         AppExpressModule module = MonoSingleton<AppExpressModule>.Instance;
-        AppHierarchy.Instance.VRMode2DPanelInst = new GameObject("VRMode2DPanel").AddComponent<VRMode2DPanel>();
-        GameObject head = new GameObject("Head");
-        head.AddComponent<GvrHead>();
-        GameObject cam = Child(head, "Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        AppHierarchy.Instance.ContentObjectRoot = new GameObject("ContentObjectRoot").transform;
-        foreach (string side in new[] { "Left", "Right" })
-        {
-            GameObject sphere = new GameObject(side + "Sphere");
-            sphere.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Sphere"));
-            sphere.AddComponent<SphereMirror>();
-            if (side == "Left") AppHierarchy.Instance.LeftSphere = sphere; else AppHierarchy.Instance.RightSphere = sphere;
-        }
+        TestSetup.ExpressObjects();
+        TestSetup.PlayerObjects();
         return module;
     }
 
     [Fact]
     public void ExpressModuleLoadsThePanelOfTheContentAndViewType()
     {
-        PlayerLoop.Reset();
         AppExpressModule module = BuildExpressScene();
         ImageVRPanel imageVR = new GameObject("ImageVRPanel").AddComponent<ImageVRPanel>();
         VideoVRPanel videoVR = new GameObject("VideoVRPanel").AddComponent<VideoVRPanel>();
@@ -207,7 +180,6 @@ public class PresentationTests
     [Fact]
     public void DragTurnsTheViewOnceOnADeviceWithoutGyroscope()
     {
-        PlayerLoop.Reset();
         AppExpressModule module = BuildExpressScene();
         module.LoadModule();
         // As App.InitGvrViewer sets it when the device has no gyroscope.
@@ -232,7 +204,6 @@ public class PresentationTests
     [Fact]
     public void GazeOnAButtonClicksItOnceAfterTheDwell()
     {
-        PlayerLoop.Reset();
         Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
         GameObject hud = new GameObject("ReticleCanvas");
         hud.AddComponent<Canvas>().worldCamera = camera;
@@ -259,10 +230,6 @@ public class PresentationTests
     private static PlayerLocalFOVSelectItem[] BuildLocalPhotoFOVDropdown(string stereoType)
     {
         BuildExpressScene();
-        AppHierarchy.Instance.LegacyCtrl = new GameObject("LegacyMediaPlayerCtrl").AddComponent<LegacyMediaPlayerCtrl>();
-        AppHierarchy.Instance.FFMPEGCtrl = new GameObject("FFMPEGMediaPlayerCtrl").AddComponent<FFMPEGMediaPlayerCtrl>();
-        AppHierarchy.Instance.ExperienceWorldCanvasRoot = new GameObject("ExperienceWorldCanvasRoot").AddComponent<RectTransform>();
-        AppHierarchy.Instance.ExperienceUguiGraphicMaterial = new Material(Shader.Find("UI/Default"));
         Singleton<ContentPlayerModule>.Instance.LoadModule();
         Singleton<PlayerManager>.Instance.PlayContent("{\"entity_type\":\"LocalPhoto\",\"entity\":{\"uid\":\"p1\",\"url\":\"file:///sdcard/p.jpg\",\"stereo_type\":\"" + stereoType + "\"}}");
 
@@ -290,7 +257,6 @@ public class PresentationTests
     [Fact]
     public void AFOVPresetOnALocalPhotoKeepsThePhotosStereoLayout()
     {
-        PlayerLoop.Reset();
         PlayerLocalFOVSelectItem[] items = BuildLocalPhotoFOVDropdown("top_bottom");
 
         // "180 x 180".

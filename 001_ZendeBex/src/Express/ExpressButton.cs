@@ -81,12 +81,9 @@ public class ExpressButton : Button
         {
             _ClickCooldown -= Time.unscaledDeltaTime;
         }
-        for (int i = _EnabledButtons.Count - 1; i >= 0; i--)
+        for (int i = 0; i < _EnabledButtons.Count; i++)
         {
-            if (i < _EnabledButtons.Count)
-            {
-                _EnabledButtons[i].RefreshState();
-            }
+            _EnabledButtons[i].RefreshState();
         }
     }
 

@@ -146,20 +146,7 @@ public static class FastJson
     /// </summary>
     public static void AsyncDeserializeJson<T>(JSONObject json, Action<bool, T> callback)
     {
-        ThreadPool.QueueUserWorkItem(state =>
-        {
-            bool bSuccess = true;
-            T value = default(T);
-            try
-            {
-                value = DeserializeJson<T>(json);
-            }
-            catch (Exception)
-            {
-                bSuccess = false;
-            }
-            PlayerLoop.Post(() => callback(bSuccess, value));
-        });
+        AsyncDeserializeJson(json, typeof(T), (bSuccess, value) => callback(bSuccess, bSuccess ? (T)value : default(T)));
     }
 
     public static void AsyncDeserializeJson(JSONObject json, Type type, Action<bool, object> callback)

@@ -2,14 +2,14 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Captures what its camera sees into an image file under the persistent data folder.
+/// Captures what its camera sees into a JPG file under the persistent data folder.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class PlayerCamScreenShot : MonoBehaviour
 {
     /// <summary>
-    /// Renders the camera off-screen at width x height and saves the frame as PNG when the name
-    /// ends in ".png", otherwise as JPG. Returns the full path of the written file.
+    /// Renders the camera off-screen at width x height and saves the frame as JPG. Returns the
+    /// full path of the written file.
     /// </summary>
     public string ScreenShot(int width, int height, string fileName)
     {
@@ -29,19 +29,9 @@ public class PlayerCamScreenShot : MonoBehaviour
         RenderTexture.active = null;
         Destroy(rt);
 
-        byte[] bytes;
-        if (fileName.ToLower().EndsWith(".png"))
-        {
-            bytes = shot.EncodeToPNG();
-        }
-        else
-        {
-            bytes = shot.EncodeToJPG();
-        }
-        Destroy(shot);
-
         string path = Path.Combine(Application.persistentDataPath, fileName);
-        File.WriteAllBytes(path, bytes);
+        ContentDownloadUtilities.SaveTextureToJPGFile(shot, path);
+        Destroy(shot);
         return path;
     }
 }

@@ -39,7 +39,6 @@ namespace BestHTTP
         public int StreamFragmentSize = 4 * 1024;
         // Limits the wait for the answer and for each read of the body.
         public TimeSpan Timeout = TimeSpan.FromSeconds(60);
-        public TimeSpan ConnectTimeout = TimeSpan.FromSeconds(20);
         public OnRequestFinishedDelegate Callback;
 
         public Uri Uri { get; private set; }
@@ -142,7 +141,6 @@ namespace BestHTTP
         private HttpRequestMessage BuildMessage()
         {
             HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), Uri);
-            message.Options.Set(HTTPManager.ConnectTimeoutOption, ConnectTimeout);
             if (RawData != null)
             {
                 message.Content = new ByteArrayContent(RawData);
@@ -200,11 +198,11 @@ namespace BestHTTP
                 bool bStream = UseStreaming && response.IsSuccess;
                 int fragmentSize = StreamFragmentSize > 0 ? StreamFragmentSize : 4 * 1024;
                 MemoryStream whole = bStream ? null : new MemoryStream();
+                byte[] buffer = new byte[fragmentSize];
                 using (body)
                 {
                     while (true)
                     {
-                        byte[] buffer = new byte[fragmentSize];
                         int filled = 0;
                         int read = 1;
                         while (filled < buffer.Length && read > 0)
@@ -222,6 +220,8 @@ namespace BestHTTP
                                 {
                                     UnityEngine.PlayerLoop.Post(() => DeliverFragments(sendId, response));
                                 }
+                                // The piece now belongs to the response.
+                                buffer = new byte[fragmentSize];
                             }
                             else
                             {
@@ -254,7 +254,7 @@ namespace BestHTTP
                 }
                 for (Exception inner = ex; inner != null; inner = inner.InnerException)
                 {
-                    if (inner is HTTPManager.ConnectTimeoutException)
+                    if (inner is TimeoutException)
                     {
                         state = HTTPRequestStates.ConnectionTimedOut;
                     }

@@ -26,26 +26,22 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Add(new TweenerCore<float>(getter, setter, endValue, duration,
-                (a, b, t) => a + (b - a) * t));
+            return Add(new TweenerCore<float>(getter, setter, endValue, duration, Mathf.Lerp));
         }
 
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
         {
-            return Add(new TweenerCore<Vector2>(getter, setter, endValue, duration,
-                (a, b, t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t)));
+            return Add(new TweenerCore<Vector2>(getter, setter, endValue, duration, Vector2.Lerp));
         }
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            return Add(new TweenerCore<Vector3>(getter, setter, endValue, duration,
-                (a, b, t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t)));
+            return Add(new TweenerCore<Vector3>(getter, setter, endValue, duration, Vector3.Lerp));
         }
 
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
-            return Add(new TweenerCore<Color>(getter, setter, endValue, duration,
-                (a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
+            return Add(new TweenerCore<Color>(getter, setter, endValue, duration, Color.Lerp));
         }
 
         private static Tweener Add(Tweener tween)

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 /// </summary>
 public class JSONObject
 {
-    public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL, BAKED }
+    public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
     public Type type = Type.NULL;
     public List<JSONObject> list;
@@ -224,7 +224,7 @@ public class JSONObject
     }
 
     /// <summary>Back to an empty NULL value.</summary>
-    public void Clear()
+    private void Clear()
     {
         type = Type.NULL;
         list = null;
@@ -337,9 +337,6 @@ public class JSONObject
                 break;
             case Type.BOOL:
                 sb.Append(b ? "true" : "false");
-                break;
-            case Type.BAKED:
-                sb.Append(str);
                 break;
             case Type.OBJECT:
             case Type.ARRAY:
