@@ -6,6 +6,7 @@ using System.IO;
 using System.Threading;
 using com.solbedex.veervr.unity;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Start builds the host (settings, server, scene); Command runs one command and Frames runs
@@ -15,7 +16,8 @@ using UnityEngine;
 public class HostProgram
 {
     public const string Usage = "commands: PlayContent <file> | PlayLocalContent <file> | OnGetRecommendVideoList <file> | "
-        + "OnGetRecommendPhotoList <file> | OnShareFinished <file> | OnLoginFinished <text> | UnityTaskCallback <id,bool,json> | back | quit";
+        + "OnGetRecommendPhotoList <file> | OnShareFinished <file> | OnLoginFinished <text> | UnityTaskCallback <id,bool,json> | "
+        + "tap <object> | back | quit";
 
     public HostServer Server { get; private set; }
     public bool bQuit { get; private set; }
@@ -95,6 +97,9 @@ public class HostProgram
             case "UnityTaskCallback":
                 UnitySendMessage(HostScene.RootName, name, argument);
                 break;
+            case "tap":
+                Tap(argument);
+                break;
             case "back":
                 Input.SetKeyDown(KeyCode.Escape);
                 _bBackPressed = true;
@@ -107,6 +112,45 @@ public class HostProgram
                 Console.WriteLine(Usage);
                 break;
         }
+    }
+
+    /// <summary>
+    /// The first active object named name, or whose path ends in name ("Panel/bind_Btn_Share");
+    /// null when there is none.
+    /// </summary>
+    public static GameObject FindActive(string name)
+    {
+        string[] path = name.Split('/');
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            Transform p = t;
+            int i = path.Length - 1;
+            while (i >= 0 && p != null && p.name == path[i])
+            {
+                p = p.parent;
+                i--;
+            }
+            if (i < 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>A finger's touch on the object, sent as the event system sends it: pointer down, up, click.</summary>
+    public void Tap(string name)
+    {
+        GameObject target = FindActive(name);
+        if (target == null)
+        {
+            Console.WriteLine("host: no object " + name);
+            return;
+        }
+        PointerEventData pointer = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute<IPointerDownHandler>(target, pointer, (h, e) => h.OnPointerDown((PointerEventData)e));
+        ExecuteEvents.Execute<IPointerUpHandler>(target, pointer, (h, e) => h.OnPointerUp((PointerEventData)e));
+        ExecuteEvents.Execute<IPointerClickHandler>(target, pointer, (h, e) => h.OnPointerClick((PointerEventData)e));
     }
 
     /// <summary>Quits the player (OnApplicationQuit) and stops the server.</summary>

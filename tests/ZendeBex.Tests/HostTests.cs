@@ -15,9 +15,9 @@ public class HostTests
 
     /// <summary>
     /// The README's start with its own data folder and a free port; the samples are copied to dir
-    /// with their media pointed at that port.
+    /// with their media pointed at that port. editSettings, if given, changes the settings' text.
     /// </summary>
-    public static HostProgram StartHost(out string dir)
+    public static HostProgram StartHost(out string dir, Func<string, string> editSettings = null)
     {
         PlayerLoop.Reset();
         dir = Path.Combine(Path.GetTempPath(), "hosttest-" + Guid.NewGuid().ToString("N"));
@@ -27,6 +27,7 @@ public class HostTests
             .Replace("\"resourcesPath\": \"../../001_ZendeBex/Resources\"", "\"resourcesPath\": " + Json(Path.Combine(HostDir, "../../001_ZendeBex/Resources")))
             .Replace("\"dataPath\": \"\"", "\"dataPath\": " + Json(Path.Combine(dir, "data")))
             .Replace("\"serverPort\": 18765", "\"serverPort\": 0");
+        if (editSettings != null) settings = editSettings(settings);
         File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
         // The scripts read the server's address once per process; each start here has its own server.
         typeof(HttpApiUtils).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
