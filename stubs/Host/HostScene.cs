@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using EnhancedUI.EnhancedScroller;
+using Picker;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -18,7 +19,7 @@ public static class HostScene
     /// blank placeholders for missing art: the root with App, AppHierarchy and PlatformMessage and
     /// what AppHierarchy references, the Google VR rig, the video players, the HUD and reticle, and
     /// one object per player panel with the parts its [ObjectBinder] fields name and those its parts
-    /// hold as set in the editor (lists' cell prefabs are inactive objects). Every root stays inactive
+    /// hold as set in the editor (prefabs are kept under an inactive holder, outside the scene). Every root stays inactive
     /// until the references are filled; then the root with App is activated first and the others
     /// after it (Awake, OnEnable), and the next frame runs their Start.
     /// </summary>
@@ -154,11 +155,13 @@ public static class HostScene
             follow.LoginRoot = make("LoginRoot", follow.transform, rect);
         }
         // The experience panels' scene list: its buttons (hooked in Awake), its scroller and the cell prefab
-        // (a thumbnail, a title and a button; kept inactive outside the scene, as a prefab asset is).
+        // (a thumbnail, a title and a button; prefabs are kept under an inactive holder, as assets are out of the scene).
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
         Func<string, GameObject> prefab = delegate (string name)
         {
             GameObject go = new GameObject(name, typeof(RectTransform));
-            go.SetActive(false);
+            go.transform.SetParent(prefabs.transform, false);
             return go;
         };
         GameObject sceneItem = prefab("SceneSelectItem");
@@ -244,14 +247,330 @@ public static class HostScene
             screenshotPopup.gameObject.SetActive(false);
         }
 
+        Texture2D placeholder = new Texture2D(2, 2);
+        placeholder.name = "PlaceholderTexture";
+        Sprite placeholderSprite = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+        // A button, and the click call set on one in the editor (the method of target, given argument if it takes one).
+        Func<string, Transform, Button> button = delegate (string name, Transform parent)
+        {
+            return (Button)part(name, parent, typeof(Button));
+        };
+        List<HostClickCall> appCalls = new List<HostClickCall>();
+        Func<GameObject, UnityEngine.Object, string, HostClickCall> onClick = delegate (GameObject go, UnityEngine.Object target, string method)
+        {
+            HostClickCall call = go.AddComponent<HostClickCall>();
+            call.Target = target;
+            call.Method = method;
+            return call;
+        };
+        Func<string, Transform, Text> text = delegate (string name, Transform parent)
+        {
+            return (Text)part(name, parent, typeof(Text));
+        };
+
+        // The modal dialogs: the manager under the screen canvas, with its two dialog prefabs (a title, a
+        // text and buttons that report their index).
+        PopupDialogManager dialogs = (PopupDialogManager)part("PopupDialogManager", canvas.transform, typeof(PopupDialogManager));
+        dialogs.DialogRoot = dialogs.transform;
+        dialogs.InfoDialogPrefab = prefab("PopupInfoDialog").AddComponent<PopupInfoDialog>();
+        dialogs.InfoDialogPrefab.titleText = text("Title", dialogs.InfoDialogPrefab.transform);
+        dialogs.InfoDialogPrefab.contentText = text("Content", dialogs.InfoDialogPrefab.transform);
+        Button ok = button("OkButton", dialogs.InfoDialogPrefab.transform);
+        onClick(ok.gameObject, dialogs.InfoDialogPrefab, "DialogButtonClick");
+        dialogs.InfoDialogPrefab.buttonText = text("Text", ok.transform);
+        dialogs.YesNoDialogPrefab = prefab("PopupYesNoDialog").AddComponent<PopupYesNoDialog>();
+        dialogs.YesNoDialogPrefab.titleText = text("Title", dialogs.YesNoDialogPrefab.transform);
+        dialogs.YesNoDialogPrefab.contentText = text("Content", dialogs.YesNoDialogPrefab.transform);
+        for (int i = 0; i < 2; i++)
+        {
+            Button yesNo = button(i == 0 ? "OkButton" : "CancelButton", dialogs.YesNoDialogPrefab.transform);
+            onClick(yesNo.gameObject, dialogs.YesNoDialogPrefab, "DialogButtonClick").IntArgument = i;
+            if (i == 0) dialogs.YesNoDialogPrefab.buttonText1 = text("Text", yesNo.transform);
+            else dialogs.YesNoDialogPrefab.buttonText2 = text("Text", yesNo.transform);
+        }
+
+        // The content actions: each button calls its click; its login popup (closed) has a button that asks
+        // the native app for its login screen; the liked image pops (a tween started by the script).
+        Action<GameObject, Button> loginPopup = delegate (GameObject go, Button login)
+        {
+            go.AddComponent<CanvasGroup>();
+            go.AddComponent<BasicPopupPanel>();
+            appCalls.Add(onClick((login != null ? login : button("LoginButton", go.transform)).gameObject, null, "ToNativeLogin"));
+            go.SetActive(false);
+        };
+        foreach (LikeContentButton like in canvas.GetComponentsInChildren<LikeContentButton>(true))
+        {
+            onClick(like.gameObject.AddComponent<ExpressButton>().gameObject, like, "OnLikeClicked");
+            loginPopup(like.transform.Find("bind_login_for_like_popup").gameObject, null);
+            TweenScale pop = like.transform.Find("bind_liked_image").gameObject.AddComponent<TweenScale>();
+            pop.from = new Vector3(1.3f, 1.3f, 1f);
+            pop.duration = 0.3f;
+            pop.enabled = false;
+        }
+        foreach (BookmarkContentButton bookmark in canvas.GetComponentsInChildren<BookmarkContentButton>(true))
+        {
+            onClick(bookmark.gameObject.AddComponent<ExpressButton>().gameObject, bookmark, "OnBookmarkClicked");
+            loginPopup(bookmark.transform.Find("bind_login_for_bookmark_popup").gameObject, null);
+        }
+        foreach (AddToCollectionButton collection in canvas.GetComponentsInChildren<AddToCollectionButton>(true))
+        {
+            onClick(collection.gameObject.AddComponent<ExpressButton>().gameObject, collection, "OnAddToCollectionClicked");
+            Transform popupRoot = collection.transform.Find("bind_login_for_add_to_collection_popup");
+            Transform login = collection.transform.Find("bind_Btn_Login");
+            login.SetParent(popupRoot, false);
+            loginPopup(popupRoot.gameObject, login.gameObject.AddComponent<Button>());
+        }
+        foreach (FollowButton follow in canvas.GetComponentsInChildren<FollowButton>(true))
+        {
+            onClick(follow.transform.Find("bind_Btn_Follow").gameObject.AddComponent<Button>().gameObject, follow, "OnFollowClicked");
+            onClick(follow.transform.Find("bind_Btn_Unfollow").gameObject.AddComponent<Button>().gameObject, follow, "OnUnfollowClicked");
+            loginPopup(follow.LoginRoot, null);
+        }
+
+        // The share popups: the result toast beside each (it outlives the popup), a sliding background, the
+        // channel buttons laid out by the script in pages of five grids, and the copy-link button.
+        string[] channelIds = new string[] { "wechat", "moments", "weibo", "qq", "qzone", "facebook", "twitter" };
+        Func<Transform, ShareResultToast> toast = delegate (Transform parent)
+        {
+            ShareResultToast result = (ShareResultToast)part("ShareResultToast", parent, typeof(ShareResultToast));
+            result.canvasGroup = result.gameObject.AddComponent<CanvasGroup>();
+            result.icon = (Image)part("Icon", result.transform, typeof(Image));
+            result.text = text("Text", result.transform);
+            result.successSprite = placeholderSprite;
+            result.failSprite = placeholderSprite;
+            result.gameObject.SetActive(false);
+            return result;
+        };
+        Func<Transform, PickerScrollRect> pages = delegate (Transform parent)
+        {
+            PickerScrollRect scroll = (PickerScrollRect)part("ShareScrollRect", parent, typeof(PickerScrollRect));
+            for (int i = 0; i < 2; i++)
+            {
+                part("Grid", make("Page" + i, scroll.transform, rect).transform, typeof(GridLayoutGroup));
+            }
+            return scroll;
+        };
+        Func<Transform, MonoBehaviour, string, ShareChannelButton[]> channels = delegate (Transform parent, MonoBehaviour owner, string method)
+        {
+            ShareChannelButton[] buttons = new ShareChannelButton[channelIds.Length];
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                buttons[i] = button("Channel_" + channelIds[i], parent).gameObject.AddComponent<ShareChannelButton>();
+                buttons[i].channelId = channelIds[i];
+                onClick(buttons[i].gameObject, owner, method).ObjectArgument = buttons[i];
+            }
+            return buttons;
+        };
+        foreach (PlayerSharePanel share in canvas.GetComponentsInChildren<PlayerSharePanel>(true))
+        {
+            share.resultToast = toast(share.transform.parent);
+            share.bg = (RawImage)part("Background", share.transform, typeof(RawImage));
+            TweenPos slide = share.bg.gameObject.AddComponent<TweenPos>();
+            slide.from = share.InitPosition;
+            slide.duration = 0.3f;
+            slide.enabled = false;
+            slide.onFinished.AddListener(share.TweenFinished);
+            share.sharePanel = (CanvasGroup)part("SharePanel", share.bg.transform, typeof(CanvasGroup));
+            share.shareScrollRect = pages(share.sharePanel.transform);
+            share.scrollRectDots = (PickerPageDots)part("PageDots", share.sharePanel.transform, typeof(PickerPageDots));
+            share.channels = channels(share.shareScrollRect.transform, share, "ShareClick");
+            share.saveButton = (Image)part("CopyLinkButton", share.sharePanel.transform, typeof(Image));
+            ShareChannelButton copyLink = share.saveButton.gameObject.AddComponent<ShareChannelButton>();
+            copyLink.channelId = "url";
+            share.saveButton.gameObject.AddComponent<Button>();
+            onClick(share.saveButton.gameObject, share, "ShareClick").ObjectArgument = copyLink;
+            share.saveText = text("Text", share.saveButton.transform);
+            share.saveSprite = placeholderSprite;
+            share.saveSuccessSprite = placeholderSprite;
+            share.gameObject.SetActive(false);
+        }
+        // The screenshot popups: the captured preview on a dimmed background, the normal and 360 tabs, the
+        // watermark toggles (one group), the share pages and the save buttons; the panel's own close and
+        // 360 save buttons.
+        foreach (PlayerScreenShotSharePanel shot in canvas.GetComponentsInChildren<PlayerScreenShotSharePanel>(true))
+        {
+            shot.resultToast = toast(shot.transform.parent);
+            shot.bg = (RawImage)part("Background", shot.transform, typeof(RawImage));
+            shot.screenShot = (RawImage)part("ScreenShot", shot.transform, typeof(RawImage));
+            shot.tabControl = (MoveSelectTabControl)part("Tabs", shot.transform, typeof(MoveSelectTabControl));
+            shot.tabControl.tabs = new Button[] { button("NormalTab", shot.tabControl.transform), button("PanoTab", shot.tabControl.transform) };
+            shot.tabControl.selectMark = make("SelectMark", shot.tabControl.transform, rect).GetComponent<RectTransform>();
+            shot.normalShotPanel = make("NormalShotPanel", shot.transform, rect);
+            shot.panoShotPanel = make("PanoShotPanel", shot.transform, rect);
+            shot.save360Button = button("bind_Btn_SavePano", shot.panoShotPanel.transform);
+            shot.panoShotPanel.SetActive(false);
+            button("bind_Btn_CloseScreenshot", shot.transform);
+            shot.sharePanel = (CanvasGroup)part("SharePanel", shot.normalShotPanel.transform, typeof(CanvasGroup));
+            shot.group = (ButtonToggleGroup)part("Watermarks", shot.sharePanel.transform, typeof(ButtonToggleGroup));
+            shot.toggles = new ButtonToggle[3];
+            for (int i = 0; i < shot.toggles.Length; i++)
+            {
+                shot.toggles[i] = button("Watermark" + i, shot.group.transform).gameObject.AddComponent<ButtonToggle>();
+                shot.toggles[i].gameObject.AddComponent<RawImage>();
+                shot.toggles[i].group = shot.group;
+                shot.toggles[i].onObject = make("On", shot.toggles[i].transform, rect);
+                shot.toggles[i].onObject.SetActive(false);
+            }
+            shot.defaultTabIcon = placeholder;
+            shot.shareScrollRect = pages(shot.sharePanel.transform);
+            shot.scrollRectDots = (PickerPageDots)part("PageDots", shot.sharePanel.transform, typeof(PickerPageDots));
+            shot.channels = channels(shot.shareScrollRect.transform, shot, "ShareChannelClick");
+            shot.saveButton = (Image)part("SaveButton", shot.sharePanel.transform, typeof(Image));
+            onClick(shot.saveButton.gameObject.AddComponent<Button>().gameObject, shot, "SaveScreenshotClick");
+            shot.saveText = text("Text", shot.saveButton.transform);
+            shot.saveLoading = (Image)part("SaveLoading", shot.sharePanel.transform, typeof(Image));
+            shot.saveSprite = placeholderSprite;
+            shot.saveSuccessSprite = placeholderSprite;
+        }
+
+        // The quality lists: a root placed by the script with four items (a button and its label) under it.
+        foreach (PlayerResolutionSelection2D selection in canvas.GetComponentsInChildren<PlayerResolutionSelection2D>(true))
+        {
+            selection.PanelRoot = make("PanelRoot", selection.transform, rect).GetComponent<RectTransform>();
+            for (int i = 0; i < 4; i++)
+            {
+                Button item = button("ResolutionItem" + i, selection.PanelRoot);
+                item.gameObject.AddComponent<PlayerResolutionSelectItem>();
+                text("Text", item.transform);
+            }
+        }
+
+        // The local content settings: the FOV presets (six items, a splitter line, the opening button and
+        // the chosen one's text), the stereo presets (one item per stereo type, its label named by its
+        // localisation key, an icon) and the custom FOV panel (two sliders, apply and close).
+        foreach (PlayerLocalVRMediaSetting setting in canvas.GetComponentsInChildren<PlayerLocalVRMediaSetting>(true))
+        {
+            setting.fovSelection = (PlayerLocalFOVSelection2D)part("FOVSelection", setting.transform, typeof(PlayerLocalFOVSelection2D));
+            PlayerLocalFOVSelection2D fov = setting.fovSelection;
+            fov.selectionTextColor = ColorStyleRegister.BLUE_500.Color;
+            fov.selectButton = (Image)part("FOVButton", setting.transform, typeof(Image));
+            onClick(fov.selectButton.gameObject.AddComponent<Button>().gameObject, fov, "Open");
+            fov.currentFov = text("Text", fov.selectButton.transform);
+            fov.panel = (RectTransform)part("Panel", fov.transform, typeof(CanvasGroup)).transform;
+            for (int i = 0; i < 6; i++)
+            {
+                if (i == 2)
+                {
+                    fov.splitterItem = make("Splitter", fov.panel, rect);
+                }
+                Button item = button("FOVItem" + i, fov.panel);
+                item.gameObject.AddComponent<PlayerLocalFOVSelectItem>();
+                text("Text", item.transform);
+            }
+            fov.gameObject.SetActive(false);
+
+            setting.stereoSelection = (PlayerLocalStereoSelection2D)part("StereoSelection", setting.transform, typeof(PlayerLocalStereoSelection2D));
+            PlayerLocalStereoSelection2D stereo = setting.stereoSelection;
+            stereo.selectionTextColor = ColorStyleRegister.BLUE_500.Color;
+            stereo.selectButton = (Image)part("StereoButton", setting.transform, typeof(Image));
+            onClick(stereo.selectButton.gameObject.AddComponent<Button>().gameObject, stereo, "Open");
+            stereo.currentStereoSetting = text("Text", stereo.selectButton.transform);
+            stereo.selectButtonIcon = (Image)part("Icon", stereo.selectButton.transform, typeof(Image));
+            stereo.panel = (RectTransform)part("Panel", stereo.transform, typeof(CanvasGroup)).transform;
+            foreach (EStereoType type in new EStereoType[] { EStereoType.STEREO_TYPE_NOT_3D, EStereoType.STEREO_TYPE_LEFT_RIGHT, EStereoType.STEREO_TYPE_TOP_BOTTOM })
+            {
+                PlayerLocalStereoSelectItem item = button("StereoItem_" + type, stereo.panel).gameObject.AddComponent<PlayerLocalStereoSelectItem>();
+                item.stereoSetting = type;
+                item.text = text("lt_setting_" + type.ToString().Substring("STEREO_TYPE_".Length).ToLowerInvariant(), item.transform);
+                item.icon = (Image)part("Icon", item.transform, typeof(Image));
+                item.icon.sprite = placeholderSprite;
+            }
+            stereo.gameObject.SetActive(false);
+
+            setting.customFOVPanel = (PlayerLocalCustomFOV)part("CustomFOVPanel", setting.transform, typeof(PlayerLocalCustomFOV));
+            PlayerLocalCustomFOV custom = setting.customFOVPanel;
+            custom.setting = setting;
+            custom.horizontalSlider = (Slider)part("HorizontalSlider", custom.transform, typeof(Slider));
+            custom.horizontalSlider.minValue = 1;
+            custom.horizontalSlider.maxValue = 360;
+            custom.horizontalSlider.onValueChanged.AddListener(custom.OnHorizontalValueChanged);
+            custom.verticalSlider = (Slider)part("VerticalSlider", custom.transform, typeof(Slider));
+            custom.verticalSlider.minValue = 1;
+            custom.verticalSlider.maxValue = 180;
+            custom.verticalSlider.onValueChanged.AddListener(custom.OnVerticalValueChanged);
+            Button apply = button("ApplyButton", custom.transform);
+            onClick(apply.gameObject, custom, "ApplyClose");
+            custom.applyButtonText = text("Text", apply.transform);
+            onClick(button("CloseButton", custom.transform).gameObject, custom, "Close");
+            custom.gameObject.SetActive(false);
+        }
+
+        // The flashers' full-screen graphic, hidden until a flash.
+        foreach (Flasher flasher in canvas.GetComponentsInChildren<Flasher>(true))
+        {
+            flasher.gameObject.AddComponent<Image>();
+            flasher.gameObject.SetActive(false);
+        }
+
+        // The landscape up-next lists' cell (a title, a thumbnail, the duration; a tap plays it), laid under the list.
+        SceneVideoItem2D upNextCell = prefab("SceneVideoItem2D").AddComponent<SceneVideoItem2D>();
+        upNextCell.title = text("Title", upNextCell.transform);
+        upNextCell.thumbnail = (RawImage)part("Thumbnail", upNextCell.transform, typeof(RawImage));
+        upNextCell.duration = text("Duration", upNextCell.transform);
+        onClick(upNextCell.gameObject.AddComponent<Button>().gameObject, upNextCell, "PlayVideoClick");
+        foreach (SceneVideoList list in canvas.GetComponentsInChildren<SceneVideoList>(true))
+        {
+            list.itemPrefab = upNextCell;
+            list.itemRoot = make("Items", list.transform, rect).transform;
+        }
+
+        // The buttons a panel's (or a part's) StaBtn_ handlers name, where the panel has none of that name:
+        // the up-next card's in its popup, the thumbnail capture's in its result panel, the others on the panel.
+        foreach (MonoBehaviour owner in canvas.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (!(owner is UIRootPanel) && !(owner is InfoPanel))
+            {
+                continue;
+            }
+            foreach (MethodInfo handler in owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                string name = handler.Name.Replace("StaBtn_", "bind_Btn_");
+                if (!handler.Name.StartsWith("StaBtn_") || name.EndsWith("_HoverBegin") || name.EndsWith("_HoverEnd")
+                    || ObjectBinderUtils.FindDescendant(owner.transform, name) != null || ObjectBinderUtils.FindDescendant(owner.transform, name.Substring(5)) != null)
+                {
+                    continue;
+                }
+                string inner = name.ToLowerInvariant().Contains("upnext") ? "bind_UpnextPopupRoot" : name.StartsWith("bind_Btn_ScreenshotC") ? "bind_screenshot_result_panel" : name;
+                Transform parent = ObjectBinderUtils.FindDescendant(owner.transform, inner);
+                button(name, parent != null ? parent : owner.transform);
+            }
+        }
+
+        // The experience cards' parts, set on them in the editor.
+        foreach (GameObject card in new GameObject[] { layout0Modal, layout1Modal, layout0Annotation, layout1Annotation })
+        {
+            MonoBehaviour layout = card.GetComponent<ExperienceCardLayout0>() != null ? (MonoBehaviour)card.GetComponent<ExperienceCardLayout0>() : card.GetComponent<ExperienceCardLayout1>();
+            addParts(layout);
+            ObjectBinderUtils.BindObjects(layout, card.transform);
+        }
+
+        // The hidden debug console (opened from the info drawer) and its texts.
+        GameObject console = make("ConsoleRoot", canvas.transform, rect);
+        Text consoleText = text("ConsoleText", console.transform);
+        Text debugText = text("DebugText", console.transform);
+        console.SetActive(false);
+
+        // The start-of-video hints of the video panels: one for a phone with a gyroscope, one without.
+        foreach (UIRootPanel panel in canvas.GetComponentsInChildren<UIRootPanel>(true))
+        {
+            if (panel is VideoLandscapePanel || panel is VideoPortraitPanel)
+            {
+                foreach (string id in new string[] { "has_gyro", "no_gyro" })
+                {
+                    OnboardingItemBase hint = (OnboardingItemBase)part("Onboarding_" + id, panel.transform, typeof(OnboardingItemBase));
+                    hint.OnboardingEventId = id;
+                    text("Text", hint.transform);
+                    hint.gameObject.SetActive(false);
+                }
+            }
+        }
+
         // Cards are shown when an experience opens one.
         foreach (GameObject card in new GameObject[] { cardModalRoot, cardAnnotationRoot, layout0Modal, layout1Modal, layout0Annotation, layout1Annotation })
         {
             card.SetActive(false);
         }
 
-        Texture2D placeholder = new Texture2D(2, 2);
-        placeholder.name = "PlaceholderTexture";
         Texture2D userPlaceholder = new Texture2D(2, 2);
         userPlaceholder.name = "UserPlaceholderTexture";
 
@@ -277,7 +596,7 @@ public static class HostScene
         hierarchy.ExperienceLandscapePanel = canvas.GetComponentInChildren<ExperienceLandscapePanel>(true);
         hierarchy.AppExpressUIToastRootLandscape = toastRootLandscape.transform;
         hierarchy.AppExpressUIToastRootPortrait = toastRootPortrait.transform;
-        hierarchy.ToastBg = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+        hierarchy.ToastBg = placeholderSprite;
         hierarchy.CardModalRoot = cardModalRoot;
         hierarchy.CardAnnotationRoot = cardAnnotationRoot;
         hierarchy.CardLayout0Modal = layout0Modal.GetComponent<ExperienceCardLayout0>();
@@ -285,12 +604,47 @@ public static class HostScene
         hierarchy.CardLayout0Annotation = layout0Annotation.GetComponent<ExperienceCardLayout0>();
         hierarchy.CardLayout1Annotation = layout1Annotation.GetComponent<ExperienceCardLayout1>();
         hierarchy.ExperienceAudioSourceContainer = experienceAudio.transform;
-        root.AddComponent<App>();
+        App app = root.AddComponent<App>();
+        foreach (HostClickCall call in appCalls)
+        {
+            call.Target = app;
+        }
+        app.ConsoleRoot = console;
+        app.ConsoleText = consoleText;
+        app.DebugText = debugText;
         root.AddComponent<PlatformMessage>();
 
         foreach (GameObject go in roots)
         {
             go.SetActive(true);
         }
+    }
+}
+
+/// <summary>
+/// A click call set on a button in the editor (a persistent listener), which Instantiate copies with
+/// the button: on Awake the button's click calls Target's Method, with ObjectArgument or IntArgument
+/// when the method takes one.
+/// </summary>
+public class HostClickCall : MonoBehaviour
+{
+    public UnityEngine.Object Target;
+    public string Method;
+    public int IntArgument;
+    public UnityEngine.Object ObjectArgument;
+
+    private void Awake()
+    {
+        GetComponent<Button>().onClick.AddListener(delegate
+        {
+            MethodInfo method = Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] arguments = new object[parameters.Length];
+            if (parameters.Length == 1)
+            {
+                arguments[0] = parameters[0].ParameterType == typeof(int) ? (object)IntArgument : ObjectArgument;
+            }
+            method.Invoke(Target, arguments);
+        });
     }
 }

@@ -137,9 +137,9 @@ namespace UnityEngine.UI
         private float _Value;
         private SliderEvent _OnValueChanged = new SliderEvent();
 
-        public float minValue { get; } = 0f;
-        public float maxValue { get; } = 1f;
-        public bool wholeNumbers { get; }
+        public float minValue { get; set; } = 0f;
+        public float maxValue { get; set; } = 1f;
+        public bool wholeNumbers { get; set; }
         public RectTransform handleRect { get; set; }
 
         public SliderEvent onValueChanged
