@@ -536,12 +536,18 @@ public static class HostScene
             }
         }
 
-        // The experience cards' parts, set on them in the editor.
+        // The experience cards' parts, set on them in the editor, and their scroll views' content and bars.
         foreach (GameObject card in new GameObject[] { layout0Modal, layout1Modal, layout0Annotation, layout1Annotation })
         {
             MonoBehaviour layout = card.GetComponent<ExperienceCardLayout0>() != null ? (MonoBehaviour)card.GetComponent<ExperienceCardLayout0>() : card.GetComponent<ExperienceCardLayout1>();
             addParts(layout);
             ObjectBinderUtils.BindObjects(layout, card.transform);
+            foreach (ScrollRect scroll in card.GetComponentsInChildren<ScrollRect>(true))
+            {
+                scroll.content = make("Content", scroll.transform, rect).GetComponent<RectTransform>();
+                scroll.horizontalScrollbar = (Scrollbar)part("HorizontalScrollbar", scroll.transform, typeof(Scrollbar));
+                scroll.verticalScrollbar = (Scrollbar)part("VerticalScrollbar", scroll.transform, typeof(Scrollbar));
+            }
         }
 
         // The hidden debug console (opened from the info drawer) and its texts.

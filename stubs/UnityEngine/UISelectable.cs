@@ -182,11 +182,11 @@ namespace UnityEngine.UI
     /// <summary>Holds the scroll position; there is no layout pass to move the content.</summary>
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content { get; }
+        public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public Scrollbar horizontalScrollbar { get; }
-        public Scrollbar verticalScrollbar { get; }
+        public Scrollbar horizontalScrollbar { get; set; }
+        public Scrollbar verticalScrollbar { get; set; }
         public float verticalNormalizedPosition { get; set; }
     }
 

@@ -112,4 +112,48 @@ public class HostSceneTests
             host.Stop();
         }
     }
+
+    /// <summary>
+    /// An experience's OpenObjectAction opens its card in the modal layout, whose button opens the
+    /// card's page and whose backdrop closes it; the hotspot's faded jump to the next scene disables the panel's content actions and enables
+    /// them again once it is done.
+    /// </summary>
+    [Fact]
+    public void ExperienceCardAndSceneJump()
+    {
+        string dir;
+        HostProgram host = Play(out dir, "PlayContent DIR/experience-card.json", 0);
+        try
+        {
+            for (int i = 0; i < 400 && HostProgram.FindActive("CardLayout0Modal") == null; i++)
+            {
+                host.Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.Equal("The card's text", AppHierarchy.Instance.CardLayout0Modal.MainTextComp.text);
+            host.Command("tap CardLayout0Modal/bind_main_button");
+            Assert.Equal("native: ShowNativePage https://example.com/more", VEUnityHelper.Calls.Last());
+            host.Command("tap CardModalRoot");
+            Assert.Null(HostProgram.FindActive("CardLayout0Modal"));
+
+            ExpressButton like = AppHierarchy.Instance.ExperienceLandscapePanel.LikeButton.GetComponent<ExpressButton>();
+            ZendeBex.ExperienceSceneAdmin scenes = VeerYeast.Singleton<ZendeBex.ExperienceSceneAdmin>.Instance;
+            host.Frames(40);
+            host.Command("tap image_comp_hi");
+            host.Frames(1);
+            Assert.True(scenes.IsJumpingScene);
+            Assert.False(like.interactable);
+            for (int i = 0; i < 600 && scenes.IsJumpingScene; i++)
+            {
+                host.Frames(1);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.Equal("c2", scenes.CurrentScene.SceneUid);
+            Assert.True(like.interactable);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
 }
