@@ -1,7 +1,9 @@
 // Stand-in for the Unity player and the native Android app that host the scripts (neither is rebuilt): loads the
 // scene, runs the player loop, and sends the native app's messages to the scene as typed commands.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using com.solbedex.veervr.unity;
@@ -17,12 +19,15 @@ public class HostProgram
 {
     public const string Usage = "commands: PlayContent <file> | PlayLocalContent <file> | OnGetRecommendVideoList <file> | "
         + "OnGetRecommendPhotoList <file> | OnShareFinished <file> | OnLoginFinished <text> | UnityTaskCallback <id,bool,json> | "
-        + "tap <object> | back | quit";
+        + "tap <object> | drag <dx> <dy> | look <yaw> <pitch> | gaze <object>|none | back | quit";
 
     public HostServer Server { get; private set; }
     public bool bQuit { get; private set; }
 
     private bool _bBackPressed;
+    private GazeInputModule _Gaze;
+    /// <summary>Changes of the Input state to make after the coming frames, one a frame (a drag's moves).</summary>
+    private readonly Queue<Action> _InputSteps = new Queue<Action>();
 
     public static HostProgram Start(string settingsPath)
     {
@@ -42,6 +47,8 @@ public class HostProgram
         VEUnityHelper.Setup(settings, host.Server.Url);
 
         HostScene.Build();
+        // The gaze input module sits beside the event system, as in the scene of a Google VR app.
+        host._Gaze = EventSystem.current.gameObject.AddComponent<GazeInputModule>();
         return host;
     }
 
@@ -55,6 +62,10 @@ public class HostProgram
             {
                 _bBackPressed = false;
                 Input.SetKeyUp(KeyCode.Escape);
+            }
+            if (_InputSteps.Count > 0)
+            {
+                _InputSteps.Dequeue()();
             }
         }
     }
@@ -99,6 +110,32 @@ public class HostProgram
                 break;
             case "tap":
                 Tap(argument);
+                break;
+            case "drag":
+            case "look":
+                float[] values = Floats(argument);
+                if (values == null)
+                {
+                    Console.WriteLine("host: " + name + " takes two numbers");
+                }
+                else if (name == "drag")
+                {
+                    Drag(values[0], values[1]);
+                }
+                else
+                {
+                    // Unity's angles: yaw turns right, pitch turns down.
+                    GvrViewer.Instance.HeadPose.Orientation = Quaternion.Euler(values[1], values[0], 0f);
+                }
+                break;
+            case "gaze":
+                GameObject gazed = argument == "none" ? null : FindActive(argument);
+                if (gazed == null && argument != "none")
+                {
+                    Console.WriteLine("host: no object " + argument);
+                    break;
+                }
+                _Gaze.Target = gazed;
                 break;
             case "back":
                 Input.SetKeyDown(KeyCode.Escape);
@@ -151,6 +188,50 @@ public class HostProgram
         ExecuteEvents.Execute<IPointerDownHandler>(target, pointer, (h, e) => h.OnPointerDown((PointerEventData)e));
         ExecuteEvents.Execute<IPointerUpHandler>(target, pointer, (h, e) => h.OnPointerUp((PointerEventData)e));
         ExecuteEvents.Execute<IPointerClickHandler>(target, pointer, (h, e) => h.OnPointerClick((PointerEventData)e));
+    }
+
+    private static float[] Floats(string text)
+    {
+        string[] parts = text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float x, y;
+        if (parts.Length != 2 || !float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+            || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+        {
+            return null;
+        }
+        return new float[] { x, y };
+    }
+
+    /// <summary>
+    /// One finger pressed at the screen's centre, moved by (dx, dy) pixels over the next frames and
+    /// lifted, on no control (the mouse and touch state of Input); (0, 0) is a tap on nothing.
+    /// </summary>
+    public void Drag(float dx, float dy)
+    {
+        const int moves = 5;
+        Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        bool bIdle = _InputSteps.Count == 0;
+        _InputSteps.Enqueue(() =>
+        {
+            Input.mousePosition = start;
+            Input.touchCount = 1;
+            Input.SetMouseButtonDown(0);
+        });
+        for (int i = 1; i <= moves; i++)
+        {
+            Vector3 position = start + new Vector3(dx, dy, 0f) * i / moves;
+            _InputSteps.Enqueue(() => Input.mousePosition = position);
+        }
+        _InputSteps.Enqueue(() =>
+        {
+            Input.SetMouseButtonUp(0);
+            Input.touchCount = 0;
+        });
+        // Pressed now, so the frame to come sees the press.
+        if (bIdle)
+        {
+            _InputSteps.Dequeue()();
+        }
     }
 
     /// <summary>Quits the player (OnApplicationQuit) and stops the server.</summary>

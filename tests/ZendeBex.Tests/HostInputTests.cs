@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using com.solbedex.veervr.unity;
+using UnityEngine;
+using VeerYeast;
+using Xunit;
+using ZendeBex;
+
+/// <summary>
+/// The user's touches and head and the native app's answers, from the host's start as a user
+/// gives them: the host's commands drag, look and gaze, and the settings the helper answers from.
+/// </summary>
+public class HostInputTests
+{
+    /// <summary>
+    /// On a phone with a gyroscope, look turns the head: the main camera follows and the heat map
+    /// sent at the video's end holds the directions looked at (horizontal = yaw + 180, vertical =
+    /// pitch + 90).
+    /// </summary>
+    [Fact]
+    public void LookTurnsTheCameraAndTheHeatMapFollows()
+    {
+        Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "2000");
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(30);
+            host.Command("look 90 0");
+            host.Frames(30);
+            Assert.Equal(90f, Camera.main.transform.rotation.eulerAngles.y, 1);
+            host.Command("look -45 20");
+            host.Frames(120);
+
+            string heatmap = VEUnityHelper.Calls.FindLast(c => c.StartsWith("native: VeeREvent heatmap"));
+            Assert.NotNull(heatmap);
+            List<int> directions = HeatMapDirections(heatmap);
+            Assert.Contains(180 * 180 + 90, directions);
+            Assert.Contains(270 * 180 + 90, directions);
+            Assert.Contains(135 * 180 + 110, directions);
+        }
+        finally
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", null);
+        }
+    }
+
+    /// <summary>
+    /// On a phone without a gyroscope the head does not track (look moves nothing); a drag on
+    /// nothing turns the view (300 px right: 30° left) and a tap on nothing hides the open controls.
+    /// </summary>
+    [Fact]
+    public void DragTurnsTheViewWithoutGyroscopeAndATapOnNothingTogglesTheControls()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(30);
+            host.Command("look 90 0");
+            host.Frames(10);
+            Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
+
+            host.Command("drag 300 0");
+            host.Frames(10);
+            Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
+
+            UIRootPanel panel = MonoSingleton<AppExpressModule>.Instance.CurrentPanel;
+            bool bOpened = panel.bMainUIOpened;
+            host.Command("drag 0 0");
+            host.Frames(10);
+            Assert.NotEqual(bOpened, panel.bMainUIOpened);
+            Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// In VR mode the reticle's dwell clicks what the gaze rests on: an experience object whose
+    /// click goes to the second scene is clicked after 2 s of gaze, not when the gaze leaves it
+    /// before; a missing object is reported.
+    /// </summary>
+    [Fact]
+    public void GazeDwellClicksAnExperienceObject()
+    {
+        string server = ServerCopy();
+        string script = "{\"properties\":{\"euid\":\"host-experience-1\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":30000,\"objects\":[{\"ouid\":\"o1\",\"type\":\"Text\",\"location\":[0.5,0.5],"
+            + "\"comps\":[{\"cuid\":\"c1\",\"type\":\"Text\",\"style\":{\"color\":\"#FFF\"},\"content\":\"Next\","
+            + "\"events\":[{\"type\":\"onClick\",\"actions\":[{\"type\":\"GotoSceneAction\",\"target\":\"s2\"}]}]}]}],"
+            + "\"triggers\":[{\"condition\":\"T,0\",\"actions\":[{\"type\":\"DisplayAction\",\"target\":[\"o1\"]}]}]},"
+            + "{\"suid\":\"s2\",\"duration\":30000,\"objects\":[],\"triggers\":[]}]}";
+        File.WriteAllText(Path.Combine(server, "experiences", "host-experience-1", "play.json"),
+            "{\"data\":{\"script\":" + System.Text.Json.JsonSerializer.Serialize(script) + ",\"assets\":\"[]\"}}");
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"defaultVRMode\": false", "\"defaultVRMode\": true")
+            .Replace("\"" + Path.Combine(HostTests.HostDir, "server") + "\"", "\"" + server + "\""));
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
+            for (int i = 0; i < 400 && HostProgram.FindActive("text_comp_c1") == null; i++)
+            {
+                host.Frames(1);
+                Thread.Sleep(5);
+            }
+
+            host.Command("gaze text_comp_c1");
+            host.Frames(60);
+            host.Command("gaze none");
+            host.Frames(1);
+            host.Command("gaze text_comp_c1");
+            host.Frames(60);
+            Assert.Equal("s1", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
+            host.Frames(80);
+            Assert.Equal("s2", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>The direction of each heat map point (horizontal * 180 + vertical), from its payload.</summary>
+    private static List<int> HeatMapDirections(string heatmapCall)
+    {
+        const string key = "\"payload\":\"";
+        string payload = heatmapCall.Substring(heatmapCall.IndexOf(key) + key.Length);
+        List<int> directions = new List<int>();
+        for (int i = 0; i + 6 <= payload.Length && payload[i] != '"'; i += 6)
+        {
+            directions.Add((payload[i] - '0') * 4096 + (payload[i + 1] - '0') * 64 + (payload[i + 2] - '0'));
+        }
+        return directions;
+    }
+
+    /// <summary>A copy of the host's server folder, for files of a test's own.</summary>
+    private static string ServerCopy()
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "hostserver-" + Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(Path.Combine(HostTests.HostDir, "server"), "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(Path.Combine(HostTests.HostDir, "server"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        return copy;
+    }
+}
