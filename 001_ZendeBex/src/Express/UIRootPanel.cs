@@ -6,8 +6,8 @@ using VeerYeast;
 /// Base of every player panel. AppExpressModule initialises each panel once (Init), then loads the
 /// one matching the content and view type (OnLoad), caches the one it leaves (OnCache) and drives
 /// the loaded one every frame (PanelUpdate, PanelLateUpdate).
-/// The panel binds its [ObjectBinder] fields on Init and builds the play/pause/replay and progress
-/// bar parts from them. The main UI (MainRootCanvasGroup) is shown and hidden with a fade; a
+/// The panel binds its [ObjectBinder] fields and its buttons (bind_Btn_X to StaBtn_X) on Init and
+/// builds the play/pause/replay and progress bar parts from them. The main UI (MainRootCanvasGroup) is shown and hidden with a fade; a
 /// click on nothing toggles it, and it hides itself after AUTO_CLOSE_MAIN_UI_TIME seconds without
 /// a click. A drag on nothing turns the view while IsDragRotationBiasEnabled.
 /// </summary>
@@ -140,8 +140,8 @@ public abstract class UIRootPanel : MonoBehaviour
 
     #region Life cycle
     /// <summary>
-    /// Runs once: binds the marked fields, builds the parts, runs InternalInit and leaves the panel
-    /// inactive until it is loaded.
+    /// Runs once: binds the marked fields, the buttons, the localised texts and the onboarding
+    /// hints, builds the parts, runs InternalInit and leaves the panel inactive until it is loaded.
     /// </summary>
     public void Init()
     {
@@ -152,6 +152,20 @@ public abstract class UIRootPanel : MonoBehaviour
         bInited = true;
 
         ObjectBinderUtils.BindObjects(this, transform);
+
+        // Handlers of the panel's class and of this base (hence not declared only), then the
+        // parts under the panel that handle their own buttons.
+        ExpressUIUtils.MonoBehaviourBtnsBindFunction(this, false);
+        foreach (InfoPanel info in GetComponentsInChildren<InfoPanel>(true))
+        {
+            ExpressUIUtils.MonoBehaviourBtnsBindFunction(info, true);
+        }
+        foreach (ExperienceSceneListHud sceneList in GetComponentsInChildren<ExperienceSceneListHud>(true))
+        {
+            ExpressUIUtils.MonoBehaviourBtnsBindFunction(sceneList, true);
+        }
+        ExpressUIUtils.MonoBehaviourTextLocalization(this);
+        OnboardingManagerNew.MonoBehaviourRegisterOnboarding(this);
 
         if (ContentProgressBar != null)
         {
@@ -228,6 +242,48 @@ public abstract class UIRootPanel : MonoBehaviour
 
     public virtual void OnBeforeBackToNative()
     {
+    }
+    #endregion
+
+    #region Buttons
+    protected void StaBtn_Play()
+    {
+        PlayPauseReplayPart.OnClickBtnPlay();
+    }
+
+    protected void StaBtn_Pause()
+    {
+        PlayPauseReplayPart.OnClickBtnPause();
+    }
+
+    protected void StaBtn_Replay()
+    {
+        PlayPauseReplayPart.OnClickBtnReplay();
+    }
+
+    protected void StaBtn_ViewMode()
+    {
+        MonoSingleton<AppExpressModule>.Instance.SwitchViewMode();
+    }
+
+    protected void StaBtn_PlayNext()
+    {
+        MonoSingleton<PlayerListManager>.Instance.PlayNextContent(true);
+    }
+
+    protected void StaBtn_PlayPrev()
+    {
+        MonoSingleton<PlayerListManager>.Instance.PlayPrevContent(true);
+    }
+
+    protected void StaBtn_Recenter()
+    {
+        MonoSingleton<AppExpressModule>.Instance.ExpressRecenter();
+    }
+
+    protected void StaBtn_Share()
+    {
+        SharePopup.ShowSharePanel();
     }
     #endregion
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
@@ -151,20 +151,23 @@ public static class FastJson
 
     public static void AsyncDeserializeJson(JSONObject json, Type type, Action<bool, object> callback)
     {
-        ThreadPool.QueueUserWorkItem(state =>
+        VeerYeast.MonoSingleton<App>.Instance.StartCoroutine(DeserializeOnWorker(json, type, callback));
+    }
+
+    /// <summary>
+    /// Maps on a worker thread and waits for it frame by frame, so the callback runs in a later
+    /// frame on the main thread.
+    /// </summary>
+    private static IEnumerator DeserializeOnWorker(JSONObject json, Type type, Action<bool, object> callback)
+    {
+        Task<object> task = Task.Run(() => ReadValue(json, type));
+        do
         {
-            bool bSuccess = true;
-            object value = null;
-            try
-            {
-                value = ReadValue(json, type);
-            }
-            catch (Exception)
-            {
-                bSuccess = false;
-            }
-            PlayerLoop.Post(() => callback(bSuccess, value));
-        });
+            yield return null;
+        }
+        while (!task.IsCompleted);
+        bool bSuccess = task.Status == TaskStatus.RanToCompletion;
+        callback(bSuccess, bSuccess ? task.Result : null);
     }
 
     #region Read

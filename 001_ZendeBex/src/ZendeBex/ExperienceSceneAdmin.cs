@@ -966,16 +966,13 @@ namespace ZendeBex
             }
         }
 
-        /// <summary>
-        /// CurrentScene is read outside the try; a null scene throws instead of returning false.
-        /// </summary>
         public bool CurrentSceneHasMultiCoiceObject()
         {
             int MCObjNum = 0;
-            List<ExperienceObject> _MCObjs = this.CurrentScene.ObjectList;
 
             try
             {
+                List<ExperienceObject> _MCObjs = this.CurrentScene.ObjectList;
                 for (int i = 0; i < _MCObjs.Count; i++)
                 {
                     if (_MCObjs[i] is MultipleChoiceObject)
