@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Threading;
+using com.solbedex.veervr.unity;
+using UnityEngine;
+using VeerYeast;
+using Xunit;
+using ZendeBex;
+
+/// <summary>
+/// The player panels' buttons, tapped from the host's start: each reaches its StaBtn_* handler.
+/// </summary>
+public class PanelButtonTests
+{
+    // Frames until the condition holds (the server answers on other threads), at most ~400.
+    private static void FramesUntil(HostProgram host, Func<bool> condition)
+    {
+        for (int i = 0; i < 400 && !condition(); i++)
+        {
+            host.Frames(1);
+            Thread.Sleep(5);
+        }
+    }
+
+    private static bool Active(string name)
+    {
+        return HostProgram.FindActive(name) != null;
+    }
+
+    private static MediaPlayerState VideoState()
+    {
+        return PlayerManager.Instance.VideoCtrl.MediaPlayerState;
+    }
+
+    /// <summary>
+    /// A copy of the host's server folder, with room for an experience of one photo panorama scene.
+    /// </summary>
+    private static string PanoExperienceServer()
+    {
+        string source = Path.Combine(HostTests.HostDir, "server");
+        string server = Path.Combine(Path.GetTempPath(), "panelbuttons-" + Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(server, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        Directory.CreateDirectory(Path.Combine(server, "experiences", "pano-experience"));
+        return server;
+    }
+
+    // The experience's script (a 1.5 s scene on the panorama) and its asset, served by the host.
+    private static void WritePanoExperience(string server, HostProgram host)
+    {
+        string assets = "[{'type':'immersive_photo','id':'p1','medias':[{'resolution':2,'width':2,'height':2,'path':'" + host.Server.Url + "media/photo.png'}]}]";
+        string script = "{'properties':{'euid':'pano-experience'},'scenes':[{'suid':'p1s','duration':1500,'objects':"
+            + "[{'ouid':'bg','type':'Background','comps':[{'cuid':'cp','type':'Pano','auid':'p1'}]}],'triggers':[]}]}";
+        File.WriteAllText(Path.Combine(server, "asset", "assets.json"), assets.Replace('\'', '"'));
+        File.WriteAllText(Path.Combine(server, "experiences", "pano-experience", "play.json"),
+            "{\"data\":{\"script\":\"" + script.Replace("'", "\\\"") + "\",\"assets\":\"" + assets.Replace("'", "\\\"") + "\"}}");
+    }
+
+    /// <summary>
+    /// Pause and play of a video move the player and the buttons; at the end of a local video and
+    /// of an experience, replay plays them again from the start.
+    /// </summary>
+    [Fact]
+    public void PlayPauseAndReplayChangeThePlayerState()
+    {
+        Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "2000");
+        string dir;
+        string server = PanoExperienceServer();
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace(Path.Combine(HostTests.HostDir, "server"), server));
+        try
+        {
+            WritePanoExperience(server, host);
+            // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
+            host.Frames(15);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            host.Command("tap VideoLandscapePanel/bind_Btn_Pause");
+            host.Frames(15);
+            Assert.Equal(MediaPlayerState.Paused, VideoState());
+            Assert.True(Active("VideoLandscapePanel/bind_Btn_Play"));
+            host.Command("tap VideoLandscapePanel/bind_Btn_Play");
+            host.Frames(15);
+            Assert.Equal(MediaPlayerState.Playing, VideoState());
+            Assert.True(Active("VideoLandscapePanel/bind_Btn_Pause"));
+
+            host.Command("PlayLocalContent " + Path.Combine(dir, "localvideo.json"));
+            FramesUntil(host, () => Active("LocalVideoPanel/bind_Btn_Replay"));
+            Assert.Equal(MediaPlayerState.End, VideoState());
+            host.Command("tap LocalVideoPanel/bind_Btn_Replay");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            Assert.True(Active("LocalVideoPanel/bind_Btn_Pause"));
+
+            File.WriteAllText(Path.Combine(dir, "pano.json"), File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "pano-experience"));
+            host.Command("PlayContent " + Path.Combine(dir, "pano.json"));
+            FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_Btn_Replay"));
+            ExperienceTimeline timeline = Singleton<ExperienceSceneAdmin>.Instance.Timeline;
+            Assert.Equal(ExperienceTimelineState.End, timeline.State);
+            host.Command("tap ExperienceLandscapePanel/bind_Btn_Replay");
+            host.Frames(15);
+            Assert.Equal(ExperienceTimelineState.Playing, timeline.State);
+            Assert.True(timeline.GetCurrentTimeInMs() < 500f);
+            Assert.True(Active("ExperienceLandscapePanel/bind_Btn_Pause"));
+        }
+        finally
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", null);
+        }
+    }
+
+    /// <summary>
+    /// The view mode button switches a video to the VR panel and back; next and previous play the
+    /// native app's queues and tell it (with no previous item left, the button does nothing);
+    /// recenter zeroes the drag.
+    /// </summary>
+    [Fact]
+    public void ViewModeNextPrevAndRecenter()
+    {
+        string prev = "\"prevContent\": [ { \"safe_id\": \"host-video-0\", \"entity_type\": \"Video\", \"title\": \"Previous video\", \"entity\": "
+            + "{ \"uid\": 2000, \"safe_id\": \"host-video-0\", \"title\": \"Previous video\", \"duration\": 60, \"user\": { \"uid\": 1 }, \"tags\": [], "
+            + "\"media\": [ { \"url\": \"http://127.0.0.1:18765/media/video_1080.mp4\", \"resolution\": 1080 } ] } } ]";
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"prevContent\": []", prev));
+        try
+        {
+            // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
+            host.Frames(15);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_ViewMode");
+            host.Frames(15);
+            Assert.IsType<VideoVRPanel>(express.CurrentPanel);
+            Assert.True(GvrViewer.Instance.VRModeEnabled);
+            host.Command("tap VideoVRPanel/bind_Btn_ViewMode");
+            host.Frames(15);
+            Assert.IsType<VideoLandscapePanel>(express.CurrentPanel);
+            Assert.False(GvrViewer.Instance.VRModeEnabled);
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_PlayPrev");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            host.Frames(15);
+            Assert.Contains("native: OnPlayPrev true", VEUnityHelper.Calls);
+            Assert.Equal("host-video-0", PlayerManager.Instance.CurrentContentInfo.SafeId);
+            host.Command("tap VideoLandscapePanel/bind_Btn_PlayPrev");
+            host.Frames(15);
+            Assert.Single(VEUnityHelper.Calls, "native: OnPlayPrev true");
+            host.Command("tap VideoLandscapePanel/bind_Btn_PlayNext");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            host.Frames(15);
+            Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
+            Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
+
+            AppExpressSession.RotationDragBias = new Vector3(10f, 20f, 0f);
+            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
+            host.Frames(1);
+            Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+}
