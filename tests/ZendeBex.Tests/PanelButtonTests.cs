@@ -166,4 +166,32 @@ public class PanelButtonTests
             host.Stop();
         }
     }
+
+    /// <summary>
+    /// The scene list of an experience, open at first, closes and opens again.
+    /// </summary>
+    [Fact]
+    public void ExperienceSceneListClosesAndOpens()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            host.Frames(15);
+            host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
+            FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/hideScenes"));
+            GameObject scroller = HostProgram.FindActive("ExperienceLandscapePanel/bind_SceneSelectionScrollView/Scroller");
+            Assert.NotNull(scroller);
+            host.Command("tap ExperienceLandscapePanel/bind_SceneSelectionScrollView/hideScenes");
+            Assert.False(scroller.activeSelf);
+            Assert.True(Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes"));
+            host.Command("tap ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes");
+            Assert.True(scroller.activeSelf);
+            Assert.False(Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
 }
