@@ -162,7 +162,7 @@ public class DownloadedContentExternal
 
 /// <summary>
 /// Downloads one URL to one file, resuming from the file's current length. A static table keyed by
-/// lower-cased path allows one active downloader per target file.
+/// path, whatever its case, allows one active downloader per target file.
 /// </summary>
 public class LargeFileDownloader
 {
@@ -191,9 +191,9 @@ public class LargeFileDownloader
 				{
 					Directory.CreateDirectory(saveFilePath);
 				}
-				// Lower-casing the key makes paths that differ only in case count as the same
-				// file.
-				_FileSavePath = Path.Combine(saveFilePath, saveFileName).ToLower();
+				// The table ignores the key's case, so paths that differ only in case count as the
+				// same file; the file itself is written at the path as given.
+				_FileSavePath = Path.Combine(saveFilePath, saveFileName);
 				// A second Start for a path already registered stops the old downloader and
 				// removes the entry without adding this one, so this instance is not tracked in
 				// the table.
@@ -485,7 +485,7 @@ public class LargeFileDownloader
 
 		private const int _BufferSize = 20480;
 
-		private static System.Collections.Generic.Dictionary<string, LargeFileDownloader> _LargeFileDownloaders = new System.Collections.Generic.Dictionary<string, LargeFileDownloader>();
+		private static System.Collections.Generic.Dictionary<string, LargeFileDownloader> _LargeFileDownloaders = new System.Collections.Generic.Dictionary<string, LargeFileDownloader>(StringComparer.OrdinalIgnoreCase);
 
 		private HTTPRequest _Req;
 

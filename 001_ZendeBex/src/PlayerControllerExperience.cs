@@ -747,8 +747,8 @@ public class PlayerControllerExperience : PlayerControllerBase
         // computed again from the video info.
         CurrentResolutionIndex = resolutionIndex;
 
-        // The current position is read and sought before the switch, so playback resumes at the
-        // same point in the new stream.
+        // The current position is read before the switch; the new stream is loaded to resume
+        // there, and its buffering end (VideoPanoComp) shows the scene's objects again.
         _ChangeResolutionReseekPos = MediaPlayerCtrl.GetSeekPosition();
         BelnoRex.Log(" Change Resolution Seek Position : " + _ChangeResolutionReseekPos);
         MediaPlayerCtrl.SeekTo(_ChangeResolutionReseekPos);
@@ -757,6 +757,7 @@ public class PlayerControllerExperience : PlayerControllerBase
 
         // SHOULD CALL THIS!!!!
         Singleton<ExperienceSceneAdmin>.Instance.OnStartChangingResolution();
+        MediaPlayerCtrl.Load(toUrl, true);
 
         // Auto play makes the newly loaded stream start at once after the switch.
         MediaPlayerCtrl.m_bAutoPlay = true;

@@ -210,7 +210,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
         // that are used.
         for (int i = 0; i < watermarkGrids.Length; i++)
         {
-            childs = watermarkGrids[i].GetComponentsInChildren<ShareChannelButton>(false);
+            childs = System.Array.FindAll(watermarkGrids[i].GetComponentsInChildren<ShareChannelButton>(true), c => c.gameObject.activeSelf);
             if (childs != null && childs.Length > 0)
             {
                 watermarkGrids[i].transform.parent.gameObject.SetActive(true);

@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using VeerYeast;
+using Xunit;
+using ZendeBex;
+
+/// <summary>
+/// Slips seen when the jobs were run from the host's start, each run there with server files of
+/// its own.
+/// </summary>
+public class SlipTests
+{
+    // A copy of the host's server folder; the host's settings point at it.
+    private static string ServerCopy(out Func<string, string> editSettings)
+    {
+        string server = Path.Combine(Path.GetTempPath(), "slip-server-" + Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(Path.Combine(HostTests.HostDir, "server"), "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(server, Path.GetRelativePath(Path.Combine(HostTests.HostDir, "server"), file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        editSettings = s => s.Replace(Path.Combine(HostTests.HostDir, "server"), server);
+        return server;
+    }
+
+    private static void Write(string path, string text)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, text);
+    }
+
+    private static void Until(HostProgram host, Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            host.Frames(1);
+            Thread.Sleep(5);
+        }
+    }
+
+    /// <summary>
+    /// An experience whose video scene has three qualities plays the highest the device takes;
+    /// picking the lowest loads its stream where the play was, hides the scene's objects until it
+    /// buffers, then shows them again. Picking the quality already playing loads nothing.
+    /// </summary>
+    [Fact]
+    public void AQualityPickedInAnExperienceLoadsItsStreamWhereThePlayWas()
+    {
+        Func<string, string> edit;
+        string server = ServerCopy(out edit);
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, edit);
+        try
+        {
+            string medias = string.Join(",", new[] { 720, 1080, 480 }.Select(r =>
+                "{\"resolution\":" + r + ",\"path\":\"" + host.Server.Url + "media/q_" + r + ".mp4\"}"));
+            Write(Path.Combine(server, "asset", "assets.json"), "[{\"type\":\"immersive_video\",\"id\":\"v1\",\"medias\":[" + medias + "]}]");
+            string script = "{\"properties\":{\"euid\":\"slip-exp\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":20000,\"objects\":["
+                + "{\"ouid\":\"bg\",\"type\":\"Background\",\"comps\":[{\"cuid\":\"cv\",\"type\":\"VideoPano\",\"auid\":\"v1\"}]},"
+                + "{\"ouid\":\"t1\",\"type\":\"Text\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"ct\",\"type\":\"StyledText\",\"style\":{\"color\":\"#FFF\"},\"content\":\"t\"}]}],"
+                + "\"triggers\":[{\"condition\":\"T,100\",\"actions\":[{\"type\":\"DisplayAction\",\"target\":[\"t1\"]}]}]}]}";
+            Write(Path.Combine(server, "experiences", "slip-exp", "play.json"),
+                "{\"data\":{\"script\":" + System.Text.Json.JsonSerializer.Serialize(script) + ",\"assets\":\"[]\"}}");
+            Write(Path.Combine(dir, "slip-exp.json"), File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "slip-exp"));
+            // The quality list's items (until the host's scene holds them).
+            AppHierarchy hierarchy = MonoSingleton<AppHierarchy>.Instance;
+            foreach (PlayerResolutionSelection2D list in hierarchy.ExperienceLandscapePanel.transform.parent.GetComponentsInChildren<PlayerResolutionSelection2D>(true))
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject item = new GameObject("ResolutionItem" + i, typeof(RectTransform), typeof(Button), typeof(PlayerResolutionSelectItem));
+                    item.transform.SetParent(list.transform, false);
+                    new GameObject("Text", typeof(RectTransform), typeof(Text)).transform.SetParent(item.transform, false);
+                }
+            }
+
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "slip-exp.json"));
+            MediaPlayerCtrlBase player = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
+            Until(host, () => player.GetSeekPosition() > 500);
+            GameObject text = Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("t1").ExpressedGameObject;
+            Assert.EndsWith("q_1080.mp4", player.m_strFileName);
+            Assert.True(text.activeSelf);
+            PlayerResolutionSelectItem[] items = hierarchy.ExperienceLandscapePanel.GetComponentsInChildren<PlayerResolutionSelectItem>(true);
+
+            items.Single(i => i.resIndex == 2).OnClick();
+            Assert.False(PlayerControllerExperience.Instance.IsChangingResolution);
+
+            int position = player.GetSeekPosition();
+            items.Single(i => i.resIndex == 0).OnClick();
+            Assert.EndsWith("q_480.mp4", player.m_strFileName);
+            Assert.False(text.activeSelf);
+            host.Frames(3);
+            Assert.False(PlayerControllerExperience.Instance.IsChangingResolution);
+            Assert.True(text.activeSelf);
+            Assert.Equal(MediaPlayerState.Playing, player.GetCurrentState());
+            Assert.True(player.GetSeekPosition() >= position);
+            Assert.Equal(0, PlayerControllerExperience.Instance.CurrentResolutionIndex);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// A video and a photo queued after the host's start (nothing in the program queues them) are
+    /// fetched from the server into Download/ and read back as downloaded on the next start; a
+    /// resolution the video does not offer is refused.
+    /// </summary>
+    [Fact]
+    public void QueuedContentIsDownloadedIntoTheDownloadFolderAndReadBackOnTheNextStart()
+    {
+        Func<string, string> edit;
+        string server = ServerCopy(out edit);
+        string dir, data = server + "-data";
+        Func<string, string> sameData = s => System.Text.RegularExpressions.Regex.Replace(edit(s), "\"dataPath\": \"[^\"]*\"", "\"dataPath\": \"" + data + "\"");
+        HostProgram host = HostTests.StartHost(out dir, sameData);
+        ContentInfo video, photo;
+        try
+        {
+            File.WriteAllBytes(Path.Combine(server, "media", "clip.mp4"), new byte[50000]);
+            string user = "\"username\": \"host\", \"profile\": { \"avatar_url\": \"" + host.Server.Url + "media/photo.png\" }";
+            string videoJson = File.ReadAllText(Path.Combine(dir, "video.json")).Replace("host-video-1", "slip-video").Replace("\"username\": \"host\"", user)
+                .Replace("media/video_1080.mp4", "media/clip.mp4").Replace("\"size\": 0", "\"size\": 50000");
+            string photoJson = File.ReadAllText(Path.Combine(dir, "photo.json")).Replace("host-photo-1", "slip-photo").Replace("\"username\": \"host\"", user);
+            Write(Path.Combine(server, "contents", "slip-video.json"), "{\"data\":" + videoJson + "}");
+            Write(Path.Combine(server, "contents", "slip-photo.json"), "{\"data\":" + photoJson + "}");
+            video = ContentUtils.ContentDeserialize(videoJson);
+            photo = ContentUtils.ContentDeserialize(photoJson);
+            host.Frames(3);
+            ContentDownloadManager downloads = Singleton<LocalCacheModule>.Instance.ContentDownloadManager;
+
+            Assert.False(downloads.AddContentToQueue(video, 720));
+            Assert.True(downloads.AddContentToQueue(video, 1080));
+            Assert.True(downloads.AddContentToQueue(photo, 4096));
+            Until(host, () => downloads.GetDownloadedContentCount() == 2);
+            host.Command("quit");
+        }
+        finally
+        {
+            host.Stop();
+        }
+
+        host = HostTests.StartHost(out dir, sameData);
+        try
+        {
+            host.Frames(3);
+            ContentDownloadManager downloads = Singleton<LocalCacheModule>.Instance.ContentDownloadManager;
+            Assert.True(downloads.IsContentDownloaded(video));
+            Assert.True(downloads.IsContentDownloaded(photo));
+            string file = new Uri(((VideoUrl)downloads.GetDownloadedContentUrlObject(video)).url).LocalPath;
+            Assert.StartsWith(Path.Combine(data, "Download"), file);
+            Assert.Equal(50000, new FileInfo(file).Length);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+}
