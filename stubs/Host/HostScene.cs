@@ -336,8 +336,8 @@ public static class HostScene
             result.canvasGroup = result.gameObject.AddComponent<CanvasGroup>();
             result.icon = (Image)part("Icon", result.transform, typeof(Image));
             result.text = text("Text", result.transform);
-            result.successSprite = placeholderSprite;
-            result.failSprite = placeholderSprite;
+            result.successSprite = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+            result.failSprite = Sprite.Create(placeholder, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
             result.gameObject.SetActive(false);
             return result;
         };

@@ -156,4 +156,173 @@ public class HostSceneTests
             host.Stop();
         }
     }
+
+    /// <summary>
+    /// The share popup lays the channels the native app can share to in pages of five, the last
+    /// two first for an oversea user; a channel shares the video and closes the popup, and the
+    /// native app's answer shows in the result toast; the copy-link button shares the link.
+    /// </summary>
+    [Fact]
+    public void ShareChannelsInPagesAndResultToast()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"shareCheck\": false", "\"shareCheck\": true"));
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(60);
+            host.Command("tap VideoLandscapePanel/bind_Btn_Share");
+            host.Frames(30);
+            Transform page0 = HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page0/Grid").transform;
+            Assert.Equal(new[] { "Channel_facebook", "Channel_twitter", "Channel_wechat", "Channel_moments", "Channel_weibo" },
+                Enumerable.Range(0, page0.childCount).Select(i => page0.GetChild(i).name));
+            Assert.Equal(2, HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page1/Grid").transform.childCount);
+
+            host.Command("tap Channel_twitter");
+            Assert.Equal("native: ShareVideo 2001 twitter", VEUnityHelper.Calls.Last());
+            File.WriteAllText(Path.Combine(dir, "shared.json"), "{\"success\":false,\"message\":\"cancelled\"}");
+            host.Command("OnShareFinished " + Path.Combine(dir, "shared.json"));
+            host.Frames(30);
+            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup"));
+            ShareResultToast toast = HostProgram.FindActive("VideoLandscapePanel/ShareResultToast").GetComponent<ShareResultToast>();
+            Assert.Same(toast.failSprite, toast.icon.sprite);
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_Share");
+            host.Frames(30);
+            host.Command("tap VideoLandscapePanel/bind_SharePopup/Background/SharePanel/CopyLinkButton");
+            Assert.Equal("native: ShareVideo 2001 url", VEUnityHelper.Calls.Last());
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// A screenshot whose watermarked copy the native app does not give back shows the failure in
+    /// an info dialog; its button closes the dialog and the screenshot popup.
+    /// </summary>
+    [Fact]
+    public void ScreenshotFailureShowsInfoDialog()
+    {
+        string dir;
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json");
+        try
+        {
+            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            host.Frames(60);
+            Assert.NotNull(HostProgram.FindActive("PopupDialogManager/PopupInfoDialog(Clone)"));
+            Assert.True(PopupDialogManager.Instance.IsShowingPopup());
+            host.Frames(30);
+            host.Command("tap PopupInfoDialog(Clone)/OkButton");
+            host.Frames(30);
+            Assert.False(PopupDialogManager.Instance.IsShowingPopup());
+            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_ScreenshotSharePopupRoot"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// The quality list of a video with three qualities shows the two the device takes; a pick
+    /// loads the other stream.
+    /// </summary>
+    [Fact]
+    public void VideoQualityPick()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            string media = "{ \"url\": \"" + host.Server.Url + "media/video_1080.mp4\", \"name\": \"1080P\", \"name_short\": \"1080\", \"resolution\": 1080, \"size\": 0 }";
+            File.WriteAllText(Path.Combine(dir, "video3.json"), File.ReadAllText(Path.Combine(dir, "video.json")).Replace(media,
+                media + ", " + media.Replace("1080", "720") + ", " + media.Replace("1080", "2160")));
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video3.json"));
+            host.Frames(60);
+            host.Command("tap VideoLandscapePanel/bind_Btn_SelectResolution");
+            host.Frames(5);
+            Assert.Null(HostProgram.FindActive("ResolutionItem2"));
+            Assert.Equal("720P", HostProgram.FindActive("ResolutionItem0/Text").GetComponent<UnityEngine.UI.Text>().text);
+            host.Command("tap ResolutionItem0");
+            host.Frames(5);
+            Assert.EndsWith("video_720.mp4", PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl.m_strFileName);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// A local video's thumbnail capture flashes, shows the shot and hands it to the native app on
+    /// confirm.
+    /// </summary>
+    [Fact]
+    public void LocalVideoThumbnailCapture()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "shot.json"), File.ReadAllText(Path.Combine(dir, "localvideo.json")).Replace("\"LocalVideo\"", "\"LocalVideoScreenshot\""));
+            host.Frames(3);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "shot.json"));
+            host.Frames(60);
+            host.Command("tap bind_Btn_SetThumbnail");
+            host.Frames(1);
+            Assert.NotNull(HostProgram.FindActive("bind_screenshot_flasher"));
+            Assert.NotNull(HostProgram.FindActive("bind_screenshot_image").GetComponent<UnityEngine.UI.RawImage>().texture);
+            host.Command("tap bind_Btn_ScreenshotConfirm");
+            Assert.Contains("native: SetUploadScreenshot " + Path.Combine(dir, "data", "ulscreenshot.jpg"), VEUnityHelper.Calls);
+            Assert.True(File.Exists(Path.Combine(dir, "data", "ulscreenshot.jpg")));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// The video panels' start hint is the one for the device (no_gyro without a gyroscope,
+    /// has_gyro with one); ten taps on the info drawer's console button open the debug console.
+    /// </summary>
+    [Fact]
+    public void OnboardingHintAndConsole()
+    {
+        string dir;
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json");
+        try
+        {
+            Assert.NotNull(HostProgram.FindActive("VideoLandscapePanel/Onboarding_no_gyro"));
+            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/Onboarding_has_gyro"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+        host = HostTests.StartHost(out dir, s => s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true")
+            .Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(60);
+            Assert.NotNull(HostProgram.FindActive("VideoPortraitPanel/Onboarding_has_gyro"));
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.Null(HostProgram.FindActive("ConsoleRoot"));
+                host.Command("tap bind_InfoBar/bind_Btn_Console");
+            }
+            host.Frames(1);
+            Assert.Contains("current git commit id", HostProgram.FindActive("ConsoleRoot/ConsoleText").GetComponent<UnityEngine.UI.Text>().text);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
 }
