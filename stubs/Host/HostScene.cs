@@ -507,11 +507,22 @@ public static class HostScene
         upNextCell.title = text("Title", upNextCell.transform);
         upNextCell.thumbnail = (RawImage)part("Thumbnail", upNextCell.transform, typeof(RawImage));
         upNextCell.duration = text("Duration", upNextCell.transform);
+        upNextCell.canvasGroup = upNextCell.GetComponent<CanvasGroup>();
         onClick(upNextCell.gameObject.AddComponent<Button>().gameObject, upNextCell, "PlayVideoClick");
         foreach (SceneVideoList list in canvas.GetComponentsInChildren<SceneVideoList>(true))
         {
             list.itemPrefab = upNextCell;
             list.itemRoot = make("Items", list.transform, rect).transform;
+        }
+        // A tap on a scrolled list's cell plays its video, or the photo tapped (the photo lists are the recommended ones).
+        onClick(videoCell.gameObject.AddComponent<Button>().gameObject, videoCell, "PlayVideoClick");
+        foreach (ScenePhotoListEnhanced photos in canvas.GetComponentsInChildren<ScenePhotoListEnhanced>(true))
+        {
+            photos.isRecommend = true;
+            for (int i = 0; i < photos.itemPrefab.images.Length; i++)
+            {
+                onClick(photos.itemPrefab.images[i].gameObject.AddComponent<Button>().gameObject, photos.itemPrefab, "PlayImageClick").IntArgument = i;
+            }
         }
 
         // The buttons a panel's (or a part's) StaBtn_ handlers name, where the panel has none of that name:

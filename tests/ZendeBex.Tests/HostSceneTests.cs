@@ -82,10 +82,11 @@ public class HostSceneTests
     }
 
     /// <summary>
-    /// The landscape up-next list builds a cell per recommended video; a tap on one plays it.
+    /// The landscape up-next list builds a cell per recommended video, the portrait photo panel's
+    /// list one image per recommended photo; a tap on one plays it.
     /// </summary>
     [Fact]
-    public void RecommendedVideoCellPlays()
+    public void RecommendedCellPlays()
     {
         string dir;
         HostProgram host = Play(out dir, "PlayContent DIR/video.json");
@@ -106,6 +107,28 @@ public class HostSceneTests
             int played = PlayerManager.Instance.VideoCtrl.GetCurrentVideoInfo().uid;
             Assert.Contains(played, new int[] { 2002, 2003 });
             Assert.Contains("native: OnPlayRecommend " + played, VEUnityHelper.Calls);
+        }
+        finally
+        {
+            host.Stop();
+        }
+
+        // Portrait: the recommended photos fill a row of the photo panel's list; a tap on one plays it.
+        host = HostTests.StartHost(out dir, t => t.Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
+        try
+        {
+            string photo = File.ReadAllText(Path.Combine(dir, "photo.json"));
+            File.WriteAllText(Path.Combine(dir, "photos.json"), "{\"success\":true,\"photos\":[" + photo.Replace("1001", "1002") + "," + photo.Replace("1001", "1003") + "]}");
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "photo.json"));
+            host.Frames(60);
+            host.Command("OnGetRecommendPhotoList " + Path.Combine(dir, "photos.json"));
+            host.Frames(2);
+            Assert.Null(HostProgram.FindActive("ScenePhotoItem2DEnhanced(Clone)/Image2"));
+            host.Command("tap ScenePhotoItem2DEnhanced(Clone)/Image1");
+            host.Frames(5);
+            Assert.Contains("native: OnPlayRecommendPhoto 1003", VEUnityHelper.Calls);
+            Assert.Equal(1003, ContentUtils.EntityAsImageInfo(PlayerManager.Instance.CurrentContentInfo).uid);
         }
         finally
         {
