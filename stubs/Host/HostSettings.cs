@@ -27,7 +27,10 @@ public class HostSettings
     public int DefaultResolution { get; set; } = 1080;
     public bool IsOversea { get; set; } = true;
     public bool NeedOnBoarding { get; set; }
-    public bool ShareCheck { get; set; }
+    /// <summary>The channels ShareCheck offers (e.g. "FACEBOOK"); null (absent): all of them.</summary>
+    public List<string> ShareChannels { get; set; }
+    /// <summary>The signed-in user's token (IfLoggedIn, GetUserToken); empty: not logged in.</summary>
+    public string UserToken { get; set; } = "";
     public string WatermarkList { get; set; } = "";
 
     public string ContentRefererLocation { get; set; } = "";

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text.Json;
 
 namespace com.solbedex.veervr.unity
@@ -66,7 +67,8 @@ namespace com.solbedex.veervr.unity
         public static int GetDefaultResolution() { return _Settings.DefaultResolution; }
         public static bool IsOversea() { return _Settings.IsOversea; }
         public static bool IfNeedOnBoarding() { return _Settings.NeedOnBoarding; }
-        public static bool ShareCheck(string channel, int sharetype) { return _Settings.ShareCheck; }
+        // A channel is offered when its app is on the phone: the listed ones, or all when there is no list.
+        public static bool ShareCheck(string channel, int sharetype) { return _Settings.ShareChannels == null || _Settings.ShareChannels.Contains(channel); }
         public static string GetWatermarkList() { return _Settings.WatermarkList; }
         public static string GetContentRefererLocation() { return _Settings.ContentRefererLocation; }
         public static int GetContentRefererPosition() { return _Settings.ContentRefererPosition; }
@@ -83,9 +85,9 @@ namespace com.solbedex.veervr.unity
 
         public static string NativeGetFullConfig() { return JsonSerializer.Serialize(_Settings.Config); }
 
-        // The sign-in service is not rebuilt: nobody is logged in and there is no token.
-        public static bool IfLoggedIn() { return false; }
-        public static string GetUserToken() { return string.Empty; }
+        // The sign-in service is not rebuilt: the user is logged in when the settings give a token.
+        public static bool IfLoggedIn() { return !string.IsNullOrEmpty(_Settings.UserToken); }
+        public static string GetUserToken() { return _Settings.UserToken; }
 
         // The playlist the native app holds: the head of each queue is the next (previous) content.
         public static string GetNextContent() { return Head(_NextContent); }
@@ -129,7 +131,24 @@ namespace com.solbedex.veervr.unity
         public static void SetImageOrientation(float x, float y, float z) { Print("SetImageOrientation", x, y, z); }
         public static void SetUploadScreenshot(string scrpath) { Print("SetUploadScreenshot", scrpath); }
         public static void SetImageUploadScreenshot(string scrpath) { Print("SetImageUploadScreenshot", scrpath); }
-        public static string RefreshScreenshot(string scrpath, int selectedTexture) { Print("RefreshScreenshot", scrpath, selectedTexture); return string.Empty; }
+        public static void PlaySound(string path) { Print("PlaySound", path); }
+
+        /// <summary>
+        /// The native app puts the watermark on the screenshot: here a copy beside it whose name carries the
+        /// watermark's id (nothing is drawn). Answers {"success","message","path"}.
+        /// </summary>
+        public static string RefreshScreenshot(string scrpath, int selectedTexture)
+        {
+            Print("RefreshScreenshot", scrpath, selectedTexture);
+            if (!File.Exists(scrpath))
+            {
+                return JsonSerializer.Serialize(new { success = false, message = "no file " + scrpath, path = string.Empty });
+            }
+            string copy = Path.Combine(Path.GetDirectoryName(scrpath),
+                Path.GetFileNameWithoutExtension(scrpath) + "_watermark" + selectedTexture + Path.GetExtension(scrpath));
+            File.Copy(scrpath, copy, true);
+            return JsonSerializer.Serialize(new { success = true, message = string.Empty, path = copy });
+        }
         public static void ShareScreenshot(string path, string channel, int video_id) { Print("ShareScreenshot", path, channel, video_id); }
         public static void Process360Screenshot(int video_id, string path, string stereo_type) { Print("Process360Screenshot", video_id, path, stereo_type); }
         public static void SaveScreenshot(string path) { Print("SaveScreenshot", path); }

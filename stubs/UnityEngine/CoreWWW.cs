@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -47,11 +48,49 @@ namespace UnityEngine
             tex.LoadImage(bytes);
         }
 
-        // Audio is not decoded: the clip stands for the downloaded data (null when nothing arrived).
+        // Audio is not decoded: the clip stands for the downloaded data (null when nothing arrived), as long as a
+        // WAV's header says, other formats as long as AudioClip.MediaDurationMs.
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
             if (Interlocked.Read(ref _Received) <= 0) return null;
-            return AudioClip.Create(url, 0, 1, 44100, stream);
+            int channels, frequency, samples;
+            if (!ReadWavHeader(bytes, out channels, out frequency, out samples))
+            {
+                channels = 1;
+                frequency = 44100;
+                samples = (int)((long)AudioClip.MediaDurationMs * frequency / 1000);
+            }
+            return AudioClip.Create(url, samples, channels, frequency, stream);
+        }
+
+        // RIFF/WAVE: the "fmt " chunk gives channels, rate and bytes per sample frame; the "data" chunk's size the frames.
+        private static bool ReadWavHeader(byte[] data, out int channels, out int frequency, out int samples)
+        {
+            channels = frequency = samples = 0;
+            if (data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")
+            {
+                return false;
+            }
+            int blockAlign = 0;
+            for (int i = 12; i + 8 <= data.Length; )
+            {
+                string id = Encoding.ASCII.GetString(data, i, 4);
+                int size = BitConverter.ToInt32(data, i + 4);
+                if (id == "fmt " && i + 22 <= data.Length)
+                {
+                    channels = BitConverter.ToInt16(data, i + 10);
+                    frequency = BitConverter.ToInt32(data, i + 12);
+                    blockAlign = BitConverter.ToInt16(data, i + 20);
+                }
+                else if (id == "data" && blockAlign > 0)
+                {
+                    samples = size / blockAlign;
+                    return channels > 0 && frequency > 0;
+                }
+                if (size < 0) break;
+                i += 8 + size + (size & 1);
+            }
+            return false;
         }
 
         public void Dispose()

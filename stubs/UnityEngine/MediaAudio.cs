@@ -12,7 +12,21 @@ namespace UnityEngine
     // Holds sample data in memory; length is samples / frequency.
     public sealed class AudioClip : Object
     {
-        private float[] _Data = new float[0];
+        private float[] _Data;
+
+        /// <summary>
+        /// The duration (ms) of media the stand-ins can't measure (videos, compressed audio): the environment variable
+        /// ZENDEBEX_VIDEO_DURATION_MS, 60 s by default.
+        /// </summary>
+        public static int MediaDurationMs
+        {
+            get
+            {
+                int durationMs;
+                string setting = Environment.GetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS");
+                return int.TryParse(setting, out durationMs) && durationMs > 0 ? durationMs : 60000;
+            }
+        }
 
         public int samples { get; private set; }
         public int channels { get; private set; }
@@ -28,14 +42,14 @@ namespace UnityEngine
             clip.samples = lengthSamples;
             clip.channels = channels;
             clip.frequency = frequency;
-            clip._Data = new float[(long)lengthSamples * channels];
             return clip;
         }
 
         // offsetSamples counts sample frames; data holds interleaved channels. Writes wrap around, as in Unity.
         public bool SetData(float[] data, int offsetSamples)
         {
-            if (data == null || _Data.Length == 0) return false;
+            if (data == null || samples == 0) return false;
+            if (_Data == null) _Data = new float[(long)samples * channels];
             long start = (long)offsetSamples * channels;
             for (int i = 0; i < data.Length; i++) _Data[(start + i) % _Data.Length] = data[i];
             return true;

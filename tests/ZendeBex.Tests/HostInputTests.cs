@@ -130,6 +130,40 @@ public class HostInputTests
         }
     }
 
+    /// <summary>
+    /// A video that can't be loaded is reported to the native app as the player's load error (10001):
+    /// a local file that isn't there, and a stream whose server answers 404.
+    /// </summary>
+    [Fact]
+    public void AVideoThatCannotBeLoadedIsAPlayerError()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "missing.json"), File.ReadAllText(Path.Combine(dir, "localvideo.json"))
+                .Replace(host.Server.Url + "media/video_1080.mp4", Path.Combine(dir, "missing.mp4")));
+            File.WriteAllText(Path.Combine(dir, "gone.json"), File.ReadAllText(Path.Combine(dir, "video.json"))
+                .Replace("media/video_1080.mp4", "media/gone_1080.mp4"));
+            host.Frames(3);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "missing.json"));
+            host.Frames(3);
+            Assert.Contains(VEUnityHelper.Calls, c => c.StartsWith("native: PlayerError 10001"));
+
+            host.Command("PlayContent " + Path.Combine(dir, "gone.json"));
+            for (int i = 0; i < 200 && !VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"); i++)
+            {
+                host.Frames(1);
+                Thread.Sleep(5);
+            }
+            Assert.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404", VEUnityHelper.Calls);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
     /// <summary>The direction of each heat map point (horizontal * 180 + vertical), from its payload.</summary>
     private static List<int> HeatMapDirections(string heatmapCall)
     {

@@ -125,13 +125,13 @@ public class PlayerTests : IDisposable
         int position = _Native.GetSeekPosition();
 
         videoCtrl.ChangeResolution(0);
-        // The rest of the click's frame: a real stream needs frames to load, the stand-in only one.
+        // The rest of the click's frame: a real stream needs frames to load and to buffer at the position it resumes.
         Singleton<ContentPlayerModule>.Instance.UpdateModule();
 
         Assert.Equal("http://h/720", _Native.m_strFileName);
         Assert.True(videoCtrl.IsChangingResolution());
 
-        RunFrames(4, 1f / 60f);
+        RunFrames(30, 1f / 60f);
 
         Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, _Native.GetCurrentState());
         Assert.InRange(_Native.GetSeekPosition(), position, position + 1000);
@@ -162,7 +162,8 @@ public class PlayerTests : IDisposable
         "10099 解码器初始化错误")]
     public void APlayerErrorIsReportedToTheHostOnce(string json, string report)
     {
-        Singleton<PlayerManager>.Instance.PlayContent(json);
+        // The local video is a file that is there (a missing one is a load error).
+        Singleton<PlayerManager>.Instance.PlayContent(json.Replace("/sdcard/a.mp4", typeof(PlayerTests).Assembly.Location));
         RunFrames(3, 1f / 60f);
 
         // The native player reports that its decoder failed.

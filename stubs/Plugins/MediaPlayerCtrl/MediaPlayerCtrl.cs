@@ -1,5 +1,9 @@
-// Stand-in for the Easy Movie Texture plug-in's MediaPlayerCtrl (native video player): decodes nothing, moves its state and position with the frame loop.
+// Stand-in for the Easy Movie Texture plug-in's MediaPlayerCtrl (native video player): decodes nothing, moves its state and position with the frame loop;
+// a local file that isn't there or a server's error status is its load error.
 using System;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
 using UnityEngine;
 
 public class MediaPlayerCtrl : MonoBehaviour
@@ -15,9 +19,10 @@ public class MediaPlayerCtrl : MonoBehaviour
         ERROR
     }
 
-    /// <summary>Error codes passed to OnVideoError; the scripts name no member.</summary>
+    /// <summary>Error codes passed to OnVideoError and given by GetError: the player's codes (E_MEDIAPLAYER_ERROR_CODE).</summary>
     public enum MEDIAPLAYER_ERROR
     {
+        ERROR_EXOPLAYER_LOADERROR = 10001
     }
 
     public delegate void VideoReady();
@@ -25,9 +30,10 @@ public class MediaPlayerCtrl : MonoBehaviour
     public delegate void VideoError(MEDIAPLAYER_ERROR errorCode, MEDIAPLAYER_ERROR errorCodeExtra);
     public delegate void VideoFirstFrameReady();
 
-    /// <summary>Environment variable with the duration (ms) every loaded video reports.</summary>
-    private const string DurationSetting = "ZENDEBEX_VIDEO_DURATION_MS";
-    private const int DefaultDurationMs = 60000;
+    /// <summary>After a seek nothing past the new position is loaded for this long; the position holds.</summary>
+    private const float SeekBufferingSeconds = 0.3f;
+
+    private static readonly HttpClient _Http = new HttpClient();
 
     public string m_strFileName = string.Empty;
     public GameObject[] m_TargetMaterial;
@@ -47,17 +53,42 @@ public class MediaPlayerCtrl : MonoBehaviour
     private bool _bLoading = false;
     private int _iLoadFrame = 0;
     private bool _bFirstFramePending = false;
+    private float _SeekBufferingLeft = 0f;
+    private int _Error = 0;
+    private int _ErrorExtra = 0;
+    /// <summary>The HTTP status of the URL being streamed, once the server answered (0 for none).</summary>
+    private Task<int> _Status;
 
-    /// <summary>Opens the video; it becomes READY (OnReady, then autoplay) on the next frame and reports its first frame on the one after.</summary>
+    /// <summary>
+    /// Opens the video; it becomes READY (OnReady, then autoplay) on the next frame and reports its first frame on the one after.
+    /// A file:// path that doesn't exist fails instead; an http(s) URL is asked for, and fails when its server answers an error status.
+    /// </summary>
     public void Load(string strFileName)
     {
+        UnLoad();
         m_strFileName = strFileName;
-        _State = MEDIAPLAYER_STATE.NOT_READY;
-        _PositionMs = 0;
-        _DurationMs = ReadDurationSetting();
+        _DurationMs = AudioClip.MediaDurationMs;
         _bLoading = true;
         _iLoadFrame = Time.frameCount;
-        _bFirstFramePending = false;
+        if (strFileName.StartsWith("http://") || strFileName.StartsWith("https://"))
+        {
+            _Status = AskStatus(strFileName);
+        }
+    }
+
+    private static async Task<int> AskStatus(string url)
+    {
+        try
+        {
+            using (HttpResponseMessage response = await _Http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
+            {
+                return (int)response.StatusCode;
+            }
+        }
+        catch (Exception)
+        {
+            return 0;
+        }
     }
 
     public void UnLoad()
@@ -67,6 +98,10 @@ public class MediaPlayerCtrl : MonoBehaviour
         _DurationMs = 0;
         _bLoading = false;
         _bFirstFramePending = false;
+        _SeekBufferingLeft = 0f;
+        _Error = 0;
+        _ErrorExtra = 0;
+        _Status = null;
     }
 
     public void Play()
@@ -104,6 +139,7 @@ public class MediaPlayerCtrl : MonoBehaviour
         if (_State != MEDIAPLAYER_STATE.NOT_READY && _State != MEDIAPLAYER_STATE.ERROR)
         {
             _PositionMs = Math.Max(0, Math.Min(iSeek, _DurationMs));
+            _SeekBufferingLeft = SeekBufferingSeconds;
         }
     }
 
@@ -139,28 +175,62 @@ public class MediaPlayerCtrl : MonoBehaviour
         return (float)(_PositionMs / duration);
     }
 
-    /// <summary>Buffered percentage: nothing is streamed, so a ready video is fully buffered.</summary>
+    /// <summary>Buffered percentage: nothing is streamed, so a ready video is fully buffered, except for a moment after a seek.</summary>
     public int GetCurrentSeekPercent()
     {
-        if (_State == MEDIAPLAYER_STATE.NOT_READY || _State == MEDIAPLAYER_STATE.ERROR)
+        if (_State == MEDIAPLAYER_STATE.NOT_READY || _State == MEDIAPLAYER_STATE.ERROR || _SeekBufferingLeft > 0f)
         {
             return 0;
         }
         return 100;
     }
 
+    /// <summary>The error code in the ERROR state (MEDIAPLAYER_ERROR), else 0.</summary>
     public int GetError()
     {
-        return 0;
+        return _Error;
     }
 
+    /// <summary>The error's extra code: the server's HTTP status, 0 for a local file.</summary>
     public string GetErrorData()
     {
-        return string.Empty;
+        return _Error == 0 ? string.Empty : _ErrorExtra.ToString();
+    }
+
+    private void Fail(int extra)
+    {
+        _bLoading = false;
+        _bFirstFramePending = false;
+        _Status = null;
+        _State = MEDIAPLAYER_STATE.ERROR;
+        _Error = (int)MEDIAPLAYER_ERROR.ERROR_EXOPLAYER_LOADERROR;
+        _ErrorExtra = extra;
+        if (OnVideoError != null)
+        {
+            OnVideoError(MEDIAPLAYER_ERROR.ERROR_EXOPLAYER_LOADERROR, (MEDIAPLAYER_ERROR)extra);
+        }
     }
 
     void Update()
     {
+        if (_Status != null && _Status.IsCompleted)
+        {
+            int status = _Status.Result;
+            _Status = null;
+            if (status >= 400)
+            {
+                Fail(status);
+                return;
+            }
+        }
+
+        if (_bLoading && Time.frameCount > _iLoadFrame && m_strFileName.StartsWith("file://")
+            && !File.Exists(m_strFileName.Substring("file://".Length)))
+        {
+            Fail(0);
+            return;
+        }
+
         if (_bLoading && Time.frameCount > _iLoadFrame)
         {
             _bLoading = false;
@@ -186,7 +256,11 @@ public class MediaPlayerCtrl : MonoBehaviour
             }
         }
 
-        if (_State == MEDIAPLAYER_STATE.PLAYING)
+        if (_SeekBufferingLeft > 0f)
+        {
+            _SeekBufferingLeft -= Time.deltaTime;
+        }
+        else if (_State == MEDIAPLAYER_STATE.PLAYING)
         {
             _PositionMs += Time.deltaTime * 1000.0;
             if (_PositionMs >= _DurationMs)
@@ -204,16 +278,5 @@ public class MediaPlayerCtrl : MonoBehaviour
                 }
             }
         }
-    }
-
-    private static int ReadDurationSetting()
-    {
-        int durationMs;
-        string setting = Environment.GetEnvironmentVariable(DurationSetting);
-        if (!string.IsNullOrEmpty(setting) && int.TryParse(setting, out durationMs) && durationMs > 0)
-        {
-            return durationMs;
-        }
-        return DefaultDurationMs;
     }
 }
