@@ -213,6 +213,11 @@ public class HostProgram
         bool bIdle = _InputSteps.Count == 0;
         _InputSteps.Enqueue(() =>
         {
+            // A press on nothing clears the selection, as Unity's input module does.
+            if (EventSystem.current != null)
+            {
+                EventSystem.current.SetSelectedGameObject(null);
+            }
             Input.mousePosition = start;
             Input.touchCount = 1;
             Input.SetMouseButtonDown(0);

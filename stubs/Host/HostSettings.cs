@@ -27,7 +27,7 @@ public class HostSettings
     public int DefaultResolution { get; set; } = 1080;
     public bool IsOversea { get; set; } = true;
     public bool NeedOnBoarding { get; set; }
-    /// <summary>The channels ShareCheck offers (e.g. "FACEBOOK"); null (absent): all of them.</summary>
+    /// <summary>The ids of the channels ShareCheck offers (e.g. "facebook"); null (absent): all of them.</summary>
     public List<string> ShareChannels { get; set; }
     /// <summary>The signed-in user's token (IfLoggedIn, GetUserToken); empty: not logged in.</summary>
     public string UserToken { get; set; } = "";

@@ -52,7 +52,8 @@ public class HostInputTests
 
     /// <summary>
     /// On a phone without a gyroscope the head does not track (look moves nothing); a drag on
-    /// nothing turns the view (300 px right: 30° left) and a tap on nothing hides the open controls.
+    /// nothing turns the view (300 px right: 30° left), also after a button was pressed, and a tap on
+    /// nothing hides the open controls.
     /// </summary>
     [Fact]
     public void DragTurnsTheViewWithoutGyroscopeAndATapOnNothingTogglesTheControls()
@@ -68,6 +69,7 @@ public class HostInputTests
             host.Frames(10);
             Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
 
+            host.Command("tap VideoLandscapePanel/bind_Btn_Pause");
             host.Command("drag 300 0");
             host.Frames(10);
             Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
