@@ -52,7 +52,8 @@ public class HostInputTests
 
     /// <summary>
     /// On a phone without a gyroscope the head does not track (look moves nothing); a drag on
-    /// nothing turns the view (300 px right: 30° left) and a tap on nothing hides the open controls.
+    /// nothing turns the view (300 px right: 30° left), also after a button was pressed, and a tap on
+    /// nothing hides the open controls.
     /// </summary>
     [Fact]
     public void DragTurnsTheViewWithoutGyroscopeAndATapOnNothingTogglesTheControls()
@@ -68,6 +69,7 @@ public class HostInputTests
             host.Frames(10);
             Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
 
+            host.Command("tap VideoLandscapePanel/bind_Btn_Pause");
             host.Command("drag 300 0");
             host.Frames(10);
             Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
@@ -123,6 +125,40 @@ public class HostInputTests
             Assert.Equal("s1", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
             host.Frames(80);
             Assert.Equal("s2", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// A video that can't be loaded is reported to the native app as the player's load error (10001):
+    /// a local file that isn't there, and a stream whose server answers 404.
+    /// </summary>
+    [Fact]
+    public void AVideoThatCannotBeLoadedIsAPlayerError()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "missing.json"), File.ReadAllText(Path.Combine(dir, "localvideo.json"))
+                .Replace(host.Server.Url + "media/video_1080.mp4", Path.Combine(dir, "missing.mp4")));
+            File.WriteAllText(Path.Combine(dir, "gone.json"), File.ReadAllText(Path.Combine(dir, "video.json"))
+                .Replace("media/video_1080.mp4", "media/gone_1080.mp4"));
+            host.Frames(3);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "missing.json"));
+            host.Frames(3);
+            Assert.Contains(VEUnityHelper.Calls, c => c.StartsWith("native: PlayerError 10001"));
+
+            host.Command("PlayContent " + Path.Combine(dir, "gone.json"));
+            for (int i = 0; i < 200 && !VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"); i++)
+            {
+                host.Frames(1);
+                Thread.Sleep(5);
+            }
+            Assert.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404", VEUnityHelper.Calls);
         }
         finally
         {
