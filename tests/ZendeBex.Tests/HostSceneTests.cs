@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using com.solbedex.veervr.unity;
@@ -22,9 +23,10 @@ public class HostSceneTests
     /// <summary>
     /// A guest's like, bookmark, follow and add to collection each open their login popup (its
     /// button is not there before), and its login button asks the native app for its login screen.
+    /// Logged in, a like is sent to the native app and the liked image pops.
     /// </summary>
     [Fact]
-    public void GuestContentActionsOpenLoginPopup()
+    public void ContentActionsForGuestAndLoggedIn()
     {
         string dir;
         HostProgram host = Play(out dir, "PlayContent DIR/video.json");
@@ -47,6 +49,27 @@ public class HostSceneTests
                 host.Command("tap " + action[1]);
                 Assert.Equal(action[1] + ": native: ShowLogin", action[1] + ": " + string.Join(", ", VEUnityHelper.Calls.Skip(before)));
             }
+        }
+        finally
+        {
+            host.Stop();
+        }
+
+        // Logged in, a like is sent to the native app and the liked image pops.
+        host = HostTests.StartHost(out dir, t => t.Replace("\"userToken\": \"\"", "\"userToken\": \"token\""));
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(60);
+            host.Command("tap VideoLandscapePanel/bind_LikeButton");
+            host.Frames(1);
+            Assert.Equal("native: LikeVideo 2001 true", VEUnityHelper.Calls.Last());
+            TweenScale pop = HostProgram.FindActive("VideoLandscapePanel/bind_LikeButton/bind_liked_image").GetComponent<TweenScale>();
+            Assert.True(pop.enabled);
+            host.Frames(60);
+            Assert.False(pop.enabled);
+            Assert.Equal(Vector3.one, pop.transform.localScale);
         }
         finally
         {
@@ -181,7 +204,7 @@ public class HostSceneTests
     }
 
     /// <summary>
-    /// The share popup lays the channels the native app can share to in pages of five, the last
+    /// The share popup lays the channels the native app can share to (not qq here) in pages of five, the last
     /// two first for an oversea user; a channel shares the video and closes the popup, and the
     /// native app's answer shows in the result toast; the copy-link button shares the link.
     /// </summary>
@@ -189,7 +212,7 @@ public class HostSceneTests
     public void ShareChannelsInPagesAndResultToast()
     {
         string dir;
-        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"shareCheck\": false", "\"shareCheck\": true"));
+        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"userToken\"", "\"shareChannels\": [\"wechat\", \"moments\", \"weibo\", \"qzone\", \"facebook\", \"twitter\"],\n  \"userToken\""));
         try
         {
             host.Frames(3);
@@ -200,7 +223,8 @@ public class HostSceneTests
             Transform page0 = HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page0/Grid").transform;
             Assert.Equal(new[] { "Channel_facebook", "Channel_twitter", "Channel_wechat", "Channel_moments", "Channel_weibo" },
                 Enumerable.Range(0, page0.childCount).Select(i => page0.GetChild(i).name));
-            Assert.Equal(2, HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page1/Grid").transform.childCount);
+            Assert.Null(HostProgram.FindActive("Channel_qq"));
+            Assert.Equal("Channel_qzone", HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page1/Grid").GetComponentInChildren<ShareChannelButton>().name);
 
             host.Command("tap Channel_twitter");
             Assert.Equal("native: ShareVideo 2001 twitter", VEUnityHelper.Calls.Last());
@@ -223,25 +247,45 @@ public class HostSceneTests
     }
 
     /// <summary>
-    /// A screenshot whose watermarked copy the native app does not give back shows the failure in
-    /// an info dialog; its button closes the dialog and the screenshot popup.
+    /// A screenshot is watermarked with the selected template; a tap on another watermark
+    /// watermarks it again, and a channel shares that copy. A save the native app reports as
+    /// failed shows an info dialog, whose button closes it.
     /// </summary>
     [Fact]
-    public void ScreenshotFailureShowsInfoDialog()
+    public void ScreenshotWithWatermarkShareAndSaveFailure()
     {
-        string dir;
-        HostProgram host = Play(out dir, "PlayContent DIR/video.json");
+        string dir = null;
+        Func<string, string> watermarks = t => t.Replace("\"watermarkList\": \"\"", "\"watermarkList\": " + System.Text.Json.JsonSerializer.Serialize(
+            "{\"selected_id\":2,\"watermarks\":[{\"uid\":1,\"icon_local\":\"" + HostTests.HostDir + "/server/media/photo.png\"},{\"uid\":2,\"icon_local\":\"" + HostTests.HostDir + "/server/media/photo.png\"}]}"));
+        HostProgram host = HostTests.StartHost(out dir, watermarks);
         try
         {
-            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            string shot = Path.Combine(dir, "data", "screenshot");
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
             host.Frames(60);
-            Assert.NotNull(HostProgram.FindActive("PopupDialogManager/PopupInfoDialog(Clone)"));
-            Assert.True(PopupDialogManager.Instance.IsShowingPopup());
+            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            host.Frames(40);
+            Assert.Equal("native: RefreshScreenshot " + shot + ".jpg 2", VEUnityHelper.Calls.Last());
+            host.Command("tap Watermark0");
+            host.Command("tap bind_ScreenshotSharePopupRoot/NormalShotPanel/SharePanel/ShareScrollRect/Page0/Grid/Channel_facebook");
+            Assert.Equal("native: ShareScreenshot " + shot + "_watermark1.jpg facebook 2001", VEUnityHelper.Calls.Last());
+            File.WriteAllText(Path.Combine(dir, "ok.json"), "{\"success\":true,\"message\":\"\"}");
+            host.Command("OnShareFinished " + Path.Combine(dir, "ok.json"));
+            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_ScreenshotSharePopupRoot"));
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            host.Frames(40);
+            host.Command("tap bind_ScreenshotSharePopupRoot/NormalShotPanel/SharePanel/SaveButton");
+            Assert.StartsWith("native: SaveScreenshot " + shot + "_watermark", VEUnityHelper.Calls.Last());
+            File.WriteAllText(Path.Combine(dir, "failed.json"), "{\"success\":false,\"message\":\"no permission\"}");
+            host.Command("OnShareFinished " + Path.Combine(dir, "failed.json"));
             host.Frames(30);
+            Assert.True(PopupDialogManager.Instance.IsShowingPopup());
             host.Command("tap PopupInfoDialog(Clone)/OkButton");
             host.Frames(30);
             Assert.False(PopupDialogManager.Instance.IsShowingPopup());
-            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_ScreenshotSharePopupRoot"));
+            Assert.Null(HostProgram.FindActive("PopupInfoDialog(Clone)"));
         }
         finally
         {
