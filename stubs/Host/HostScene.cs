@@ -541,8 +541,15 @@ public static class HostScene
                 {
                     continue;
                 }
-                string inner = name.ToLowerInvariant().Contains("upnext") ? "bind_UpnextPopupRoot" : name.StartsWith("bind_Btn_ScreenshotC") ? "bind_screenshot_result_panel" : name;
-                Transform parent = ObjectBinderUtils.FindDescendant(owner.transform, inner);
+                Transform parent = null;
+                if (name.ToLowerInvariant().Contains("upnext"))
+                {
+                    parent = ObjectBinderUtils.FindDescendant(owner.transform, "bind_UpnextPopupRoot");
+                }
+                else if (name.StartsWith("bind_Btn_ScreenshotC"))
+                {
+                    parent = ObjectBinderUtils.FindDescendant(owner.transform, "bind_screenshot_result_panel");
+                }
                 button(name, parent != null ? parent : owner.transform);
             }
         }
