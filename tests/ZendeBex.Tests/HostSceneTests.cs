@@ -11,9 +11,10 @@ using Xunit;
 /// </summary>
 public class HostSceneTests
 {
-    private static HostProgram Play(out string dir, string command, int frames = 60)
+    /// <summary>The host's start (with the settings edited), the native app's command on a file in dir, and a second of frames.</summary>
+    private static HostProgram Play(out string dir, string command, Func<string, string> editSettings = null, int frames = 60)
     {
-        HostProgram host = HostTests.StartHost(out dir);
+        HostProgram host = HostTests.StartHost(out dir, editSettings);
         host.Frames(3);
         host.Command(command.Replace("DIR", dir));
         host.Frames(frames);
@@ -56,12 +57,9 @@ public class HostSceneTests
         }
 
         // Logged in, a like is sent to the native app and the liked image pops.
-        host = HostTests.StartHost(out dir, t => t.Replace("\"userToken\": \"\"", "\"userToken\": \"token\""));
+        host = Play(out dir, "PlayContent DIR/video.json", t => t.Replace("\"userToken\": \"\"", "\"userToken\": \"token\""));
         try
         {
-            host.Frames(3);
-            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            host.Frames(60);
             host.Command("tap VideoLandscapePanel/bind_LikeButton");
             host.Frames(1);
             Assert.Equal("native: LikeVideo 2001 true", VEUnityHelper.Calls.Last());
@@ -168,7 +166,7 @@ public class HostSceneTests
     public void ExperienceCardAndSceneJump()
     {
         string dir;
-        HostProgram host = Play(out dir, "PlayContent DIR/experience-card.json", 0);
+        HostProgram host = Play(out dir, "PlayContent DIR/experience-card.json", null, 0);
         try
         {
             for (int i = 0; i < 400 && HostProgram.FindActive("CardLayout0Modal") == null; i++)
@@ -212,12 +210,9 @@ public class HostSceneTests
     public void ShareChannelsInPagesAndResultToast()
     {
         string dir;
-        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"userToken\"", "\"shareChannels\": [\"wechat\", \"moments\", \"weibo\", \"qzone\", \"facebook\", \"twitter\"],\n  \"userToken\""));
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json", s => s.Replace("\"userToken\"", "\"shareChannels\": [\"wechat\", \"moments\", \"weibo\", \"qzone\", \"facebook\", \"twitter\"],\n  \"userToken\""));
         try
         {
-            host.Frames(3);
-            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            host.Frames(60);
             host.Command("tap VideoLandscapePanel/bind_Btn_Share");
             host.Frames(30);
             Transform page0 = HostProgram.FindActive("VideoLandscapePanel/bind_SharePopup/Background/SharePanel/ShareScrollRect/Page0/Grid").transform;
@@ -254,16 +249,13 @@ public class HostSceneTests
     [Fact]
     public void ScreenshotWithWatermarkShareAndSaveFailure()
     {
-        string dir = null;
+        string dir;
         Func<string, string> watermarks = t => t.Replace("\"watermarkList\": \"\"", "\"watermarkList\": " + System.Text.Json.JsonSerializer.Serialize(
             "{\"selected_id\":2,\"watermarks\":[{\"uid\":1,\"icon_local\":\"" + HostTests.HostDir + "/server/media/photo.png\"},{\"uid\":2,\"icon_local\":\"" + HostTests.HostDir + "/server/media/photo.png\"}]}"));
-        HostProgram host = HostTests.StartHost(out dir, watermarks);
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json", watermarks);
         try
         {
             string shot = Path.Combine(dir, "data", "screenshot");
-            host.Frames(3);
-            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            host.Frames(60);
             host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
             host.Frames(40);
             Assert.Equal("native: RefreshScreenshot " + shot + ".jpg 2", VEUnityHelper.Calls.Last());
@@ -371,13 +363,10 @@ public class HostSceneTests
         {
             host.Stop();
         }
-        host = HostTests.StartHost(out dir, s => s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true")
+        host = Play(out dir, "PlayContent DIR/video.json", s => s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true")
             .Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
         try
         {
-            host.Frames(3);
-            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            host.Frames(60);
             Assert.NotNull(HostProgram.FindActive("VideoPortraitPanel/Onboarding_has_gyro"));
             for (int i = 0; i < 10; i++)
             {
