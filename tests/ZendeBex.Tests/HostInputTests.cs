@@ -96,13 +96,8 @@ public class HostInputTests
     public void GazeDwellClicksAnExperienceObject()
     {
         string server = ServerCopy();
-        string script = "{\"properties\":{\"euid\":\"host-experience-1\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":30000,\"objects\":[{\"ouid\":\"o1\",\"type\":\"Text\",\"location\":[0.5,0.5],"
-            + "\"comps\":[{\"cuid\":\"c1\",\"type\":\"Text\",\"style\":{\"color\":\"#FFF\"},\"content\":\"Next\","
-            + "\"events\":[{\"type\":\"onClick\",\"actions\":[{\"type\":\"GotoSceneAction\",\"target\":\"s2\"}]}]}]}],"
-            + "\"triggers\":[{\"condition\":\"T,0\",\"actions\":[{\"type\":\"DisplayAction\",\"target\":[\"o1\"]}]}]},"
-            + "{\"suid\":\"s2\",\"duration\":30000,\"objects\":[],\"triggers\":[]}]}";
-        File.WriteAllText(Path.Combine(server, "experiences", "host-experience-1", "play.json"),
-            "{\"data\":{\"script\":" + System.Text.Json.JsonSerializer.Serialize(script) + ",\"assets\":\"[]\"}}");
+        Experience(server, "{\"ouid\":\"o1\",\"type\":\"Text\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"c1\",\"type\":\"Text\",\"style\":{\"color\":\"#FFF\"},"
+            + "\"content\":\"Next\",\"events\":[{\"type\":\"onClick\",\"actions\":[{\"type\":\"GotoSceneAction\",\"target\":\"s2\"}]}]}]}", "o1");
         string dir;
         HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"defaultVRMode\": false", "\"defaultVRMode\": true")
             .Replace("\"" + Path.Combine(HostTests.HostDir, "server") + "\"", "\"" + server + "\""));
@@ -164,6 +159,55 @@ public class HostInputTests
         {
             host.Stop();
         }
+    }
+
+    /// <summary>
+    /// An experience's sound plays for the length of its clip (a compressed one lasts the media
+    /// duration setting, here 1 s) and then is silent.
+    /// </summary>
+    [Fact]
+    public void AnExperienceSoundPlaysForItsLength()
+    {
+        Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "1000");
+        string server = ServerCopy();
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"" + Path.Combine(HostTests.HostDir, "server") + "\"", "\"" + server + "\""));
+        try
+        {
+            File.WriteAllBytes(Path.Combine(server, "media", "sound.ogg"), new byte[] { 1, 2, 3 });
+            File.WriteAllText(Path.Combine(server, "asset", "assets.json"), "[{\"type\":\"audio\",\"id\":\"a1\",\"medias\":[{\"type\":\"ogg\",\"size\":3,\"path\":\""
+                + host.Server.Url + "media/sound.ogg\"}]}]");
+            Experience(server, "{\"ouid\":\"au\",\"type\":\"Audio\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"cs\",\"type\":\"Sound\",\"auid\":\"a1\",\"autoPlay\":true}]}", "au");
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
+            AudioObject audio = null;
+            for (int i = 0; i < 400 && (audio == null || audio.CurrentAudioObjectState != AudioObjectState.Playing); i++)
+            {
+                host.Frames(1);
+                Thread.Sleep(5);
+                audio = Singleton<ExperienceSceneAdmin>.Instance.CurrentScene == null ? null : (AudioObject)Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("au");
+            }
+
+            host.Frames(30);
+            Assert.True(audio.AudioSource.isPlaying);
+            host.Frames(40);
+            Assert.False(audio.AudioSource.isPlaying);
+        }
+        finally
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", null);
+        }
+    }
+
+    /// <summary>Serves the experience sample's script as one 30 s scene with this object, shown at its start.</summary>
+    private static void Experience(string server, string objectJson, string ouid)
+    {
+        string script = "{\"properties\":{\"euid\":\"host-experience-1\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":30000,\"objects\":[" + objectJson + "],"
+            + "\"triggers\":[{\"condition\":\"T,0\",\"actions\":[{\"type\":\"DisplayAction\",\"target\":[\"" + ouid + "\"]}]}]},"
+            + "{\"suid\":\"s2\",\"duration\":30000,\"objects\":[],\"triggers\":[]}]}";
+        File.WriteAllText(Path.Combine(server, "experiences", "host-experience-1", "play.json"),
+            "{\"data\":{\"script\":" + System.Text.Json.JsonSerializer.Serialize(script) + ",\"assets\":\"[]\"}}");
     }
 
     /// <summary>The direction of each heat map point (horizontal * 180 + vertical), from its payload.</summary>

@@ -56,7 +56,7 @@ public class MediaPlayerCtrl : MonoBehaviour
     private float _SeekBufferingLeft = 0f;
     private int _Error = 0;
     private int _ErrorExtra = 0;
-    /// <summary>The HTTP status of the URL being streamed, once the server answered (0 for none).</summary>
+    /// <summary>The HTTP status of the URL being streamed, once it is read (0 when there was no answer).</summary>
     private Task<int> _Status;
 
     /// <summary>
@@ -80,7 +80,7 @@ public class MediaPlayerCtrl : MonoBehaviour
     {
         try
         {
-            using (HttpResponseMessage response = await _Http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
+            using (HttpResponseMessage response = await _Http.GetAsync(url))
             {
                 return (int)response.StatusCode;
             }
