@@ -223,8 +223,9 @@ public class HostSceneTests
     }
 
     /// <summary>
-    /// A screenshot whose watermarked copy the native app does not give back shows the failure in
-    /// an info dialog; its button closes the dialog and the screenshot popup.
+    /// A screenshot whose file is gone before the native app puts the watermark on it, so no
+    /// watermarked copy comes back, shows the failure in an info dialog; its button closes the dialog
+    /// and the screenshot popup.
     /// </summary>
     [Fact]
     public void ScreenshotFailureShowsInfoDialog()
@@ -234,6 +235,7 @@ public class HostSceneTests
         try
         {
             host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            File.Delete(Path.Combine(dir, "data", "screenshot.jpg"));
             host.Frames(60);
             Assert.NotNull(HostProgram.FindActive("PopupDialogManager/PopupInfoDialog(Clone)"));
             Assert.True(PopupDialogManager.Instance.IsShowingPopup());
