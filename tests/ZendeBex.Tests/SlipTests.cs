@@ -1,9 +1,9 @@
+using com.solbedex.veervr.unity;
 using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.UI;
 using VeerYeast;
 using Xunit;
 using ZendeBex;
@@ -68,18 +68,6 @@ public class SlipTests
             Write(Path.Combine(server, "experiences", "slip-exp", "play.json"),
                 "{\"data\":{\"script\":" + System.Text.Json.JsonSerializer.Serialize(script) + ",\"assets\":\"[]\"}}");
             Write(Path.Combine(dir, "slip-exp.json"), File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "slip-exp"));
-            // The quality list's items (until the host's scene holds them).
-            AppHierarchy hierarchy = MonoSingleton<AppHierarchy>.Instance;
-            foreach (PlayerResolutionSelection2D list in hierarchy.ExperienceLandscapePanel.transform.parent.GetComponentsInChildren<PlayerResolutionSelection2D>(true))
-            {
-                for (int i = 0; i < 3; i++)
-                {
-                    GameObject item = new GameObject("ResolutionItem" + i, typeof(RectTransform), typeof(Button), typeof(PlayerResolutionSelectItem));
-                    item.transform.SetParent(list.transform, false);
-                    new GameObject("Text", typeof(RectTransform), typeof(Text)).transform.SetParent(item.transform, false);
-                }
-            }
-
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "slip-exp.json"));
             MediaPlayerCtrlBase player = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
@@ -87,13 +75,15 @@ public class SlipTests
             GameObject text = Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("t1").ExpressedGameObject;
             Assert.EndsWith("q_1080.mp4", player.m_strFileName);
             Assert.True(text.activeSelf);
-            PlayerResolutionSelectItem[] items = hierarchy.ExperienceLandscapePanel.GetComponentsInChildren<PlayerResolutionSelectItem>(true);
 
-            items.Single(i => i.resIndex == 2).OnClick();
+            // The items list the qualities from the lowest; the highest is playing.
+            host.Command("tap ExperienceLandscapePanel/bind_Btn_SelectResolution");
+            host.Frames(2);
+            host.Command("tap PanelRoot/ResolutionItem2");
             Assert.False(PlayerControllerExperience.Instance.IsChangingResolution);
 
             int position = player.GetSeekPosition();
-            items.Single(i => i.resIndex == 0).OnClick();
+            host.Command("tap PanelRoot/ResolutionItem0");
             Assert.EndsWith("q_480.mp4", player.m_strFileName);
             Assert.False(text.activeSelf);
             host.Frames(3);
@@ -158,6 +148,40 @@ public class SlipTests
             string file = new Uri(((VideoUrl)downloads.GetDownloadedContentUrlObject(video)).url).LocalPath;
             Assert.StartsWith(Path.Combine(data, "Download"), file);
             Assert.Equal(50000, new FileInfo(file).Length);
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// The share popups lay their visible channels out in pages of five while hidden: every
+    /// opening shows both pages of the seven channels, so a channel on the second page shares.
+    /// </summary>
+    [Fact]
+    public void EachOpeningOfASharePopupShowsThePagesOfItsVisibleChannels()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            host.Frames(3);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(5);
+            for (int i = 0; i < 2; i++)
+            {
+                host.Command("tap VideoLandscapePanel/bind_Btn_Share");
+                host.Frames(2);
+                host.Command("tap Page1/Grid/Channel_qzone");
+                host.Frames(60);
+            }
+            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            host.Frames(40);
+            host.Command("tap Page1/Grid/Channel_qzone");
+
+            Assert.Equal(2, VEUnityHelper.Calls.Count(c => c == "native: ShareVideo 2001 qzone"));
+            Assert.Contains(VEUnityHelper.Calls, c => c.StartsWith("native: ShareScreenshot ") && c.EndsWith(" qzone 2001"));
         }
         finally
         {
