@@ -243,7 +243,8 @@ public class HostSceneTests
 
     /// <summary>
     /// A screenshot is watermarked with the selected template; a tap on another watermark
-    /// watermarks it again, and a channel shares that copy. A save the native app reports as
+    /// watermarks it again, and a channel shares that copy. The panorama tab saves the video's
+    /// frame for the native app to process. A save the native app reports as
     /// failed shows an info dialog, whose button closes it.
     /// </summary>
     [Fact]
@@ -263,6 +264,17 @@ public class HostSceneTests
             host.Command("tap bind_ScreenshotSharePopupRoot/NormalShotPanel/SharePanel/ShareScrollRect/Page0/Grid/Channel_facebook");
             Assert.Equal("native: ShareScreenshot " + shot + "_watermark1.jpg facebook 2001", VEUnityHelper.Calls.Last());
             File.WriteAllText(Path.Combine(dir, "ok.json"), "{\"success\":true,\"message\":\"\"}");
+            host.Command("OnShareFinished " + Path.Combine(dir, "ok.json"));
+            Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_ScreenshotSharePopupRoot"));
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
+            host.Frames(40);
+            host.Command("tap PanoTab");
+            host.Frames(5);
+            host.Command("tap bind_Btn_SavePano");
+            host.Frames(10);
+            Assert.Equal("native: Process360Screenshot 2001 " + Path.Combine(dir, "data", "360screenshot.jpg") + " ", VEUnityHelper.Calls.Last());
+            Assert.True(new FileInfo(Path.Combine(dir, "data", "360screenshot.jpg")).Length > 0);
             host.Command("OnShareFinished " + Path.Combine(dir, "ok.json"));
             Assert.Null(HostProgram.FindActive("VideoLandscapePanel/bind_ScreenshotSharePopupRoot"));
 

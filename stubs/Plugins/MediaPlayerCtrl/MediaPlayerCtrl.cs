@@ -33,6 +33,8 @@ public class MediaPlayerCtrl : MonoBehaviour
     /// <summary>After a seek nothing past the new position is loaded for this long; the position holds.</summary>
     private const float SeekBufferingSeconds = 0.3f;
 
+    private const int FrameWidth = 2048;
+
     private static readonly HttpClient _Http = new HttpClient();
 
     public string m_strFileName = string.Empty;
@@ -250,6 +252,17 @@ public class MediaPlayerCtrl : MonoBehaviour
         if (_bFirstFramePending)
         {
             _bFirstFramePending = false;
+            // The frame is drawn on the targets' material under the shader texture the project's spheres sample
+            // (_RGB); nothing is decoded, so it is a blank texture of a 2:1 panorama's size.
+            Texture2D frame = new Texture2D(FrameWidth, FrameWidth / 2);
+            foreach (GameObject target in m_TargetMaterial ?? new GameObject[0])
+            {
+                MeshRenderer renderer = target != null ? target.GetComponent<MeshRenderer>() : null;
+                if (renderer != null && renderer.sharedMaterial != null)
+                {
+                    renderer.sharedMaterial.SetTexture("_RGB", frame);
+                }
+            }
             if (OnVideoFirstFrameReady != null)
             {
                 OnVideoFirstFrameReady();
