@@ -113,18 +113,18 @@ public class PanelButtonTests
     }
 
     /// <summary>
-    /// The view mode button switches a video to the VR panel and back; next and previous play the
-    /// native app's queues and tell it (with no previous item left, the button does nothing);
-    /// recenter zeroes the drag.
+    /// Recenter zeroes the drag; the view mode button switches a video to the VR panel and back;
+    /// next and previous play the native app's queues and tell it (with no previous item left, the
+    /// button does nothing).
     /// </summary>
     [Fact]
-    public void ViewModeNextPrevAndRecenter()
+    public void RecenterViewModeNextAndPrev()
     {
         string prev = "\"prevContent\": [ { \"safe_id\": \"host-video-0\", \"entity_type\": \"Video\", \"title\": \"Previous video\", \"entity\": "
             + "{ \"uid\": 2000, \"safe_id\": \"host-video-0\", \"title\": \"Previous video\", \"duration\": 60, \"user\": { \"uid\": 1 }, \"tags\": [], "
             + "\"media\": [ { \"url\": \"http://127.0.0.1:18765/media/video_1080.mp4\", \"resolution\": 1080 } ] } } ]";
         string dir;
-        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"prevContent\": []", prev));
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"prevContent\": []", prev).Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
         try
         {
             // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
@@ -132,6 +132,14 @@ public class PanelButtonTests
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
             FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
+            // With a gyroscope the drag is kept as a bias on the head's pose (300 px right: 30° left).
+            host.Command("drag 300 0");
+            host.Frames(10);
+            Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
+            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
+            host.Frames(15);
+            Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
+            Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
 
             host.Command("tap VideoLandscapePanel/bind_Btn_ViewMode");
             host.Frames(15);
@@ -155,11 +163,6 @@ public class PanelButtonTests
             host.Frames(15);
             Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
             Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
-
-            AppExpressSession.RotationDragBias = new Vector3(10f, 20f, 0f);
-            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
-            host.Frames(1);
-            Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
         }
         finally
         {
