@@ -60,6 +60,7 @@ public class SlipTests
             string medias = string.Join(",", new[] { 720, 1080, 480 }.Select(r =>
                 "{\"resolution\":" + r + ",\"path\":\"" + host.Server.Url + "media/q_" + r + ".mp4\"}"));
             Write(Path.Combine(server, "asset", "assets.json"), "[{\"type\":\"immersive_video\",\"id\":\"v1\",\"medias\":[" + medias + "]}]");
+            foreach (int r in new[] { 720, 1080, 480 }) Write(Path.Combine(server, "media", "q_" + r + ".mp4"), "video");
             string script = "{\"properties\":{\"euid\":\"slip-exp\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":20000,\"objects\":["
                 + "{\"ouid\":\"bg\",\"type\":\"Background\",\"comps\":[{\"cuid\":\"cv\",\"type\":\"VideoPano\",\"auid\":\"v1\"}]},"
                 + "{\"ouid\":\"t1\",\"type\":\"Text\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"ct\",\"type\":\"StyledText\",\"style\":{\"color\":\"#FFF\"},\"content\":\"t\"}]}],"
