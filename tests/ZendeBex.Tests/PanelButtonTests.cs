@@ -113,7 +113,8 @@ public class PanelButtonTests
     }
 
     /// <summary>
-    /// Recenter zeroes the drag; the view mode button switches a video to the VR panel and back;
+    /// Recenter zeroes the drag; the view mode button switches a video to the VR panel (closing the
+    /// start hint) and back;
     /// next and previous play the native app's queues and tell it (with no previous item left, the
     /// button does nothing).
     /// </summary>
@@ -141,9 +142,11 @@ public class PanelButtonTests
             Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
             Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
 
+            Assert.True(Active("VideoLandscapePanel/Onboarding_has_gyro"));
             host.Command("tap VideoLandscapePanel/bind_Btn_ViewMode");
             host.Frames(15);
             Assert.IsType<VideoVRPanel>(express.CurrentPanel);
+            Assert.Null(GameObject.Find("Onboarding_has_gyro"));
             Assert.True(GvrViewer.Instance.VRModeEnabled);
             host.Command("tap VideoVRPanel/bind_Btn_ViewMode");
             host.Frames(15);
@@ -191,6 +194,73 @@ public class PanelButtonTests
             host.Command("tap ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes");
             Assert.True(scroller.activeSelf);
             Assert.False(Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// At a video's end the up-next card's countdown is cancelled, replay plays the video again and,
+    /// at its next end, play next plays the head of the native app's queue.
+    /// </summary>
+    [Fact]
+    public void UpNextCardCancelsReplaysAndPlaysNext()
+    {
+        Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "1000");
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            host.Frames(15);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_CancelUpnext"));
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_CancelUpnext");
+            Assert.True(AppExpressSession.bCancelAutoUpnext);
+            Assert.False(Active("bind_UpnextPopupRoot/bind_UpnextAutoPlayProgress"));
+
+            host.Frames(15);
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpnextReplay");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            Assert.False(Active("bind_UpnextPopupRoot"));
+            Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
+
+            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext"));
+            Assert.DoesNotContain("native: OnPlayNext true", VEUnityHelper.Calls);
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
+            Assert.Equal("Sample video", PlayerManager.Instance.CurrentContentInfo.Name);
+        }
+        finally
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", null);
+        }
+    }
+
+    /// <summary>
+    /// The orientation pick of a local photo hands the native app a snapshot and the head's angles
+    /// (negated, in radians).
+    /// </summary>
+    [Fact]
+    public void OrientationPickSendsTheHeadsAngles()
+    {
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "orient.json"), File.ReadAllText(Path.Combine(dir, "localphoto.json")).Replace("\"LocalPhoto\"", "\"LocalPhotoOrientation\""));
+            host.Frames(15);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "orient.json"));
+            FramesUntil(host, () => Active("LocalImageOrientPanel/bind_Btn_SetImageOrient"));
+            host.Command("look 30 0");
+            host.Frames(10);
+            host.Command("tap LocalImageOrientPanel/bind_Btn_SetImageOrient");
+            Assert.Contains("native: SetImageUploadScreenshot " + Path.Combine(dir, "data", "screenshot.jpg"), VEUnityHelper.Calls);
+            Assert.True(File.Exists(Path.Combine(dir, "data", "screenshot.jpg")));
+            Assert.Contains("native: SetImageOrientation -0 -0.5235988 0", VEUnityHelper.Calls);
         }
         finally
         {
