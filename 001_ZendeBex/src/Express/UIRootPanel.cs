@@ -7,9 +7,9 @@ using VeerYeast;
 /// one matching the content and view type (OnLoad), caches the one it leaves (OnCache) and drives
 /// the loaded one every frame (PanelUpdate, PanelLateUpdate).
 /// The panel binds its [ObjectBinder] fields and its buttons (bind_Btn_X to StaBtn_X) on Init and
-/// builds the play/pause/replay and progress bar parts from them. The main UI (MainRootCanvasGroup) is shown and hidden with a fade; a
-/// click on nothing toggles it, and it hides itself after AUTO_CLOSE_MAIN_UI_TIME seconds without
-/// a click. A drag on nothing turns the view while IsDragRotationBiasEnabled.
+/// builds the play/pause/replay and progress bar parts from them. The main UI (MainRootCanvasGroup)
+/// is shown and hidden with a fade; a click on nothing toggles it, and it hides itself after
+/// AUTO_CLOSE_MAIN_UI_TIME seconds without a click. A drag on nothing turns the view while IsDragRotationBiasEnabled.
 /// </summary>
 public abstract class UIRootPanel : MonoBehaviour
 {
