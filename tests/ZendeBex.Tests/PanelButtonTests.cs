@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using com.solbedex.veervr.unity;
 using UnityEngine;
@@ -113,18 +114,19 @@ public class PanelButtonTests
     }
 
     /// <summary>
-    /// The view mode button switches a video to the VR panel and back; next and previous play the
-    /// native app's queues and tell it (with no previous item left, the button does nothing);
-    /// recenter zeroes the drag.
+    /// Recenter zeroes the drag; the view mode button switches a video to the VR panel (closing the
+    /// start hint) and back;
+    /// next and previous play the native app's queues and tell it (with no previous item left, the
+    /// button does nothing).
     /// </summary>
     [Fact]
-    public void ViewModeNextPrevAndRecenter()
+    public void RecenterViewModeNextAndPrev()
     {
         string prev = "\"prevContent\": [ { \"safe_id\": \"host-video-0\", \"entity_type\": \"Video\", \"title\": \"Previous video\", \"entity\": "
             + "{ \"uid\": 2000, \"safe_id\": \"host-video-0\", \"title\": \"Previous video\", \"duration\": 60, \"user\": { \"uid\": 1 }, \"tags\": [], "
             + "\"media\": [ { \"url\": \"http://127.0.0.1:18765/media/video_1080.mp4\", \"resolution\": 1080 } ] } } ]";
         string dir;
-        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"prevContent\": []", prev));
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"prevContent\": []", prev).Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
         try
         {
             // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
@@ -132,10 +134,20 @@ public class PanelButtonTests
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
             FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
+            // With a gyroscope the drag is kept as a bias on the head's pose (300 px right: 30° left).
+            host.Command("drag 300 0");
+            host.Frames(10);
+            Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
+            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
+            host.Frames(15);
+            Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
+            Assert.Equal(0f, Camera.main.transform.rotation.eulerAngles.y, 1);
 
+            Assert.True(Active("VideoLandscapePanel/Onboarding_has_gyro"));
             host.Command("tap VideoLandscapePanel/bind_Btn_ViewMode");
             host.Frames(15);
             Assert.IsType<VideoVRPanel>(express.CurrentPanel);
+            Assert.Null(GameObject.Find("Onboarding_has_gyro"));
             Assert.True(GvrViewer.Instance.VRModeEnabled);
             host.Command("tap VideoVRPanel/bind_Btn_ViewMode");
             host.Frames(15);
@@ -155,11 +167,6 @@ public class PanelButtonTests
             host.Frames(15);
             Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
             Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
-
-            AppExpressSession.RotationDragBias = new Vector3(10f, 20f, 0f);
-            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
-            host.Frames(1);
-            Assert.Equal(Vector3.zero, AppExpressSession.RotationDragBias);
         }
         finally
         {
@@ -188,6 +195,76 @@ public class PanelButtonTests
             host.Command("tap ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes");
             Assert.True(scroller.activeSelf);
             Assert.False(Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/showScenes"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
+    /// At a video's end the up-next card's countdown is cancelled, replay plays the video again and,
+    /// at its next end, play next plays the head of the native app's queue.
+    /// </summary>
+    [Fact]
+    public void UpNextCardCancelsReplaysAndPlaysNext()
+    {
+        Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "1000");
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir);
+        try
+        {
+            host.Frames(15);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_CancelUpnext"));
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_CancelUpnext");
+            Assert.True(AppExpressSession.bCancelAutoUpnext);
+            Assert.False(Active("bind_UpnextPopupRoot/bind_UpnextAutoPlayProgress"));
+
+            host.Frames(15);
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpnextReplay");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            Assert.False(Active("bind_UpnextPopupRoot"));
+            Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
+
+            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext"));
+            Assert.DoesNotContain("native: OnPlayNext true", VEUnityHelper.Calls);
+            host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext");
+            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
+            Assert.Equal("Sample video", PlayerManager.Instance.CurrentContentInfo.Name);
+        }
+        finally
+        {
+            host.Stop();
+            Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", null);
+        }
+    }
+
+    /// <summary>
+    /// The orientation pick of a local photo hands the native app a snapshot and the head's angles
+    /// (negated, in radians).
+    /// </summary>
+    [Fact]
+    public void OrientationPickSendsTheHeadsAngles()
+    {
+        // The pick goes back to the native app, which cleans the registered lists; a start's lists are
+        // registered in this process-wide manager, so a fresh one forgets those of an earlier start.
+        typeof(Singleton<PlaylistManager>).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "orient.json"), File.ReadAllText(Path.Combine(dir, "localphoto.json")).Replace("\"LocalPhoto\"", "\"LocalPhotoOrientation\""));
+            host.Frames(15);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "orient.json"));
+            FramesUntil(host, () => Active("LocalImageOrientPanel/bind_Btn_SetImageOrient"));
+            host.Command("look 30 0");
+            host.Frames(10);
+            host.Command("tap LocalImageOrientPanel/bind_Btn_SetImageOrient");
+            Assert.Contains("native: SetImageUploadScreenshot " + Path.Combine(dir, "data", "screenshot.jpg"), VEUnityHelper.Calls);
+            Assert.True(File.Exists(Path.Combine(dir, "data", "screenshot.jpg")));
+            Assert.Contains("native: SetImageOrientation -0 -0.5235988 0", VEUnityHelper.Calls);
         }
         finally
         {
