@@ -31,6 +31,8 @@ public class HostTests
         File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
         // The scripts read the server's address once per process; each start here has its own server.
         typeof(HttpApiUtils).GetField("_baseUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // So are the lists registered with the playlist manager (an app's start has none).
+        typeof(Singleton<PlaylistManager>).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         HostProgram host = HostProgram.Start(Path.Combine(dir, "settings.json"));
         foreach (string sample in Directory.GetFiles(Path.Combine(HostDir, "samples")))
         {

@@ -248,9 +248,6 @@ public class PanelButtonTests
     [Fact]
     public void OrientationPickSendsTheHeadsAngles()
     {
-        // The pick goes back to the native app, which cleans the registered lists; a start's lists are
-        // registered in this process-wide manager, so a fresh one forgets those of an earlier start.
-        typeof(Singleton<PlaylistManager>).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         string dir;
         HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true"));
         try
