@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using com.solbedex.veervr.unity;
 using UnityEngine;
