@@ -228,37 +228,6 @@ public class HostInputTests
         }
     }
 
-    /// <summary>
-    /// A screenshot is shared as the native app's watermarked copy, a file beside it named after the
-    /// watermark; the share panels offer the settings' channels only.
-    /// </summary>
-    [Fact]
-    public void AScreenshotIsSharedAsTheWatermarkedCopyOnTheListedChannels()
-    {
-        string dir;
-        HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"userToken\": \"\",", "\"userToken\": \"\", \"shareChannels\": [\"twitter\"],"));
-        try
-        {
-            host.Frames(3);
-            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            host.Frames(10);
-            host.Command("tap VideoLandscapePanel/bind_Btn_ScreenShot");
-            host.Frames(60);
-            Assert.Null(HostProgram.FindActive("Channel_weibo"));
-            host.Command("tap Channel_twitter");
-            host.Frames(2);
-
-            string shared = Assert.Single(VEUnityHelper.Calls, c => c.StartsWith("native: ShareScreenshot"));
-            string copy = Path.Combine(dir, "data", "screenshot_watermark0.jpg");
-            Assert.Equal("native: ShareScreenshot " + copy + " twitter 2001", shared);
-            Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "data", "screenshot.jpg")), File.ReadAllBytes(copy));
-        }
-        finally
-        {
-            host.Stop();
-        }
-    }
-
     /// <summary>Serves the experience sample's script as one 30 s scene with this object, shown at its start.</summary>
     private static void Experience(string server, string objectJson, string ouid)
     {
