@@ -91,6 +91,7 @@ public static class HostScene
         Canvas reticleCanvas = (Canvas)part("ReticleCanvas", mainCamera.transform, typeof(Canvas));
         reticleCanvas.worldCamera = mainCamera.GetComponent<Camera>();
         PlayerReticle reticle = (PlayerReticle)part("Reticle", reticleCanvas.transform, typeof(PlayerReticle));
+        reticle.gameObject.AddComponent<Image>();
         part("Gaze", reticle.transform, typeof(PlayerReticleGaze));
         hud.GetComponent<HUDCanvas>().reticle = reticle;
 

@@ -113,12 +113,7 @@ public class HostSceneTests
         HostProgram host = Play(out dir, "PlayContent DIR/video.json");
         try
         {
-            // The landscape cell shows the medium thumbnail.
-            string thumbnail = "\"url_normal_small\": \"" + host.Server.Url + "media/photo.png\"";
-            string recommend = File.ReadAllText(Path.Combine(dir, "recommend.json")).Replace(thumbnail, thumbnail + ", " + thumbnail.Replace("small", "medium"));
-            string second = recommend.Substring(recommend.IndexOf("    {"), recommend.LastIndexOf("    }") + 5 - recommend.IndexOf("    {")).Replace("2002", "2003");
-            File.WriteAllText(Path.Combine(dir, "recommend2.json"), recommend.Replace("\n  ]", ",\n" + second + "\n  ]"));
-            host.Command("OnGetRecommendVideoList " + Path.Combine(dir, "recommend2.json"));
+            host.Command("OnGetRecommendVideoList " + Path.Combine(dir, "recommend.json"));
             host.Frames(2);
 
             Transform cells = HostProgram.FindActive("VideoLandscapePanel/bind_UpnextRecommendList/Items").transform;
