@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using com.solbedex.veervr.unity;
 using UnityEngine;
 using VeerYeast;
@@ -95,7 +94,7 @@ public class HostInputTests
     [Fact]
     public void GazeDwellClicksAnExperienceObject()
     {
-        string server = ServerCopy();
+        string server = HostTests.ServerCopy();
         Experience(server, "{\"ouid\":\"o1\",\"type\":\"Text\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"c1\",\"type\":\"Text\",\"style\":{\"color\":\"#FFF\"},"
             + "\"content\":\"Next\",\"events\":[{\"type\":\"onClick\",\"actions\":[{\"type\":\"GotoSceneAction\",\"target\":\"s2\"}]}]}]}", "o1");
         string dir;
@@ -105,11 +104,7 @@ public class HostInputTests
         {
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
-            for (int i = 0; i < 400 && HostProgram.FindActive("text_comp_c1") == null; i++)
-            {
-                host.Frames(1);
-                Thread.Sleep(5);
-            }
+            HostTests.FramesUntil(host, () => HostProgram.FindActive("text_comp_c1") != null);
 
             host.Command("gaze text_comp_c1");
             host.Frames(60);
@@ -148,11 +143,7 @@ public class HostInputTests
             Assert.Contains(VEUnityHelper.Calls, c => c.StartsWith("native: PlayerError 10001"));
 
             host.Command("PlayContent " + Path.Combine(dir, "gone.json"));
-            for (int i = 0; i < 200 && !VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"); i++)
-            {
-                host.Frames(1);
-                Thread.Sleep(5);
-            }
+            HostTests.FramesUntil(host, () => VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"), 200);
             Assert.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404", VEUnityHelper.Calls);
         }
         finally
@@ -169,7 +160,7 @@ public class HostInputTests
     public void AnExperienceSoundPlaysForItsLength()
     {
         Environment.SetEnvironmentVariable("ZENDEBEX_VIDEO_DURATION_MS", "1000");
-        string server = ServerCopy();
+        string server = HostTests.ServerCopy();
         string dir;
         HostProgram host = HostTests.StartHost(out dir, s => s.Replace("\"" + Path.Combine(HostTests.HostDir, "server") + "\"", "\"" + server + "\""));
         try
@@ -181,12 +172,11 @@ public class HostInputTests
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
             AudioObject audio = null;
-            for (int i = 0; i < 400 && (audio == null || audio.CurrentAudioObjectState != AudioObjectState.Playing); i++)
+            HostTests.FramesUntil(host, () =>
             {
-                host.Frames(1);
-                Thread.Sleep(5);
                 audio = Singleton<ExperienceSceneAdmin>.Instance.CurrentScene == null ? null : (AudioObject)Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("au");
-            }
+                return audio != null && audio.CurrentAudioObjectState == AudioObjectState.Playing;
+            });
 
             host.Frames(30);
             Assert.True(audio.AudioSource.isPlaying);
@@ -249,18 +239,5 @@ public class HostInputTests
             directions.Add((payload[i] - '0') * 4096 + (payload[i + 1] - '0') * 64 + (payload[i + 2] - '0'));
         }
         return directions;
-    }
-
-    /// <summary>A copy of the host's server folder, for files of a test's own.</summary>
-    private static string ServerCopy()
-    {
-        string copy = Path.Combine(Path.GetTempPath(), "hostserver-" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(Path.Combine(HostTests.HostDir, "server"), "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(copy, Path.GetRelativePath(Path.Combine(HostTests.HostDir, "server"), file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        return copy;
     }
 }

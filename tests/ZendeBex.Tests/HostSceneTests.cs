@@ -164,11 +164,7 @@ public class HostSceneTests
         HostProgram host = Play(out dir, "PlayContent DIR/experience-card.json", null, 0);
         try
         {
-            for (int i = 0; i < 400 && HostProgram.FindActive("CardLayout0Modal") == null; i++)
-            {
-                host.Frames(1);
-                System.Threading.Thread.Sleep(5);
-            }
+            HostTests.FramesUntil(host, () => HostProgram.FindActive("CardLayout0Modal") != null);
             Assert.Equal("The card's text", AppHierarchy.Instance.CardLayout0Modal.MainTextComp.text);
             host.Command("tap CardLayout0Modal/bind_main_button");
             Assert.Equal("native: ShowNativePage https://example.com/more", VEUnityHelper.Calls.Last());
@@ -182,11 +178,7 @@ public class HostSceneTests
             host.Frames(1);
             Assert.True(scenes.IsJumpingScene);
             Assert.False(like.interactable);
-            for (int i = 0; i < 600 && scenes.IsJumpingScene; i++)
-            {
-                host.Frames(1);
-                System.Threading.Thread.Sleep(5);
-            }
+            HostTests.FramesUntil(host, () => !scenes.IsJumpingScene, 600);
             Assert.Equal("c2", scenes.CurrentScene.SceneUid);
             Assert.True(like.interactable);
         }

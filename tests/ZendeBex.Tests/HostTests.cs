@@ -85,11 +85,7 @@ public class HostTests
         {
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
-            for (int i = 0; i < 400 && PlayerControllerExperience.CurrentExperienceSimpleInfo == null; i++)
-            {
-                host.Frames(1);
-                Thread.Sleep(5);
-            }
+            FramesUntil(host, () => PlayerControllerExperience.CurrentExperienceSimpleInfo != null);
             host.Frames(30);
 
             Assert.Equal(PlayerManager.EPlayerManagerState.PlayExperience, PlayerManager.Instance.CurrentPlayerManagerState);
@@ -102,6 +98,30 @@ public class HostTests
         {
             host.Stop();
         }
+    }
+
+    /// <summary>Runs frames until the condition holds (the server answers on other threads), at most `most` frames.</summary>
+    public static void FramesUntil(HostProgram host, Func<bool> condition, int most = 400)
+    {
+        for (int i = 0; i < most && !condition(); i++)
+        {
+            host.Frames(1);
+            Thread.Sleep(5);
+        }
+    }
+
+    /// <summary>A copy of the host's server folder, for files of a test's own.</summary>
+    public static string ServerCopy()
+    {
+        string source = Path.Combine(HostDir, "server");
+        string copy = Path.Combine(Path.GetTempPath(), "hostserver-" + Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        return copy;
     }
 
     private static string Json(string path)

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using com.solbedex.veervr.unity;
 using UnityEngine;
 using VeerYeast;
@@ -12,16 +11,6 @@ using ZendeBex;
 /// </summary>
 public class PanelButtonTests
 {
-    // Frames until the condition holds (the server answers on other threads), at most ~400.
-    private static void FramesUntil(HostProgram host, Func<bool> condition)
-    {
-        for (int i = 0; i < 400 && !condition(); i++)
-        {
-            host.Frames(1);
-            Thread.Sleep(5);
-        }
-    }
-
     private static bool Active(string name)
     {
         return HostProgram.FindActive(name) != null;
@@ -37,14 +26,7 @@ public class PanelButtonTests
     /// </summary>
     private static string PanoExperienceServer()
     {
-        string source = Path.Combine(HostTests.HostDir, "server");
-        string server = Path.Combine(Path.GetTempPath(), "panelbuttons-" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(server, Path.GetRelativePath(source, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        string server = HostTests.ServerCopy();
         Directory.CreateDirectory(Path.Combine(server, "experiences", "pano-experience"));
         return server;
     }
@@ -77,7 +59,7 @@ public class PanelButtonTests
             // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
             host.Frames(15);
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             host.Command("tap VideoLandscapePanel/bind_Btn_Pause");
             host.Frames(15);
             Assert.Equal(MediaPlayerState.Paused, VideoState());
@@ -88,15 +70,15 @@ public class PanelButtonTests
             Assert.True(Active("VideoLandscapePanel/bind_Btn_Pause"));
 
             host.Command("PlayLocalContent " + Path.Combine(dir, "localvideo.json"));
-            FramesUntil(host, () => Active("LocalVideoPanel/bind_Btn_Replay"));
+            HostTests.FramesUntil(host, () => Active("LocalVideoPanel/bind_Btn_Replay"));
             Assert.Equal(MediaPlayerState.End, VideoState());
             host.Command("tap LocalVideoPanel/bind_Btn_Replay");
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             Assert.True(Active("LocalVideoPanel/bind_Btn_Pause"));
 
             File.WriteAllText(Path.Combine(dir, "pano.json"), File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "pano-experience"));
             host.Command("PlayContent " + Path.Combine(dir, "pano.json"));
-            FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_Btn_Replay"));
+            HostTests.FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_Btn_Replay"));
             ExperienceTimeline timeline = Singleton<ExperienceSceneAdmin>.Instance.Timeline;
             Assert.Equal(ExperienceTimelineState.End, timeline.State);
             host.Command("tap ExperienceLandscapePanel/bind_Btn_Replay");
@@ -131,7 +113,7 @@ public class PanelButtonTests
             // Past the click interval of a tap in an earlier start (ExpressButton's cooldown is static).
             host.Frames(15);
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             AppExpressModule express = MonoSingleton<AppExpressModule>.Instance;
             // With a gyroscope the drag is kept as a bias on the head's pose (300 px right: 30° left).
             host.Command("drag 300 0");
@@ -154,7 +136,7 @@ public class PanelButtonTests
             Assert.False(GvrViewer.Instance.VRModeEnabled);
 
             host.Command("tap VideoLandscapePanel/bind_Btn_PlayPrev");
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             host.Frames(15);
             Assert.Contains("native: OnPlayPrev true", VEUnityHelper.Calls);
             Assert.Equal("host-video-0", PlayerManager.Instance.CurrentContentInfo.SafeId);
@@ -162,7 +144,7 @@ public class PanelButtonTests
             host.Frames(15);
             Assert.Single(VEUnityHelper.Calls, "native: OnPlayPrev true");
             host.Command("tap VideoLandscapePanel/bind_Btn_PlayNext");
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             host.Frames(15);
             Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
             Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
@@ -185,7 +167,7 @@ public class PanelButtonTests
         {
             host.Frames(15);
             host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
-            FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/hideScenes"));
+            HostTests.FramesUntil(host, () => Active("ExperienceLandscapePanel/bind_SceneSelectionScrollView/hideScenes"));
             GameObject scroller = HostProgram.FindActive("ExperienceLandscapePanel/bind_SceneSelectionScrollView/Scroller");
             Assert.NotNull(scroller);
             host.Command("tap ExperienceLandscapePanel/bind_SceneSelectionScrollView/hideScenes");
@@ -215,21 +197,21 @@ public class PanelButtonTests
         {
             host.Frames(15);
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
-            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_CancelUpnext"));
+            HostTests.FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_CancelUpnext"));
             host.Command("tap bind_UpnextPopupRoot/bind_Btn_CancelUpnext");
             Assert.True(AppExpressSession.bCancelAutoUpnext);
             Assert.False(Active("bind_UpnextPopupRoot/bind_UpnextAutoPlayProgress"));
 
             host.Frames(15);
             host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpnextReplay");
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             Assert.False(Active("bind_UpnextPopupRoot"));
             Assert.Equal("host-video-1", PlayerManager.Instance.CurrentContentInfo.SafeId);
 
-            FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext"));
+            HostTests.FramesUntil(host, () => Active("bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext"));
             Assert.DoesNotContain("native: OnPlayNext true", VEUnityHelper.Calls);
             host.Command("tap bind_UpnextPopupRoot/bind_Btn_UpNextPlayNext");
-            FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
+            HostTests.FramesUntil(host, () => VideoState() == MediaPlayerState.Playing);
             Assert.Contains("native: OnPlayNext true", VEUnityHelper.Calls);
             Assert.Equal("Sample video", PlayerManager.Instance.CurrentContentInfo.Name);
         }
@@ -254,7 +236,7 @@ public class PanelButtonTests
             File.WriteAllText(Path.Combine(dir, "orient.json"), File.ReadAllText(Path.Combine(dir, "localphoto.json")).Replace("\"LocalPhoto\"", "\"LocalPhotoOrientation\""));
             host.Frames(15);
             host.Command("PlayLocalContent " + Path.Combine(dir, "orient.json"));
-            FramesUntil(host, () => Active("LocalImageOrientPanel/bind_Btn_SetImageOrient"));
+            HostTests.FramesUntil(host, () => Active("LocalImageOrientPanel/bind_Btn_SetImageOrient"));
             host.Command("look 30 0");
             host.Frames(10);
             host.Command("tap LocalImageOrientPanel/bind_Btn_SetImageOrient");

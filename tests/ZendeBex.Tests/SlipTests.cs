@@ -2,7 +2,6 @@ using com.solbedex.veervr.unity;
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -17,13 +16,7 @@ public class SlipTests
     // A copy of the host's server folder; the host's settings point at it.
     private static string ServerCopy(out Func<string, string> editSettings)
     {
-        string server = Path.Combine(Path.GetTempPath(), "slip-server-" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(Path.Combine(HostTests.HostDir, "server"), "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(server, Path.GetRelativePath(Path.Combine(HostTests.HostDir, "server"), file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        string server = HostTests.ServerCopy();
         editSettings = s => s.Replace(Path.Combine(HostTests.HostDir, "server"), server);
         return server;
     }
@@ -32,15 +25,6 @@ public class SlipTests
     {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllText(path, text);
-    }
-
-    private static void Until(HostProgram host, Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            host.Frames(1);
-            Thread.Sleep(5);
-        }
     }
 
     /// <summary>
@@ -71,7 +55,7 @@ public class SlipTests
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "slip-exp.json"));
             MediaPlayerCtrlBase player = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
-            Until(host, () => player.GetSeekPosition() > 500);
+            HostTests.FramesUntil(host, () => player.GetSeekPosition() > 500, 600);
             GameObject text = Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("t1").ExpressedGameObject;
             Assert.EndsWith("q_1080.mp4", player.m_strFileName);
             Assert.True(text.activeSelf);
@@ -130,7 +114,7 @@ public class SlipTests
             Assert.False(downloads.AddContentToQueue(video, 720));
             Assert.True(downloads.AddContentToQueue(video, 1080));
             Assert.True(downloads.AddContentToQueue(photo, 4096));
-            Until(host, () => downloads.GetDownloadedContentCount() == 2);
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2, 600);
             host.Command("quit");
         }
         finally
