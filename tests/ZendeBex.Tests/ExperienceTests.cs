@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -227,11 +226,7 @@ public class ExperienceTests : IDisposable
             + @"{""ouid"":""au"",""type"":""Audio"",""location"":[0.5,0.5],""comps"":[{""cuid"":""cs"",""type"":""Sound"",""auid"":""a1"",""autoPlay"":true,""loop"":true}]}"
             + @"],""triggers"":[" + Trigger("T,100", "DisplayAction", @"[""au""]") + "]}]}");
         AudioObject audio = Assert.IsType<AudioObject>(_Admin.GetObjectByOuid("au"));
-        for (int i = 0; i < 200 && audio.CurrentAudioObjectState != AudioObjectState.Playing; i++)
-        {
-            PlayerLoop.RunFrame(0.05f);
-            Thread.Sleep(5);
-        }
+        HostTests.FramesUntil(null, () => audio.CurrentAudioObjectState == AudioObjectState.Playing);
         Assert.True(audio.AudioSource.isPlaying);
         Assert.Equal(bVideo ? ExperienceTimeLineControlMode.ExperienceVideo : ExperienceTimeLineControlMode.ExperienceAdmin, _Admin.TimelineControlMode);
 

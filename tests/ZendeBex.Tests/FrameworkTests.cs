@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using VeerYeast;
 using Xunit;
@@ -97,11 +96,7 @@ public class FrameworkTests
 
         Sprite shown = null;
         user.GetUserAvatarAsync(delegate (Sprite s) { shown = s; });
-        for (int i = 0; i < 500 && shown == null; i++)
-        {
-            PlayerLoop.RunFrame();
-            Thread.Sleep(2);
-        }
+        HostTests.FramesUntil(null, () => shown != null);
 
         Assert.NotNull(shown);
         string cached = UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + ContentDownloadUtilities.UrlTrimToFileName(user.profile.avatar_url) + ".png";
@@ -112,11 +107,7 @@ public class FrameworkTests
         content.ThumbnailDic[ContentUtils.Thumbnail_Key_Normal_Small] = new Uri(image).AbsoluteUri;
         string thumb = ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + ContentDownloadUtilities.UrlTrimToFileName(content.GetThumbnailUrl(ContentUtils.Thumbnail_Key_Normal_Small)) + ".jpg";
         content.GetThumbnailSmallAsync(delegate (Texture2D t) { });
-        for (int i = 0; i < 500 && !File.Exists(thumb); i++)
-        {
-            PlayerLoop.RunFrame();
-            Thread.Sleep(2);
-        }
+        HostTests.FramesUntil(null, () => File.Exists(thumb));
         Assert.True(File.Exists(thumb));
     }
 

@@ -143,7 +143,7 @@ public class HostInputTests
             Assert.Contains(VEUnityHelper.Calls, c => c.StartsWith("native: PlayerError 10001"));
 
             host.Command("PlayContent " + Path.Combine(dir, "gone.json"));
-            HostTests.FramesUntil(host, () => VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"), 200);
+            HostTests.FramesUntil(host, () => VEUnityHelper.Calls.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404"));
             Assert.Contains("native: PlayerError 10001 ERROR_EXOPLAYER_LOADERROR, extra: 404", VEUnityHelper.Calls);
         }
         finally

@@ -178,7 +178,7 @@ public class HostSceneTests
             host.Frames(1);
             Assert.True(scenes.IsJumpingScene);
             Assert.False(like.interactable);
-            HostTests.FramesUntil(host, () => !scenes.IsJumpingScene, 600);
+            HostTests.FramesUntil(host, () => !scenes.IsJumpingScene);
             Assert.Equal("c2", scenes.CurrentScene.SceneUid);
             Assert.True(like.interactable);
         }

@@ -100,12 +100,23 @@ public class HostTests
         }
     }
 
-    /// <summary>Runs frames until the condition holds (the server answers on other threads), at most `most` frames.</summary>
-    public static void FramesUntil(HostProgram host, Func<bool> condition, int most = 400)
+    /// <summary>
+    /// Runs the host's frames (the player loop's without a host) until the condition holds, for at most 30 s:
+    /// the server and the disk answer on other threads, later on a loaded machine.
+    /// </summary>
+    public static void FramesUntil(HostProgram host, Func<bool> condition)
     {
-        for (int i = 0; i < most && !condition(); i++)
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while (watch.Elapsed.TotalSeconds < 30 && !condition())
         {
-            host.Frames(1);
+            if (host != null)
+            {
+                host.Frames(1);
+            }
+            else
+            {
+                PlayerLoop.RunFrame();
+            }
             Thread.Sleep(5);
         }
     }

@@ -55,7 +55,7 @@ public class SlipTests
             host.Frames(3);
             host.Command("PlayContent " + Path.Combine(dir, "slip-exp.json"));
             MediaPlayerCtrlBase player = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
-            HostTests.FramesUntil(host, () => player.GetSeekPosition() > 500, 600);
+            HostTests.FramesUntil(host, () => player.GetSeekPosition() > 500);
             GameObject text = Singleton<ExperienceSceneAdmin>.Instance.GetObjectByOuid("t1").ExpressedGameObject;
             Assert.EndsWith("q_1080.mp4", player.m_strFileName);
             Assert.True(text.activeSelf);
@@ -114,7 +114,7 @@ public class SlipTests
             Assert.False(downloads.AddContentToQueue(video, 720));
             Assert.True(downloads.AddContentToQueue(video, 1080));
             Assert.True(downloads.AddContentToQueue(photo, 4096));
-            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2, 600);
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2);
             host.Command("quit");
         }
         finally
