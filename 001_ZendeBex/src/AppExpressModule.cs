@@ -133,14 +133,9 @@ public class AppExpressModule : VeerYeast.MonoSingleton<AppExpressModule>, IModu
         }
         
         // Adds the bias to whatever rotation the head already has; ExpressRecenter zeroes the
-        // bias.
-        Head.transform.localRotation = Head.transform.localRotation.AddEularAngle(AppExpressSession.RotationDragBias);
-
-        // Without rotation tracking nothing resets the head, so the bias is kept in its rotation.
-        if (!Head.trackRotation)
-        {
-            AppExpressSession.RotationDragBias = Vector3.zero;
-        }
+        // bias. Without rotation tracking nothing resets the head, so its rotation is the bias alone.
+        Quaternion headRotation = Head.trackRotation ? Head.transform.localRotation : Quaternion.identity;
+        Head.transform.localRotation = headRotation.AddEularAngle(AppExpressSession.RotationDragBias);
     }
 
     private void UpdatePressInput() { _PressInput.PressInputUpdate(); }

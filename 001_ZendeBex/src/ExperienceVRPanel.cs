@@ -37,6 +37,8 @@ public class ExperienceVRPanel : UIVRPanel
 
 	public override void OnPlayingBeforeBegin()
 	{
+        // Each content hides the reticle before it begins, also when this panel stays loaded.
+        HUDCanvas.Instance.SetReticleActive(true);
 	}
 
 	public override void OnBeforeBackToNative()

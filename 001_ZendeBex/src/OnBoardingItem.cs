@@ -1,11 +1,13 @@
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using VeerYeast;
 
 /// <summary>
 /// bIsShowing tracks the active state set by these methods. Overrides that skip the base call leave
 /// the two out of step.
 /// </summary>
-public class OnboardingItemBase:MonoBehaviour
+public class OnboardingItemBase:MonoBehaviour, IPointerClickHandler
 {
     public bool bIsShowing
     {
@@ -30,6 +32,12 @@ public class OnboardingItemBase:MonoBehaviour
     {
         this.gameObject.SetActive(false);
         bIsShowing = false;
+    }
+
+    /// <summary>A tap on the hint finishes its event, so it is not shown again.</summary>
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        Singleton<OnboardingManagerNew>.Instance.Finished(OnboardingEventId);
     }
 }
 

@@ -162,16 +162,24 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
     }
 
     /// <summary>
-    /// Only moves through the online queue. The host is notified after playback starts, and only
-    /// when there is a next item.
+    /// Moves through the local queue for LocalVideo and LocalImage, else through the online queue.
+    /// The host is notified after playback starts, and only when there is a next item.
     /// </summary>
     public void PlayNextContent(bool manually = false)
     {
-        ContentInfo nextContent = GetNextContent();
+        bool bLocal = IsLocalContent();
+        ContentInfo nextContent = bLocal ? GetNextLocalContent() : GetNextContent();
         if (nextContent != null)
         {
             PlayerManager.Instance.PlayContent(nextContent);
-            App.PlatformServiceSDK.NativeOnPlayNext(manually);
+            if (bLocal)
+            {
+                App.PlatformServiceSDK.NativeOnPlayLocalNext();
+            }
+            else
+            {
+                App.PlatformServiceSDK.NativeOnPlayNext(manually);
+            }
         }
     }
 
@@ -181,12 +189,26 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
     /// </summary>
     public void PlayPrevContent(bool manually = false)
     {
-        ContentInfo prevContent = GetPrevContent();
+        bool bLocal = IsLocalContent();
+        ContentInfo prevContent = bLocal ? GetPrevLocalContent() : GetPrevContent();
         if (prevContent != null)
         {
             PlayerManager.Instance.PlayContent(prevContent);
-            App.PlatformServiceSDK.NativeOnPlayPrev(manually);
+            if (bLocal)
+            {
+                App.PlatformServiceSDK.NativeOnPlayLocalPrev();
+            }
+            else
+            {
+                App.PlatformServiceSDK.NativeOnPlayPrev(manually);
+            }
         }
+    }
+
+    private bool IsLocalContent()
+    {
+        EEntityType type = Singleton<PlayerManager>.Instance.CurrentContentEntityType;
+        return type == EEntityType.LocalVideo || type == EEntityType.LocalImage;
     }
     #endregion
 }

@@ -51,8 +51,8 @@ public class HostInputTests
 
     /// <summary>
     /// On a phone without a gyroscope the head does not track (look moves nothing); a drag on
-    /// nothing turns the view (300 px right: 30° left), also after a button was pressed, and a tap on
-    /// nothing hides the open controls.
+    /// nothing turns the view (300 px right: 30° left) and keeps it turned, also after a button was
+    /// pressed, and a tap on nothing hides the open controls; recenter and a new video centre it.
     /// </summary>
     [Fact]
     public void DragTurnsTheViewWithoutGyroscopeAndATapOnNothingTogglesTheControls()
@@ -79,6 +79,16 @@ public class HostInputTests
             host.Frames(10);
             Assert.NotEqual(bOpened, panel.bMainUIOpened);
             Assert.Equal(330f, Camera.main.transform.rotation.eulerAngles.y, 1);
+
+            host.Command("tap VideoLandscapePanel/bind_Btn_Recenter");
+            host.Frames(2);
+            Assert.Equal(Vector3.zero, Camera.main.transform.rotation.eulerAngles);
+            host.Command("drag 0 -200");
+            host.Frames(10);
+            Assert.Equal(340f, Camera.main.transform.rotation.eulerAngles.x, 1);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(30);
+            Assert.Equal(Vector3.zero, Camera.main.transform.rotation.eulerAngles);
         }
         finally
         {
@@ -89,7 +99,7 @@ public class HostInputTests
     /// <summary>
     /// In VR mode the reticle's dwell clicks what the gaze rests on: an experience object whose
     /// click goes to the second scene is clicked after 2 s of gaze, not when the gaze leaves it
-    /// before; a missing object is reported.
+    /// before, and again in the next experience played; a missing object is reported.
     /// </summary>
     [Fact]
     public void GazeDwellClicksAnExperienceObject()
@@ -114,6 +124,14 @@ public class HostInputTests
             host.Frames(60);
             Assert.Equal("s1", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
             host.Frames(80);
+            Assert.Equal("s2", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
+
+            // The next experience, on the VR panel that stays loaded, has the reticle too.
+            host.Command("gaze none");
+            host.Command("PlayContent " + Path.Combine(dir, "experience.json"));
+            HostTests.FramesUntil(host, () => HostProgram.FindActive("text_comp_c1") != null);
+            host.Command("gaze text_comp_c1");
+            host.Frames(140);
             Assert.Equal("s2", Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.SceneUid);
         }
         finally

@@ -380,4 +380,49 @@ public class HostSceneTests
             host.Stop();
         }
     }
+
+    /// <summary>
+    /// A hint shows at each change to its panel until it is tapped; the tap finishes it, and neither
+    /// the next video nor the next start (from the same data folder) shows it again.
+    /// </summary>
+    [Fact]
+    public void ATappedHintIsFinishedAndNotShownAgain()
+    {
+        string dir;
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json");
+        string data = Path.Combine(dir, "data");
+        try
+        {
+            host.Command("PlayContent " + Path.Combine(dir, "photo.json"));
+            host.Frames(30);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(30);
+            Assert.NotNull(HostProgram.FindActive("VideoLandscapePanel/Onboarding_no_gyro"));
+            host.Command("tap VideoLandscapePanel/Onboarding_no_gyro");
+            Assert.Null(HostProgram.FindActive("Onboarding_no_gyro"));
+            Assert.Contains("\"no_gyro\":true", File.ReadAllText(Path.Combine(data, "config", "onboarding.json")));
+
+            host.Command("PlayContent " + Path.Combine(dir, "photo.json"));
+            host.Frames(30);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            host.Frames(30);
+            Assert.IsType<VideoLandscapePanel>(VeerYeast.MonoSingleton<AppExpressModule>.Instance.CurrentPanel);
+            Assert.Null(HostProgram.FindActive("Onboarding_no_gyro"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+        host = Play(out dir, "PlayContent DIR/video.json", s => System.Text.RegularExpressions.Regex.Replace(s, "\"dataPath\": \"[^\"]*\"",
+            "\"dataPath\": " + System.Text.Json.JsonSerializer.Serialize(data)));
+        try
+        {
+            Assert.IsType<VideoLandscapePanel>(VeerYeast.MonoSingleton<AppExpressModule>.Instance.CurrentPanel);
+            Assert.Null(HostProgram.FindActive("Onboarding_no_gyro"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
 }

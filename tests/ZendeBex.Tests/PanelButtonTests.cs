@@ -156,6 +156,41 @@ public class PanelButtonTests
     }
 
     /// <summary>
+    /// Next and previous of local content play the native app's local queue and tell it so; the
+    /// online queue is left as it is.
+    /// </summary>
+    [Fact]
+    public void LocalNextAndPrevPlayTheLocalQueue()
+    {
+        string photo = File.ReadAllText(Path.Combine(HostTests.HostDir, "samples", "localphoto.json")).Replace("host-local-photo-1", "local-next-photo");
+        string video = File.ReadAllText(Path.Combine(HostTests.HostDir, "samples", "localvideo.json")).Replace("host-local-video-1", "local-prev-video");
+        string dir;
+        HostProgram host = HostTests.StartHost(out dir, settings => settings.Replace("\"nextLocalContent\": []", "\"nextLocalContent\": [" + photo + "]")
+            .Replace("\"prevLocalContent\": []", "\"prevLocalContent\": [" + video + "]"));
+        try
+        {
+            host.Frames(15);
+            host.Command("PlayLocalContent " + Path.Combine(dir, "localvideo.json"));
+            host.Frames(15);
+            host.Command("tap LocalVideoPanel/bind_Btn_PlayNext");
+            HostTests.FramesUntil(host, () => Active("LocalImagePanel/bind_Btn_PlayPrev"));
+            Assert.Contains("native: OnPlayLocalNext", VEUnityHelper.Calls);
+            Assert.Equal("local-next-photo", PlayerManager.Instance.CurrentContentInfo.SafeId);
+
+            host.Frames(15);
+            host.Command("tap LocalImagePanel/bind_Btn_PlayPrev");
+            host.Frames(15);
+            Assert.Contains("native: OnPlayLocalPrev", VEUnityHelper.Calls);
+            Assert.Equal("local-prev-video", PlayerManager.Instance.CurrentContentInfo.SafeId);
+            Assert.DoesNotContain(VEUnityHelper.Calls, c => c.StartsWith("native: OnPlayNext") || c.StartsWith("native: OnPlayPrev"));
+        }
+        finally
+        {
+            host.Stop();
+        }
+    }
+
+    /// <summary>
     /// The scene list of an experience, open at first, closes and opens again.
     /// </summary>
     [Fact]
