@@ -113,6 +113,11 @@ public static class HostScene
                         continue;
                     }
                     Type partType = field.FieldType;
+                    // The follow button only on the panels whose code expresses it.
+                    if (partType == typeof(FollowButton) && !(owner is VideoPortraitPanel || owner is ImagePortraitPanel || owner is ExperiencePortraitPanel))
+                    {
+                        continue;
+                    }
                     bool bComponent = typeof(Component).IsAssignableFrom(partType) && partType != typeof(Transform) && !partType.IsAbstract;
                     GameObject part = make(binder.ObjectName, owner.transform, bComponent ? new Type[] { typeof(RectTransform), partType } : rect);
                     if (bComponent && field.IsDefined(typeof(ObjectBinderRootAttribute), false))
@@ -527,7 +532,7 @@ public static class HostScene
         }
 
         // The buttons a panel's (or a part's) StaBtn_ handlers name, where the panel has none of that name:
-        // the up-next card's in its popup, the thumbnail capture's in its result panel, the others on the panel.
+        // the up-next card's in its popup (none without one), the thumbnail capture's in its result panel, the others on the panel.
         foreach (MonoBehaviour owner in canvas.GetComponentsInChildren<MonoBehaviour>(true))
         {
             if (!(owner is UIRootPanel) && !(owner is InfoPanel))
@@ -545,7 +550,12 @@ public static class HostScene
                 Transform parent = null;
                 if (name.ToLowerInvariant().Contains("upnext"))
                 {
+                    // None where the panel has no up-next card.
                     parent = ObjectBinderUtils.FindDescendant(owner.transform, "bind_UpnextPopupRoot");
+                    if (parent == null)
+                    {
+                        continue;
+                    }
                 }
                 else if (name.StartsWith("bind_Btn_ScreenshotC"))
                 {

@@ -24,21 +24,22 @@ public class HostSceneTests
     /// <summary>
     /// A guest's like, bookmark, follow and add to collection each open their login popup (its
     /// button is not there before), and its login button asks the native app for its login screen.
-    /// Logged in, a like is sent to the native app and the liked image pops.
+    /// Logged in, a like is sent to the native app and the liked image pops. (Held upright: only the
+    /// portrait panels have a follow button.)
     /// </summary>
     [Fact]
     public void ContentActionsForGuestAndLoggedIn()
     {
         string dir;
-        HostProgram host = Play(out dir, "PlayContent DIR/video.json");
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json", s => s.Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
         try
         {
             string[][] actions = new string[][]
             {
-                new string[] { "VideoLandscapePanel/bind_LikeButton", "bind_login_for_like_popup/LoginButton" },
-                new string[] { "VideoLandscapePanel/bind_BookmarkButton", "bind_login_for_bookmark_popup/LoginButton" },
-                new string[] { "VideoLandscapePanel/bind_FollowButton/bind_Btn_Follow", "VideoLandscapePanel/bind_FollowButton/LoginRoot/LoginButton" },
-                new string[] { "VideoLandscapePanel/bind_AddCollectionButton", "bind_login_for_add_to_collection_popup/bind_Btn_Login" },
+                new string[] { "VideoPortraitPanel/bind_LikeButton", "bind_login_for_like_popup/LoginButton" },
+                new string[] { "VideoPortraitPanel/bind_BookmarkButton", "bind_login_for_bookmark_popup/LoginButton" },
+                new string[] { "VideoPortraitPanel/bind_FollowButton/bind_Btn_Follow", "VideoPortraitPanel/bind_FollowButton/LoginRoot/LoginButton" },
+                new string[] { "VideoPortraitPanel/bind_AddCollectionButton", "bind_login_for_add_to_collection_popup/bind_Btn_Login" },
             };
             foreach (string[] action in actions)
             {
