@@ -550,7 +550,6 @@ public static class HostScene
                 Transform parent = null;
                 if (name.ToLowerInvariant().Contains("upnext"))
                 {
-                    // None where the panel has no up-next card.
                     parent = ObjectBinderUtils.FindDescendant(owner.transform, "bind_UpnextPopupRoot");
                     if (parent == null)
                     {
