@@ -21,6 +21,12 @@ public class HostSceneTests
         return host;
     }
 
+    /// <summary>The settings of a phone held upright (the screen's width and height swapped).</summary>
+    private static string Upright(string settings)
+    {
+        return settings.Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920");
+    }
+
     /// <summary>
     /// A guest's like, bookmark, follow and add to collection each open their login popup (its
     /// button is not there before), and its login button asks the native app for its login screen.
@@ -31,7 +37,7 @@ public class HostSceneTests
     public void ContentActionsForGuestAndLoggedIn()
     {
         string dir;
-        HostProgram host = Play(out dir, "PlayContent DIR/video.json", s => s.Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
+        HostProgram host = Play(out dir, "PlayContent DIR/video.json", Upright);
         try
         {
             string[][] actions = new string[][]
@@ -131,7 +137,7 @@ public class HostSceneTests
         }
 
         // Portrait: the recommended photos fill a row of the photo panel's list; a tap on one plays it.
-        host = HostTests.StartHost(out dir, t => t.Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
+        host = HostTests.StartHost(out dir, Upright);
         try
         {
             string photo = File.ReadAllText(Path.Combine(dir, "photo.json"));
@@ -363,8 +369,7 @@ public class HostSceneTests
         {
             host.Stop();
         }
-        host = Play(out dir, "PlayContent DIR/video.json", s => s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true")
-            .Replace("\"screenWidth\": 1920", "\"screenWidth\": 1080").Replace("\"screenHeight\": 1080", "\"screenHeight\": 1920"));
+        host = Play(out dir, "PlayContent DIR/video.json", s => Upright(s.Replace("\"hasGyroscope\": false", "\"hasGyroscope\": true")));
         try
         {
             Assert.NotNull(HostProgram.FindActive("VideoPortraitPanel/Onboarding_has_gyro"));
