@@ -132,7 +132,7 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
         // Icons listed under the sound component's "icons" field replace any state icons found
         // among the image components; the play-state icon is read from the "playing" key, not
         // "play".
-        if (SoundComponent.ComponentOriginalJson.HasField("icons"))
+        if (SoundComponent != null && SoundComponent.ComponentOriginalJson.HasField("icons"))
         {
             JSONObject _iconsJsonObject = SoundComponent.ComponentOriginalJson["icons"];
 
@@ -554,10 +554,11 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
 
             float _currentTime = this.AudioSource.time;
 
-            // Treats reaching within 0.1 ms of the end as finished: rewinds to 0 and returns to
-            // Default, which stops the source. Looping sources wrap their time before this is
-            // reached.
-            if (_clipLength - _currentTime < 0.0001f)
+            // Treats reaching within 0.1 ms of the end, or a Playing source that has stopped on its
+            // own, as finished: rewinds to 0 and returns to Default, which stops the source.
+            // Looping sources wrap their time before this is reached.
+            if (_clipLength - _currentTime < 0.0001f
+                || (CurrentAudioObjectState == AudioObjectState.Playing && !this.AudioSource.isPlaying))
             {
                 this.AudioSource.time = 0f;
                 _currentTime = 0f;
@@ -596,6 +597,7 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
             return;
         }
 
+        bPausedByExperience = false;
         SetStatePause();
     }
 
@@ -614,6 +616,11 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
     /// </summary>
     public void OnShow()
     {
+        if (this.AudioSource == null)
+        {
+            return;
+        }
+
         if (!this.SoundComponent.bAutoPlay)
         {
             this.SetStateDefault();
@@ -624,12 +631,15 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
     }
 
     /// <summary>
-    /// Stops the sound but leaves the state as it was, so a later OnShow with the same state can
-    /// hit that state's early return.
+    /// Stops the sound and clears the state, so a later OnShow sets its state again.
     /// </summary>
     public void OnHide()
     {
-        this.AudioSource.Stop();
+        if (this.AudioSource != null)
+        {
+            this.AudioSource.Stop();
+            this.CurrentAudioObjectState = AudioObjectState.Unknow;
+        }
     }
 
     /// <summary>
@@ -648,14 +658,17 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
         }
     }
     #region IExperiencePausable
+    private bool bPausedByExperience = false;
+
     /// <summary>
     /// Resumes only what the experience pause itself stopped; idle or loading objects are left
     /// alone.
     /// </summary>
     public void OnExperiencePlay()
     {
-        if (CurrentAudioObjectState == AudioObjectState.Pause)
+        if (CurrentAudioObjectState == AudioObjectState.Pause && bPausedByExperience)
         {
+            bPausedByExperience = false;
             this.SetStatePlaying();
         }
     }
@@ -664,6 +677,7 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
     {
         if (CurrentAudioObjectState == AudioObjectState.Playing)
         {
+            bPausedByExperience = true;
             this.SetStatePause();
         }
     }
