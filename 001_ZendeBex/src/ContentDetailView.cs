@@ -154,14 +154,14 @@ public class ContentDetailView : MonoBehaviour
     {
         // Captures the generation now, because the callback may run after a later Express has
         // changed _ExpressIndex.
-        _GetUserAvatarReqIndex = _ExpressIndex;
+        var reqIndex = _GetUserAvatarReqIndex = _ExpressIndex;
         try
         {
             UserInfoUtils.GetUserAvatarAsync(contentInfo.User, (s) =>
             {
                 // A newer Express has run since this request, so this avatar is stale and would
                 // overwrite the current one.
-                if (_GetUserAvatarReqIndex != _ExpressIndex)
+                if (reqIndex != _ExpressIndex)
                 {
                     return;
                 }
