@@ -328,9 +328,18 @@ public class ContentDownloadManager
 		}
 		this._DownloadingList[index].Pause();
 		string downloadFolderRootPath = this._DownloadingList[index].DownloadFolderRootPath;
-		// Unlike the other remove methods, this one does not guard the delete. An empty path or an
-		// I/O error throws, and the item then stays in the list.
-		Directory.Delete(downloadFolderRootPath, true);
+		// As in the other remove methods, an empty path skips the delete and an I/O error is
+		// ignored. The item is still removed from the list.
+		if (!string.IsNullOrEmpty(downloadFolderRootPath))
+		{
+			try
+			{
+				Directory.Delete(downloadFolderRootPath, true);
+			}
+			catch (Exception)
+			{
+			}
+		}
 		this._DownloadingList.RemoveAt(index);
 		MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemRemoved");
 		this.SaveDownloadingData();
@@ -548,7 +557,7 @@ public class ContentDownloadManager
 
 	/// <summary>
 	/// Keeps at most 3 items in Preparing or Downloading. Any running item found after the first 3
-	/// is paused back to waiting. If fewer than 3 are running, every Waiting item is started.
+	/// is paused back to waiting. If fewer than 3 are running, Waiting items are started until 3 run.
 	/// </summary>
 	private void CheckQueueAndRun()
 	{
@@ -575,9 +584,8 @@ public class ContentDownloadManager
 		}
 		for (int j = 0; j < this._DownloadingList.Count; j++)
 		{
-			// num is not increased in this loop, so this check never stops it. Every Waiting item
-			// is started.
-			if (num >= 99)
+			// num counts each item started here, so the loop stops once 3 are running.
+			if (num >= 3)
 			{
 				break;
 			}
@@ -585,6 +593,7 @@ public class ContentDownloadManager
 			if (contentDownloader2.Status == ContentDownloaderStatus.Waiting)
 			{
 				contentDownloader2.StartDownload();
+				num++;
 			}
 		}
 	}
@@ -715,11 +724,16 @@ public class ContentDownloadManager
 		if (downloadedItem != null)
 		{
 			this._DownloadedList.Remove(downloadedItem);
-			// The folder is found from the safe id alone, not the entity type. The list entry is
-			// removed before the delete, so if the delete throws, the list in memory and the saved
-			// file no longer agree.
+			// The folder is found from the safe id alone, not the entity type. A failure to delete
+			// the folder is ignored, so the removal is still posted and saved.
 			string contentDownloadRootPath = ContentDownloadUtilities.GetContentDownloadRootPath(safeId);
-			Directory.Delete(contentDownloadRootPath, true);
+			try
+			{
+				Directory.Delete(contentDownloadRootPath, true);
+			}
+			catch (Exception)
+			{
+			}
 			MessageHubModule.Post(this, "LocalCacheModule_OnDownloadedContentRemoved");
 			this.SaveDownloadedData();
 		}
