@@ -332,8 +332,8 @@ public class ContentPlayerPanel : ExpressPanel, IExpressViewUpdate
     #endregion message handler
 
     #region static button callback
-    private void StaBtn_NextContent_HoverBegin() { BtnNextContent.gameObject.SetActive(false); }
-    private void StaBtn_PreContent_HoverBegin() { BtnPreContent.gameObject.SetActive(false); }
+    private void StaBtn_NextContent_HoverBegin() { BtnNextContent.gameObject.SetActive(true); }
+    private void StaBtn_PreContent_HoverBegin() { BtnPreContent.gameObject.SetActive(true); }
 
     #endregion static button callback
 
