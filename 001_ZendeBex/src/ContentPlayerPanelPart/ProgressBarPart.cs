@@ -155,10 +155,7 @@ namespace ContentPlayerPanelPart
                             {
                                 // The bar is only shown when the timeline is not hidden. If the
                                 // info lookup throws, the bar keeps its earlier visibility.
-                                if (PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine == false)
-                                {
-                                    ContentProgressBar.gameObject.SetActive(true);
-                                }
+                                ContentProgressBar.gameObject.SetActive(PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine == false);
                             }
                             catch
                             {
@@ -182,10 +179,7 @@ namespace ContentPlayerPanelPart
                         {
                             try
                             {
-                                if (PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine == false)
-                                {
-                                    ContentProgressBar.gameObject.SetActive(true);
-                                }
+                                ContentProgressBar.gameObject.SetActive(PlayerControllerExperience.CurrentExperienceSimpleInfo.bHideTimeLine == false);
                             }
                             catch
                             {
