@@ -14,6 +14,7 @@ public class DownloadPackage
 	int _FinishCount;
 	int _SuccessCount;
 	int _FailedCount;
+	UnityAction _OnFinished;
 
 	public DownloadPackage()
 	{
@@ -55,8 +56,13 @@ public class DownloadPackage
 
 	public void StartLoadAllAsset(UnityAction onFinished)
 	{
-		// The total is taken before the loop, so a package with no assets never calls onFinished,
-		// since no downloader callback fires.
+		// The total is taken before the loop; completion is also checked after the loop, so a
+		// package with no assets still calls onFinished.
+		if(_DownloaderDic == null)
+		{
+			_DownloaderDic = new Dictionary<string, BaseAssetDownloader>();
+		}
+		_OnFinished = null;
 		_TotalCount = _DownloaderDic.Count;
 		_FinishCount = 0;
 		_SuccessCount = 0;
@@ -84,12 +90,9 @@ public class DownloadPackage
 
 					GetDownloadInfo();
 
-					// If a download completes synchronously inside StartDownload, this can fire
-					// before earlier-finished units later in the loop are counted.
-					if(_FinishCount == _TotalCount)
-					{
-						onFinished();
-					}
+					// The handler is set only after the loop, so a synchronous completion inside
+					// StartDownload is reported once all units are counted.
+					CheckFinished();
 				};
 				preloadUnit.StartDownload(cb);
 			}
@@ -116,6 +119,19 @@ public class DownloadPackage
 		}
 
 		GetDownloadInfo();
+
+		_OnFinished = onFinished;
+		CheckFinished();
+	}
+
+	private void CheckFinished()
+	{
+		if(_OnFinished != null && _FinishCount == _TotalCount)
+		{
+			UnityAction done = _OnFinished;
+			_OnFinished = null;
+			done();
+		}
 	}
 
 	public string GetDownloadInfo()
@@ -137,7 +153,7 @@ public class DownloadPackage
 
 	/// <summary>
 	/// Throws if no asset was ever added, because the dictionary is only created in
-	/// AddDownloadAsset.
+	/// AddDownloadAsset or StartLoadAllAsset.
 	/// </summary>
 	public BaseAssetDownloader GetDownloader(string inId)
 	{
