@@ -139,7 +139,7 @@ public class DynamicResourceModule : Singleton<DynamicResourceModule>, IModule
             {
                 var asset = new DynamicTexture2D(url, downloader.DownloadedTexture);
                 AddDynamicResource(url, asset);
-                callback(GetAssetByDynamicAssetBase<T>(asset));
+                callback(_DynamicResourceDic.ContainsKey(url) ? GetAssetByDynamicAssetBase<T>(asset) : asset.GetAsset() as T);
             }
             else
             {
