@@ -424,7 +424,7 @@ public class HeatmapDataPoint
 			var dp = (HeatmapDataPoint)obj;
 			sb.Append("[" + dp.horizontal.ToString()
 				+ ", " + dp.vertical.ToString()
-				+ ", " + dp.time.ToString() + "]");
+				+ ", " + dp.time.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]");
 		}
 		else
 		{
