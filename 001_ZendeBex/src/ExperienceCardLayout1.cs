@@ -479,9 +479,8 @@ public class ExperienceCardLayout1 : GUITestBase
 
             // 计算文本宽度
             float mainTextPreferWidth = MainTextComp.preferredWidth > MainTextTargetWidth ? MainTextTargetWidth : MainTextComp.preferredWidth;
-            // The text is no wider than MainTextTargetWidth and no wider than the button's current
-            // width.
-            FixedTextWidth = mainTextPreferWidth < MainButtonComp.Rect().sizeDelta.x ? mainTextPreferWidth : MainButtonComp.Rect().sizeDelta.x;
+            // The text is no wider than MainTextTargetWidth.
+            FixedTextWidth = mainTextPreferWidth;
             FixedTextHeight = MainTextComp.preferredHeight;
 
             MainTextComp.Rect().sizeDelta = new Vector2(FixedTextWidth, FixedTextHeight);
