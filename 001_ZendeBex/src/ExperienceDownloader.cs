@@ -173,8 +173,8 @@ public class ExperienceDownloader : ContentDownloader {
 
 
                     // Maps each remote thumbnail URL to its local path so the loaded sprites can
-                    // be written to the right files. Add throws if two assets share one thumbnail
-                    // URL that still needs downloading.
+                    // be written to the right files. Assets sharing one thumbnail URL that still
+                    // needs downloading are linked to the file of the first such asset.
                     var sceneThumbnailUrlToFilePathMap = new Dictionary<string, string>();
                     var downloadThumbnailUrlList = new List<string>();
 
@@ -208,6 +208,11 @@ public class ExperienceDownloader : ContentDownloader {
                                 continue;
                             }
 
+                            if (sceneThumbnailUrlToFilePathMap.ContainsKey(url)) {
+                                photoAssetInfo.ThumbnailUrl = ContentDownloadUtilities.FilePathToFileUrl(sceneThumbnailUrlToFilePathMap[url]);
+                                continue;
+                            }
+
                             downloadThumbnailUrlList.Add(url);
                             sceneThumbnailUrlToFilePathMap.Add(url, thumbnailSaveFilePath);
                         }
@@ -227,6 +232,11 @@ public class ExperienceDownloader : ContentDownloader {
                             video360asset.ThumbnailUrl = thumbnailSaveFileUrl;
 
                             if (File.Exists(thumbnailSaveFilePath)) {
+                                continue;
+                            }
+
+                            if (sceneThumbnailUrlToFilePathMap.ContainsKey(url)) {
+                                video360asset.ThumbnailUrl = ContentDownloadUtilities.FilePathToFileUrl(sceneThumbnailUrlToFilePathMap[url]);
                                 continue;
                             }
 
@@ -275,6 +285,11 @@ public class ExperienceDownloader : ContentDownloader {
                             assetInfo.SetNotLargeFileUrl(notLargeMediaFileUrl);
 
                             if (File.Exists(notLargeMediaFilePath)) {
+                                continue;
+                            }
+
+                            if (notLargeAssetUrlToFilePathMap.ContainsKey(url)) {
+                                assetInfo.SetNotLargeFileUrl(ContentDownloadUtilities.FilePathToFileUrl(notLargeAssetUrlToFilePathMap[url]));
                                 continue;
                             }
 
@@ -454,8 +469,14 @@ public class ExperienceDownloader : ContentDownloader {
                                                                             _AssetDownloaderFinishedCount = 0;
 
                                                                             // When every large asset was skipped the map is
-                                                                            // empty: no downloader starts, nothing finishes, and
-                                                                            // the status stays Preparing.
+                                                                            // empty: no downloader starts, so the download
+                                                                            // finishes here.
+                                                                            if (_LargeAssetList.Count > 0 && _LargeAssetCount == 0) {
+                                                                                File.WriteAllText(AssetFileSavePath,
+                                                                                                  _AssetParser.Serialize());
+                                                                                _bEntitySaved = true;
+                                                                                CheckStatus();
+                                                                            }
                                                                             foreach (var urlPair in largeFileUrlToFilePathMap
                                                                             ) {
                                                                                 // Set inside the loop so it only happens when at
