@@ -225,9 +225,9 @@ public class ExperienceUtils
 
         if (targetRes.Count != 0)
         {
-            // The tier count is the number of photo or video assets, capped at 3. For example, 5
-            // assets give 3 tiers, and 2 assets give 2 tiers.
-            MaxResolution = targetRes.Count <= 3 ? targetRes.Count : 3;
+            // The tier count is the largest variant count of any photo or video asset, capped at 3.
+            // For example, 5 variants give 3 tiers, and 2 variants give 2 tiers.
+            MaxResolution = targetRes[0] <= 3 ? targetRes[0] : 3;
         }
         
 
@@ -261,6 +261,8 @@ public class ExperienceUtils
 					{
 						photoInfo = temp.GetDefaultDownloadPhotoInfo("high");
 					}
+					if (photoInfo == null)
+						continue;
 					for(var i=0;i< fps.Count; i++)
 					{
 						fps[i] += photoInfo.size;
@@ -348,6 +350,8 @@ public class ExperienceUtils
                         {
                             videoInfo = temp.GetDownloadVideoInfo("high");
                         }
+                        if (videoInfo == null)
+                            continue;
                         for (var i = 0; i < fps.Count; i++)
                         {
                             fps[i] += videoInfo.size;
@@ -398,8 +402,8 @@ public class ExperienceUtils
                             }
                         }
                         // With two variants, lowSize covers tiers 0 and 1 and highSize covers tier
-                        // 2. These are added on every loop pass, so after the first pass only
-                        // lowSize has been set.
+                        // 2. These are added once after the loop, and only when there are 3
+                        // tiers.
                         for (int i=0;i< targetlist.Count; i++)
                         {
                             if (targetlist[i].resolution == 1080)
@@ -424,6 +428,9 @@ public class ExperienceUtils
                                 videoInfo = temp.GetDownloadVideoInfo("high");
                                 highSize = videoInfo.size;
                             }
+                        }
+                        if (fps.Count == 3)
+                        {
                             fps[0] += lowSize;
                             fps[1] += lowSize;
                             fps[2] += highSize;
