@@ -950,16 +950,16 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
             pStream = pFormatContext->streams[iStreamIndex];
             pCodecContext = pStream->codec;
 
-            int width = Call_GetVideoWidth();
+            int width = pCodecContext->width;
 
-            int height = Call_GetVideoHeight();
+            int height = pCodecContext->height;
 
             if (m_ScaleValue == MEDIA_SCALE.SCALE_X_TO_Y)
             {
-                if (original_tex_scale == Vector2.zero)
-                    original_tex_scale = new Vector2(m_objResize[0].transform.localScale.x, m_objResize[0].transform.localScale.x * (float)height / width);
                 
                 AddActionForUnityMainThread(() => {
+                    if (original_tex_scale == Vector2.zero)
+                        original_tex_scale = new Vector2(m_objResize[0].transform.localScale.x, m_objResize[0].transform.localScale.x * (float)height / width);
                     m_objResize[0].transform.localScale = new Vector3(original_tex_scale.x, original_tex_scale.y, m_objResize[0].transform.localScale.z);
                 });
             }
@@ -1167,7 +1167,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
                 iSoundBufferCount++;
             }
 
-            if (bEnd == false && listAudio.Count == 0)
+            if (listAudio.Count == 0)
                 break;
         }
     }

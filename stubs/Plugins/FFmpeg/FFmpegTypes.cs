@@ -58,6 +58,8 @@ namespace FFmpeg.AutoGen
         public AVCodecID codec_id;
         public int sample_rate;
         public int channels;
+        public int width;
+        public int height;
     }
 
     // Handled only through pointers; no field is read.
