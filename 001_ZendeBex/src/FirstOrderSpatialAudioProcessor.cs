@@ -26,9 +26,9 @@ public class FirstOrderSpatialAudioProcessor : AudioProcessorBase {
             // A block is skipped if it has no matching pts or its pts is negative.
             if(listAudioPts.Count > i && listAudioPts[i] >= 0) {
                 int frame = listAudio[i].Length / channels;
-                // tempAudio is sized from the first accepted block, so later blocks are expected
-                // to be the same length.
-                if(tempAudio == null) {
+                // tempAudio is sized from the accepted block and resized whenever a block's
+                // length differs.
+                if(tempAudio == null || tempAudio.Length != frame * 2) {
                     tempAudio = new float[frame * 2];
                 }
 
