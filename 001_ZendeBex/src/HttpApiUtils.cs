@@ -276,8 +276,8 @@ public static class HttpApiUtils
                     return;
                 }
 
-                // Only VideoInfo and ImageInfo are handled here; with HelperType set to any other
-                // type no branch runs and the caller's callback is never invoked.
+                // VideoInfo, ImageInfo and ContentInfo are handled here; with HelperType set to any
+                // other type no branch runs and the caller's callback is never invoked.
                 if (apiInfo.HelperType != null) {
                     ContentInfo contentInfo = null;
 
@@ -313,7 +313,21 @@ public static class HttpApiUtils
 
                             callback( SimpleHttpResult.Success, processedObject, id);
                         });
-                    } 
+                    } else if (apiInfo.HelperType == typeof(ContentInfo)) {
+                        FastJson.AsyncDeserializeJson<ContentInfo>(objectDataJson, (deserializeSuccess, rawInfo) => {
+                            if (!deserializeSuccess || rawInfo == null) {
+                                BelnoRex.LogError(" parse to target data list failed ..." + apiInfo.Api);
+                                callback( SimpleHttpResult.FailedForNetwork, null, id);
+                                return;
+                            }
+                            contentInfo = DummyContentConvertor.DummyConvertToContentInfo(rawInfo);
+
+
+                            object processedObject = WarpContentInfoToProcessedContentInfoForObjectApi(objectApiInst, contentInfo);
+
+                            callback( SimpleHttpResult.Success, processedObject, id);
+                        });
+                    }
                 } else {
 
                     FastJson.AsyncDeserializeJson(objectDataJson, apiInfo.DataTargetType, (deserializeSuccess, dataObject) => {
