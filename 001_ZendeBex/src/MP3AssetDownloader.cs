@@ -41,6 +41,11 @@ public class MP3AssetDownloader : BaseAssetDownloader {
         DownloadedClip = null;
 
         while (true) {
+            if (!string.IsNullOrEmpty (_WWW.error)) {
+                State = DownloaderState.Failed;
+                callback (false, "WWW streaming download MP3 error : " + _WWW.error + " " + Url);
+                yield break;
+            }
             // Waits only until 20% progress, then makes a streaming clip so playback can start
             // before the file has fully arrived.
             if (_WWW.progress < 0.2f) {

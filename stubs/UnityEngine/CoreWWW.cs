@@ -41,6 +41,9 @@ namespace UnityEngine
             }
         }
 
+        // Set when the read fails or the server answers with an error status; null otherwise.
+        public string error { get; private set; }
+
         public byte[] bytes { get { return _bDone && _Bytes != null ? _Bytes : new byte[0]; } }
 
         public void LoadImageIntoTexture(Texture2D tex)
@@ -114,6 +117,10 @@ namespace UnityEngine
                 {
                     using (HttpResponseMessage resp = await _Client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, _Cancel.Token))
                     {
+                        if (!resp.IsSuccessStatusCode)
+                        {
+                            error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                        }
                         Interlocked.Exchange(ref _Length, resp.Content.Headers.ContentLength ?? -1);
                         using (Stream s = await resp.Content.ReadAsStreamAsync(_Cancel.Token))
                         using (MemoryStream ms = new MemoryStream())
@@ -130,9 +137,10 @@ namespace UnityEngine
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 // A failed read ends with no bytes.
+                error = e.Message;
             }
             _bDone = true;
         }
