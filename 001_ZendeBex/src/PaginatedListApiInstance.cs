@@ -31,7 +31,7 @@ public class PaginatedListApiInstance : ListApiInstance
 	}
 
 	/// <summary>
-	/// Page and Per are not copied here, so a copy starts with both at 0 whatever the source holds.
+	/// Page and Per are copied here, so a copy requests the same page as its source.
 	/// </summary>
 	public override void DeepCopyFrom(BaseApiInstance source)
 	{
@@ -42,6 +42,8 @@ public class PaginatedListApiInstance : ListApiInstance
 			BelnoRex.LogError(" CopyFrom source is not PaginatedListApiInstance...");
 			return;
 		}
+		Page = ic.Page;
+		Per = ic.Per;
 		if(ic.CallbackOutPagination != null)
 		{
 			// Cloned so that paging results written back later do not change the source's object.
