@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using BestHTTP;
@@ -137,10 +138,10 @@ public class PlayerControllerImage : PlayerControllerBase
                 Quaternion rotationY = Quaternion.identity;
                 Quaternion rotationZ = Quaternion.identity;
 
-                rotationX = Quaternion.AngleAxis(-float.Parse(split[0]) * Mathf.Rad2Deg, Vector3.right);
-                rotationY = Quaternion.AngleAxis(-float.Parse(split[1]) * Mathf.Rad2Deg, Vector3.up);
+                rotationX = Quaternion.AngleAxis(-float.Parse(split[0], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.right);
+                rotationY = Quaternion.AngleAxis(-float.Parse(split[1], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.up);
                 // roll
-                rotationZ = Quaternion.AngleAxis(float.Parse(split[2]) * Mathf.Rad2Deg, Vector3.forward);
+                rotationZ = Quaternion.AngleAxis(float.Parse(split[2], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.forward);
                 
                 // Letters other than x, y or z are skipped; an order shorter than three characters
                 // throws and falls back to zero.
@@ -179,7 +180,7 @@ public class PlayerControllerImage : PlayerControllerBase
         IsLoading = false;
         // Aborted requests also end here and are treated the same as failures, so IsLoading is
         // cleared either way.
-        if (req.State != HTTPRequestStates.Finished)
+        if (req.State != HTTPRequestStates.Finished || res == null || !res.IsSuccess)
         {
             BelnoRex.LogWarning(" download 360 image failed : " + req.Uri.AbsoluteUri);
 
@@ -221,6 +222,13 @@ public class PlayerControllerImage : PlayerControllerBase
 
 	public override void Stop()
     {
+        if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
+        {
+        	_DownloadImageReq.Abort();
+			_DownloadImageReq.Dispose();
+			_DownloadImageReq = null;
+        }
+
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsNoInfo();
 
