@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using BestHTTP;
@@ -139,10 +140,10 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 				Quaternion rotationY = Quaternion.identity;
 				Quaternion rotationZ = Quaternion.identity;
 
-                rotationX = Quaternion.AngleAxis(-float.Parse(split[0]) * Mathf.Rad2Deg, Vector3.right);
-                rotationY = Quaternion.AngleAxis(-float.Parse(split[1]) * Mathf.Rad2Deg, Vector3.up);
+                rotationX = Quaternion.AngleAxis(-float.Parse(split[0], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.right);
+                rotationY = Quaternion.AngleAxis(-float.Parse(split[1], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.up);
                 // roll
-                rotationZ = Quaternion.AngleAxis(float.Parse(split[2]) * Mathf.Rad2Deg, Vector3.forward);
+                rotationZ = Quaternion.AngleAxis(float.Parse(split[2], CultureInfo.InvariantCulture) * Mathf.Rad2Deg, Vector3.forward);
                 
                 for (int i = 0; i < 3; ++i)
                 {
