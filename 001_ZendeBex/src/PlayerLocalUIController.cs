@@ -1044,20 +1044,20 @@ public class PlayerLocalUIController : MonoBehaviour
             uvOffset.x = 0;
             uvOffset.y = 0.5f - (180.0f / current_fov.vertical) * 0.5f;
 
-            leftSphereRenderer.sharedMaterial.SetTextureScale("_MainTex", uvScale);
-            leftSphereRenderer.sharedMaterial.SetTextureOffset("_MainTex", uvOffset);
-            leftSphereRenderer.sharedMaterial.SetFloat("_UMin", 0);
-            leftSphereRenderer.sharedMaterial.SetFloat("_UMax", 0.5f);
-            leftSphereRenderer.sharedMaterial.SetFloat("_VMin", 0.0f);
-            leftSphereRenderer.sharedMaterial.SetFloat("_VMax", 1.0f);
+            leftMaterial_LeftRight.SetTextureScale("_MainTex", uvScale);
+            leftMaterial_LeftRight.SetTextureOffset("_MainTex", uvOffset);
+            leftMaterial_LeftRight.SetFloat("_UMin", 0);
+            leftMaterial_LeftRight.SetFloat("_UMax", 0.5f);
+            leftMaterial_LeftRight.SetFloat("_VMin", 0.0f);
+            leftMaterial_LeftRight.SetFloat("_VMax", 1.0f);
 
             uvOffset.x = 0.5f;
-            rightSphereRenderer.sharedMaterial.SetTextureScale("_MainTex", uvScale);
-            rightSphereRenderer.sharedMaterial.SetTextureOffset("_MainTex", uvOffset);
-            rightSphereRenderer.sharedMaterial.SetFloat("_UMin", 0.5f);
-            rightSphereRenderer.sharedMaterial.SetFloat("_UMax", 1.0f);
-            rightSphereRenderer.sharedMaterial.SetFloat("_VMin", 0.0f);
-            rightSphereRenderer.sharedMaterial.SetFloat("_VMax", 1.0f);
+            rightMaterial_LeftRight.SetTextureScale("_MainTex", uvScale);
+            rightMaterial_LeftRight.SetTextureOffset("_MainTex", uvOffset);
+            rightMaterial_LeftRight.SetFloat("_UMin", 0.5f);
+            rightMaterial_LeftRight.SetFloat("_UMax", 1.0f);
+            rightMaterial_LeftRight.SetFloat("_VMin", 0.0f);
+            rightMaterial_LeftRight.SetFloat("_VMax", 1.0f);
         }
         else if (current_stereosetting == StereoSetting.top_bottom)
         {
