@@ -79,6 +79,7 @@ public class PlayerResSelectItem : MonoBehaviour
 		button.interactable = true;
         image.raycastTarget = true;
         resIdx = resIndex;
+        text.text = resName;
 	}
 
     public void Disable()
