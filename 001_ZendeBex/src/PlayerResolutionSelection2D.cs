@@ -116,6 +116,10 @@ public class PlayerResolutionSelection2D : MonoBehaviour
 
 		for (int i = 0; i < infoList.Count; ++i)
 		{
+			// Resolutions beyond the number of slots are skipped.
+			if (i >= this._ResolutionSelectItems.Length)
+				continue;
+
 			if (sortedInfoList[i].resolution > highestResolution)
 			{
 				_ResolutionSelectItems[resolutionItemCounter].gameObject.SetActive(false);
