@@ -68,6 +68,11 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
 
     private ScreenshotWatermarkInfo watermarks = null; // 水印信息
 
+    /// <summary>
+    /// Template index shown by each toggle, filled by RefreshWatermarkInfo.
+    /// </summary>
+    private int[] toggleTemplates;
+
     private VideoInfo vi;
 
     private bool saving;
@@ -510,6 +515,10 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
         {
             watermarks = null;
         }
+        if (watermarks != null && watermarks.watermarks.Length == 0)
+        {
+            watermarks = null;
+        }
 
         // Starts at 1, so toggle 0 keeps its texture, which may be defaultTabIcon. The shared
         // default asset is never destroyed.
@@ -548,6 +557,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
 
             toggles[0].GetComponent<RawImage>().texture = defaultTabIcon;
 
+            toggleTemplates = new int[toggles.Length];
             int tabIndex = 0;
             for (int i = 0; i < toggles.Length; i++)
             {
@@ -565,6 +575,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
                 }
                 if (System.IO.File.Exists(watermarks.watermarks[i].icon_local))
                 {
+                    toggleTemplates[tabIndex] = i;
                     RawImage rimg = toggles[tabIndex].GetComponent<RawImage>();
                     toggles[tabIndex].gameObject.SetActive(true);
                     rimg.texture = ReadTextureFile(watermarks.watermarks[i].icon_local, rimg.rectTransform.rect.width, rimg.rectTransform.rect.height);
@@ -585,18 +596,19 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
                 }
             }
 
-            // Index 0 is used when the chosen template's icon file is missing. This assumes at
-            // least one template exists.
+            // The first toggle's template is used when the chosen template's icon file is missing.
+            // This assumes at least one template exists.
             if (!System.IO.File.Exists(watermarks.watermarks[selectedWatermark].icon_local))
             {
-                selectedWatermark = 0;
+                selectedWatermark = toggleTemplates[0];
                 toggles[0].isOn = true;
             }
             else
             {
-                if (selectedWatermark >= 0 && selectedWatermark < toggles.Length)
+                int selectedToggle = System.Array.IndexOf(toggleTemplates, selectedWatermark, 0, tabIndex);
+                if (selectedToggle >= 0)
                 {
-                    toggles[selectedWatermark].isOn = true;
+                    toggles[selectedToggle].isOn = true;
                 }
             }
         }
@@ -700,9 +712,12 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
     {
         if (group.selected != null)
         {
-            // GetToggleIndex returns a toggle index that is used as a template index. The two only
-            // match when no template before it was skipped.
+            // GetToggleIndex returns a toggle index, which toggleTemplates maps to a template index.
             selectedWatermark = GetToggleIndex(group.selected);
+            if (watermarks != null && toggleTemplates != null && selectedWatermark >= 0)
+            {
+                selectedWatermark = toggleTemplates[selectedWatermark];
+            }
         }
         if (selectedWatermark == -1)
         {
