@@ -619,6 +619,7 @@ public class PlayerUI2D : PlayerUI
                 buttonPlayPause.gameObject.SetActive(true);
                 buttonScreenshot.gameObject.SetActive(false);
                 buttonPlayPause.SetPlaySprite();
+                buttonPlayPause.GetComponent<Button>().interactable = true;
                 buttonNextVideo.gameObject.SetActive(true);
                 buttonPrevVideo.gameObject.SetActive(true);
 
@@ -737,6 +738,7 @@ public class PlayerUI2D : PlayerUI
         buttonPlayPause.gameObject.SetActive(true);
         buttonScreenshot.gameObject.SetActive(true);
         buttonPlayPause.SetPauseSprite();
+        buttonPlayPause.GetComponent<Button>().interactable = true;
         imageLoading.SetActive(false);
         seekBar.gameObject.SetActive(true);
         buttonNextVideo.gameObject.SetActive(true);
