@@ -863,6 +863,7 @@ public class PlayerUI2DPortrait : PlayerUI
 			else if (state == MediaPlayerCtrl.MEDIAPLAYER_STATE.READY)
 			{
 				buttonPlayPause.gameObject.SetActive(true);
+				buttonPlayPause.GetComponent<Button>().interactable = true;
 				buttonPlayPause.SetPlaySprite();
 
 				// READY reads currentVideoInfo.title, so it expects OnPlayingBegin to have set a
@@ -1016,6 +1017,8 @@ public class PlayerUI2DPortrait : PlayerUI
     void SetPlayingState()
     {
         buttonPlayPause.gameObject.SetActive(true);
+
+        buttonPlayPause.GetComponent<Button>().interactable = true;
 
         buttonPlayPause.SetPauseSprite();
 
