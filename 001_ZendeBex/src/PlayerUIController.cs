@@ -292,12 +292,11 @@ public class PlayerUIController : MonoBehaviour {
 			if(newState == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING){
 				errCount = 0;
 				// On entering PLAYING, a position saved by ChangeVideoResolution is restored once
-				// and then cleared. This is what makes reseeked true for the check above.
-				if(reseekPos > 0){
+				// per change. This is what makes reseeked true for the check above.
+				if(changingRes && !reseeked){
 					playerCtrl.SeekTo(reseekPos);
 					reseeked = true;
 					Debug.Log("Reseek to: " + reseekPos);
-					reseekPos = 0;
 				}
 			}
 			if(newState == MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR){
