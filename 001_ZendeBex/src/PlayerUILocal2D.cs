@@ -494,6 +494,7 @@ public class PlayerUILocal2D : PlayerUI
 		currentTitle.gameObject.SetActive(true);
 
 		buttonPlayPause.gameObject.SetActive (true);
+		buttonPlayPause.GetComponent<Button> ().interactable = true;
 		buttonPlayPause.SetPauseSprite ();
 
 		imageLoading.SetActive (false);
