@@ -40,6 +40,7 @@ public class PlaylistManager : Singleton<PlaylistManager>
     /// Set once a result or the timeout has been reported, so each callback fires at most once.
     /// </summary>
     private bool _bArrived = false;
+    private int _FetchId = 0;
 
     public void InitPlaylistManager()
     {
@@ -149,6 +150,7 @@ public class PlaylistManager : Singleton<PlaylistManager>
     /// </summary>
     void UpdateRecommendList(EEntityType type, int uid)
     {
+        int fetchId = ++this._FetchId;
         MonoSingleton<App>.Instance.StartCoroutine(
             CoroutineUtils.WaitForFrameOnFrameEnd(
                 2,
@@ -161,7 +163,7 @@ public class PlaylistManager : Singleton<PlaylistManager>
                         {
                             // If nothing has arrived by then, the callback gets false and is
                             // cleared so a new update can start. The timer is never cancelled.
-                            if (!_bArrived)
+                            if (!_bArrived && fetchId == this._FetchId)
                             {
                                 if (this._UpdateCallback != null)
                                 {
