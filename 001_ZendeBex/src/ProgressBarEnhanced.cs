@@ -46,13 +46,14 @@ public class ProgressBarEnhanced : MonoBehaviour, IPointerDownHandler, IPointerU
     }
     public void OnPointerExit(PointerEventData eventData)
     {
+        if (eventData.dragging) { return; }
         _bDoUpdate = true;
     }
     public void OnPointerDown(PointerEventData eventData)
     {
         _bDragActive = true;
-        // The bar stops following playback from pointer-down until pointer-exit or disable, so
-        // updates do not overwrite the value the user is choosing.
+        // The bar stops following playback from pointer-down until pointer-up, pointer-exit outside
+        // a drag, or disable, so updates do not overwrite the value the user is choosing.
         _bDoUpdate = false;
         if (this.ProgressBarStrategy != null)
         {
@@ -64,6 +65,7 @@ public class ProgressBarEnhanced : MonoBehaviour, IPointerDownHandler, IPointerU
         // Pointer-up and end-drag both pass through OnEndDrag. The _bDragActive check there lets
         // only the first of them seek.
         this.OnEndDrag(eventData);
+        _bDoUpdate = true;
     }
 
     private void OnDisable()
