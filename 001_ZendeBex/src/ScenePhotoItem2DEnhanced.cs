@@ -36,6 +36,10 @@ public class ScenePhotoItem2DEnhanced : EnhancedScrollerCellView
 		{
 			if(idx < images.Length)
 			{
+				if (images[idx].texture != null)
+				{
+					Destroy(images[idx].texture);
+				}
 				images[idx].texture = null;
 				// Starts transparent so the slot fades in to white only after its texture arrives.
 				images[idx].color = ColorUtils.BlackTransparent;
@@ -71,6 +75,10 @@ public class ScenePhotoItem2DEnhanced : EnhancedScrollerCellView
 							int index = GetImageInfoIndexByThumbnailUrl(req.Uri.OriginalString);
 							if(index > -1 && index < images.Length)
 							{
+								if (images[index].texture != null)
+								{
+									Destroy(images[index].texture);
+								}
 								images[index].texture = res.DataAsTexture2D;
 								images[index].DOColor(Color.white, 0.2f);
 							}
@@ -96,7 +104,7 @@ public class ScenePhotoItem2DEnhanced : EnhancedScrollerCellView
 	{
 		for (int i = 0; i < this.imageInfos.Count; i++)
 		{
-			if (imageInfos[i].thumbnail["url_normal_small"] == thumburl)
+			if (imageInfos[i] != null && imageInfos[i].thumbnail["url_normal_small"] == thumburl)
 			{
 				return i;
 			}
