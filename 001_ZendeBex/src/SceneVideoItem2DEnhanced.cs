@@ -65,6 +65,10 @@ public class SceneVideoItem2DEnhanced : EnhancedScrollerCellView
 
                 // This cell uses the small thumbnail and reads only from thumbnail, never
                 // thumbnail_resized.
+                if (thumbReq != null)
+                {
+                    thumbReq.Abort();
+                }
                 thumbReq = new HTTPRequest(new System.Uri(videoInfo.thumbnail["url_normal_small"]),
                     OnThumbDownloadFinished);
                 thumbReq.Send();
@@ -113,6 +117,10 @@ public class SceneVideoItem2DEnhanced : EnhancedScrollerCellView
     /// </summary>
     private void OnThumbDownloadFinished(HTTPRequest req, HTTPResponse res)
     {
+        if (req != thumbReq)
+        {
+            return;
+        }
         if (res != null && res.StatusCode == 200)
         {
             Texture2D texture = res.DataAsTexture2D;
