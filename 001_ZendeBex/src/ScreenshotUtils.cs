@@ -70,6 +70,7 @@ public static class ScreenshotUtils
         Object.Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToJPG(80);
+        Object.Destroy(screenShot);
 
         return bytes;
     }
