@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 [RequireComponent(typeof(RectTransform))]
-public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHandler, IEndDragHandler, IPointerClickHandler
+public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHandler, IBeginDragHandler, IEndDragHandler, IPointerClickHandler
 {
 	private MediaPlayerCtrlBase m_srcVideo;
 
@@ -157,8 +157,14 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 		this.PreviewSliderHandleAction();
 	}
 
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		this.m_bUpdate = false;
+	}
+
 	public void OnEndDrag(PointerEventData eventData)
 	{
+		this.m_bUpdate = true;
 		// Without an active drag, the value is only recorded and no seek happens.
 		if (!this.m_bActiveDrag)
 		{
@@ -176,6 +182,7 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 
 	private void OnDisable()
 	{
+		this.m_bUpdate = true;
 		this.previewSlider.value = 0f;
 	}
 
