@@ -22,12 +22,12 @@ public class SimpleTranslate : MonoBehaviour
     {
         if (this.bRotateEuler)
         {
-            this.transform.rotation = Quaternion.Euler(this.transform.rotation.eulerAngles + this.RotateEuler * Time.deltaTime);
+            this.transform.rotation = Quaternion.Euler(this.RotateEuler * Time.deltaTime) * this.transform.rotation;
         }
 
         if (this.bRotateEulerLocal)
         {
-            this.transform.localRotation = Quaternion.Euler(this.transform.localRotation.eulerAngles + this.RotateEuler * Time.deltaTime);
+            this.transform.localRotation = Quaternion.Euler(this.RotateEuler * Time.deltaTime) * this.transform.localRotation;
         }
 
         if (this.bMove)
