@@ -37,10 +37,7 @@ public class VideoDetailsPanel : MonoBehaviour
         // keeps tag names literal.
         tag = tag.Replace("_", "\\_");
         videoTags.text = tag;
-        DateTime time = new DateTime();
-        // The duration is counted from DateTime's zero value, so 125 seconds prints as "02:05".
-        time = time.AddSeconds(videoInfo.duration);
-        videoDuration.text = time.ToString("mm:ss");
+        videoDuration.text = FriendlyConvertUtils.MillisecondsToMSString(Mathf.FloorToInt(videoInfo.duration * 1000));
         uploadDate.text = SpecialConvertUtils.DeltaDateString(videoInfo.time_delta_created_at);
         viewCount.text = Utility.DisplayCount(videoInfo.view_count);
         // Drop the previous video's request first so its avatar cannot replace this video's
