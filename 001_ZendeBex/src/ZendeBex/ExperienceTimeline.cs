@@ -190,7 +190,7 @@ public class ExperienceTimeline
             ExperienceEventCondition eachEvent = _NormalEventList[i];
             // A strict less-than means an event at time 0 is not picked up on the zero frame, only
             // once time has advanced.
-            if (eachEvent.ExecuteTimeInMs < CurrentTimeInMs)
+            if (eachEvent.ExecuteTimeInMs < CurrentTimeInMs || (eachEvent.ExecuteTimeInMs <= CurrentTimeInMs && CurrentTimeInMs >= DurationTimeInMs))
             {
                 _OnUpdateNeedExecuteEventListTemp.Add(eachEvent);
             }
