@@ -38,6 +38,11 @@ public class MP3AssetDownloader : BaseAssetDownloader {
 		// Waits only until 20% of the data has arrived, then builds a streaming clip so playback
 		// can start before the download ends.
 		while (true) {
+			if (!string.IsNullOrEmpty(_WWW.error)) {
+				State = DownloaderState.Failed;
+				callback(false, "WWW streaming download MP3 failed : " + Url + " " + _WWW.error);
+				yield break;
+			}
 			if (_WWW.progress < 0.2f) {
 				yield return null;
 			} else {
