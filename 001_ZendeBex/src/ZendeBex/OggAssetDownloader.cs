@@ -37,6 +37,13 @@ public class OggAssetDownloader : BaseAssetDownloader {
 		// Unlike the MP3 path, this waits for the full download.
 		yield return _WWW;
 
+		if (!string.IsNullOrEmpty(_WWW.error))
+		{
+			State = DownloaderState.Failed;
+			callback(false, "WWW download Ogg failed : " + Url + " : " + _WWW.error);
+			yield break;
+		}
+
 		// Arguments: 3D, streaming, Ogg Vorbis.
 		DownloadedClip = _WWW.GetAudioClip (true, true, AudioType.OGGVORBIS);
 		if (DownloadedClip != null)
