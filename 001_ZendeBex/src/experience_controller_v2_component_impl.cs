@@ -160,7 +160,10 @@ public class Button2DComp : ExperienceComponent
 
     protected override void InternalComponentExpress()
     {
-        Button selfButton = null;
+        Image selfButtonImage = UGUICodeBuilder.UGUIBuilderFunc.BindImage(OwnerObject.ExpressedGameObject, "button_2d_comp_" + ComponentUid);
+        selfButtonImage.raycastTarget = true;
+        Button selfButton = ExperienceUtils.AddExpressButton(selfButtonImage.gameObject, true);
+        UGUICodeBuilder.UGUIBuilderFunc.BindExpressText(selfButtonImage.gameObject, "text");
 
         RectTransform rect = selfButton.GetComponent<RectTransform>();
         rect.anchoredPosition = Position;
@@ -252,7 +255,10 @@ public class Button3DComp : ExperienceComponent
         OwnerObject.ExpressedGameObject.AddComponent<GraphicRaycaster>();
         CanvasScaler cs = OwnerObject.ExpressedGameObject.AddComponent<CanvasScaler>();
 
-        Button selfButton = null;
+        Image selfButtonImage = UGUICodeBuilder.UGUIBuilderFunc.BindImage(OwnerObject.ExpressedGameObject, "button_3d_comp_" + ComponentUid);
+        selfButtonImage.raycastTarget = true;
+        Button selfButton = ExperienceUtils.AddExpressButton(selfButtonImage.gameObject, true);
+        UGUICodeBuilder.UGUIBuilderFunc.BindExpressText(selfButtonImage.gameObject, "text");
 
         Sprite bgSprite = null;
         int sourceId = 0;
