@@ -195,11 +195,8 @@ public class ContentDetailView : MonoBehaviour
             // For non-video content the text is left unchanged, not cleared.
             if (ContentUtils.GetEntityType(contentInfo) == EEntityType.Video)
             {
-                // Uses DateTime only as a formatter. "mm:ss" drops whole hours, so 3725 seconds
-                // shows as "02:05".
-                var video_duration_time = new System.DateTime();
-                video_duration_time = video_duration_time.AddSeconds(ContentUtils.EntityAsVideoInfo(contentInfo).duration);
-                VideoDurationText.text = video_duration_time.ToString("mm:ss");
+                VideoDurationText.text = FriendlyConvertUtils.MillisecondsToMSString(
+                    Mathf.FloorToInt(ContentUtils.EntityAsVideoInfo(contentInfo).duration * 1000));
             }
         }
         catch

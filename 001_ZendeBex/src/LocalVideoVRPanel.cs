@@ -345,9 +345,7 @@ public class LocalVideoVRPanel : UIVRPanel
 
     private string MillisecondsToMSString(int ms)
     {
-        DateTime d = new DateTime(0);
-        d = d.AddMilliseconds(ms);
-        return d.ToString("mm:ss");
+        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     public override void OnPlayingBeforeBegin()

@@ -416,15 +416,9 @@ public class PlayerUI2D : PlayerUI
         }
     }
 
-    /// <summary>
-    /// Formats milliseconds as minutes and seconds. For example, 75000 gives "01:15". Only the
-    /// minute field is shown, so 3675000, which is one hour more, also gives "01:15".
-    /// </summary>
     private string MillisecondsToMSString(int ms)
     {
-        DateTime dt = new DateTime(0);
-        dt = dt.AddMilliseconds(ms);
-        return dt.ToString("mm:ss");
+        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     /// <summary>

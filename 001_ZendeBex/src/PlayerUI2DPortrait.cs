@@ -612,17 +612,9 @@ public class PlayerUI2DPortrait : PlayerUI
 
 	}
 
-    /// <summary>
-    /// DateTime from tick zero formats milliseconds as minutes:seconds. 125000 ms gives "02:05".
-    /// Hours are not shown, so 3725000 ms also gives "02:05".
-    /// </summary>
     string MillisecondsToMSString(int ms)
     {
-        DateTime date = new DateTime(0);
-
-        date = date.AddMilliseconds(ms);
-
-        return date.ToString("mm:ss");
+        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
 

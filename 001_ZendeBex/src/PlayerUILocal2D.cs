@@ -296,15 +296,9 @@ public class PlayerUILocal2D : PlayerUI
 		}
 	}
 
-	/// <summary>
-	/// The format wraps at one hour: 3725000 ms shows "02:05". A negative value makes
-	/// AddMilliseconds throw, because it would fall before DateTime's minimum.
-	/// </summary>
 	private string MillisecondsToMSString(int ms)
 	{
-		System.DateTime ret = new System.DateTime (0);
-		ret = ret.AddMilliseconds (ms);
-		return ret.ToString ("mm:ss");
+		return FriendlyConvertUtils.MillisecondsToMSString(ms);
 	}
 
 	public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -225,15 +225,9 @@ public class PlayerUILocalScreenshot : PlayerUI
             currentTime.text = "00:00";
     }
 
-    /// <summary>
-    /// Only minutes and seconds are formatted, so durations of an hour or more wrap, e.g. 3,725,000
-    /// ms shows as 02:05.
-    /// </summary>
     private string MillisecondsToMSString(int ms)
     {
-        DateTime baseDT = new DateTime(0);
-        baseDT = baseDT.AddMilliseconds(ms);
-        return baseDT.ToString("mm:ss");
+        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -254,11 +254,7 @@ public class PlayerUILocalVR : PlayerUI
 
 	private string MillisecondsToMSString(int ms)
 	{
-		// The milliseconds are added to tick 0 and shown as "mm:ss". Here mm is the minute within
-		// the hour, so 3,725,000 ms shows as 02:05.
-		System.DateTime date = new System.DateTime(0);
-		date = date.AddMilliseconds(ms);
-		return date.ToString("mm:ss");
+		return FriendlyConvertUtils.MillisecondsToMSString(ms);
 	}
 
 	public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -385,10 +385,7 @@ public class PlayerUIVR : PlayerUI
 
     string MillisecondsToMSString(int ms)
     {
-        // Formatting with "mm:ss" wraps at one hour. 3,725,000 ms shows as 02:05.
-        DateTime date = new DateTime(0);
-        date = date.AddMilliseconds(ms);
-        return date.ToString("mm:ss");
+        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     public override void OnPlayingBeforeBegin(object currentVideoInfo)

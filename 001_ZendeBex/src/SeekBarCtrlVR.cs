@@ -90,9 +90,7 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 
 	private string MillisecondsToMSString(int ms)
 	{
-		DateTime dateTime = new DateTime(0L);
-		dateTime = dateTime.AddMilliseconds((double)ms);
-		return dateTime.ToString("mm:ss");
+		return FriendlyConvertUtils.MillisecondsToMSString(ms);
 	}
 
 	public override void OnGazeStay(Vector3 intersectionPos)
