@@ -265,9 +265,9 @@ public class PlayerControllerVideo : PlayerControllerBase
             {
                 // Reaching Playing resets the consecutive error count.
                 _ErrorCode = 0;
-                // A saved position above 0 means a quality switch was waiting; it is marked
-                // finished and cleared.
-                if (_ChangeResolutionReseekPos > 0)
+                // A quality switch that was waiting is marked finished and its position cleared,
+                // also when it was made at position 0.
+                if (_bIsChangingResolution && !_bOnChangeResolutionFinishedReseeked)
                 {
                     _bOnChangeResolutionFinishedReseeked = true;
                     BelnoRex.Log("Reseek to: " + _ChangeResolutionReseekPos);
