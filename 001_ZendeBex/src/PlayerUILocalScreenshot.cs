@@ -373,6 +373,7 @@ public class PlayerUILocalScreenshot : PlayerUI
         seekBar.gameObject.SetActive(true);
         refreshButton.gameObject.SetActive(false);
         recenterButton.gameObject.SetActive(true);
+        buttonPlayPause.GetComponent<Button>().interactable = true;
     }
 
     public override void OnError(int errorCode)
