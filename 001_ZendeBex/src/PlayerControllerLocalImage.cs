@@ -181,7 +181,7 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
     private void ImageDownloadFinished(HTTPRequest req, HTTPResponse res)
     {
         IsLoading = false;
-        if (req.State != HTTPRequestStates.Finished)
+        if (req.State != HTTPRequestStates.Finished || res == null || !res.IsSuccess)
         {
             BelnoRex.LogWarning(" download 360 image failed : " + req.Uri.AbsoluteUri);
 
@@ -200,8 +200,7 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 
     public override void OnBeforeBackToNative(bool external)
     {
-        var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
-        playerEnvCtrl.ResetShpereAsNoInfo();
+        Stop();
     }
 
     public VideoFOVSetting GetCurrentFOVSetting()
@@ -272,6 +271,13 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 
 	public override void Stop()
     {
+        if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
+        {
+            _DownloadImageReq.Abort();
+			_DownloadImageReq.Dispose();
+			_DownloadImageReq = null;
+        }
+
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsNoInfo();
 	}
