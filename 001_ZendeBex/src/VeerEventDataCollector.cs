@@ -41,7 +41,7 @@ public class VeerEventDataCollector : MonoBehaviour
 	{
 		if (obj is HeatmapDataPoint) {
 			HeatmapDataPoint dp = (HeatmapDataPoint)obj;
-			sb.Append ("[" + dp.horizontal + ", " + dp.vertical + ", " + dp.time + "]");
+			sb.Append ("[" + dp.horizontal + ", " + dp.vertical + ", " + dp.time.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]");
 		} else {
 			// Any other object is written as a zero triple so the array shape is kept.
 			sb.Append ("[0, 0, 0.0]");

@@ -40,7 +40,7 @@ namespace ZendeBex
 
             float fout;
 
-            if (float.TryParse(temps[1], out fout))
+            if (float.TryParse(temps[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fout))
             {
                 bExecuteOnBegin = fout.EqualZero();
                 bExecuteOnMid = false;
