@@ -41,6 +41,11 @@ public class OggAssetDownloader : BaseAssetDownloader {
         DownloadedClip = null;
         // Unlike the MP3 path, waits for the whole download before making the clip.
         yield return _WWW;
+        if (!string.IsNullOrEmpty (_WWW.error)) {
+            State = DownloaderState.Failed;
+            callback (false, "WWW download Ogg error : " + _WWW.error + " " + Url);
+            yield break;
+        }
         DownloadedClip = _WWW.GetAudioClip (true, true, AudioType.OGGVORBIS);
 
         if (DownloadedClip != null) {
