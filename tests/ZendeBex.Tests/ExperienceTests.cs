@@ -85,6 +85,26 @@ public class ExperienceTests : IDisposable
         Assert.All(s2.ObjectList, o => Assert.NotNull(o.ExpressedGameObject));
     }
 
+    // A script's 3D button shows with its text, does not keep the objects after it from showing,
+    // and its click runs its actions.
+    [Fact]
+    public void AButton3DCompShowsAndItsClickGoesToTheNextScene()
+    {
+        Play(@"{""properties"":{""euid"":""e6""},""scenes"":[{""suid"":""s1"",""objects"":["
+            + @"{""ouid"":""b1"",""type"":""Text"",""location"":[0.5,0.5],""comps"":[{""cuid"":""cb"",""type"":""button-3d-comp"",""pos"":[0.5,0.5],""size"":[100,40],"
+            + @"""text"":""Go"",""click-event"":{""GotoSceneAction"":{""target"":""s2""}}}]}," + Text("o1") + @"]},"
+            + @"{""suid"":""s2"",""objects"":[" + Text("o3") + "]}]}");
+        ExperienceScene s1 = _Admin.SuidSceneDic["s1"];
+        Assert.All(s1.ObjectList, o => Assert.NotNull(o.ExpressedGameObject));
+        UnityEngine.UI.Button button = s1.ObjectList[0].ExpressedGameObject.GetComponentInChildren<UnityEngine.UI.Button>(true);
+        Assert.Equal("Go", button.GetComponentInChildren<UnityEngine.UI.Text>(true).text);
+
+        PlayerLoop.RunFrame(0.05f);
+        button.onClick.Invoke();
+        PlayerLoop.RunFrames(2, 0.05f);
+        Assert.Same(_Admin.SuidSceneDic["s2"], _Admin.CurrentScene);
+    }
+
     // The trigger without a condition sits before T,2000 in the timeline and must not stop it.
     [Fact]
     public void AConditionEventFiresAtItsTimeAndASeekBackUndoesIt()
@@ -152,14 +172,17 @@ public class ExperienceTests : IDisposable
     public void AnEndTriggerInLowerCaseRunsAgainWhenTheSceneIsReplayedToItsEnd()
     {
         Play(@"{""properties"":{""euid"":""e3""},""scenes"":[{""suid"":""s1"",""duration"":2000,""objects"":["
-            + Text("o1") + @"],""triggers"":["
+            + Text("o1") + "," + Text("o2") + @"],""triggers"":["
             + Trigger("T,1000", "DisplayAction", @"[""o1""]") + ","
-            + Trigger("T,end", "DeleteAddonAction", @"[""o1""]") + "]}]}");
+            + Trigger("T,end", "DeleteAddonAction", @"[""o1""]") + ","
+            + Trigger("T,2000", "DisplayAction", @"[""o2""]") + "]}]}");
 
         PlayerLoop.RunFrames(24, 0.05f);
         Assert.True(Shown("o1"));
         PlayerLoop.RunFrames(30, 0.05f);
         Assert.False(Shown("o1"));
+        // A trigger at the scene's duration runs at its end too.
+        Assert.True(Shown("o2"));
 
         PlayerControllerExperience.Instance.Replay();
         PlayerLoop.RunFrames(24, 0.05f);
@@ -237,5 +260,13 @@ public class ExperienceTests : IDisposable
         PlayerLoop.RunFrame(0.05f);
         Assert.Equal(ExperienceTimelineState.Playing, PlayerControllerExperience.Instance.GetCurrentIsPlaying());
         Assert.True(audio.AudioSource.isPlaying);
+
+        // A clip the user paused stays paused when the experience is paused and played again.
+        audio.OnClickPauseIcon();
+        PlayerControllerExperience.Instance.Pause();
+        PlayerControllerExperience.Instance.Play();
+        PlayerLoop.RunFrame(0.05f);
+        Assert.Equal(AudioObjectState.Pause, audio.CurrentAudioObjectState);
+        Assert.False(audio.AudioSource.isPlaying);
     }
 }
