@@ -24,7 +24,7 @@ public class HostTests
         Directory.CreateDirectory(dir);
         string settings = File.ReadAllText(Path.Combine(HostDir, "settings.json"))
             .Replace("\"serverFolder\": \"server\"", "\"serverFolder\": " + Json(Path.Combine(HostDir, "server")))
-            .Replace("\"resourcesPath\": \"../../001_ZendeBex/Resources\"", "\"resourcesPath\": " + Json(Path.Combine(HostDir, "../../001_ZendeBex/Resources")))
+            .Replace("\"resourcesPath\": \"../../Resources\"", "\"resourcesPath\": " + Json(Path.Combine(HostDir, "../../Resources")))
             .Replace("\"dataPath\": \"\"", "\"dataPath\": " + Json(Path.Combine(dir, "data")))
             .Replace("\"serverPort\": 18765", "\"serverPort\": 0");
         if (editSettings != null) settings = editSettings(settings);
