@@ -569,7 +569,7 @@ public class ContentDownloadManager
 		for (int i = 0; i < this._DownloadingList.Count; i++)
 		{
 			ContentDownloader contentDownloader = this._DownloadingList[i];
-			if (num >= 3 && (contentDownloader.Status == ContentDownloaderStatus.Preparing || contentDownloader.Status == ContentDownloaderStatus.Downloading))
+			if (num >= _MaxDownloadingCount && (contentDownloader.Status == ContentDownloaderStatus.Preparing || contentDownloader.Status == ContentDownloaderStatus.Downloading))
 			{
 				contentDownloader.PauseAndWait();
 			}
@@ -578,14 +578,14 @@ public class ContentDownloadManager
 				num++;
 			}
 		}
-		if (num >= 3)
+		if (num >= _MaxDownloadingCount)
 		{
 			return;
 		}
 		for (int j = 0; j < this._DownloadingList.Count; j++)
 		{
 			// num counts each item started here, so the loop stops once 3 are running.
-			if (num >= 3)
+			if (num >= _MaxDownloadingCount)
 			{
 				break;
 			}
