@@ -231,7 +231,7 @@ public class ImageComp : ExperienceComponent
             // Places the root on a sphere of radius 570 from the uv, then turns it to face the
             // camera; the 180° turn about up flips it so the front faces the viewer, since LookAt
             // points the forward axis at the camera.
-            this.ImageCompRootGo.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(uv, 570);
+            this.ImageCompRootGo.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(uv, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
             this.ImageCompRootGo.transform.LookAt(Camera.main.transform);
             this.ImageCompRootGo.transform.Rotate(Vector3.up, 180, Space.Self);
         }

@@ -39,7 +39,7 @@ public class MaskButtonComp : ExperienceComponent
     protected override void InternalComponentExpress()
     {
         // The 2D coordinate is projected onto a sphere of radius 570 around the viewer.
-        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, 570f);
+        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
         // LookAt turns the canvas's +Z toward the camera. The 180 degree child rotation below then
         // makes the UI face the viewer.
         OwnerObject.ExpressedGameObject.transform.LookAt(Camera.main.transform);

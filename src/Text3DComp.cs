@@ -40,7 +40,7 @@ public class Text3DComp : ExperienceComponent
             return;
         }
         // Same 570 radius as the other world-canvas components, so items share one sphere.
-        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, 570f);
+        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
         OwnerObject.ExpressedGameObject.transform.LookAt(Camera.main.transform);
         GameObject textGo = new GameObject("Text3D");
         textGo.transform.SetParent(OwnerObject.ExpressedGameObject.transform);

@@ -111,7 +111,7 @@ public class TextComp : ExperienceComponent
         {
             // Same placement as images: radius 570 on the sphere, turned toward the camera, then
             // flipped 180° about up so the front faces the viewer.
-            this.TextGo.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(uv, 570);
+            this.TextGo.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(uv, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
             this.TextGo.transform.LookAt(Camera.main.transform);
             this.TextGo.transform.Rotate(Vector3.up, 180, Space.Self);
         }

@@ -248,7 +248,7 @@ public class Button3DComp : ExperienceComponent
     {
         // The owner object is placed on the radius-570 sphere from the 2D position and turned
         // toward the camera before the button is laid out.
-        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, 570);
+        OwnerObject.ExpressedGameObject.transform.position = ExperienceUtils.GetWorldPositionViaCoor2D(Position, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
         OwnerObject.ExpressedGameObject.transform.LookAt(Camera.main.transform);
 
         // The raycaster and scaler let the world canvas take pointer input.

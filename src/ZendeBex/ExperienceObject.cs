@@ -165,7 +165,7 @@ namespace ZendeBex
                 case ExpressCompOwnerObjectType.WorldCanvas:
                     // The UV location is placed on the 570-radius sphere. It is then turned to
                     // face the viewer and flipped, so the UI front faces the camera.
-                    ExpressedGameObject.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(UvLocation, 570f);
+                    ExpressedGameObject.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(UvLocation, ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
                     ExpressedGameObject.transform.LookAt(Camera.main.transform);
                     ExpressedGameObject.transform.Rotate(Vector3.up, 180f, Space.Self);
                     break;

@@ -44,7 +44,7 @@ namespace ZendeBex
             if (choiceObject.ShowCountdown)
             {
                 // Placed like the option labels, at the middle of the options on the sphere.
-                _CountdownObj.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(GetOptionCenter(choiceObject.OptionLocationList), 570f);
+                _CountdownObj.transform.localPosition = ExperienceUtils.GetWorldPositionViaCoor2DWrong(GetOptionCenter(choiceObject.OptionLocationList), ExperienceUtils.EXPERIENCE_CANVAS_OBJECT_DEF_DISTANCE);
                 _CountdownObj.transform.LookAt(Camera.main.transform);
                 _CountdownObj.transform.Rotate(Vector3.up, 180f, Space.Self);
                 ticker.CountdownText = TextComp.CreateDefaultExperienceExpressTextInst(_CountdownObj);
