@@ -257,16 +257,16 @@ public class App : MonoSingleton<App>
 
 
         // The first value is overwritten at once; only the mask from GetMask is used.
-        LayerMask allOneWhatever = ~(int)0;
-        allOneWhatever = LayerMask.GetMask (layerLeft);
+        LayerMask eyeLayerMask = ~(int)0;
+        eyeLayerMask = LayerMask.GetMask (layerLeft);
         // Left eye culls everything except the "Left" layer, as does the main camera; the right
         // eye below keeps only "Right".
-        GvrViewer.Controller.Eyes[0].toggleCullingMask = ~ allOneWhatever;
-        Camera.main.cullingMask = ~ allOneWhatever;
+        GvrViewer.Controller.Eyes[0].toggleCullingMask = ~ eyeLayerMask;
+        Camera.main.cullingMask = ~ eyeLayerMask;
 
-        allOneWhatever = ~(int)0;
-        allOneWhatever = LayerMask.GetMask (layerRight);
-        GvrViewer.Controller.Eyes[1].toggleCullingMask = ~ allOneWhatever;
+        eyeLayerMask = ~(int)0;
+        eyeLayerMask = LayerMask.GetMask (layerRight);
+        GvrViewer.Controller.Eyes[1].toggleCullingMask = ~ eyeLayerMask;
     }
 
     // Update is called once per frame

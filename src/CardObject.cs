@@ -290,14 +290,14 @@ public class CardObject : ExperienceObject, IDisplayAction, IAddAddonAction, IDe
             //＜理清视频物体和卡片的父子关系 card label comp
             if (CardHotspotComp != null && CardLabelComp != null)
             {
-                RawImage forTextLayoutViliad = CardHotspotComp.ImageInst;       //=在播放平面上，hotspot的高度
+                RawImage hotspotImage = CardHotspotComp.ImageInst;       //=在播放平面上，hotspot的高度
                 ExpressText text = CardLabelComp.ExpressTextInst;               //＝label
                 text.alignment = TextAnchor.UpperCenter;
                 text.fontSize = 20;
                 text.fontStyle = FontStyle.Bold;
                 CardHotspotComp.ResetTransform();
                 // optimizer - 2017 08.04
-                ExperienceUtils.BindRectToBottom(forTextLayoutViliad.rectTransform, text.rectTransform, true); // text 们的高度 = viliad
+                ExperienceUtils.BindRectToBottom(hotspotImage.rectTransform, text.rectTransform, true); // text 们的高度 = hotspotImage
                 text.rectTransform.SetParent(ExpressedGameObject.transform, true);
                 // set widget
                 CardHotspotComp.SetAsExperienceTransform();

@@ -82,14 +82,14 @@ public class HotspotObject : ExperienceObject
 
         if (LabelTextComp != null)
         {
-            RawImage forTextLayoutViliad = HotspotImageComp.ImageInst;       //=在播放平面上，hotspot的高度
+            RawImage hotspotImage = HotspotImageComp.ImageInst;       //=在播放平面上，hotspot的高度
             ExpressText text = LabelTextComp.ExpressTextInst;               //=labell
             text.alignment = TextAnchor.UpperCenter;
             text.fontSize = 20;
             text.fontStyle = FontStyle.Bold;
             HotspotImageComp.ResetTransform();
             // optimizer - 2017 08.04
-            ExperienceUtils.BindRectToBottom(forTextLayoutViliad.rectTransform, text.rectTransform, true); // text 们的高度 = viliad
+            ExperienceUtils.BindRectToBottom(hotspotImage.rectTransform, text.rectTransform, true); // text 们的高度 = hotspotImage
             // The label is bound under the image and then moved to the object root while keeping
             // its world placement.
             text.rectTransform.SetParent(ExpressedGameObject.transform, true);

@@ -80,7 +80,7 @@ public class HttpApiModule : VeerYeast.Singleton<HttpApiModule>, IModule
     /// </summary>
     private static void RectifyServerByGeolocation()
     {
-        bool bein_OverSea = bOverSea;
+        bool bSavedOverSea = bOverSea;
 
         // bOverSea is forced false while the request is built and sent, so the guess is always
         // addressed to the china server. It is restored right after the send call.
@@ -134,7 +134,7 @@ public class HttpApiModule : VeerYeast.Singleton<HttpApiModule>, IModule
 
         // This runs right after the send returns, before the callback. When the callback later
         // assigns bOverSea, that value replaces the one restored here.
-        bOverSea = bein_OverSea;
+        bOverSea = bSavedOverSea;
     }
 
     /// <summary>

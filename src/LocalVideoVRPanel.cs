@@ -729,10 +729,10 @@ public class LocalVideoVRPanel : UIVRPanel
             durationTime.text = "--:--";
         }
 
-        int currentSeconds = Mathf.CeilToInt(seekBar.seekBarValue * durationTimeTotal);
+        int currentMilliseconds = Mathf.CeilToInt(seekBar.seekBarValue * durationTimeTotal);
         if (durationTimeTotal > 0)
         {
-            currentTime.text = MillisecondsToMSString(currentSeconds);
+            currentTime.text = MillisecondsToMSString(currentMilliseconds);
         }
         else
         {

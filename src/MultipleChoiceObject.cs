@@ -117,14 +117,14 @@ public class MultipleChoiceObject : ExperienceObject
                 {
                     //  > each option label 
                     LabelTextCompList[i].SetLocation(OptionLocationList[i]);
-                    RawImage forTextLayoutViliad = ImageCompList[i].ImageInst;       //=在播放平面上，hotspot的高度
+                    RawImage optionImage = ImageCompList[i].ImageInst;       //=在播放平面上，hotspot的高度
                     ExpressText text = LabelTextCompList[i].ExpressTextInst;         //=label
                     text.alignment = TextAnchor.UpperCenter;
                     text.fontSize = 20;
                     text.fontStyle = FontStyle.Bold;
                     ImageCompList[i].ResetTransform();
                     // optimizer - 2017 08.04
-                    ExperienceUtils.BindRectToBottom(forTextLayoutViliad.rectTransform, text.rectTransform, true); // text 们的高度 = viliad
+                    ExperienceUtils.BindRectToBottom(optionImage.rectTransform, text.rectTransform, true); // text 们的高度 = optionImage
                     text.rectTransform.SetParent(ExpressedGameObject.transform, true);
                     // set widget
                     ImageCompList[i].SetAsExperienceTransform();

@@ -188,7 +188,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
         // Visible channels fill pages of five per grid in order. Seven visible channels use grid 0
         // for five and grid 1 for two. Too few grids for the visible count would index out of
         // range.
-        var watermarkGrids = shareScrollRect.GetComponentsInChildren<GridLayoutGroup>(true);
+        var channelGrids = shareScrollRect.GetComponentsInChildren<GridLayoutGroup>(true);
         ShareChannelButton[] childs = null;
         int page = 0;
         int count = 0;
@@ -204,7 +204,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
             // channels must not contain null here, although the loop above skips nulls.
             if (channels[i].gameObject.activeSelf)
             {
-                channels[i].transform.SetParent(watermarkGrids[page].transform);
+                channels[i].transform.SetParent(channelGrids[page].transform);
                 channels[i].transform.SetAsLastSibling();
                 channels[i].transform.localScale = Vector3.one;
                 count++;
@@ -213,16 +213,16 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
 
         // A grid page with no active channel has its parent hidden, so the dots only count pages
         // that are used.
-        for (int i = 0; i < watermarkGrids.Length; i++)
+        for (int i = 0; i < channelGrids.Length; i++)
         {
-            childs = System.Array.FindAll(watermarkGrids[i].GetComponentsInChildren<ShareChannelButton>(true), c => c.gameObject.activeSelf);
+            childs = System.Array.FindAll(channelGrids[i].GetComponentsInChildren<ShareChannelButton>(true), c => c.gameObject.activeSelf);
             if (childs != null && childs.Length > 0)
             {
-                watermarkGrids[i].transform.parent.gameObject.SetActive(true);
+                channelGrids[i].transform.parent.gameObject.SetActive(true);
             }
             else
             {
-                watermarkGrids[i].transform.parent.gameObject.SetActive(false);
+                channelGrids[i].transform.parent.gameObject.SetActive(false);
             }
         }
 

@@ -115,7 +115,7 @@ public class PlayerSharePanel : MonoBehaviour
             channels[i].gameObject.SetActive(App.PlatformServiceSDK.NativeShareCheck(channels[i].channelId, 1));
         }
 
-        var watermarkGrids = shareScrollRect.GetComponentsInChildren<GridLayoutGroup>(true);
+        var channelGrids = shareScrollRect.GetComponentsInChildren<GridLayoutGroup>(true);
         ShareChannelButton[] childs = null;
         int page = 0;
         int count = 0;
@@ -129,23 +129,23 @@ public class PlayerSharePanel : MonoBehaviour
             }
             if (channels[i].gameObject.activeSelf)
             {
-                channels[i].transform.SetParent(watermarkGrids[page].transform);
+                channels[i].transform.SetParent(channelGrids[page].transform);
                 channels[i].transform.SetAsLastSibling();
                 channels[i].transform.localScale = Vector3.one;
                 count++;
             }
         }
 
-        for (int i = 0; i < watermarkGrids.Length; i++)
+        for (int i = 0; i < channelGrids.Length; i++)
         {
-            childs = System.Array.FindAll(watermarkGrids[i].GetComponentsInChildren<ShareChannelButton>(true), c => c.gameObject.activeSelf);
+            childs = System.Array.FindAll(channelGrids[i].GetComponentsInChildren<ShareChannelButton>(true), c => c.gameObject.activeSelf);
             if (childs != null && childs.Length > 0)
             {
-                watermarkGrids[i].transform.parent.gameObject.SetActive(true);
+                channelGrids[i].transform.parent.gameObject.SetActive(true);
             }
             else
             {
-                watermarkGrids[i].transform.parent.gameObject.SetActive(false);
+                channelGrids[i].transform.parent.gameObject.SetActive(false);
             }
         }
 

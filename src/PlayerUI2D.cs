@@ -322,8 +322,8 @@ public class PlayerUI2D : PlayerUI
         {
             // A yaw above 45 and below 315 degrees means the view is more than 45 degrees off
             // forward in either direction, which triggers the recenter hint.
-            float anglethreshold = head.transform.rotation.eulerAngles.y;
-            if (anglethreshold > 45 && anglethreshold < 315 && !OnBoardingManager.Instance.IsItemActive("recenter"))
+            float yaw = head.transform.rotation.eulerAngles.y;
+            if (yaw > 45 && yaw < 315 && !OnBoardingManager.Instance.IsItemActive("recenter"))
             {
                 OnBoardingManager.Instance.ProcessEvent("recenter", false);
                 OnBoardingManager.Instance.ProcessEvent("screenshothide", false);

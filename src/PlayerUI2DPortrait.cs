@@ -588,10 +588,10 @@ public class PlayerUI2DPortrait : PlayerUI
             imageLoading.SetActive(buffering);
         }
 
-        int studentDuration = PlayerUIController.instance.GetCurrentDuration();
-        if(studentDuration > 0)
+        int totalDuration = PlayerUIController.instance.GetCurrentDuration();
+        if(totalDuration > 0)
         {
-            durationTime.text = MillisecondsToMSString(studentDuration);
+            durationTime.text = MillisecondsToMSString(totalDuration);
         }
         else
         {
@@ -599,11 +599,11 @@ public class PlayerUI2DPortrait : PlayerUI
         }
         // The slider value is a 0..1 fraction of the duration in milliseconds. At 0.5 of 240000 ms
         // this gives 120000, shown as 02:00.
-        int currentDuration = Mathf.CeilToInt(seekBar.m_srcSlider.value * studentDuration);
+        int currentTimeMs = Mathf.CeilToInt(seekBar.m_srcSlider.value * totalDuration);
 
-		if (studentDuration > 0)
+		if (totalDuration > 0)
         {
-            currentTime.text = MillisecondsToMSString(currentDuration);
+            currentTime.text = MillisecondsToMSString(currentTimeMs);
         }
 		else
         {

@@ -467,18 +467,18 @@ public class PlayerUILocalScreenshot : PlayerUI
 
     #region Screenshot
 
-    string rp = string.Empty;
+    string screenshotPath = string.Empty;
     public void ScreenshotClick()
     {
         // Video is paused first so the capture and preview show a single frame; cancel resumes it
         // and OK leaves for the native UI.
         PlayerLocalUIController.instance.PauseVideo();
 
-        rp = screenshotCamera.ScreenShot(1920, 1080, "ulscreenshot.jpg");
+        screenshotPath = screenshotCamera.ScreenShot(1920, 1080, "ulscreenshot.jpg");
         Texture2D tempTexture = new Texture2D(1920, 1080, TextureFormat.ARGB32, false);
         // The captured file is read from the returned path before the path is checked, so an empty
         // path fails on this read.
-        byte[] texturebuffer = File.ReadAllBytes(rp);
+        byte[] texturebuffer = File.ReadAllBytes(screenshotPath);
         tempTexture.LoadImage(texturebuffer);
 
         // The previous preview texture is destroyed before it is replaced, because textures
@@ -502,7 +502,7 @@ public class PlayerUILocalScreenshot : PlayerUI
             });
         }
 
-        if (string.IsNullOrEmpty(rp))
+        if (string.IsNullOrEmpty(screenshotPath))
         {
             Debug.Log("Screenshot Failed");
         }
@@ -516,7 +516,7 @@ public class PlayerUILocalScreenshot : PlayerUI
 
         // The file path, not the texture, goes to the host app, and the preview texture is already
         // released.
-        Manager.NativeSetUploadScreenshot(rp);
+        Manager.NativeSetUploadScreenshot(screenshotPath);
         Manager.instance.BackToNativeUI();
     }
 

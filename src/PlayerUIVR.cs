@@ -224,14 +224,14 @@ public class PlayerUIVR : PlayerUI
     {
         // The sphere tint is set back to plain white so the video is not left dimmed when the
         // overlay goes away.
-        Color black = Color.white;
+        Color tint = Color.white;
         if (PlayerUIController.instance.leftSphereRenderer != null)
         {
-            PlayerUIController.instance.leftSphereRenderer.material.SetColor("_Color", black);
+            PlayerUIController.instance.leftSphereRenderer.material.SetColor("_Color", tint);
         }
         if (PlayerUIController.instance.rightSphereRenderer != null)
         {
-            PlayerUIController.instance.rightSphereRenderer.material.SetColor("_Color", black);
+            PlayerUIController.instance.rightSphereRenderer.material.SetColor("_Color", tint);
         }
         if (imageLoading)
         {
