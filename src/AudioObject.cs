@@ -69,15 +69,15 @@ public class AudioObject : ExperienceObject, IExperiencePausable, IExperienceVol
     {
         get
         {
-            float _bgmMultiplier = ExperienceCoreAdmin.ExperienceVolume;
+            float _volume = ExperienceCoreAdmin.ExperienceVolume;
 
             if (bAsBgm)
             {
                 // Background music plays at 75% of the experience volume, e.g. 0.8 becomes 0.6.
-                _bgmMultiplier *= 0.75f;
+                _volume *= 0.75f;
             }
 
-            return _bgmMultiplier;
+            return _volume;
         }
     }
 

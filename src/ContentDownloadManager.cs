@@ -99,10 +99,10 @@ public class ContentDownloadManager
 		string json = ContentDownloaderExternal.SerializeList(list).ToString();
 		try
 		{
-			string text = ContentDownloadUtilities.GetReplacedSeparatorDownloadRootPath();
-			if (!Directory.Exists(text))
+			string downloadRootPath = ContentDownloadUtilities.GetReplacedSeparatorDownloadRootPath();
+			if (!Directory.Exists(downloadRootPath))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(downloadRootPath);
 			}
 			File.WriteAllText(this._DownloadingDataFullPath, json, Encoding.UTF8);
 		}
@@ -188,8 +188,7 @@ public class ContentDownloadManager
 		{
 			return false;
 		}
-		// This is the same limit as _MaxQueueCount, written as a literal.
-		if (this._DownloadingList.Count >= 99)
+		if (this._DownloadingList.Count >= _MaxQueueCount)
 		{
 			return false;
 		}
@@ -352,14 +351,14 @@ public class ContentDownloadManager
 		{
 			return null;
 		}
-		string text = content.SafeId;
-		if (string.IsNullOrEmpty(text))
+		string safeId = content.SafeId;
+		if (string.IsNullOrEmpty(safeId))
 		{
 			return null;
 		}
 		for (int i = 0; i < this._DownloadingList.Count; i++)
 		{
-			if (this._DownloadingList[i].EntityType == content.EntityType && this._DownloadingList[i].SafeId == ((object)text).ToString())
+			if (this._DownloadingList[i].EntityType == content.EntityType && this._DownloadingList[i].SafeId == safeId)
 			{
 				return this._DownloadingList[i].DownloaderItemInfo;
 			}
@@ -565,27 +564,27 @@ public class ContentDownloadManager
 		{
 			return;
 		}
-		int num = 0;
+		int runningCount = 0;
 		for (int i = 0; i < this._DownloadingList.Count; i++)
 		{
 			ContentDownloader contentDownloader = this._DownloadingList[i];
-			if (num >= _MaxDownloadingCount && (contentDownloader.Status == ContentDownloaderStatus.Preparing || contentDownloader.Status == ContentDownloaderStatus.Downloading))
+			if (runningCount >= _MaxDownloadingCount && (contentDownloader.Status == ContentDownloaderStatus.Preparing || contentDownloader.Status == ContentDownloaderStatus.Downloading))
 			{
 				contentDownloader.PauseAndWait();
 			}
 			if (contentDownloader.Status == ContentDownloaderStatus.Preparing || contentDownloader.Status == ContentDownloaderStatus.Downloading)
 			{
-				num++;
+				runningCount++;
 			}
 		}
-		if (num >= _MaxDownloadingCount)
+		if (runningCount >= _MaxDownloadingCount)
 		{
 			return;
 		}
 		for (int j = 0; j < this._DownloadingList.Count; j++)
 		{
-			// num counts each item started here, so the loop stops once 3 are running.
-			if (num >= _MaxDownloadingCount)
+			// runningCount counts each item started here, so the loop stops once 3 are running.
+			if (runningCount >= _MaxDownloadingCount)
 			{
 				break;
 			}
@@ -593,7 +592,7 @@ public class ContentDownloadManager
 			if (contentDownloader2.Status == ContentDownloaderStatus.Waiting)
 			{
 				contentDownloader2.StartDownload();
-				num++;
+				runningCount++;
 			}
 		}
 	}
@@ -650,12 +649,12 @@ public class ContentDownloadManager
 		try
 		{
 			string json = File.ReadAllText(this._DownloadedDataFullPath);
-			List<DownloadedContentExternal> list2 = FastJson.Deserialize<List<DownloadedContentExternal>>(json);
-			if (list2 != null)
+			List<DownloadedContentExternal> externalList = FastJson.Deserialize<List<DownloadedContentExternal>>(json);
+			if (externalList != null)
 			{
-				for (int i = 0; i < list2.Count; i++)
+				for (int i = 0; i < externalList.Count; i++)
 				{
-					DownloadedContent downloadedContent = DownloadedContent.CreateDownloadedContentByExternal(list2[i]);
+					DownloadedContent downloadedContent = DownloadedContent.CreateDownloadedContentByExternal(externalList[i]);
 					if (downloadedContent.Check())
 					{
 						list.Add(downloadedContent);
@@ -677,13 +676,13 @@ public class ContentDownloadManager
 	private void SaveDownloadedData()
 	{
 		List<DownloadedContentExternal> list = this._DownloadedList.Select((DownloadedContent content) => content.GetExternal()).ToList<DownloadedContentExternal>();
-		string text = FastJson.Serialize(list);
-		string text2 = ContentDownloadUtilities.GetReplacedSeparatorDownloadRootPath();
-		if (!Directory.Exists(text2))
+		string json = FastJson.Serialize(list);
+		string downloadRootPath = ContentDownloadUtilities.GetReplacedSeparatorDownloadRootPath();
+		if (!Directory.Exists(downloadRootPath))
 		{
-			Directory.CreateDirectory(text2);
+			Directory.CreateDirectory(downloadRootPath);
 		}
-		File.WriteAllText(this._DownloadedDataFullPath, text, Encoding.UTF8);
+		File.WriteAllText(this._DownloadedDataFullPath, json, Encoding.UTF8);
 	}
 
 	private void AddDownloadedContent(ContentDownloader downloader)

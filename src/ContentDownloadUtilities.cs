@@ -22,12 +22,12 @@ public class ContentDownloadUtilities {
         byte[] encodedBytes = hashProvider.ComputeHash(originalBytes);
 
         //Convert encoded bytes back to a 'readable' string
-        string encryptString = String.Empty;
+        string hexString = String.Empty;
         for (int i = 0; i < encodedBytes.Length; i++) {
-            encryptString += Convert.ToString(encodedBytes[i], 16).PadLeft(2, '0');
+            hexString += Convert.ToString(encodedBytes[i], 16).PadLeft(2, '0');
         }
 
-        return encryptString.PadLeft(40, '0');
+        return hexString.PadLeft(40, '0');
     }
 
     /// <summary>
@@ -132,9 +132,8 @@ public class ContentDownloadUtilities {
             return;
         }
 
-        // Despite the variable name the bytes are JPG.
-        var pngData = texture.EncodeToJPG();
-        File.WriteAllBytes(path, pngData);
+        var jpgData = texture.EncodeToJPG();
+        File.WriteAllBytes(path, jpgData);
     }
 
     public static void SaveTextureToPNGFile(Texture2D texture, string path) {
