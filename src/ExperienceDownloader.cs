@@ -420,11 +420,11 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                     }
                                                                                     else if (assetInfo is
                                                                                         CalneVik) {
-                                                                                        var audioAssetAsset =
+                                                                                        var audioAsset =
                                                                                             assetInfo as
                                                                                                 CalneVik;
                                                                                         var mediaInfoMp3 =
-                                                                                            audioAssetAsset
+                                                                                            audioAsset
                                                                                                 .GetMediaInfoMp3();
                                                                                         if (mediaInfoMp3 == null) {
                                                                                             continue;
@@ -438,7 +438,7 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                         }
 
                                                                                         var saveAudioFileName =
-                                                                                            audioAssetAsset.AssetId +
+                                                                                            audioAsset.AssetId +
                                                                                             "m";
                                                                                         if (!IsPlainFileName(
                                                                                             saveAudioFileName)) {

@@ -184,10 +184,10 @@ public class ExperienceUtils
 	public static Dictionary<int, long > _GetExperienceSizeMap(string assetString)
 	{
 		Dictionary<int, long> targetMap = new Dictionary<int, long>();
-		List<long> fps = new List<long>();
+		List<long> tierSizes = new List<long>();
 
-		List<int> targetRes = new List<int>();
-		int MaxResolution = 0;
+		List<int> variantCounts = new List<int>();
+		int tierCount = 0;
 
 		VeerAssetParser instAssetParser = new VeerAssetParser();
 		JSONObject assetJson = null;
@@ -208,32 +208,32 @@ public class ExperienceUtils
 				VeerAssetImmersivePhoto temp = (asset as VeerAssetImmersivePhoto);
 
 				int tempCount = temp.PhotoInfoList.Count;
-				targetRes.Add(tempCount);
+				variantCounts.Add(tempCount);
 			}
 			else if (asset is VeerAssetImmersiveVideo)
 			{
                 VeerAssetImmersiveVideo temp = (asset as VeerAssetImmersiveVideo);
 
 				int tempCount = temp.VideoUrlInfoList.Count;
-				targetRes.Add(tempCount);
+				variantCounts.Add(tempCount);
 			}
 			
 			//进行从大到小的排序
-			targetRes = targetRes.OrderByDescending(x => x).ToList();
+			variantCounts = variantCounts.OrderByDescending(x => x).ToList();
 			
 		}
 
-        if (targetRes.Count != 0)
+        if (variantCounts.Count != 0)
         {
             // The tier count is the largest variant count of any photo or video asset, capped at 3.
             // For example, 5 variants give 3 tiers, and 2 variants give 2 tiers.
-            MaxResolution = targetRes[0] <= 3 ? targetRes[0] : 3;
+            tierCount = variantCounts[0] <= 3 ? variantCounts[0] : 3;
         }
         
 
-		for(var i=0;i<MaxResolution; i++)
+		for(var i=0;i<tierCount; i++)
 		{
-			fps.Add(0);
+			tierSizes.Add(0);
 		}
 
 		foreach (KeyValuePair<string, VeerAssetBase> element in instAssetParser.GetAssetDic())
@@ -245,8 +245,8 @@ public class ExperienceUtils
 				VeerAssetImmersivePhoto temp = (asset as VeerAssetImmersivePhoto);
 
 				int tempCount = temp.PhotoInfoList.Count;
-				List<ImmersivePhotoAssetInfo> mylist = temp.PhotoInfoList;
-				mylist = mylist.OrderBy(x => x.resolution).ToList();
+				List<ImmersivePhotoAssetInfo> sortedPhotoInfos = temp.PhotoInfoList;
+				sortedPhotoInfos = sortedPhotoInfos.OrderBy(x => x.resolution).ToList();
 				ImmersivePhotoAssetInfo photoInfo = null;
 
 				// A photo with a single variant adds the same size to every tier, since that one
@@ -263,9 +263,9 @@ public class ExperienceUtils
 					}
 					if (photoInfo == null)
 						continue;
-					for(var i=0;i< fps.Count; i++)
+					for(var i=0;i< tierSizes.Count; i++)
 					{
-						fps[i] += photoInfo.size;
+						tierSizes[i] += photoInfo.size;
 					}
 				}
 				else
@@ -275,31 +275,31 @@ public class ExperienceUtils
 						// A 4096 photo is counted in the lower tiers and an 8192 photo in the top
 						// tier. With 3 tiers, tiers 0 and 1 take the 4096 size and tier 2 takes
 						// the 8192 size.
-						if (mylist[i].resolution == 4096)
+						if (sortedPhotoInfos[i].resolution == 4096)
 						{
 							photoInfo = temp.GetDefaultDownloadPhotoInfo("low");
 
-							if (fps.Count == 2)
+							if (tierSizes.Count == 2)
 							{
-								fps[0] += photoInfo.size;
+								tierSizes[0] += photoInfo.size;
 							}
-							else if (fps.Count == 3)
+							else if (tierSizes.Count == 3)
 							{
-								fps[0] += photoInfo.size;
-								fps[1] += photoInfo.size;
+								tierSizes[0] += photoInfo.size;
+								tierSizes[1] += photoInfo.size;
 							}
 						}
-						else if (mylist[i].resolution == 8192)
+						else if (sortedPhotoInfos[i].resolution == 8192)
 						{
 							photoInfo = temp.GetDefaultDownloadPhotoInfo("high");
 
-							if (fps.Count == 2)
+							if (tierSizes.Count == 2)
 							{
-								fps[1] += photoInfo.size;
+								tierSizes[1] += photoInfo.size;
 							}
-							else if (fps.Count == 3)
+							else if (tierSizes.Count == 3)
 							{
-								fps[2] += photoInfo.size;
+								tierSizes[2] += photoInfo.size;
 							}
 						}
 					}
@@ -320,9 +320,9 @@ public class ExperienceUtils
 				if (tempCount == 1 && (temp.VideoUrlInfoList[0].resolution == 720))
 				{
 					videoInfo = temp.GetDownloadVideoInfo("special");
-					for (var i = 0; i < fps.Count; i++)
+					for (var i = 0; i < tierSizes.Count; i++)
 					{
-						fps[i] += videoInfo.size;
+						tierSizes[i] += videoInfo.size;
 					}
 				}
 				else
@@ -352,13 +352,13 @@ public class ExperienceUtils
                         }
                         if (videoInfo == null)
                             continue;
-                        for (var i = 0; i < fps.Count; i++)
+                        for (var i = 0; i < tierSizes.Count; i++)
                         {
-                            fps[i] += videoInfo.size;
+                            tierSizes[i] += videoInfo.size;
                         }
                     }
                     // With three variants sorted by resolution, tier i takes the i-th smallest.
-                    // This assumes fps already has 3 entries.
+                    // This assumes tierSizes already has 3 entries.
                     if (targetlist.Count == 3)
                     {
                         for(int i=0;i< targetlist.Count;i++)
@@ -375,14 +375,14 @@ public class ExperienceUtils
                             {
                                 videoInfo = temp.GetDownloadVideoInfo("high");
                             }
-                            fps[i] += videoInfo.size;
+                            tierSizes[i] += videoInfo.size;
                         }
                     }
                     else if (targetlist.Count == 2)
                     {
                         long lowSize = 0;
                         long highSize = 0;
-                        if(fps.Count == targetlist.Count)
+                        if(tierSizes.Count == targetlist.Count)
                         {
                             for(int i=0;i< targetlist.Count;i++)
                             {
@@ -398,7 +398,7 @@ public class ExperienceUtils
                                 {
                                     videoInfo = temp.GetDownloadVideoInfo("high");
                                 }
-                                fps[i] += videoInfo.size;
+                                tierSizes[i] += videoInfo.size;
                             }
                         }
                         // With two variants, lowSize covers tiers 0 and 1 and highSize covers tier
@@ -429,11 +429,11 @@ public class ExperienceUtils
                                 highSize = videoInfo.size;
                             }
                         }
-                        if (fps.Count == 3)
+                        if (tierSizes.Count == 3)
                         {
-                            fps[0] += lowSize;
-                            fps[1] += lowSize;
-                            fps[2] += highSize;
+                            tierSizes[0] += lowSize;
+                            tierSizes[1] += lowSize;
+                            tierSizes[2] += highSize;
                         }
                     }
 				}
@@ -447,19 +447,19 @@ public class ExperienceUtils
 				AudioMediaInfo info = temp.GetMediaInfoOgg();
 				if (info == null)
 					continue;
-				for (var i = 0; i < fps.Count; i++)
+				for (var i = 0; i < tierSizes.Count; i++)
 				{
-					fps[i] += info.size;
+					tierSizes[i] += info.size;
 				}
 			}
 			
 		}
-		for(var i = 0; i < fps.Count; i++)
+		for(var i = 0; i < tierSizes.Count; i++)
 		{
-			targetMap.Add(i,fps[i]);
+			targetMap.Add(i,tierSizes[i]);
 		}
 		// The -1 key is the "no tiers" marker that callers can test for.
-		if (fps.Count == 0)
+		if (tierSizes.Count == 0)
 		{
 			targetMap.Add(-1,-1);
 		}
@@ -667,9 +667,9 @@ public class ExperienceUtils
 			// bConsiderParentRotateBound, the child is raised by 0.307 times that value. For
 			// example, a 200x100 parent gives a lift of 61.4.
 			float trueHeight = parentRect.sizeDelta.x > parentRect.sizeDelta.y ? parentRect.sizeDelta.x : parentRect.sizeDelta.y;
-			float distanceX = trueHeight * 0.614f / 2.0f;
+			float offsetY = trueHeight * 0.614f / 2.0f;
 
-			subRect.anchoredPosition = new Vector2(0f, (distanceX));
+			subRect.anchoredPosition = new Vector2(0f, (offsetY));
 		}
 
 	}
@@ -694,8 +694,8 @@ public class ExperienceUtils
 			float trueHeight = parentRect.sizeDelta.x > parentRect.sizeDelta.y ? parentRect.sizeDelta.x : parentRect.sizeDelta.y;
 			// Uses the same larger side as BindRectToTop but moves the child down by 0.207 times
 			// that value. For example, a 200-wide parent gives a drop of 41.4.
-			float distanceX = trueHeight * 0.414f / 2.0f;
-			subRect.anchoredPosition = new Vector2(0f, -(distanceX));
+			float offsetY = trueHeight * 0.414f / 2.0f;
+			subRect.anchoredPosition = new Vector2(0f, -(offsetY));
 		}
 	}
 

@@ -169,7 +169,7 @@ public static class ExpressUIUtils
             return true;
         }
         //Note:静态按钮函数的名称一定要以Sta开始
-        var var_func_declare_name = "Sta" + btnName;
+        var handlerName = "Sta" + btnName;
         BindingFlags findParam = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         if (bDeclaredOnly)
         {
@@ -182,13 +182,13 @@ public static class ExpressUIUtils
         foreach (var func in funcs)
         {
             //查找功能函数名包含btnName,这样还要确认下函数名的其它部分
-            if (!func.Name.StartsWith(var_func_declare_name))
+            if (!func.Name.StartsWith(handlerName))
                 continue;
 
             // Example: button "Btn_Ok" binds click to StaBtn_Ok, hover begin to
             // StaBtn_Ok_HoverBegin and hover end to StaBtn_Ok_HoverEnd. A method such as
             // StaBtn_OkExtra passes the prefix check but matches no branch, so it is ignored.
-            if (func.Name == var_func_declare_name)
+            if (func.Name == handlerName)
             {
                 // AddListener appends, so binding the same button twice makes one click run the
                 // handler twice.
@@ -200,7 +200,7 @@ public static class ExpressUIUtils
                 });
                 ret = true;
             }
-            else if (func.Name == var_func_declare_name + "_HoverBegin")
+            else if (func.Name == handlerName + "_HoverBegin")
             {
                 (btn as ExpressButton).OnHoverBeginAction = () =>
                 {
@@ -208,7 +208,7 @@ public static class ExpressUIUtils
                 };
                 ret = true;
             }
-            else if (func.Name == var_func_declare_name + "_HoverEnd")
+            else if (func.Name == handlerName + "_HoverEnd")
             {
                 (btn as ExpressButton).OnHoverEndAction = () =>
                 {

@@ -567,8 +567,8 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
             m_CurrentState == MediaPlayerState.Stopped)
         {
             if (GetDuration() == 0) return;
-            int iSec = (int)(GetDuration() * fValue);
-            SeekTo(iSec);
+            int iSeekMs = (int)(GetDuration() * fValue);
+            SeekTo(iSeekMs);
         }
         else
             return;

@@ -69,11 +69,11 @@ public class PhotoDownloader : ContentDownloader {
             return;
         }
 
-        var videoUrlList = ContentUtils.EntityAsImageInfo(DownloadingContent).media;
+        var imageUrlList = ContentUtils.EntityAsImageInfo(DownloadingContent).media;
         // Searches from the end, so when a resolution is listed twice the last entry wins.
-        for (var index = videoUrlList.Count - 1; index >= 0; index--) {
-            if (videoUrlList[index].resolution == TargetResolution) {
-                if (videoUrlList[index].size != TotalSize) {
+        for (var index = imageUrlList.Count - 1; index >= 0; index--) {
+            if (imageUrlList[index].resolution == TargetResolution) {
+                if (imageUrlList[index].size != TotalSize) {
                     callback(true, " url size is not equal to recorded total size ... ");
                     return;
                 }
@@ -87,13 +87,13 @@ public class PhotoDownloader : ContentDownloader {
 
     protected override void StartDownloadInternal() {
         TargetResolutionPhotoUrl = null;
-        var videoUrlList = ContentUtils.EntityAsImageInfo(DownloadingContent).media;
+        var imageUrlList = ContentUtils.EntityAsImageInfo(DownloadingContent).media;
         ImageUrl targetImageUrl = null;
 
         var targetResolution = TargetResolution;
-        for (var index = videoUrlList.Count - 1; index >= 0; index--) {
-            if (videoUrlList[index].resolution == targetResolution) {
-                targetImageUrl = videoUrlList[index];
+        for (var index = imageUrlList.Count - 1; index >= 0; index--) {
+            if (imageUrlList[index].resolution == targetResolution) {
+                targetImageUrl = imageUrlList[index];
                 TargetResolutionPhotoUrl = targetImageUrl.url;
                 break;
             }
@@ -113,8 +113,8 @@ public class PhotoDownloader : ContentDownloader {
 
         // Only the chosen resolution stays in the list, so offline playback can only pick the
         // local file.
-        videoUrlList.Clear();
-        videoUrlList.Add(targetImageUrl);
+        imageUrlList.Clear();
+        imageUrlList.Add(targetImageUrl);
         StartMediaDownload();
     }
 
@@ -143,14 +143,14 @@ public class PhotoDownloader : ContentDownloader {
 
         Status = ContentDownloaderStatus.Downloading;
         _PhotoDownloader.Start(TargetResolutionPhotoUrl, DownloadFolderRootPath, PhotoFileSaveName,
-                               VideoDownloadCallback);
+                               PhotoDownloadCallback);
     }
 
     /// <summary>
     /// Sizes are taken straight from the single downloader. Finished marks the entity saved before
     /// CheckStatus.
     /// </summary>
-    private void VideoDownloadCallback(LargeFileDownloadStatus status, long downloaded, long size) {
+    private void PhotoDownloadCallback(LargeFileDownloadStatus status, long downloaded, long size) {
         if (LargeFileDownloadStatus.Downloading == status) {
             Status = ContentDownloaderStatus.Downloading;
             TotalSize = size;
