@@ -8,9 +8,6 @@ public class ObjectApiInfo : BaseApiInfo
 	public string[] ObjectJsonParser;
 	public Type HelperType;
 
-	/// <summary>
-	/// The parser argument is named listJsonParser but it is stored as ObjectJsonParser.
-	/// </summary>
 	public ObjectApiInfo
 		(
 		string apiId
@@ -23,7 +20,7 @@ public class ObjectApiInfo : BaseApiInfo
 
 		, Type dataTargetType
 		, Type dataBaseType
-		, string[] listJsonParser
+		, string[] objectJsonParser
 		, Type helperType
 		) 
 		:
@@ -32,7 +29,7 @@ public class ObjectApiInfo : BaseApiInfo
 
 		DataBaseType = dataBaseType;
 		DataTargetType = dataTargetType;
-		ObjectJsonParser = listJsonParser;
+		ObjectJsonParser = objectJsonParser;
 
 		HelperType = helperType;
 	}

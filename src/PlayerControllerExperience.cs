@@ -121,18 +121,18 @@ public class PlayerControllerExperience : PlayerControllerBase
     public void OnMultiChoiceHotspotDisappear()
     {
         List<ExperienceObject> list = Singleton<ExperienceSceneAdmin>.Instance.CurrentScene.ObjectList;
-        int mcountdown = 0;
+        int multipleChoiceCount = 0;
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i] is MultipleChoiceObject)
             {
-                mcountdown++;
+                multipleChoiceCount++;
             }
         }
         // Playback resumes only if the current scene has at least one multiple choice object. If a
         // card modal is open, resuming is deferred by recording Playing, which ResetPlayState
         // applies later.
-        if (mcountdown > 0)
+        if (multipleChoiceCount > 0)
             if (!CardObject.IsModalOpen)
                 Play();
             else

@@ -11,7 +11,7 @@ public class PlayerControllerVideo : PlayerControllerBase
     private bool _bIsChangingResolution = false;
     private bool _bOnChangeResolutionFinishedReseeked = false;
     private int _ChangeResolutionReseekPos = 0;
-    private int _ErrorCode = 0;
+    private int _ConsecutiveErrorCount = 0;
 
     /// <summary>
     /// Read from the platform SDK on every access, so the values can change between calls.
@@ -264,7 +264,7 @@ public class PlayerControllerVideo : PlayerControllerBase
             if (state == MediaPlayerState.Playing)
             {
                 // Reaching Playing resets the consecutive error count.
-                _ErrorCode = 0;
+                _ConsecutiveErrorCount = 0;
                 // A quality switch that was waiting is marked finished and its position cleared,
                 // also when it was made at position 0.
                 if (_bIsChangingResolution && !_bOnChangeResolutionFinishedReseeked)
@@ -278,7 +278,7 @@ public class PlayerControllerVideo : PlayerControllerBase
             if (state == MediaPlayerState.Error && Singleton<PlayerManager>.Instance.CurrentCtrl != Singleton<PlayerManager>.Instance.LocalVideoCtrl)
             {
                 // Counts errors in a row with no successful play between them.
-                _ErrorCode++;
+                _ConsecutiveErrorCount++;
                 int error = this.MediaPlayerCtrl.GetError();
                 string extra = this.MediaPlayerCtrl.GetErrorExtra();
                 string reportStr = string.Empty, errorStr = string.Empty;
@@ -301,7 +301,7 @@ public class PlayerControllerVideo : PlayerControllerBase
 
                 // After more than five errors in a row, the generic message is shown whatever the
                 // error type.
-                if (this._ErrorCode > 5)
+                if (this._ConsecutiveErrorCount > 5)
                 {
                     reportStr = LocalizationModule.GetLocalizedString("lt_error_unknown_report") + "(Error: " + errorStr + ")";
                 }
@@ -395,10 +395,10 @@ public class PlayerControllerVideo : PlayerControllerBase
     /// </summary>
     public override void Stop()
     {
-        bool bEditorEnd = false;
+        bool bSkipPlayEndEvent = false;
         if (MediaPlayerState == MediaPlayerState.Error || MediaPlayerState == MediaPlayerState.NotReady)
         {
-            bEditorEnd = true;
+            bSkipPlayEndEvent = true;
         }
 
         _bIsChangingResolution = false;
@@ -409,7 +409,7 @@ public class PlayerControllerVideo : PlayerControllerBase
         // Forces a full garbage collection after releasing the video texture and player.
         System.GC.Collect();
 
-        if (!bEditorEnd)
+        if (!bSkipPlayEndEvent)
         {
             EventManager.Instance.SendEventVideoPlayEnd();
         }

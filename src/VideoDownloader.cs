@@ -82,19 +82,19 @@ public class VideoDownloader : ContentDownloader {
     protected override void StartDownloadInternal() {
         TargetResolutionVideoUrl = null;
         var videoUrlList = ContentUtils.EntityAsVideoInfo(DownloadingContent).media;
-        VideoUrl targetImageUrl = null;
+        VideoUrl targetVideoUrl = null;
 
         var targetResolution = TargetResolution;
         // Searches from the end, so when a resolution is listed twice the last entry wins.
         for (var index = videoUrlList.Count - 1; index >= 0; index--) {
             if (videoUrlList[index].resolution == targetResolution) {
-                targetImageUrl = videoUrlList[index];
-                TargetResolutionVideoUrl = targetImageUrl.url;
+                targetVideoUrl = videoUrlList[index];
+                TargetResolutionVideoUrl = targetVideoUrl.url;
                 break;
             }
         }
 
-        if (targetImageUrl == null) {
+        if (targetVideoUrl == null) {
             Status = ContentDownloaderStatus.Error;
             BelnoRex.LogWarning("download",
                                  " StartDownloadInternal Error : Can't find resolution to download, resolution = " +
@@ -104,11 +104,11 @@ public class VideoDownloader : ContentDownloader {
 
         // The entry is relinked to the local file before the download runs. The remote URL was
         // kept in TargetResolutionVideoUrl.
-        targetImageUrl.url = ContentDownloadUtilities.FilePathToFileUrl(VideoSavePath);
+        targetVideoUrl.url = ContentDownloadUtilities.FilePathToFileUrl(VideoSavePath);
 
         // Only the chosen resolution stays in the list, so playback uses the local file.
         videoUrlList.Clear();
-        videoUrlList.Add(targetImageUrl);
+        videoUrlList.Add(targetVideoUrl);
         StartMediaDownload();
     }
 

@@ -55,10 +55,10 @@ public class WorldSpaceCanvasBlur : SuperBlurBase
 
 		private void Start()
 		{
-			base.StartCoroutine(this.AA());
+			base.StartCoroutine(this.ApplyBlurAfterDelay());
 		}
 
-		private IEnumerator AA()
+		private IEnumerator ApplyBlurAfterDelay()
 		{
 			Debug.Log("Into AA");
 			// The blur is taken once, 8 seconds after Start; later changes behind the panel are

@@ -30,11 +30,11 @@ namespace ZendeBex
 
 			// Resolves FastJson.DeserializeJson<T> for the runtime type, because the generic
 			// argument is known only from the id string.
-			MethodInfo _deSMI = typeof(FastJson).GetMethod ("DeserializeJson" , BindingFlags.Static | BindingFlags.Public)
+			MethodInfo deserializeMethod = typeof(FastJson).GetMethod ("DeserializeJson" , BindingFlags.Static | BindingFlags.Public)
 				.MakeGenericMethod (new Type[]{ type });
 
 			try { 
-				_xObj = _deSMI.Invoke(null , new object[] {objectJson}) as ExperienceObject;
+				_xObj = deserializeMethod.Invoke(null , new object[] {objectJson}) as ExperienceObject;
 			} catch {
 				BelnoRex.LogWarning("deserialize comp failed, compId : " + objectId + " , compJson : " + objectJson.ToString());
 			}

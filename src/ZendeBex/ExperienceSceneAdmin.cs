@@ -22,7 +22,7 @@ namespace ZendeBex
 
         private JSONObject _CurrentExperience;
         private ExperienceScene _InScene;
-        private bool _Persist;
+        private bool _KeepCurAngle;
         private List<float> _Orientation;
         /// <summary>
         /// Static, so the last parsed asset JSON is shared across all instances and survives
@@ -489,7 +489,7 @@ namespace ZendeBex
             App.AddConsoleDebug("Experience State", "Experience State: Loading...");
             
             _InScene = inScene;
-            _Persist = keepCurAngle;
+            _KeepCurAngle = keepCurAngle;
             _Orientation = orientation;
             List<string> assetIdList = inScene.GetAllAssetID();
             List<string> assetIdNotContains = new List<string>();
@@ -914,7 +914,7 @@ namespace ZendeBex
             }
             if (_InScene != null)
             {
-                ChangeScene(_InScene, _Persist, _Orientation);
+                ChangeScene(_InScene, _KeepCurAngle, _Orientation);
                 OnProcessBgm();
             }
         }

@@ -196,10 +196,10 @@ public class ExperienceTimeline
             }
         }
 
-        bool isITimeEnd = (CurrentTimeInMs - DurationTimeInMs).EqualZero();
+        bool isTimeEnd = (CurrentTimeInMs - DurationTimeInMs).EqualZero();
         // At the end the timeline pauses; pending special actions replace the end events and cut
         // this frame short.
-        if (isITimeEnd)
+        if (isTimeEnd)
         {
             State = ExperienceTimelineState.Paused;
             if (_OnSpecialNeedExecuteEventListTemp != null && _OnSpecialNeedExecuteEventListTemp.Count != 0)
@@ -395,11 +395,11 @@ public class ExperienceTimeline
             }
         }
 
-        int endBoolCount = _OnEndEventList.Count();
-        for (int i = 0; i < endBoolCount; i++)
+        int endEventCount = _OnEndEventList.Count();
+        for (int i = 0; i < endEventCount; i++)
         {
-            int eventCount = _OnEndEventList[i].EventActionList.Count();
-            for (int j = 0; j < eventCount; j++)
+            int actionCount = _OnEndEventList[i].EventActionList.Count();
+            for (int j = 0; j < actionCount; j++)
             {
                 if (_OnEndEventList[i].EventActionList[j] is EventActionGotoScene)
                 {
