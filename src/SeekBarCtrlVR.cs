@@ -113,8 +113,7 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 		}
 		this.previewSlider.value = num;
 		this.m_srcVideo = VeerYeast.Singleton<PlayerManager>.Instance.GetCurrentMediaPlayerCtrl();
-		// Duration is in milliseconds, so 0.5 of 120000 gives 60000, shown as "01:00". The mm
-		// format keeps only minutes within the hour.
+		// Duration is in milliseconds, so 0.5 of 120000 gives 60000, shown as "01:00".
 		this.previewTime.text = this.MillisecondsToMSString(Mathf.RoundToInt(num * (float)this.m_srcVideo.GetDuration()));
 		// The handle becomes clickable only after the gaze holds still longer than
 		// gazeConfirmDelay.
