@@ -79,11 +79,11 @@ public class ContentThumbnailCacheManager
 		{
 			return ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + "error.jpg";
 		}
-		string text = ContentDownloadUtilities.UrlTrimToFileName(ContentUtils.GetThumbnailUrl(content, "url_normal_small"));
-		if (string.IsNullOrEmpty(text))
+		string fileName = ContentDownloadUtilities.UrlTrimToFileName(ContentUtils.GetThumbnailUrl(content, "url_normal_small"));
+		if (string.IsNullOrEmpty(fileName))
 		{
 			return ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + "error.jpg";
 		}
-		return ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + text + ".jpg";
+		return ContentThumbnailCacheManager.CONTENT_THUMBNAIL_CACHE_ROOT + fileName + ".jpg";
 	}
 }

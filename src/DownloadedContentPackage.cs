@@ -45,19 +45,19 @@ public class DownloadedContent
 				return downloadedContent;
 			}
 			// Plain concatenation, so the root path must already end with a separator.
-			string text = contentDownloadRootPath + "37ea3eb6ee3190a";
-			if (!System.IO.File.Exists(text))
+			string contentInfoPath = contentDownloadRootPath + "37ea3eb6ee3190a";
+			if (!System.IO.File.Exists(contentInfoPath))
 			{
 				BelnoRex.LogWarning("downloaded content info file not exist : " + contentDownloadRootPath);
 				return downloadedContent;
 			}
 			try
 			{
-				downloadedContent.DownloadContentInfo = ContentUtils.ContentDeserialize(System.IO.File.ReadAllText(text));
+				downloadedContent.DownloadContentInfo = ContentUtils.ContentDeserialize(System.IO.File.ReadAllText(contentInfoPath));
 			}
 			catch (Exception ex)
 			{
-				BelnoRex.LogWarning("deserialize downloaded content failed : " + text);
+				BelnoRex.LogWarning("deserialize downloaded content failed : " + contentInfoPath);
 				BelnoRex.LogWarning(ex.Message);
 				downloadedContent.DownloadContentInfo = null;
 			}
@@ -468,7 +468,7 @@ public class LargeFileDownloader
 			{
 				return;
 			}
-			int num = 0;
+			int appendedBytes = 0;
 			using (FileStream fileStream = new FileStream(_FileSavePath, System.IO.FileMode.Append))
 			{
 				for (int i = 0; i < fragments.Count; i++)
@@ -478,9 +478,9 @@ public class LargeFileDownloader
 			}
 			for (int i = 0; i < fragments.Count; i++)
 			{
-				num += fragments[i].Length;
+				appendedBytes += fragments[i].Length;
 			}
-			Downloaded += num;
+			Downloaded += appendedBytes;
 		}
 
 		private const int _BufferSize = 20480;

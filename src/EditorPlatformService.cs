@@ -366,12 +366,12 @@ public class EditorPlatformService : IPlatformServiceInterface
         byte[] bytes = System.IO.File.ReadAllBytes(scrpath);
         // Copies into the data path under a fixed name, so each call overwrites the previous test
         // screenshot, and selectedTexture is ignored.
-        string text = App.PlatformServiceSDK.NativeGetDataPath() + "/testscreenshot.jpg";
-        System.IO.File.WriteAllBytes(text, bytes);
+        string screenshotPath = App.PlatformServiceSDK.NativeGetDataPath() + "/testscreenshot.jpg";
+        System.IO.File.WriteAllBytes(screenshotPath, bytes);
         ScreenshotRefreshInfo screenshotRefreshInfo = new ScreenshotRefreshInfo();
         screenshotRefreshInfo.success = true;
         screenshotRefreshInfo.message = string.Empty;
-        screenshotRefreshInfo.path = text;
+        screenshotRefreshInfo.path = screenshotPath;
         // Always reports success with an empty message.
         return FastJson.Serialize(screenshotRefreshInfo);
     }

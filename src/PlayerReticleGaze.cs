@@ -8,10 +8,10 @@ using UnityEngine.UI;
 public class PlayerReticleGaze : MonoBehaviour {
     private Image image;
     private bool triggering;
-    private float t;
-    private float at;
+    private float elapsedTime;
+    private float actionDuration;
     private GazeActionDelegate currentAction;
-    private bool cont;
+    private bool bContinuous;
 
     void Awake()
     {
@@ -21,27 +21,27 @@ public class PlayerReticleGaze : MonoBehaviour {
 
     /// <summary>
     /// When elapsed time reaches the duration, the action runs. In continuous mode the timer
-    /// restarts, so it repeats every at seconds.
+    /// restarts, so it repeats every actionDuration seconds.
     /// </summary>
     void Update()
     {
         if (triggering)
         {
-            if (t < at)
+            if (elapsedTime < actionDuration)
             {
                 // Fill uses the time before this frame's delta. At half the duration, the fill is
                 // 0.5.
-                image.fillAmount = Mathf.SmoothStep(0, 1, t / at);
-                t += Time.deltaTime;
+                image.fillAmount = Mathf.SmoothStep(0, 1, elapsedTime / actionDuration);
+                elapsedTime += Time.deltaTime;
             }
             else if(null != currentAction)
             {
                 currentAction();
-                if (!cont)
+                if (!bContinuous)
                 {
                     triggering = false;
                 }
-                t = 0;
+                elapsedTime = 0;
                 image.fillAmount = 0;
             }
         }
@@ -54,9 +54,9 @@ public class PlayerReticleGaze : MonoBehaviour {
         if (null != action && actionTime > 0)
         {
             currentAction = action;
-            at = actionTime;
+            actionDuration = actionTime;
             triggering = true;
-            cont = continuous;
+            bContinuous = continuous;
         }
     }
 
@@ -64,7 +64,7 @@ public class PlayerReticleGaze : MonoBehaviour {
     {
         triggering = false;
         currentAction = null;
-        t = 0;
+        elapsedTime = 0;
         image.fillAmount = 0;
     }
 }

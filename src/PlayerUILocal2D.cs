@@ -277,19 +277,19 @@ public class PlayerUILocal2D : PlayerUI
 		if (state == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING || state == MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED) {
 			imageLoading.SetActive(buffering);
 		}
-		int d = PlayerLocalUIController.instance.GetCurrentDuration();
-		if (d > 0) {
-			durationTime.text = MillisecondsToMSString(d);
+		int totalDuration = PlayerLocalUIController.instance.GetCurrentDuration();
+		if (totalDuration > 0) {
+			durationTime.text = MillisecondsToMSString(totalDuration);
 		} else {
 			durationTime.text = "--:--";
 		}
 
 		// The slider value is a fraction of the duration. For example, 0.5 of 61000 ms is 30500
 		// ms, shown as "00:30".
-		int c = Mathf.CeilToInt(seekBar.m_srcSlider.value * d);
+		int currentTimeMs = Mathf.CeilToInt(seekBar.m_srcSlider.value * totalDuration);
 
-		if (d > 0) {
-			currentTime.text = MillisecondsToMSString(c);
+		if (totalDuration > 0) {
+			currentTime.text = MillisecondsToMSString(currentTimeMs);
 		}
 		else {
 			currentTime.text = "00:00";

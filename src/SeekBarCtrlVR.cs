@@ -43,7 +43,7 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 
 	private Image image;
 
-	private float t;
+	private float dwellTime;
 
 	private float seekfrom;
 
@@ -96,28 +96,28 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 	public override void OnGazeStay(Vector3 intersectionPos)
 	{
 		base.OnGazeStay(intersectionPos);
-		Vector3 vector = base.transform.InverseTransformPoint(intersectionPos);
+		Vector3 localGazePos = base.transform.InverseTransformPoint(intersectionPos);
 		// Normalized position along the bar: rect.x is the left edge in local space. With rect.x =
-		// -100, width 200 and local x = 0, num is 0.5.
-		float num = (vector.x - this.rect.rect.x) / this.rect.rect.width;
+		// -100, width 200 and local x = 0, gazeFraction is 0.5.
+		float gazeFraction = (localGazePos.x - this.rect.rect.x) / this.rect.rect.width;
 		// Dwell time builds only while the gaze stays within 0.02 of the last preview value;
 		// moving further restarts the count.
-		if (Mathf.Abs(this.previewSlider.value - num) < 0.02f)
+		if (Mathf.Abs(this.previewSlider.value - gazeFraction) < 0.02f)
 		{
-			this.t += Time.deltaTime;
+			this.dwellTime += Time.deltaTime;
 		}
 		else
 		{
-			this.t = 0f;
+			this.dwellTime = 0f;
 			this.previewSliderHandle.raycastTarget = false;
 		}
-		this.previewSlider.value = num;
+		this.previewSlider.value = gazeFraction;
 		this.m_srcVideo = VeerYeast.Singleton<PlayerManager>.Instance.GetCurrentMediaPlayerCtrl();
 		// Duration is in milliseconds, so 0.5 of 120000 gives 60000, shown as "01:00".
-		this.previewTime.text = this.MillisecondsToMSString(Mathf.RoundToInt(num * (float)this.m_srcVideo.GetDuration()));
+		this.previewTime.text = this.MillisecondsToMSString(Mathf.RoundToInt(gazeFraction * (float)this.m_srcVideo.GetDuration()));
 		// The handle becomes clickable only after the gaze holds still longer than
 		// gazeConfirmDelay.
-		if (this.t > this.gazeConfirmDelay)
+		if (this.dwellTime > this.gazeConfirmDelay)
 		{
 			this.previewSliderHandle.raycastTarget = true;
 		}
@@ -134,13 +134,13 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 		this.m_bActiveDrag = true;
 		// Start position kept for the seek report sent after a confirmed jump.
 		this.seekfrom = this.seekSlider.value;
-		this.t = 0f;
+		this.dwellTime = 0f;
 	}
 
 	public void OnPointerExit(PointerEventData eventData)
 	{
 		this.m_bActiveDrag = false;
-		this.t = 0f;
+		this.dwellTime = 0f;
 		this.previewSliderHandle.color = new Color(1f, 1f, 1f, 0f);
 		this.previewTime.color = new Color(1f, 1f, 1f, 0f);
 		// Snaps the hidden preview back to the playing position so the next dwell starts from
@@ -195,6 +195,6 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 			this.OnEndDrag(null);
 			App.PlatformServiceSDK.NativeOnSeekingDrag(this.seekfrom, this.seekSlider.value);
 		}
-		this.t = 0f;
+		this.dwellTime = 0f;
 	}
 }

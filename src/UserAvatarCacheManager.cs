@@ -79,11 +79,11 @@ public class UserAvatarCacheManager
 		{
 			return UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + "error.png";
 		}
-		string text = ContentDownloadUtilities.UrlTrimToFileName(user.profile.avatar_url);
-		if (string.IsNullOrEmpty(text))
+		string fileName = ContentDownloadUtilities.UrlTrimToFileName(user.profile.avatar_url);
+		if (string.IsNullOrEmpty(fileName))
 		{
 			return UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + "error.png";
 		}
-		return UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + text + ".png";
+		return UserAvatarCacheManager.USER_AVATAR_CACHE_ROOT + fileName + ".png";
 	}
 }
