@@ -52,8 +52,8 @@ public class PlayerLocalStereoSelection2D : MonoBehaviour
             {
                 _Items[i].Select();
                 // The text object's name serves as the localization key for the header label.
-                var text = _Items[i].text.gameObject.name;
-                currentStereoSetting.text = LocalizationModule.GetLocalizedString(text,"UNKNOW");
+                var localizationKey = _Items[i].text.gameObject.name;
+                currentStereoSetting.text = LocalizationModule.GetLocalizedString(localizationKey,"UNKNOW");
                 selectButtonIcon.sprite = _Items[i].icon.sprite;
             }
         }

@@ -696,16 +696,16 @@ public class PlayerManager : Singleton<PlayerManager>
     /// </summary>
     public MediaPlayerCtrlBase GetCurrentMediaPlayerCtrl()
     {
-        MediaPlayerCtrlBase rSimpleVideoPlay = null;
+        MediaPlayerCtrlBase mediaPlayerCtrl = null;
         if (CurrentCtrl is PlayerControllerVideo)
         {
-            rSimpleVideoPlay = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
+            mediaPlayerCtrl = PlayerManager.Instance.VideoCtrl.MediaPlayerCtrl;
         }
         else if (CurrentCtrl is PlayerControllerLocalVideo)
         {
-            rSimpleVideoPlay = PlayerControllerLocalVideo.Instance.MediaPlayerCtrl;
+            mediaPlayerCtrl = PlayerControllerLocalVideo.Instance.MediaPlayerCtrl;
         }
-        return rSimpleVideoPlay;
+        return mediaPlayerCtrl;
     }
     #endregion
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class PlayerRecenterButton : MonoBehaviour
 {
 	public Image fovProgress;
-	private Vector3 imageq;
+	private Vector3 indicatorEuler;
 	private GvrHead head;
 
 	void Start()
@@ -45,10 +45,10 @@ public class PlayerRecenterButton : MonoBehaviour
 			ASPECT_RATIO = 9.0f/16.0f;
 
         fovProgress.fillAmount = Camera.main.fieldOfView*ASPECT_RATIO/360.0f;
-        imageq = fovProgress.transform.localEulerAngles;
+        indicatorEuler = fovProgress.transform.localEulerAngles;
         // Turns the arc so it is centred on the view direction: half the filled arc in degrees
         // minus the yaw. For example, a fill of 0.296 gives 53.3 - yaw.
-        imageq.z = fovProgress.fillAmount/2.0f*360.0f - eulerAngles.y;
-        fovProgress.transform.localEulerAngles = imageq;
+        indicatorEuler.z = fovProgress.fillAmount/2.0f*360.0f - eulerAngles.y;
+        fovProgress.transform.localEulerAngles = indicatorEuler;
 	}
 }

@@ -10,7 +10,7 @@ public class PlayerResSelectItem : MonoBehaviour
 	public Button button;
 	public Text text;
     public Image image;
-	PlayerResSelect items;
+	PlayerResSelect resSelect;
 	ColorBlock cb;
 
 	Color tempColor;
@@ -50,9 +50,9 @@ public class PlayerResSelectItem : MonoBehaviour
 
 	void Awake()
 	{
-		if (items == null)
+		if (resSelect == null)
 		{
-			items = GetComponentInParent<PlayerResSelect>();
+			resSelect = GetComponentInParent<PlayerResSelect>();
 		}
 
 		if (button == null)  

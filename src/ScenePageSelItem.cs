@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ScenePageSelItem : MonoBehaviour {
 
 	public Button button;
-	private ScenePageSel items;
+	private ScenePageSel pageSel;
 
 	private bool fSelected = false;
 	public bool selected {
@@ -32,15 +32,15 @@ public class ScenePageSelItem : MonoBehaviour {
 
 	private Color tempColor;
 
-	private int resIdx = -1;
+	private int pageIndex = -1;
 
 
 	void Awake() {
-		items = GetComponentInParent<ScenePageSel> ();
+		pageSel = GetComponentInParent<ScenePageSel> ();
 	}
 
 	public void Init(int resIndex) {
-		this.resIdx = resIndex;
+		this.pageIndex = resIndex;
 	}
 
 	/// <summary>
