@@ -64,9 +64,9 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
     /// One color tween for each target graphic; all of them are killed before new tweens start, so
     /// two tweens never fight over the same color.
     /// </summary>
-    private List<Tweener> cts = new List<Tweener>();
+    private List<Tweener> colorTweeners = new List<Tweener>();
 
-    private Tweener st;
+    private Tweener scaleTweener;
 
     private bool hovered = false;
 
@@ -111,19 +111,19 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
 
             if (colorTween)
             {
-                if (cts.Count != 0)
+                if (colorTweeners.Count != 0)
                 {
-                    for (int i = 0; i < cts.Count; i++)
+                    for (int i = 0; i < colorTweeners.Count; i++)
                     {
-                        cts[i].Kill();
+                        colorTweeners[i].Kill();
                     }
                 }
 
-                cts.Clear();
+                colorTweeners.Clear();
 
                 for (int i = 0; i < colorTargetGraphics.Count; i++)
                 {
-                    cts.Add(colorTargetGraphics[i].DOColor(pressColor, duration));
+                    colorTweeners.Add(colorTargetGraphics[i].DOColor(pressColor, duration));
                 }
             }
      
@@ -131,12 +131,12 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
 
             if (scaleTween)
             {
-                if (st != null)
+                if (scaleTweener != null)
                 {
-                    st.Kill();
+                    scaleTweener.Kill();
                 }
 
-                st = scaleTarget.DOScale(pressScale, duration);
+                scaleTweener = scaleTarget.DOScale(pressScale, duration);
             }
         }
     }
@@ -151,33 +151,33 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
             }
             if (colorTween)
             {
-                if (cts.Count != 0)
+                if (colorTweeners.Count != 0)
                 {
-                    for (int i = 0; i < cts.Count; i++)
+                    for (int i = 0; i < colorTweeners.Count; i++)
                     {
-                        cts[i].Kill();
+                        colorTweeners[i].Kill();
                     }
                 }
 
-                cts.Clear();
+                colorTweeners.Clear();
 
                 for (int i = 0; i < colorTargetGraphics.Count; i++)
                 {
                     // On release the target depends on hover: hover styling while the pointer is
                     // still over the button, normal styling otherwise.
-                    cts.Add(colorTargetGraphics[i].DOColor(!hovered ? normalColor : hoverColor, duration));
+                    colorTweeners.Add(colorTargetGraphics[i].DOColor(!hovered ? normalColor : hoverColor, duration));
                 }
             }
 
 
             if (scaleTween)
             {
-                if (st != null)
+                if (scaleTweener != null)
                 {
-                    st.Kill();
+                    scaleTweener.Kill();
                 }
 
-                st = scaleTarget.DOScale(!hovered ? normalScale : hoverScale , duration);
+                scaleTweener = scaleTarget.DOScale(!hovered ? normalScale : hoverScale , duration);
             }
         }
     }
@@ -198,31 +198,31 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
             
             if (colorTween)
             {
-                if (cts.Count != 0)
+                if (colorTweeners.Count != 0)
                 {
-                    for (int i = 0; i < cts.Count; i++)
+                    for (int i = 0; i < colorTweeners.Count; i++)
                     {
-                        cts[i].Kill();
+                        colorTweeners[i].Kill();
                     }
                 }
 
-                cts.Clear();
+                colorTweeners.Clear();
 
                 for (int i = 0; i < colorTargetGraphics.Count; i++)
                 {
-                    cts.Add(colorTargetGraphics[i].DOColor(hoverColor, duration));
+                    colorTweeners.Add(colorTargetGraphics[i].DOColor(hoverColor, duration));
                 }
             }
 
 
             if (scaleTween)
             {
-                if (st != null)
+                if (scaleTweener != null)
                 {
-                    st.Kill();
+                    scaleTweener.Kill();
                 }
 
-                st = scaleTarget.DOScale(hoverScale, duration);
+                scaleTweener = scaleTarget.DOScale(hoverScale, duration);
             }
         }
     }
@@ -241,19 +241,19 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
            
             if (colorTween)
             {
-                if (cts.Count != 0)
+                if (colorTweeners.Count != 0)
                 {
-                    for (int i = 0; i < cts.Count; i++)
+                    for (int i = 0; i < colorTweeners.Count; i++)
                     {
-                        cts[i].Kill();
+                        colorTweeners[i].Kill();
                     }
                 }
 
-                cts.Clear();
+                colorTweeners.Clear();
 
                 for (int i = 0; i < colorTargetGraphics.Count; i++)
                 {
-                    cts.Add(colorTargetGraphics[i].DOColor(normalColor, duration));
+                    colorTweeners.Add(colorTargetGraphics[i].DOColor(normalColor, duration));
                 }
             }
      
@@ -261,12 +261,12 @@ public class ButtonTweener : MonoBehaviour, IPointerUpHandler, IPointerDownHandl
 
             if (scaleTween)
             {
-                if (st != null)
+                if (scaleTweener != null)
                 {
-                    st.Kill();
+                    scaleTweener.Kill();
                 }
 
-                st = scaleTarget.DOScale(normalScale, duration);
+                scaleTweener = scaleTarget.DOScale(normalScale, duration);
             }
             
         }

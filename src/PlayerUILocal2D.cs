@@ -111,13 +111,13 @@ public class PlayerUILocal2D : PlayerUI
     {
         if(head != null)
         {
-            Quaternion temp = head.transform.localRotation;
+            Quaternion rot = head.transform.localRotation;
 
-            Vector3 temp2 = temp.eulerAngles;
-            temp2 -= tempEulerAngle;
-            temp.eulerAngles = temp2;
+            Vector3 euler = rot.eulerAngles;
+            euler -= tempEulerAngle;
+            rot.eulerAngles = euler;
 
-            head.transform.localRotation = temp;
+            head.transform.localRotation = rot;
 
             head.OnHeadUpdated -= OnHeadUpdate;
         }
@@ -245,13 +245,13 @@ public class PlayerUILocal2D : PlayerUI
     /// </summary>
     void OnHeadUpdate(GameObject gameObject)
 	{
-		Quaternion temp = head.transform.localRotation;
+		Quaternion rot = head.transform.localRotation;
 
-		Vector3 temp2 = temp.eulerAngles;
-		temp2 += tempEulerAngle;
-		temp.eulerAngles = temp2;
+		Vector3 euler = rot.eulerAngles;
+		euler += tempEulerAngle;
+		rot.eulerAngles = euler;
 
-		head.transform.localRotation = temp;
+		head.transform.localRotation = rot;
 
 
 		// Without tracking nothing overwrites the rotation, so the offset would be added again

@@ -85,30 +85,30 @@ public class PlayerUILocalScreenshot : PlayerUI
         {
             // Removes the accumulated drag offset from the head's local rotation so the next
             // screen starts from the tracked pose rather than this screen's manual look offset.
-            Quaternion temp = head.transform.localRotation;
-            Vector3 temp2 = temp.eulerAngles;
-            temp2 -= tempEulerAngle;
-            temp.eulerAngles = temp2;
-            head.transform.localRotation = temp;
+            Quaternion rot = head.transform.localRotation;
+            Vector3 euler = rot.eulerAngles;
+            euler -= tempEulerAngle;
+            rot.eulerAngles = euler;
+            head.transform.localRotation = rot;
 
             head.OnHeadUpdated -= OnHeadUpdate;
         }
     }
 
     void Update() {
-        short ScreenClickContinue = -1;
+        short clickState = -1;
         if (Input.GetMouseButtonDown (0))
         {
             if (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject == null)
                 pressing = true;
-            ScreenClickContinue = 1;
+            clickState = 1;
         }
         if (Input.GetMouseButtonUp (0)) {
             pressing = false;
             // A press counts as a tap only if the summed drag stays within Screen.width / 192
             // pixels, e.g. 10 px on a 1920-wide screen; longer drags only rotate the view.
             if (tdrag.magnitude <= Screen.width /192f)
-                ScreenClickContinue = 0;
+                clickState = 0;
             lastPressPos = Vector3.zero;
             tdrag = Vector2.zero;
         }
@@ -133,7 +133,7 @@ public class PlayerUILocalScreenshot : PlayerUI
         if (currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.END 
             && currentState != MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR)
         {
-            if ((Input.GetMouseButtonUp(0)) && ScreenClickContinue == 0)
+            if ((Input.GetMouseButtonUp(0)) && clickState == 0)
             {
                 t = 0;
 
@@ -177,11 +177,11 @@ public class PlayerUILocalScreenshot : PlayerUI
     /// </summary>
     private void OnHeadUpdate(GameObject gameObject)
     {
-        Quaternion temp = head.transform.localRotation;
-        Vector3 temp2 = temp.eulerAngles;
-        temp2 += tempEulerAngle;
-        temp.eulerAngles = temp2;
-        head.transform.localRotation = temp;
+        Quaternion rot = head.transform.localRotation;
+        Vector3 euler = rot.eulerAngles;
+        euler += tempEulerAngle;
+        rot.eulerAngles = euler;
+        head.transform.localRotation = rot;
 
         // With tracking off the head is not re-posed each frame, so the offset is cleared to avoid
         // adding it again on every update.

@@ -20,9 +20,9 @@ public static class UserInfoUtils
 			callback(null);
 			return;
 		}
-		DynamicResourceModule.LoadUrlResourceAsync<Sprite>(user.profile.avatar_url, delegate(Sprite dyns)
+		DynamicResourceModule.LoadUrlResourceAsync<Sprite>(user.profile.avatar_url, delegate(Sprite sprite)
 		{
-			if (dyns != null)
+			if (sprite != null)
 			{
 				if (cache)
 				{
@@ -31,7 +31,7 @@ public static class UserInfoUtils
 					Singleton<LocalCacheModule>.Instance.UserAvatarCacheManager.CacheUserAvatarAsync(user, false);
 				}
 			}
-			callback(dyns);
+			callback(sprite);
 		});
 	}
 
