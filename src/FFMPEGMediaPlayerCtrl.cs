@@ -37,7 +37,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
     private bool m_bCheckFBO = false;
 
     private bool m_bPause = false;
-    private bool t_bPause = false;
+    private bool m_bAppPaused = false;
 
     private AVPixelFormat m_iPixelFormat = AVPixelFormat.AV_PIX_FMT_NONE;
 
@@ -381,7 +381,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
 
     void OnApplicationPause(bool bPause)
     {
-        t_bPause = bPause;
+        m_bAppPaused = bPause;
 
         if (bPause)
         {
@@ -404,7 +404,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
     {
         yield return new WaitForSeconds(0.2f);
 
-        if (t_bPause == false)
+        if (m_bAppPaused == false)
         {
             if (m_bPause == false)
                 Call_RePlay();
@@ -782,7 +782,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
 
     private bool Call_Load(string strFileName, int iSeek)
     {
-        gt = SystemInfo.graphicsDeviceType;
+        m_GraphicsDeviceType = SystemInfo.graphicsDeviceType;
 
         fCurrentSeekTime = 0.0f;
         fLastFrameTime = 0.0f;
@@ -973,7 +973,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
     #if UNITY_ANDROID
             if (m_bSupportRockchip)
             {
-                if (gt == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES2 || gt == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3)
+                if (m_GraphicsDeviceType == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES2 || m_GraphicsDeviceType == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3)
                 {
                     bSupportRockchip = true;
 
@@ -1424,7 +1424,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl : MediaPlayerCtrlBase
     Queue<nint> listPacket = new Queue<nint>();
 
     static bool loadCancel = false;
-    private UnityEngine.Rendering.GraphicsDeviceType gt;
+    private UnityEngine.Rendering.GraphicsDeviceType m_GraphicsDeviceType;
     private bool usingHardwareDecoder;
 
     private static LoadInterruptCallback interruptCallback = null;

@@ -29,7 +29,7 @@ unsafe public partial class FFMPEGMediaPlayerCtrl
     {
         usingHardwareDecoder = false;
 #if UNITY_ANDROID
-        if (gt == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES2 || gt == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3)
+        if (m_GraphicsDeviceType == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES2 || m_GraphicsDeviceType == UnityEngine.Rendering.GraphicsDeviceType.OpenGLES3)
             usingHardwareDecoder = true;
 #endif
         return usingHardwareDecoder;

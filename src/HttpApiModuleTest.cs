@@ -247,7 +247,7 @@ public class HttpApiModuleTest : GUITestBase
                     return;
                 }
 
-                Texture tt = res.DataAsTexture2D;
+                Texture texture = res.DataAsTexture2D;
             }, int.MinValue);
 
         req.Send(false);

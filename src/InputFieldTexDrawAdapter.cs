@@ -27,11 +27,11 @@ public class InputFieldTexDrawAdapter : MonoBehaviour
         if (string.IsNullOrEmpty(str)) return string.Empty;
         // Backslashes must be escaped before braces; otherwise the backslashes added for braces
         // would be doubled too. TEXDraw reads \, { and } as markup.
-        string empString = str.Replace("\\", "\\\\");
-        empString = empString.Replace("{", "\\{");
-        empString = empString.Replace("}", "\\}");
+        string escapedString = str.Replace("\\", "\\\\");
+        escapedString = escapedString.Replace("{", "\\{");
+        escapedString = escapedString.Replace("}", "\\}");
         // UTF-32 gives exactly one int per code point, so surrogate pairs arrive as single values.
-        var intArray = this.BytesToInts(System.Text.Encoding.UTF32.GetBytes(empString));
+        var intArray = this.BytesToInts(System.Text.Encoding.UTF32.GetBytes(escapedString));
         
         var temp = string.Empty;
         int index = 0;

@@ -10,10 +10,10 @@ public class LargeFileDownloaderTest : GUITestBase
 		{
 			// The trailing slash is part of the path passed in, and Start creates the folder if it
 			// is missing.
-			string text = Application.persistentDataPath + "/downloadtest/";
-			UnityEngine.Debug.Log(text);
+			string saveDirectory = Application.persistentDataPath + "/downloadtest/";
+			UnityEngine.Debug.Log(saveDirectory);
 			// -1 resumes from any file a previous test run left behind.
-			downloader.Start(url, text, saveFileName, new LargeFileDownloadCallback(DownloadCallback), -1L);
+			downloader.Start(url, saveDirectory, saveFileName, new LargeFileDownloadCallback(DownloadCallback), -1L);
 		}
 
 		public void Test_StopDownload()

@@ -31,14 +31,14 @@ public class Localization : MonoSingleton<Localization> {
 	void Awake () {
 		int count = 0;
 		for(int i=0 ;i<items.Length;i++) {
-			Dictionary<string, string> di = new Dictionary<string, string>();
+			Dictionary<string, string> langTable = new Dictionary<string, string>();
 			// Add throws if two items share a lang, or if one table repeats a key.
-			dic.Add(items[i].lang, di);
-			List<Dictionary<string,object>> dl = CSVReader.Read(items[i].data.text);
-			for(int j = 0; j<dl.Count; j++) {
+			dic.Add(items[i].lang, langTable);
+			List<Dictionary<string,object>> rows = CSVReader.Read(items[i].data.text);
+			for(int j = 0; j<rows.Count; j++) {
 				// Rows need "key" and "str" columns. Rows with an empty key are skipped.
-				if(String.IsNullOrEmpty(dl[j]["key"].ToString())) continue;
-				di.Add(dl[j]["key"].ToString(), dl[j]["str"].ToString());
+				if(String.IsNullOrEmpty(rows[j]["key"].ToString())) continue;
+				langTable.Add(rows[j]["key"].ToString(), rows[j]["str"].ToString());
 				count++;
 			}
 		}
