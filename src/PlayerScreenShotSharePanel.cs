@@ -653,26 +653,26 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
             path = App.PlatformServiceSDK.NativeRefreshScreenshot(screenshotPath, 0);
         }
 
-        ScreenshotRefreshInfo bInfo = null;
+        ScreenshotRefreshInfo refreshInfo = null;
         if (!string.IsNullOrEmpty(path))
         {
             try
             {
-                bInfo = FastJson.Deserialize<ScreenshotRefreshInfo>(path);
+                refreshInfo = FastJson.Deserialize<ScreenshotRefreshInfo>(path);
             }
             catch (System.Exception)
             {
-                bInfo = null;
+                refreshInfo = null;
             }
         }
-        if (bInfo == null)
+        if (refreshInfo == null)
         {
             Debug.LogWarning("RefreshScreenshot: JSON Error");
             return false;
         }
-        path = bInfo.path;
+        path = refreshInfo.path;
 
-        if (!bInfo.success)
+        if (!refreshInfo.success)
         {
             if (screenShot.texture != null)
             {
@@ -700,7 +700,7 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
         }
         screenShot.texture = tex;
 
-        resultScreenshotPath = bInfo.path;
+        resultScreenshotPath = refreshInfo.path;
 
         return true;
     }

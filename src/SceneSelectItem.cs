@@ -85,13 +85,13 @@ public class SceneSelectItem : EnhancedScrollerCellView
         //get the width of the container
         ExperiencePortraitPanel portraitPanel = AppHierarchy.Instance.ExperiencePortraitPanel;
         ExperienceLandscapePanel landscapePanel = AppHierarchy.Instance.ExperienceLandscapePanel;
-        float maxCapacityPerLine = 0;
+        float containerWidth = 0;
         try
         {
             SceneSelectionScrollView sceneSelectionScrollView = base.GetComponentInParent<SceneSelectionScrollView>();
             RectTransform rectTfm = sceneSelectionScrollView.GetComponent<RectTransform>();
             Vector2 rectSizeDelta = rectTfm.sizeDelta;
-            maxCapacityPerLine = rectSizeDelta.x;
+            containerWidth = rectSizeDelta.x;
         }
         catch
         {
@@ -102,18 +102,18 @@ public class SceneSelectItem : EnhancedScrollerCellView
 
         // Width thresholds differ by orientation: 79 in portrait, 59 in landscape; the cut point
         // is set lower (60 or 40) to leave room for the "...".
-        int grtPanelWidth = portraitPanel.gameObject.activeSelf ? 79 : 59;
+        int maxTitleWidth = portraitPanel.gameObject.activeSelf ? 79 : 59;
         //if there is a tail orientating with '....' then we have to trim more character out
-        int cutOverMore = portraitPanel.gameObject.activeSelf ? 60 : 40;
+        int cutWidth = portraitPanel.gameObject.activeSelf ? 60 : 40;
         //the length of the text
-        if (TextLengthCalcHelper.CalculateLengthAdvance(texStr).x > grtPanelWidth)
+        if (TextLengthCalcHelper.CalculateLengthAdvance(texStr).x > maxTitleWidth)
         {
             //the text is way too long, we have to trim it
             try
             {
                 // Throws and keeps the full text if the split index is past the end; failures are
                 // swallowed.
-                string substring = texStr.Substring(0, GetSplitStrIndex(texStr, cutOverMore));
+                string substring = texStr.Substring(0, GetSplitStrIndex(texStr, cutWidth));
                 texStr = substring + "...";
             }
             catch
@@ -125,7 +125,7 @@ public class SceneSelectItem : EnhancedScrollerCellView
 
             // Left-aligned text is shifted left by half the parent's width, or by 80 when that
             // width could not be read.
-            text.rectTransform.localPosition = (int)maxCapacityPerLine != 0 ? new Vector3(-maxCapacityPerLine / 2, text.rectTransform.localPosition.y, text.rectTransform.localPosition.z) : new Vector3(-80, text.rectTransform.localPosition.y, text.rectTransform.localPosition.z);
+            text.rectTransform.localPosition = (int)containerWidth != 0 ? new Vector3(-containerWidth / 2, text.rectTransform.localPosition.y, text.rectTransform.localPosition.z) : new Vector3(-80, text.rectTransform.localPosition.y, text.rectTransform.localPosition.z);
 
         }
         else

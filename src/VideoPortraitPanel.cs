@@ -224,8 +224,8 @@ public class VideoPortraitPanel : UI2DPanel
 	{
 		// During a resolution switch the player passes through NotReady. The top bar and recenter
 		// button stay visible so the controls don't flicker away.
-		bool flag = Singleton<PlayerManager>.Instance.VideoCtrl.IsChangingResolution();
-		if (!flag)
+		bool bChangingResolution = Singleton<PlayerManager>.Instance.VideoCtrl.IsChangingResolution();
+		if (!bChangingResolution)
 		{
 			this.TopBarActionBtnRoot.SetActive(false);
 			this.BtnRecenter.gameObject.SetActive(false);
@@ -383,10 +383,10 @@ public class VideoPortraitPanel : UI2DPanel
 		// change never leaves play and pause visible together.
 		this.BtnPlay.gameObject.SetActive(false);
 		this.BtnPause.gameObject.SetActive(false);
-		bool getIsBuffering = Singleton<PlayerManager>.Instance.VideoCtrl.GetIsBuffering();
+		bool bBuffering = Singleton<PlayerManager>.Instance.VideoCtrl.GetIsBuffering();
 		// Buffering shows the spinner except while paused, ended or sharing. In those states the
 		// regular per-state icons win.
-		if (getIsBuffering && !SharePopup.bIsOpen && this._CurrentMediaState != MediaPlayerState.Paused && this._CurrentMediaState != MediaPlayerState.End)
+		if (bBuffering && !SharePopup.bIsOpen && this._CurrentMediaState != MediaPlayerState.Paused && this._CurrentMediaState != MediaPlayerState.End)
 		{
 			this.LoadingIcon.SetActive(true);
 			return;
@@ -495,9 +495,9 @@ public class VideoPortraitPanel : UI2DPanel
 		this.CheckCloseMainUI(true, true);
 		SharePopup.Close(true);
 		ContentInfo nextContent = Singleton<ContentPlayerModule>.Instance.PlayerListManager.GetNextContent();
-		bool flag = nextContent != null;
+		bool bHasNext = nextContent != null;
 		this.UpnextGroup.gameObject.SetActive(true);
-		if (flag)
+		if (bHasNext)
 		{
 			this._bHasNextContent = true;
 			this._AutoPlayNextTimer = 0f;
@@ -519,7 +519,7 @@ public class VideoPortraitPanel : UI2DPanel
 			this.NextTitle.text = LocalizationModule.GetLocalizedString("lt_no_next_content", "UNKNOW");
 			this.UpnextNoNextText.SetActive(true);
 		}
-		if (flag)
+		if (bHasNext)
 		{
 			// The thumbnails start fully transparent over the placeholder. The callback fades them
 			// in even when loading fails and t is null, so the placeholder still shows up.
