@@ -267,7 +267,7 @@ public class LocalVideoVRPanel : UIVRPanel
         else if(_CurrentMediaState == MediaPlayerState.Error)
         {
             int iErrorCode = PlayerManager.Instance.VideoCtrl.GetErrorCode();
-            if (iErrorCode == 10099)
+            if (iErrorCode == PlayerControllerLocalVideo.ErrorCodeNotSupported)
             {
                 BtnPlay.gameObject.SetActive(true);
             }

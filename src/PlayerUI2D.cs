@@ -656,11 +656,11 @@ public class PlayerUI2D : PlayerUI
                 int errorCode = PlayerUIController.instance.GetErrorCode();
                 // Only these codes change the refresh or play button. Other codes leave both as
                 // they were before this step.
-                if (errorCode == 10000 || errorCode == 10001)
+                if (errorCode == PlayerUIController.errorPlayer || errorCode == PlayerUIController.errorLoad)
                 {
                     refreshButton.gameObject.SetActive(true);
                 }
-                else if (errorCode == 10099)
+                else if (errorCode == PlayerUIController.errorNotSupported)
                 {
                     refreshButton.gameObject.SetActive(false);
                     buttonPlayPause.gameObject.SetActive(true);

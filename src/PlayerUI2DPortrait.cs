@@ -910,9 +910,9 @@ public class PlayerUI2DPortrait : PlayerUI
 
 				// Only these error codes change the refresh and play buttons. Any other code
 				// leaves both hidden.
-				if(errorcode == 10000 || errorcode == 10001) {
+				if(errorcode == PlayerUIController.errorPlayer || errorcode == PlayerUIController.errorLoad) {
 					refreshButton.gameObject.SetActive(true);
-				} else if(errorcode == 10099) {
+				} else if(errorcode == PlayerUIController.errorNotSupported) {
 					refreshButton.gameObject.SetActive(false);
                     buttonPlayPause.gameObject.SetActive(true);
                     buttonPlayPause.GetComponent<Button>().interactable = false;

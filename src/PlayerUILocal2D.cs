@@ -405,11 +405,11 @@ public class PlayerUILocal2D : PlayerUI
 
 				int errorCode = PlayerLocalUIController.instance.GetErrorCode ();
 
-                if (errorCode == 10000 || errorCode == 10001)
+                if (errorCode == PlayerLocalUIController.errorPlayer || errorCode == PlayerLocalUIController.errorLoad)
                 {
 					refreshButton.gameObject.SetActive (true);
                 }
-                else if (errorCode == 10099)
+                else if (errorCode == PlayerLocalUIController.errorNotSupported)
                 {
 					refreshButton.gameObject.SetActive (false);
 
@@ -509,7 +509,7 @@ public class PlayerUILocal2D : PlayerUI
 	
     public override void OnError(int errorCode)
 	{
-		if (errorCode == 10099) {
+		if (errorCode == PlayerLocalUIController.errorNotSupported) {
 
 		}
 	}

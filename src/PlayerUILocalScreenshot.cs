@@ -309,11 +309,11 @@ public class PlayerUILocalScreenshot : PlayerUI
 
                 // Errors 10000 and 10001 offer a refresh; 10099 instead shows a disabled play
                 // button.
-                if (errorCode == 10000 || errorCode == 10001)
+                if (errorCode == PlayerLocalUIController.errorPlayer || errorCode == PlayerLocalUIController.errorLoad)
                 {
                     refreshButton.gameObject.SetActive(true);
                 }
-                else if (errorCode == 10099)
+                else if (errorCode == PlayerLocalUIController.errorNotSupported)
                 {
                     refreshButton.gameObject.SetActive(false);
                     buttonPlayPause.gameObject.SetActive(true);
@@ -378,7 +378,7 @@ public class PlayerUILocalScreenshot : PlayerUI
 
     public override void OnError(int errorCode)
     {
-        if (errorCode == 10099)
+        if (errorCode == PlayerLocalUIController.errorNotSupported)
         {
         }
     }
