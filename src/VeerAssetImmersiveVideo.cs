@@ -129,9 +129,9 @@ public class VeerAssetImmersiveVideo : VeerAssetBase
             }
         }
 
-        // The preference comes from the shared global config, not from this asset; 1080 is passed
-        // as the default.
-        targetResolution = DataModule.GetInt("config/global_config.json", "experience_prefer_resolution", 1080);
+        // The preference comes from the shared global config, not from this asset, with
+        // DEFAULT_RESOLUTION as the default.
+        targetResolution = DataModule.GetInt("config/global_config.json", "experience_prefer_resolution", ZendeBex.ExperienceCoreAdmin.DEFAULT_RESOLUTION);
         //Get Max Resolution, which <= targetResolution
         for (int i = 0; i < VideoUrlInfoList.Count; i++)
         {

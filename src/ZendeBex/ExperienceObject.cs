@@ -83,7 +83,7 @@ namespace ZendeBex
 
         public virtual void ExpressObject()
         {
-            if (UnityCoreExtension.FloatEqual(Opacity, -1f, 0.000001f))
+            if (UnityCoreExtension.FloatEqual(Opacity, -1f, UnityCoreExtension.FLOAT_EPSILON))
             {
                 Opacity = 1f;
             }
