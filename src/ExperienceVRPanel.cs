@@ -37,7 +37,7 @@ public class ExperienceVRPanel : UIVRPanel
 
 	public override void OnPlayingBeforeBegin()
 	{
-        // Each content hides the reticle before it begins, also when this panel stays loaded.
+        // Each content shows the reticle before it begins, also when this panel stays loaded.
         HUDCanvas.Instance.SetReticleActive(true);
 	}
 

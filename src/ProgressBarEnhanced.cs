@@ -200,13 +200,13 @@ public class ProgressBarStrategyForVideoEntity: IProgressBarStrategy
     }
     public void ProgressBarOnPointerDown()
     {
-        //V3.12.0 RD-3189 playback event log ScrubStart
+        // Playback event log: scrub start
         if(Singleton<PlayerManager>.Instance.CurrentCtrl is PlayerControllerVideo)
             Singleton<EventManager>.Instance.SendEventVideoScrubStart();
     }
     public void ProgressBarDragEnd()
     {
-        //V3.12.0 RD-3189 playback event log ScrubEnd
+        // Playback event log: scrub end
         if (Singleton<PlayerManager>.Instance.CurrentCtrl is PlayerControllerVideo)
             Singleton<EventManager>.Instance.SendEventVideoScrubEnd(_VideoEntityMediaPlayer.GetDuration() * this.ProgressBar.ProgressBarSlider.value / 1000.0f);
         // The scrub event is sent before seeking, so its position comes from the slider and not

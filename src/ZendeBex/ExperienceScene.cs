@@ -93,15 +93,14 @@ namespace ZendeBex
 			{
 				JSONObject _objectJson = inObjectsJson[_i];
 
-				// Objects are told apart by their "type" field, which shares its key with the
-				// transition type. Entries without a type, or whose type is empty, are dropped
-				// silently.
-				if (!_objectJson.HasField(ExperienceScene.TRANSITION_TYPE_KEY))
+				// Objects are told apart by their "type" field. Entries without a type, or whose
+				// type is empty, are dropped silently.
+				if (!_objectJson.HasField(ExperienceObject.OBJECT_TYPE_KEY))
 				{
 					continue;
 				}
 
-				string objectType = (string) _objectJson[ExperienceScene.TRANSITION_TYPE_KEY];
+				string objectType = (string) _objectJson[ExperienceObject.OBJECT_TYPE_KEY];
 				if (string.IsNullOrEmpty(objectType))
 				{
 					continue;
