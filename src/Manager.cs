@@ -486,8 +486,7 @@ public class Manager : MonoBehaviour {
 				return null;
 			}
 
-			VideoInfo info = FastJson.Deserialize<VideoInfo> (data);
-			return info; 
+			return FastJson.Deserialize<VideoInfo> (data); 
 		} catch (System.Exception ex) {
 			Debug.Log (ex.Message);
 			Debug.Log (ex.StackTrace);
@@ -504,8 +503,7 @@ public class Manager : MonoBehaviour {
 				return null;
 			}
 
-			VideoInfo info = FastJson.Deserialize<VideoInfo> (data);
-			return info; 
+			return FastJson.Deserialize<VideoInfo> (data); 
 		} catch (System.Exception ex) {
 			Debug.Log (ex.Message);
 			Debug.Log (ex.StackTrace);
@@ -522,8 +520,7 @@ public class Manager : MonoBehaviour {
 				return null;
 			}
 
-			LocalVideoInfo info = FastJson.Deserialize<LocalVideoInfo> (data);
-			return info; 
+			return FastJson.Deserialize<LocalVideoInfo> (data); 
 		} catch (System.Exception ex) {
 			Debug.Log (ex.Message);
 			Debug.Log (ex.StackTrace);
@@ -540,8 +537,7 @@ public class Manager : MonoBehaviour {
 				return null;
 			}
 
-			LocalVideoInfo info = FastJson.Deserialize<LocalVideoInfo> (data);
-			return info; 
+			return FastJson.Deserialize<LocalVideoInfo> (data); 
 		} catch (System.Exception ex) {
 			Debug.Log (ex.Message);
 			Debug.Log (ex.StackTrace);

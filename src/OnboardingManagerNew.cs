@@ -98,8 +98,7 @@ public class OnboardingManagerNew : Singleton<OnboardingManagerNew>
             return false;
         }
         OnboardingEvent _event = _OnboardingDic[onboardingEventId];
-        bool bRet = _event.Show();
-        return bRet;
+        return _event.Show();
     }
 
     public bool Finished(string onboardingEventId)

@@ -83,8 +83,7 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
                 return null;
             }
 
-            ContentInfo info = ContentUtils.ContentDeserialize(contentString);
-            return info;
+            return ContentUtils.ContentDeserialize(contentString);
         }
         catch (System.Exception e)
         {
@@ -104,8 +103,7 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
                 return null;
             }
 
-            ContentInfo info = ContentUtils.ContentDeserialize(contentString);
-            return info;
+            return ContentUtils.ContentDeserialize(contentString);
         }
         catch (System.Exception e)
         {
@@ -129,8 +127,7 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
                 return null;
             }
 
-            ContentInfo info = ContentUtils.ContentDeserialize(contentString);
-            return info;
+            return ContentUtils.ContentDeserialize(contentString);
         }
         catch (System.Exception e)
         {
@@ -150,8 +147,7 @@ public class PlayerListManager : MonoSingleton<PlayerListManager>
                 return null;
             }
 
-            ContentInfo info = ContentUtils.ContentDeserialize(contentString);
-            return info;
+            return ContentUtils.ContentDeserialize(contentString);
         }
         catch (System.Exception e)
         {

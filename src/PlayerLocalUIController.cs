@@ -599,8 +599,7 @@ public class PlayerLocalUIController : MonoBehaviour
         string videoInfo = Manager.GetNextLocalVideo();
         try
         {
-            LocalVideoInfo next = FastJson.Deserialize<LocalVideoInfo>(videoInfo);
-            return next;
+            return FastJson.Deserialize<LocalVideoInfo>(videoInfo);
         }
         catch (System.Exception ex)
         {
@@ -615,8 +614,7 @@ public class PlayerLocalUIController : MonoBehaviour
         string videoInfo = Manager.GetPrevLocalVideo();
         try
         {
-            LocalVideoInfo prev = FastJson.Deserialize<LocalVideoInfo>(videoInfo);
-            return prev;
+            return FastJson.Deserialize<LocalVideoInfo>(videoInfo);
         }
         catch (System.Exception ex)
         {

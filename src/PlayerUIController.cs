@@ -774,8 +774,7 @@ public class PlayerUIController : MonoBehaviour {
 			return null;
 		}
 		try{
-			VideoInfo vi = FastJson.Deserialize<VideoInfo>(json);
-			return vi;
+			return FastJson.Deserialize<VideoInfo>(json);
 		}catch(Exception e){
 			Debug.Log(e.Message);
 			Debug.Log(e.StackTrace);
@@ -786,8 +785,7 @@ public class PlayerUIController : MonoBehaviour {
 	VideoInfo GetPrevVideoInfo(){
 		string json = Manager.GetPrevVideo();
 		try{
-			VideoInfo vi = FastJson.Deserialize<VideoInfo>(json);
-			return vi;
+			return FastJson.Deserialize<VideoInfo>(json);
 		}catch(Exception e){
 			Debug.Log(e.Message);
 			Debug.Log(e.StackTrace);

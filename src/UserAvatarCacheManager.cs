@@ -43,8 +43,7 @@ public class UserAvatarCacheManager
 		fileStream.Close();
 		Texture2D texture2D = new Texture2D(128, 128);
 		texture2D.LoadImage(array);
-		Sprite result = texture2D.ToSprite();
-		return result;
+		return texture2D.ToSprite();
 	}
 
 	internal void CacheUserAvatarAsync(UserInfo user, bool replace = false)

@@ -745,8 +745,7 @@ namespace ZendeBex
             {
                 VideoPanoComp _VideoComp = CurrentScene.GetCurrentPanoComp() as VideoPanoComp;
                 VeerAssetBase _Asset = MonoSingleton<ExperienceCoreAdmin>.Instance.AssetAdmin.GetAsset(_VideoComp.AssetUid);
-                VeerAssetImmersiveVideo _VideoAsset = _Asset as VeerAssetImmersiveVideo;
-                return _VideoAsset;
+                return _Asset as VeerAssetImmersiveVideo;
             }
             catch (Exception e)
             {

@@ -98,8 +98,7 @@ public class ExperienceTimeline
         {
             return 0;
         }
-        float result = Mathf.Clamp(CurrentTimeInMs / DurationTimeInMs, 0, 1);
-        return result;
+        return Mathf.Clamp(CurrentTimeInMs / DurationTimeInMs, 0, 1);
     }
 
     /// <summary>
