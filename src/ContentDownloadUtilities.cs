@@ -56,10 +56,8 @@ public class ContentDownloadUtilities {
             return null;
         }
 
-        var filePath = GetDownloadRootPath() + SHA1Hash(safeId + "_veervr") +
+        return GetDownloadRootPath() + SHA1Hash(safeId + "_veervr") +
                        Path.DirectorySeparatorChar;
-
-        return filePath;
     }
 
     /// <summary>

@@ -117,11 +117,10 @@ public class EventActionAddAddon : ExperienceEventAction
         // Hotspots and audio objects fade up to their configured Opacity, for example 0.6 for 60%.
         // All other objects fade up to 1.
         float targetAlpha = target is HotspotObject || target is AudioObject ? target.Opacity : 1;
-        var tween = DOTween.To(() => { return canvasGroup.alpha; },
+        return DOTween.To(() => { return canvasGroup.alpha; },
                         (float f) => { canvasGroup.alpha = f; },
                         targetAlpha, 0.3f)
                             .SetEase(Ease.InOutSine);
-        return tween;
     }
 
     /// <summary>

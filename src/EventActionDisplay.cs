@@ -116,11 +116,10 @@ public class EventActionDisplay : ExperienceEventAction
         // Hotspots and audio objects end at their own Opacity, for example 0.5. Every other object
         // ends fully opaque at 1.
         float targetAlpha = target is HotspotObject || target is AudioObject ? target.Opacity : 1;
-        var tween = DOTween.To(() => { return canvasGroup.alpha; },
+        return DOTween.To(() => { return canvasGroup.alpha; },
                         (float f) => { canvasGroup.alpha = f; },
                         targetAlpha, 0.3f)
                             .SetEase(Ease.InOutSine);
-        return tween;
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ public class ExperienceUtils
 		param.ApiFormatList = new System.Collections.Generic.List<string>();
 		param.ApiFormatList.Add(safeId);
 		
-		SimpleHttpReq rtn = HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
+		return HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
 		{
 			// Only Abort and FailedForNetwork short-circuit here. Any other result still goes on
 			// to parse the body, so a non-success result can arrive together with parsed script
@@ -85,8 +85,6 @@ public class ExperienceUtils
 			return;
 			
 		});
-
-		return rtn;
 	}
 
 	/// <summary>
@@ -99,7 +97,7 @@ public class ExperienceUtils
 		param.ApiFormatList = new System.Collections.Generic.List<string>();
 		param.ApiFormatList.Add(safeId);
 		
-		SimpleHttpReq rtn = HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
+		return HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
 		{
 			if (result == SimpleHttpResult.Abort || result == SimpleHttpResult.FailedForNetwork)
 			{
@@ -131,8 +129,6 @@ public class ExperienceUtils
             callback(result, strScript, reqId, null);
             return;
 		});
-		
-		return rtn;
 	}
 
 	/// <summary>
@@ -477,7 +473,7 @@ public class ExperienceUtils
 
 		// The asset string is parsed even after a failed request or when it is empty. In that case
 		// _GetExperienceSizeMap returns null, and null is passed to the callback.
-		SimpleHttpReq rtn = GetExperience(safeId, delegate (SimpleHttpResult reqResult, string scriptString, string assetString, int reqId, string error) {
+		return GetExperience(safeId, delegate (SimpleHttpResult reqResult, string scriptString, string assetString, int reqId, string error) {
             if(reqResult != SimpleHttpResult.Success)
             {
 				BelnoRex.LogWarning("Get experience resolution map unsuccess");
@@ -490,8 +486,6 @@ public class ExperienceUtils
 			callback(targetMap);
 			return;
 		});
-		
-		return rtn;
 	}
 	
 	public delegate void GetExperienceSizeCallback(bool success, int reqId, long size);
@@ -555,7 +549,7 @@ public class ExperienceUtils
 			return null;
 		}
 		
-		SimpleHttpReq rtn = GetExperience(safeId, delegate (SimpleHttpResult reqResult, string scriptString, string assetString, int reqId, string error) {
+		return GetExperience(safeId, delegate (SimpleHttpResult reqResult, string scriptString, string assetString, int reqId, string error) {
 
 			if (reqResult != SimpleHttpResult.Success)
 			{
@@ -580,8 +574,6 @@ public class ExperienceUtils
 			callback(true,reqId,size);
 			return;
 		});
-		
-		return rtn;
 	}
 
 	
@@ -733,7 +725,7 @@ public class ExperienceUtils
         param.ApiFormatList = new System.Collections.Generic.List<string>();
         param.ApiFormatList.Add(assetid);
 
-        SimpleHttpReq rtn = HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
+        return HttpApiUtils.SendBaseApiRequest(param, delegate (SimpleHttpResult result, HTTPResponse res, int reqId)
         {
             if (result == SimpleHttpResult.Abort || result == SimpleHttpResult.FailedForNetwork)
             {
@@ -755,6 +747,5 @@ public class ExperienceUtils
             return;
 
         });
-        return rtn;
     }
 }

@@ -69,7 +69,7 @@ public static class ExpressUIUtils
         // The start value is applied at once, before the tween plays, so the view does not show
         // its old alpha for a frame.
         view.Alpha = start;
-        var tween = TweenWarpper.Create(DOTween.To(
+        return TweenWarpper.Create(DOTween.To(
             getter: () =>
             {
                 return view.Alpha;
@@ -80,13 +80,12 @@ public static class ExpressUIUtils
             },
             endValue: end,
             duration: time));
-        return tween;
     }
 
     public static TweenWarpper DefaultViewAlphaTween(ExpressUI.ExpressView view,float start, float end, float time = 0.3f)
     {
         view.Alpha = start;
-        var tween = TweenWarpper.Create(DOTween.To(
+        return TweenWarpper.Create(DOTween.To(
             getter: () =>
             {
                 return view.Alpha;
@@ -97,7 +96,6 @@ public static class ExpressUIUtils
             },
             endValue: end,
             duration: time));
-        return tween;
     }
 
     /// <summary>
@@ -108,7 +106,7 @@ public static class ExpressUIUtils
         // Same pattern as the alpha tween: start colour is set immediately, then tweened to end
         // over time seconds.
         graphic.color = start;
-        var tween = TweenWarpper.Create(DOTween.To(
+        return TweenWarpper.Create(DOTween.To(
             getter: () =>
             {
                 return graphic.color;
@@ -119,7 +117,6 @@ public static class ExpressUIUtils
             },
             endValue: end,
             duration: time));
-        return tween;
     }
 
     public static TweenWarpper DefaultScaleTween(Transform trans, Vector3 start, Vector3 end, float time = 0.3f)
@@ -127,7 +124,7 @@ public static class ExpressUIUtils
         // Scale starts from start right away; the default 0.3 seconds applies unless time is
         // given.
         trans.localScale = start;
-        var tween = TweenWarpper.Create(DOTween.To(
+        return TweenWarpper.Create(DOTween.To(
             getter: () =>
             {
                 return trans.localScale;
@@ -138,7 +135,6 @@ public static class ExpressUIUtils
             },
             endValue: end,
             duration: time));
-        return tween;
     }
 
     public static void MonoBehaviourBtnsBindFunction(MonoBehaviour sourceMonoBehaviour, bool bDeclaredOnly = true)
