@@ -257,14 +257,14 @@ public class App : MonoSingleton<App>
 
 
         // The first value is overwritten at once; only the mask from GetMask is used.
-        LayerMask eyeLayerMask = ~(int)0;
+        LayerMask eyeLayerMask = ~0;
         eyeLayerMask = LayerMask.GetMask (layerLeft);
         // Left eye culls everything except the "Left" layer, as does the main camera; the right
         // eye below keeps only "Right".
         GvrViewer.Controller.Eyes[0].toggleCullingMask = ~ eyeLayerMask;
         Camera.main.cullingMask = ~ eyeLayerMask;
 
-        eyeLayerMask = ~(int)0;
+        eyeLayerMask = ~0;
         eyeLayerMask = LayerMask.GetMask (layerRight);
         GvrViewer.Controller.Eyes[1].toggleCullingMask = ~ eyeLayerMask;
     }

@@ -694,7 +694,7 @@ public class PlayerLocalUIController : MonoBehaviour
 
     public int GetCurrentDuration()
     {
-        return (int)playerCtrl.GetDuration();
+        return playerCtrl.GetDuration();
     }
 
     public LocalVideoInfo GetCurrentVideoInfo()
