@@ -258,18 +258,9 @@ public class ContentDownloadManager
 					// see it was dropped.
 					this._DownloadingList[i].Status = ContentDownloaderStatus.Discard;
 					string downloadFolderRootPath = this._DownloadingList[i].DownloadFolderRootPath;
-					if (!string.IsNullOrEmpty(downloadFolderRootPath))
-					{
-						try
-						{
-							// A failure to delete the partial files is ignored. The item is still
-							// removed from the queue.
-							Directory.Delete(downloadFolderRootPath, true);
-						}
-						catch (Exception)
-						{
-						}
-					}
+					// A failure to delete the partial files is ignored. The item is still removed
+					// from the queue.
+					DeleteFolderIfAny(downloadFolderRootPath);
 					this._DownloadingList.RemoveAt(i);
 					MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemRemoved");
 					this.SaveDownloadingData();
@@ -299,16 +290,7 @@ public class ContentDownloadManager
 			{
 				this._DownloadingList[i].Pause();
 				string downloadFolderRootPath = this._DownloadingList[i].DownloadFolderRootPath;
-				if (!string.IsNullOrEmpty(downloadFolderRootPath))
-				{
-					try
-					{
-						Directory.Delete(downloadFolderRootPath, true);
-					}
-					catch (Exception)
-					{
-					}
-				}
+				DeleteFolderIfAny(downloadFolderRootPath);
 				this._DownloadingList.RemoveAt(i);
 				MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemRemoved");
 				this.SaveDownloadingData();
@@ -327,22 +309,31 @@ public class ContentDownloadManager
 		}
 		this._DownloadingList[index].Pause();
 		string downloadFolderRootPath = this._DownloadingList[index].DownloadFolderRootPath;
-		// As in the other remove methods, an empty path skips the delete and an I/O error is
-		// ignored. The item is still removed from the list.
-		if (!string.IsNullOrEmpty(downloadFolderRootPath))
+		// As in the other remove methods, the item is removed from the list even when its folder
+		// can't be deleted.
+		DeleteFolderIfAny(downloadFolderRootPath);
+		this._DownloadingList.RemoveAt(index);
+		MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemRemoved");
+		this.SaveDownloadingData();
+		this.CheckQueueAndRun();
+	}
+
+	/// <summary>
+	/// Deletes a download folder with its files. An empty path is skipped and an I/O error is
+	/// ignored, so the caller's removal goes on.
+	/// </summary>
+	private static void DeleteFolderIfAny(string folderPath)
+	{
+		if (!string.IsNullOrEmpty(folderPath))
 		{
 			try
 			{
-				Directory.Delete(downloadFolderRootPath, true);
+				Directory.Delete(folderPath, true);
 			}
 			catch (Exception)
 			{
 			}
 		}
-		this._DownloadingList.RemoveAt(index);
-		MessageHubModule.Post(this, "LocalCacheModule_OnQueueItemRemoved");
-		this.SaveDownloadingData();
-		this.CheckQueueAndRun();
 	}
 
 	public ContentDownloaderItemInfo GetQueueItemInfoByContent(ContentInfo content)
@@ -726,13 +717,7 @@ public class ContentDownloadManager
 			// The folder is found from the safe id alone, not the entity type. A failure to delete
 			// the folder is ignored, so the removal is still posted and saved.
 			string contentDownloadRootPath = ContentDownloadUtilities.GetContentDownloadRootPath(safeId);
-			try
-			{
-				Directory.Delete(contentDownloadRootPath, true);
-			}
-			catch (Exception)
-			{
-			}
+			DeleteFolderIfAny(contentDownloadRootPath);
 			MessageHubModule.Post(this, "LocalCacheModule_OnDownloadedContentRemoved");
 			this.SaveDownloadedData();
 		}
