@@ -52,12 +52,7 @@ public class PlayerControllerImage : PlayerControllerBase
 
         // An unfinished earlier request is aborted so its callback cannot overwrite the sphere
         // with the old photo.
-        if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
-        {
-        	_DownloadImageReq.Abort();
-			_DownloadImageReq.Dispose();
-			_DownloadImageReq = null;
-        }
+        AbortImageDownload();
 
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsImageInfo(imageInfo);
@@ -220,7 +215,10 @@ public class PlayerControllerImage : PlayerControllerBase
 		
 	}
 
-	public override void Stop()
+	/// <summary>
+	/// An unfinished request is aborted, so its callback can't put its photo on the sphere later.
+	/// </summary>
+	private void AbortImageDownload()
     {
         if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
         {
@@ -228,6 +226,11 @@ public class PlayerControllerImage : PlayerControllerBase
 			_DownloadImageReq.Dispose();
 			_DownloadImageReq = null;
         }
+    }
+
+	public override void Stop()
+    {
+        AbortImageDownload();
 
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsNoInfo();

@@ -61,12 +61,7 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 			_DownloadedImage = null;
         }
 
-        if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
-        {
-            _DownloadImageReq.Abort();
-			_DownloadImageReq.Dispose();
-			_DownloadImageReq = null;
-        }
+        AbortImageDownload();
 
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsLocalImageInfo(imageInfo);
@@ -269,7 +264,10 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 		
 	}
 
-	public override void Stop()
+	/// <summary>
+	/// An unfinished request is aborted, so its callback can't put its photo on the sphere later.
+	/// </summary>
+	private void AbortImageDownload()
     {
         if (_DownloadImageReq != null && _DownloadImageReq.State != HTTPRequestStates.Finished)
         {
@@ -277,6 +275,11 @@ public class PlayerControllerLocalImage : PlayerControllerBase, ILocalContentSet
 			_DownloadImageReq.Dispose();
 			_DownloadImageReq = null;
         }
+    }
+
+	public override void Stop()
+    {
+        AbortImageDownload();
 
 		var playerEnvCtrl = Singleton<PlayerEnvironmentController>.Instance;
         playerEnvCtrl.ResetShpereAsNoInfo();
