@@ -343,11 +343,6 @@ public class LocalVideoVRPanel : UIVRPanel
     {
     }
 
-    private string MillisecondsToMSString(int ms)
-    {
-        return FriendlyConvertUtils.MillisecondsToMSString(ms);
-    }
-
     public override void OnPlayingBeforeBegin()
     {
         _CurrentLocalVideoInfo = null;
@@ -722,7 +717,7 @@ public class LocalVideoVRPanel : UIVRPanel
         int durationTimeTotal = PlayerManager.Instance.VideoCtrl.GetDuration();
         if (durationTimeTotal > 0)
         {
-            durationTime.text = MillisecondsToMSString(durationTimeTotal);
+            durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(durationTimeTotal);
         }
         else
         {
@@ -732,7 +727,7 @@ public class LocalVideoVRPanel : UIVRPanel
         int currentMilliseconds = Mathf.CeilToInt(seekBar.seekBarValue * durationTimeTotal);
         if (durationTimeTotal > 0)
         {
-            currentTime.text = MillisecondsToMSString(currentMilliseconds);
+            currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(currentMilliseconds);
         }
         else
         {

@@ -396,7 +396,7 @@ public class PlayerUI2D : PlayerUI
         int duration = PlayerUIController.instance.GetCurrentDuration();
         if (duration > 0)
         {
-            durationTime.text = MillisecondsToMSString(duration);
+            durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(duration);
         }
         else
         {
@@ -408,17 +408,12 @@ public class PlayerUI2D : PlayerUI
 
         if (duration > 0)
         {
-            currentTime.text = MillisecondsToMSString(currentTimeInt);
+            currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(currentTimeInt);
         }
         else
         {
             currentTime.text = "00:00";
         }
-    }
-
-    private string MillisecondsToMSString(int ms)
-    {
-        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     /// <summary>

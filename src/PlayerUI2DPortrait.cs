@@ -591,7 +591,7 @@ public class PlayerUI2DPortrait : PlayerUI
         int totalDuration = PlayerUIController.instance.GetCurrentDuration();
         if(totalDuration > 0)
         {
-            durationTime.text = MillisecondsToMSString(totalDuration);
+            durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(totalDuration);
         }
         else
         {
@@ -603,7 +603,7 @@ public class PlayerUI2DPortrait : PlayerUI
 
 		if (totalDuration > 0)
         {
-            currentTime.text = MillisecondsToMSString(currentTimeMs);
+            currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(currentTimeMs);
         }
 		else
         {
@@ -611,11 +611,6 @@ public class PlayerUI2DPortrait : PlayerUI
         }
 
 	}
-
-    string MillisecondsToMSString(int ms)
-    {
-        return FriendlyConvertUtils.MillisecondsToMSString(ms);
-    }
 
 
     public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -279,7 +279,7 @@ public class PlayerUILocal2D : PlayerUI
 		}
 		int totalDuration = PlayerLocalUIController.instance.GetCurrentDuration();
 		if (totalDuration > 0) {
-			durationTime.text = MillisecondsToMSString(totalDuration);
+			durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(totalDuration);
 		} else {
 			durationTime.text = "--:--";
 		}
@@ -289,16 +289,11 @@ public class PlayerUILocal2D : PlayerUI
 		int currentTimeMs = Mathf.CeilToInt(seekBar.m_srcSlider.value * totalDuration);
 
 		if (totalDuration > 0) {
-			currentTime.text = MillisecondsToMSString(currentTimeMs);
+			currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(currentTimeMs);
 		}
 		else {
 			currentTime.text = "00:00";
 		}
-	}
-
-	private string MillisecondsToMSString(int ms)
-	{
-		return FriendlyConvertUtils.MillisecondsToMSString(ms);
 	}
 
 	public override void OnPlayingBeforeBegin(object currentVideoInfo)

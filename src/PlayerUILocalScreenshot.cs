@@ -210,7 +210,7 @@ public class PlayerUILocalScreenshot : PlayerUI
         int totalDurationMilliSeconds = PlayerLocalUIController.instance.GetCurrentDuration();
 
         if (totalDurationMilliSeconds > 0)
-            durationTime.text = MillisecondsToMSString(totalDurationMilliSeconds);
+            durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(totalDurationMilliSeconds);
         else
             durationTime.text = "--:--";
 
@@ -220,14 +220,9 @@ public class PlayerUILocalScreenshot : PlayerUI
         int currentDurationMilliSeconds = Mathf.CeilToInt(seekBar.m_srcSlider.value * totalDurationMilliSeconds);
 
         if (totalDurationMilliSeconds > 0)
-            currentTime.text = MillisecondsToMSString(currentDurationMilliSeconds);
+            currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(currentDurationMilliSeconds);
         else
             currentTime.text = "00:00";
-    }
-
-    private string MillisecondsToMSString(int ms)
-    {
-        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -236,7 +236,7 @@ public class PlayerUILocalVR : PlayerUI
 		int duration = PlayerLocalUIController.instance.GetCurrentDuration();
 		if(duration > 0)
 		{
-			durationTime.text = MillisecondsToMSString(duration);
+			durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(duration);
 		}
 		else
 		{
@@ -247,14 +247,9 @@ public class PlayerUILocalVR : PlayerUI
 		int current =Mathf.CeilToInt(seekBar.seekBarValue * duration);
 
 		if(duration > 0)
-			currentTime.text = MillisecondsToMSString(current);
+			currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(current);
 		else
 			currentTime.text = "00:00";
-	}
-
-	private string MillisecondsToMSString(int ms)
-	{
-		return FriendlyConvertUtils.MillisecondsToMSString(ms);
 	}
 
 	public override void OnPlayingBeforeBegin(object currentVideoInfo)

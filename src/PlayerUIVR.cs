@@ -363,7 +363,7 @@ public class PlayerUIVR : PlayerUI
         int duration = PlayerUIController.instance.GetCurrentDuration();
         if (duration > 0)
         {
-            durationTime.text = MillisecondsToMSString(duration);
+            durationTime.text = FriendlyConvertUtils.MillisecondsToMSString(duration);
         }
         else
         {
@@ -375,17 +375,12 @@ public class PlayerUIVR : PlayerUI
         int nowPos = Mathf.CeilToInt(seekBar.seekBarValue * duration);
         if (duration > 0)
         {
-            currentTime.text = MillisecondsToMSString(nowPos);
+            currentTime.text = FriendlyConvertUtils.MillisecondsToMSString(nowPos);
         }
         else
         {
             currentTime.text = "00:00";
         }
-    }
-
-    string MillisecondsToMSString(int ms)
-    {
-        return FriendlyConvertUtils.MillisecondsToMSString(ms);
     }
 
     public override void OnPlayingBeforeBegin(object currentVideoInfo)

@@ -88,11 +88,6 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 		return this.seekSlider.interactable;
 	}
 
-	private string MillisecondsToMSString(int ms)
-	{
-		return FriendlyConvertUtils.MillisecondsToMSString(ms);
-	}
-
 	public override void OnGazeStay(Vector3 intersectionPos)
 	{
 		base.OnGazeStay(intersectionPos);
@@ -114,7 +109,7 @@ public class SeekBarCtrlVR : GazeActionUI, IPointerEnterHandler, IPointerExitHan
 		this.previewSlider.value = gazeFraction;
 		this.m_srcVideo = VeerYeast.Singleton<PlayerManager>.Instance.GetCurrentMediaPlayerCtrl();
 		// Duration is in milliseconds, so 0.5 of 120000 gives 60000, shown as "01:00".
-		this.previewTime.text = this.MillisecondsToMSString(Mathf.RoundToInt(gazeFraction * (float)this.m_srcVideo.GetDuration()));
+		this.previewTime.text = FriendlyConvertUtils.MillisecondsToMSString(Mathf.RoundToInt(gazeFraction * (float)this.m_srcVideo.GetDuration()));
 		// The handle becomes clickable only after the gaze holds still longer than
 		// gazeConfirmDelay.
 		if (this.dwellTime > this.gazeConfirmDelay)
