@@ -45,8 +45,10 @@ public class MaskButtonComp : ExperienceComponent
         OwnerObject.ExpressedGameObject.transform.LookAt(Camera.main.transform);
         // A world-space canvas needs its own GraphicRaycaster, or it never receives clicks.
         OwnerObject.ExpressedGameObject.AddComponent<GraphicRaycaster>();
-        VeerSiteMaskImagePrefab maskButton = null;
-        RectTransform rectTrans = maskButton.GetComponent<RectTransform>();
+        RectTransform rectTrans = UGUICodeBuilder.UGUIBuilderFunc.BindEmptyRect(OwnerObject.ExpressedGameObject, "mask_button_comp_" + ComponentUid);
+        VeerSiteMaskImagePrefab maskButton = rectTrans.gameObject.AddComponent<VeerSiteMaskImagePrefab>();
+        maskButton.ScaleRoot = rectTrans;
+        maskButton.MaskedImage = UGUICodeBuilder.UGUIBuilderFunc.BindImage(rectTrans.gameObject, "masked_image");
         rectTrans.localPosition = Vector3.zero;
         rectTrans.localRotation = Quaternion.Euler(0f, 180f, 0f);
         rectTrans.anchoredPosition = Vector2.zero;
@@ -71,7 +73,7 @@ public class MaskButtonComp : ExperienceComponent
                     continue;
                 }
 
-                maskButton.ClickEvent = eventAction.Execute;
+                maskButton.ClickEvent += eventAction.Execute;
             }
         }
     }

@@ -105,6 +105,23 @@ public class ExperienceTests : IDisposable
         Assert.Same(_Admin.SuidSceneDic["s2"], _Admin.CurrentScene);
     }
 
+    // A mask button is built, sized and runs every action of its click event.
+    [Fact]
+    public void AMaskButtonCompIsSizedAndItsClickRunsAllItsActions()
+    {
+        Play(@"{""properties"":{""euid"":""e7""},""scenes"":[{""suid"":""s1"",""objects"":["
+            + @"{""ouid"":""m1"",""type"":""Text"",""location"":[0.5,0.5],""comps"":[{""cuid"":""cm"",""type"":""mask-button-comp"",""pos"":[0.5,0.5],""size"":[200,50],"
+            + @"""click-event"":{""GotoSceneAction"":{""target"":""s2""},""DisplayAction"":{""target"":[""o1""]}}}]}," + Text("o1") + @"]},"
+            + @"{""suid"":""s2"",""objects"":[" + Text("o3") + "]}]}");
+        VeerSiteMaskImagePrefab maskButton = _Admin.GetObjectByOuid("m1").ExpressedGameObject.GetComponentInChildren<VeerSiteMaskImagePrefab>(true);
+        Assert.Equal(new Vector3(2f, 0.5f, 1f), maskButton.ScaleRoot.localScale);
+
+        PlayerLoop.RunFrame(0.05f);
+        maskButton.OnPointerClick(null);
+        PlayerLoop.RunFrames(2, 0.05f);
+        Assert.Same(_Admin.SuidSceneDic["s2"], _Admin.CurrentScene);
+    }
+
     // The trigger without a condition sits before T,2000 in the timeline and must not stop it.
     [Fact]
     public void AConditionEventFiresAtItsTimeAndASeekBackUndoesIt()
