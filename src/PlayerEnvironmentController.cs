@@ -415,9 +415,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 		}
 		else
 		{
-			// The left/right offsets here are swapped compared with SetAsStereoType, so left_right
-			// turned on again gives each eye the opposite half from the first setup.
-			if (stereoType == STEREO_TYPE_LEFT_RIGHT)
+			if (stereoType == STEREO_TYPE_RIGHT_LEFT)
 			{
 				float offset = 0.5f - 180f / fovy * 0.5f;
 
@@ -429,7 +427,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 				SphereSetFloat("_VMin", 0, 0f);
 				SphereSetFloat("_VMax", 1, 1f);
 			}
-			else if (stereoType == STEREO_TYPE_RIGHT_LEFT)
+			else if (stereoType == STEREO_TYPE_LEFT_RIGHT)
 			{
 				float offset = 0.5f - 180f / fovy * 0.5f;
 
