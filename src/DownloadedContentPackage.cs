@@ -286,15 +286,15 @@ public class LargeFileDownloader
 
 		private void SendDownloadRequest(string url)
 		{
-			// Resume mode: an existing file equal to Size reports Finished with no request, and
-			// one larger than Size reports Error.
+			// Resume mode: an existing file equal to a known Size reports Finished with no request,
+			// and one larger than it reports Error.
 			if (_Start == -1L || _Start < 0L)
 			{
 				if (System.IO.File.Exists(_FileSavePath))
 				{
 					FileInfo fileInfo = new FileInfo(_FileSavePath);
 					Downloaded = fileInfo.Length;
-					if (fileInfo.Length > Size)
+					if (Size > 0L && fileInfo.Length > Size)
 					{
 						_Status = LargeFileDownloadStatus.Error;
 						BelnoRex.LogWarning("LargeFileDownloader: File existed is larger than downloading file");
@@ -304,7 +304,7 @@ public class LargeFileDownloader
 						}
 						return;
 					}
-					if (fileInfo.Length == Size)
+					if (Size > 0L && fileInfo.Length == Size)
 					{
 						_Status = LargeFileDownloadStatus.Finished;
 						Downloaded = fileInfo.Length;
@@ -364,9 +364,9 @@ public class LargeFileDownloader
 			{
 				if (request.State == HTTPRequestStates.Processing)
 				{
-					// Checked before writing each batch, so reaching Size finishes the download
-					// even while the request is still processing.
-					if (Downloaded == Size)
+					// Checked before writing each batch, so reaching a known Size finishes the
+					// download even while the request is still processing.
+					if (Size > 0L && Downloaded == Size)
 					{
 						_Status = LargeFileDownloadStatus.Finished;
 						LargeFileDownloader._LargeFileDownloaders.Remove(_FileSavePath);
@@ -377,7 +377,7 @@ public class LargeFileDownloader
 						}
 						return;
 					}
-					if (Downloaded > Size)
+					if (Size > 0L && Downloaded > Size)
 					{
 						_Status = LargeFileDownloadStatus.Error;
 						BelnoRex.Log("download", "LargeFileDownloader: File existed is larger than downloading file");
@@ -398,8 +398,6 @@ public class LargeFileDownloader
 				}
 				else if (request.State == HTTPRequestStates.Finished)
 				{
-					// A Finished but unsuccessful response takes none of these branches, so no
-					// callback fires and the status is left unchanged.
 					if (response.IsSuccess)
 					{
 						ProcessFragments(response.GetStreamedFragments());
@@ -420,6 +418,16 @@ public class LargeFileDownloader
 							{
 								_Callback(_Status, Downloaded, Size);
 							}
+						}
+					}
+					else
+					{
+						_Status = LargeFileDownloadStatus.Error;
+						LargeFileDownloader._LargeFileDownloaders.Remove(_FileSavePath);
+						request = null;
+						if (_Callback != null)
+						{
+							_Callback(_Status, Downloaded, Size);
 						}
 					}
 				}

@@ -86,7 +86,7 @@ public class SlipTests
     /// <summary>
     /// A video and a photo queued after the host's start (nothing in the program queues them) are
     /// fetched from the server into Download/ and read back as downloaded on the next start; a
-    /// resolution the video does not offer is refused.
+    /// resolution the video does not offer is refused, and a video the server answers with 404 fails.
     /// </summary>
     [Fact]
     public void QueuedContentIsDownloadedIntoTheDownloadFolderAndReadBackOnTheNextStart()
@@ -106,6 +106,9 @@ public class SlipTests
             string photoJson = File.ReadAllText(Path.Combine(dir, "photo.json")).Replace("host-photo-1", "slip-photo").Replace("\"username\": \"host\"", user);
             Write(Path.Combine(server, "contents", "slip-video.json"), "{\"data\":" + videoJson + "}");
             Write(Path.Combine(server, "contents", "slip-photo.json"), "{\"data\":" + photoJson + "}");
+            // A missing file on the server answers 404.
+            string missingJson = videoJson.Replace("slip-video", "slip-missing").Replace("media/clip.mp4", "media/missing.mp4");
+            Write(Path.Combine(server, "contents", "slip-missing.json"), "{\"data\":" + missingJson + "}");
             video = ContentUtils.ContentDeserialize(videoJson);
             photo = ContentUtils.ContentDeserialize(photoJson);
             host.Frames(3);
@@ -114,7 +117,10 @@ public class SlipTests
             Assert.False(downloads.AddContentToQueue(video, 720));
             Assert.True(downloads.AddContentToQueue(video, 1080));
             Assert.True(downloads.AddContentToQueue(photo, 4096));
-            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2);
+            ContentInfo missing = ContentUtils.ContentDeserialize(missingJson);
+            Assert.True(downloads.AddContentToQueue(missing, 1080));
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2 && downloads.GetQueueItemInfoByContent(missing).Status == ContentDownloaderStatus.Error);
+            Assert.Equal(ContentDownloaderStatus.Error, downloads.GetQueueItemInfoByContent(missing).Status);
             host.Command("quit");
         }
         finally
