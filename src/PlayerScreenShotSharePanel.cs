@@ -201,8 +201,8 @@ public class PlayerScreenShotSharePanel : MonoBehaviour
                 count = 0;
                 page++;
             }
-            // channels must not contain null here, although the loop above skips nulls.
-            if (channels[i].gameObject.activeSelf)
+            // Empty slots are skipped, as in the loop above.
+            if (channels[i] != null && channels[i].gameObject.activeSelf)
             {
                 channels[i].transform.SetParent(channelGrids[page].transform);
                 channels[i].transform.SetAsLastSibling();

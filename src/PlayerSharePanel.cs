@@ -119,7 +119,7 @@ public class PlayerSharePanel : MonoBehaviour
         ShareChannelButton[] childs = null;
         int page = 0;
         int count = 0;
-        // Visible channels fill pages of five. Nulls are skipped above but would throw here.
+        // Visible channels fill pages of five; empty slots are skipped as above.
         for (int i = 0; i < channels.Length; i++)
         {
             if (count >= 5)
@@ -127,7 +127,7 @@ public class PlayerSharePanel : MonoBehaviour
                 count = 0;
                 page++;
             }
-            if (channels[i].gameObject.activeSelf)
+            if (channels[i] != null && channels[i].gameObject.activeSelf)
             {
                 channels[i].transform.SetParent(channelGrids[page].transform);
                 channels[i].transform.SetAsLastSibling();

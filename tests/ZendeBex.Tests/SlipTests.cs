@@ -147,7 +147,8 @@ public class SlipTests
 
     /// <summary>
     /// The share popups lay their visible channels out in pages of five while hidden: every
-    /// opening shows both pages of the seven channels, so a channel on the second page shares.
+    /// opening shows both pages of the seven channels, so a channel on the second page shares. A
+    /// channel slot left empty is skipped.
     /// </summary>
     [Fact]
     public void EachOpeningOfASharePopupShowsThePagesOfItsVisibleChannels()
@@ -157,6 +158,11 @@ public class SlipTests
         try
         {
             host.Frames(3);
+            GameObject canvas = HostProgram.FindActive("Canvas");
+            foreach (PlayerSharePanel share in canvas.GetComponentsInChildren<PlayerSharePanel>(true))
+                share.channels = share.channels.Append(null).ToArray();
+            foreach (PlayerScreenShotSharePanel shot in canvas.GetComponentsInChildren<PlayerScreenShotSharePanel>(true))
+                shot.channels = shot.channels.Append(null).ToArray();
             host.Command("PlayContent " + Path.Combine(dir, "video.json"));
             host.Frames(5);
             for (int i = 0; i < 2; i++)
