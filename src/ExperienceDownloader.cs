@@ -298,7 +298,8 @@ public class ExperienceDownloader : ContentDownloader {
                         }
 
                         // DownloadByteAssets calls back once after every URL has answered. A
-                        // failed URL comes back as null and is skipped.
+                        // failed URL comes back as null: the others are written and the download
+                        // fails, so a restart fetches only the missing files.
                         ContentDownloadUtilities.DownloadByteAssets(downloadNotLargeAssetsList,
                                                                         (byteAssetDic) => {
                                                                             if (Status != ContentDownloaderStatus.Preparing) {
@@ -311,6 +312,12 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                         notLargeAssetUrlToFilePathMap[
                                                                                             kvp.Key], kvp.Value);
                                                                                 }
+                                                                                else {
+                                                                                    Status = ContentDownloaderStatus.Error;
+                                                                                }
+                                                                            }
+                                                                            if (Status == ContentDownloaderStatus.Error) {
+                                                                                return;
                                                                             }
 
                                                                             // next, start large file downloader by _LargeAssetList

@@ -86,7 +86,8 @@ public class SlipTests
     /// <summary>
     /// A video and a photo queued after the host's start (nothing in the program queues them) are
     /// fetched from the server into Download/ and read back as downloaded on the next start; a
-    /// resolution the video does not offer is refused, and a video the server answers with 404 fails.
+    /// resolution the video does not offer is refused, and a video or an experience icon that the
+    /// server answers with 404 fails the download.
     /// </summary>
     [Fact]
     public void QueuedContentIsDownloadedIntoTheDownloadFolderAndReadBackOnTheNextStart()
@@ -106,9 +107,13 @@ public class SlipTests
             string photoJson = File.ReadAllText(Path.Combine(dir, "photo.json")).Replace("host-photo-1", "slip-photo").Replace("\"username\": \"host\"", user);
             Write(Path.Combine(server, "contents", "slip-video.json"), "{\"data\":" + videoJson + "}");
             Write(Path.Combine(server, "contents", "slip-photo.json"), "{\"data\":" + photoJson + "}");
-            // A missing file on the server answers 404.
+            // A missing file on the server answers 404: a video's, or an experience's second icon's.
             string missingJson = videoJson.Replace("slip-video", "slip-missing").Replace("media/clip.mp4", "media/missing.mp4");
             Write(Path.Combine(server, "contents", "slip-missing.json"), "{\"data\":" + missingJson + "}");
+            string experienceJson = File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "slip-icons").Replace("\"username\": \"host\"", user);
+            Write(Path.Combine(server, "contents", "slip-icons.json"), "{\"data\":" + experienceJson + "}");
+            string icons = "[{\"type\":\"icon\",\"id\":\"i1\",\"path\":\"" + host.Server.Url + "media/photo.png\"},{\"type\":\"icon\",\"id\":\"i2\",\"path\":\"" + host.Server.Url + "media/none.png\"}]";
+            Write(Path.Combine(server, "experiences", "slip-icons", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize(icons) + "}}");
             video = ContentUtils.ContentDeserialize(videoJson);
             photo = ContentUtils.ContentDeserialize(photoJson);
             host.Frames(3);
@@ -117,10 +122,13 @@ public class SlipTests
             Assert.False(downloads.AddContentToQueue(video, 720));
             Assert.True(downloads.AddContentToQueue(video, 1080));
             Assert.True(downloads.AddContentToQueue(photo, 4096));
-            ContentInfo missing = ContentUtils.ContentDeserialize(missingJson);
+            ContentInfo missing = ContentUtils.ContentDeserialize(missingJson), experience = ContentUtils.ContentDeserialize(experienceJson);
             Assert.True(downloads.AddContentToQueue(missing, 1080));
-            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2 && downloads.GetQueueItemInfoByContent(missing).Status == ContentDownloaderStatus.Error);
-            Assert.Equal(ContentDownloaderStatus.Error, downloads.GetQueueItemInfoByContent(missing).Status);
+            Assert.True(downloads.AddContentToQueue(experience, 0));
+            Func<ContentInfo, bool> failed = c => downloads.GetQueueItemInfoByContent(c) != null && downloads.GetQueueItemInfoByContent(c).Status == ContentDownloaderStatus.Error;
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2 && failed(missing) && failed(experience));
+            Assert.True(failed(missing));
+            Assert.True(failed(experience));
             host.Command("quit");
         }
         finally
