@@ -3,7 +3,6 @@ using UnityEngine.Networking;
 using UnityEngine;
 using VeerYeast;
 
-public delegate void WWWTextureCallback(bool success, Texture2D www_texture);
 public class WWWTextureLoader : VeerYeast.MonoSingleton<WWWTextureLoader>
 {
 	public void DownloadTexture(string url, WWWTextureCallback callback)
