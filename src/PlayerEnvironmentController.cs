@@ -136,6 +136,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 	public void ResetShpereAsNoInfo()
 	{
 		ResetCommon();
+		initOrientation = Quaternion.identity;
 	}
 
 	public void ResetShpereAsVideoInfo(VideoInfo videoInfo, MediaPlayerCtrlBase mediaPlayerCtrl)
@@ -169,7 +170,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 
 		// Centres a partial panorama in front of the viewer: for fovx 180 the yaw is -90 + 90 = 0
 		// plus the initial yaw; for a full 360 it is -90.
-		var q = Quaternion.Euler(0, -90f + (360f - videoFOV_x) / 2 + this.initOrientation.eulerAngles.y, 0);
+		var q = Quaternion.Euler(0, -90f + (360f - _CurrentFovx) / 2 + this.initOrientation.eulerAngles.y, 0);
 		SetShpereRotation(q);
 	}
 
@@ -194,7 +195,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 		// gives mono.
 		SetAsStereoType(localVideoInfo.stereo_type, videoFOV_x, videoFOV_y);
 
-		var q = Quaternion.Euler(0, -90f + (360f - videoFOV_x) / 2 + this.initOrientation.eulerAngles.y, 0);
+		var q = Quaternion.Euler(0, -90f + (360f - _CurrentFovx) / 2 + this.initOrientation.eulerAngles.y, 0);
 		SetShpereRotation(q);
 	}
 
@@ -214,7 +215,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 			SetAsStereoType(string.Empty, imageFOV_x, imageFOV_y);
 		}
 
-		var q = Quaternion.Euler(new Vector3(0, -90f + (360f - imageFOV_x) / 2 + this.initOrientation.eulerAngles.y, 0));
+		var q = Quaternion.Euler(new Vector3(0, -90f + (360f - _CurrentFovx) / 2 + this.initOrientation.eulerAngles.y, 0));
 		SetShpereRotation(q);
 	}
 
@@ -227,7 +228,7 @@ public class PlayerEnvironmentController : Singleton<PlayerEnvironmentController
 		int imageFOV_y = localImageInfo.vertical_degree;
 		SetAsStereoType(localImageInfo.stereo_type, imageFOV_x, imageFOV_y);
 
-		var q = Quaternion.Euler(new Vector3(0, -90f + (360f - imageFOV_x) / 2 + this.initOrientation.eulerAngles.y, 0));
+		var q = Quaternion.Euler(new Vector3(0, -90f + (360f - _CurrentFovx) / 2 + this.initOrientation.eulerAngles.y, 0));
 		SetShpereRotation(q);
 	}
 

@@ -45,7 +45,7 @@ public class SlipTests
                 "{\"resolution\":" + r + ",\"path\":\"" + host.Server.Url + "media/q_" + r + ".mp4\"}"));
             Write(Path.Combine(server, "asset", "assets.json"), "[{\"type\":\"immersive_video\",\"id\":\"v1\",\"medias\":[" + medias + "]}]");
             foreach (int r in new[] { 720, 1080, 480 }) Write(Path.Combine(server, "media", "q_" + r + ".mp4"), "video");
-            string script = "{\"properties\":{\"euid\":\"slip-exp\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":20000,\"objects\":["
+            string script = "{\"properties\":{\"euid\":\"slip-exp\"},\"scenes\":[{\"suid\":\"s1\",\"duration\":20000,\"initOrientation\":[0,90,0],\"objects\":["
                 + "{\"ouid\":\"bg\",\"type\":\"Background\",\"comps\":[{\"cuid\":\"cv\",\"type\":\"VideoPano\",\"auid\":\"v1\"}]},"
                 + "{\"ouid\":\"t1\",\"type\":\"Text\",\"location\":[0.5,0.5],\"comps\":[{\"cuid\":\"ct\",\"type\":\"StyledText\",\"style\":{\"color\":\"#FFF\"},\"content\":\"t\"}]}],"
                 + "\"triggers\":[{\"condition\":\"T,100\",\"actions\":[{\"type\":\"DisplayAction\",\"target\":[\"t1\"]}]}]}]}";
@@ -76,6 +76,12 @@ public class SlipTests
             Assert.Equal(MediaPlayerState.Playing, player.GetCurrentState());
             Assert.True(player.GetSeekPosition() >= position);
             Assert.Equal(0, PlayerControllerExperience.Instance.CurrentResolutionIndex);
+
+            // The scene's start yaw turns its full-round video (no degrees given) to face ahead,
+            // and a video played after the experience starts without it.
+            Assert.Equal(0f, AppHierarchy.Instance.ContentObjectRoot.localEulerAngles.y, 1f);
+            host.Command("PlayContent " + Path.Combine(dir, "video.json"));
+            Assert.Equal(270f, AppHierarchy.Instance.ContentObjectRoot.localEulerAngles.y, 1f);
         }
         finally
         {
