@@ -363,6 +363,11 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                             savePhotoFileName)) {
                                                                                             continue;
                                                                                         }
+                                                                                        // An asset sharing an earlier asset's URL links that
+                                                                                        // asset's file, the one that is downloaded.
+                                                                                        if (largeFileUrlToFilePathMap.ContainsKey(photoUrl)) {
+                                                                                            savePhotoFileName = largeFileUrlToFilePathMap[photoUrl];
+                                                                                        }
                                                                                         var savePhotoFilePath =
                                                                                             DownloadFolderRootPath +
                                                                                             savePhotoFileName;
@@ -411,6 +416,9 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                             saveVideoFileName)) {
                                                                                             continue;
                                                                                         }
+                                                                                        if (largeFileUrlToFilePathMap.ContainsKey(videoUrl)) {
+                                                                                            saveVideoFileName = largeFileUrlToFilePathMap[videoUrl];
+                                                                                        }
                                                                                         var saveVideoFilePath =
                                                                                             DownloadFolderRootPath +
                                                                                             saveVideoFileName;
@@ -450,6 +458,9 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                         if (!IsPlainFileName(
                                                                                             saveAudioFileName)) {
                                                                                             continue;
+                                                                                        }
+                                                                                        if (largeFileUrlToFilePathMap.ContainsKey(audioUrl)) {
+                                                                                            saveAudioFileName = largeFileUrlToFilePathMap[audioUrl];
                                                                                         }
                                                                                         var saveAudioFilePath =
                                                                                             DownloadFolderRootPath +

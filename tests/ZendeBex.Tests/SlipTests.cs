@@ -93,7 +93,7 @@ public class SlipTests
     /// A video and a photo queued after the host's start (nothing in the program queues them) are
     /// fetched from the server into Download/ and read back as downloaded on the next start; a
     /// resolution the video does not offer is refused, and a video or an experience icon that the
-    /// server answers with 404 fails the download.
+    /// server answers with 404 fails the download; photos that share a file both link to it.
     /// </summary>
     [Fact]
     public void QueuedContentIsDownloadedIntoTheDownloadFolderAndReadBackOnTheNextStart()
@@ -120,6 +120,10 @@ public class SlipTests
             Write(Path.Combine(server, "contents", "slip-icons.json"), "{\"data\":" + experienceJson + "}");
             string icons = "[{\"type\":\"icon\",\"id\":\"i1\",\"path\":\"" + host.Server.Url + "media/photo.png\"},{\"type\":\"icon\",\"id\":\"i2\",\"path\":\"" + host.Server.Url + "media/none.png\"}]";
             Write(Path.Combine(server, "experiences", "slip-icons", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize(icons) + "}}");
+            // Two photos of one file, as when a scene reuses another's, run one download.
+            Write(Path.Combine(server, "contents", "slip-shared.json"), "{\"data\":" + experienceJson.Replace("slip-icons", "slip-shared") + "}");
+            string photos = string.Join(",", new[] { "p1", "p2" }.Select(id => "{\"type\":\"immersive_photo\",\"id\":\"" + id + "\",\"medias\":[{\"resolution\":4096,\"path\":\"" + host.Server.Url + "media/photo.png\"}]}"));
+            Write(Path.Combine(server, "experiences", "slip-shared", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize("[" + photos + "]") + "}}");
             video = ContentUtils.ContentDeserialize(videoJson);
             photo = ContentUtils.ContentDeserialize(photoJson);
             host.Frames(3);
@@ -131,8 +135,11 @@ public class SlipTests
             ContentInfo missing = ContentUtils.ContentDeserialize(missingJson), experience = ContentUtils.ContentDeserialize(experienceJson);
             Assert.True(downloads.AddContentToQueue(missing, 1080));
             Assert.True(downloads.AddContentToQueue(experience, 0));
+            Assert.True(downloads.AddContentToQueue(ContentUtils.ContentDeserialize(experienceJson.Replace("slip-icons", "slip-shared")), 0));
             Func<ContentInfo, bool> failed = c => downloads.GetQueueItemInfoByContent(c) != null && downloads.GetQueueItemInfoByContent(c).Status == ContentDownloaderStatus.Error;
-            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 2 && failed(missing) && failed(experience));
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 3 && failed(missing) && failed(experience));
+            string assets = Directory.GetFiles(Path.Combine(data, "Download"), ContentDownloadConst.ASSET_FILE_NAME, SearchOption.AllDirectories).Select(File.ReadAllText).Single(a => a.Contains("immersive_photo"));
+            Assert.All(System.Text.RegularExpressions.Regex.Matches(assets, "file://[^\"]+"), m => Assert.True(File.Exists(new Uri(m.Value).LocalPath), m.Value));
             Assert.True(failed(missing));
             Assert.True(failed(experience));
             host.Command("quit");
