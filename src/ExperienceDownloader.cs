@@ -566,6 +566,9 @@ public class ExperienceDownloader : ContentDownloader {
                                                                                                 Status =
                                                                                                     ContentDownloaderStatus
                                                                                                         .Error;
+                                                                                                // The other files stop too, so none reports
+                                                                                                // progress on a retry before it starts again.
+                                                                                                PauseDownloadInternal();
                                                                                             }
                                                                                         });
                                                                             }

@@ -93,7 +93,8 @@ public class SlipTests
     /// A video and a photo queued after the host's start (nothing in the program queues them) are
     /// fetched from the server into Download/ and read back as downloaded on the next start; a
     /// resolution the video does not offer is refused, and a video or an experience icon that the
-    /// server answers with 404 fails the download; photos that share a file both link to it.
+    /// server answers with 404 fails the download; an experience whose large file fails while another
+    /// still comes in fails again when retried, and photos that share a file both link to it.
     /// </summary>
     [Fact]
     public void QueuedContentIsDownloadedIntoTheDownloadFolderAndReadBackOnTheNextStart()
@@ -104,6 +105,7 @@ public class SlipTests
         Func<string, string> sameData = s => System.Text.RegularExpressions.Regex.Replace(edit(s), "\"dataPath\": \"[^\"]*\"", "\"dataPath\": \"" + data + "\"");
         HostProgram host = HostTests.StartHost(out dir, sameData);
         ContentInfo video, photo;
+        var slow = new System.Net.HttpListener();
         try
         {
             File.WriteAllBytes(Path.Combine(server, "media", "clip.mp4"), new byte[50000]);
@@ -120,10 +122,36 @@ public class SlipTests
             Write(Path.Combine(server, "contents", "slip-icons.json"), "{\"data\":" + experienceJson + "}");
             string icons = "[{\"type\":\"icon\",\"id\":\"i1\",\"path\":\"" + host.Server.Url + "media/photo.png\"},{\"type\":\"icon\",\"id\":\"i2\",\"path\":\"" + host.Server.Url + "media/none.png\"}]";
             Write(Path.Combine(server, "experiences", "slip-icons", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize(icons) + "}}");
-            // Two photos of one file, as when a scene reuses another's, run one download.
-            Write(Path.Combine(server, "contents", "slip-shared.json"), "{\"data\":" + experienceJson.Replace("slip-icons", "slip-shared") + "}");
-            string photos = string.Join(",", new[] { "p1", "p2" }.Select(id => "{\"type\":\"immersive_photo\",\"id\":\"" + id + "\",\"medias\":[{\"resolution\":4096,\"path\":\"" + host.Server.Url + "media/photo.png\"}]}"));
-            Write(Path.Combine(server, "experiences", "slip-shared", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize("[" + photos + "]") + "}}");
+            // Two photos of one file, as when a scene reuses another's, run one download. A large
+            // file that fails while another still comes in, from a server that sends it slowly
+            // (the host's answers one request at a time): the download is retried.
+            string slowUrl = new HostServer(server, 0).Url;
+            slow.Prefixes.Add(slowUrl);
+            slow.Start();
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                while (slow.IsListening)
+                {
+                    System.Net.HttpListenerContext context = await slow.GetContextAsync();
+                    _ = System.Threading.Tasks.Task.Run(async () =>
+                    {
+                        context.Response.StatusCode = context.Request.Url.AbsolutePath.EndsWith("big.png") ? 200 : 404;
+                        context.Response.ContentLength64 = context.Response.StatusCode == 200 ? 2000000 : 0;
+                        for (int i = 0; i < 100 && context.Response.StatusCode == 200 && context.Request.HttpMethod == "GET"; i++)
+                        {
+                            await context.Response.OutputStream.WriteAsync(new byte[20000]);
+                            await System.Threading.Tasks.Task.Delay(1);
+                        }
+                        context.Response.Close();
+                    });
+                }
+            });
+            Func<string, string, string> photoAsset = (id, url) => "{\"type\":\"immersive_photo\",\"id\":\"" + id + "\",\"medias\":[{\"resolution\":4096,\"path\":\"" + url + "\"}]}";
+            foreach (var (id, list) in new[] { ("slip-shared", photoAsset("p1", host.Server.Url + "media/photo.png") + "," + photoAsset("p2", host.Server.Url + "media/photo.png")), ("slip-retry", photoAsset("big", slowUrl + "big.png") + "," + photoAsset("none", slowUrl + "none.png")) })
+            {
+                Write(Path.Combine(server, "contents", id + ".json"), "{\"data\":" + experienceJson.Replace("slip-icons", id) + "}");
+                Write(Path.Combine(server, "experiences", id, "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize("[" + list + "]") + "}}");
+            }
             video = ContentUtils.ContentDeserialize(videoJson);
             photo = ContentUtils.ContentDeserialize(photoJson);
             host.Frames(3);
@@ -137,15 +165,22 @@ public class SlipTests
             Assert.True(downloads.AddContentToQueue(experience, 0));
             Assert.True(downloads.AddContentToQueue(ContentUtils.ContentDeserialize(experienceJson.Replace("slip-icons", "slip-shared")), 0));
             Func<ContentInfo, bool> failed = c => downloads.GetQueueItemInfoByContent(c) != null && downloads.GetQueueItemInfoByContent(c).Status == ContentDownloaderStatus.Error;
-            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 3 && failed(missing) && failed(experience));
-            string assets = Directory.GetFiles(Path.Combine(data, "Download"), ContentDownloadConst.ASSET_FILE_NAME, SearchOption.AllDirectories).Select(File.ReadAllText).Single(a => a.Contains("immersive_photo"));
+            ContentInfo retried = ContentUtils.ContentDeserialize(experienceJson.Replace("slip-icons", "slip-retry"));
+            Assert.True(downloads.AddContentToQueue(retried, 0));
+            HostTests.FramesUntil(host, () => failed(retried));
+            downloads.StartQueueItem(retried);
+            Assert.False(failed(retried));
+            HostTests.FramesUntil(host, () => downloads.GetDownloadedContentCount() == 3 && failed(missing) && failed(experience) && failed(retried));
+            string assets = string.Concat(Directory.GetFiles(Path.Combine(data, "Download"), ContentDownloadConst.ASSET_FILE_NAME, SearchOption.AllDirectories).Select(File.ReadAllText));
             Assert.All(System.Text.RegularExpressions.Regex.Matches(assets, "file://[^\"]+"), m => Assert.True(File.Exists(new Uri(m.Value).LocalPath), m.Value));
             Assert.True(failed(missing));
             Assert.True(failed(experience));
+            Assert.True(failed(retried));
             host.Command("quit");
         }
         finally
         {
+            slow.Close();
             host.Stop();
         }
 
