@@ -119,9 +119,7 @@ public class SlipTests
             string missingJson = videoJson.Replace("slip-video", "slip-missing").Replace("media/clip.mp4", "media/missing.mp4");
             Write(Path.Combine(server, "contents", "slip-missing.json"), "{\"data\":" + missingJson + "}");
             string experienceJson = File.ReadAllText(Path.Combine(dir, "experience.json")).Replace("host-experience-1", "slip-icons").Replace("\"username\": \"host\"", user);
-            Write(Path.Combine(server, "contents", "slip-icons.json"), "{\"data\":" + experienceJson + "}");
-            string icons = "[{\"type\":\"icon\",\"id\":\"i1\",\"path\":\"" + host.Server.Url + "media/photo.png\"},{\"type\":\"icon\",\"id\":\"i2\",\"path\":\"" + host.Server.Url + "media/none.png\"}]";
-            Write(Path.Combine(server, "experiences", "slip-icons", "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize(icons) + "}}");
+            string icons = "{\"type\":\"icon\",\"id\":\"i1\",\"path\":\"" + host.Server.Url + "media/photo.png\"},{\"type\":\"icon\",\"id\":\"i2\",\"path\":\"" + host.Server.Url + "media/none.png\"}";
             // Two photos of one file, as when a scene reuses another's, run one download. A large
             // file that fails while another still comes in, from a server that sends it slowly
             // (the host's answers one request at a time): the download is retried.
@@ -147,7 +145,7 @@ public class SlipTests
                 }
             });
             Func<string, string, string> photoAsset = (id, url) => "{\"type\":\"immersive_photo\",\"id\":\"" + id + "\",\"medias\":[{\"resolution\":4096,\"path\":\"" + url + "\"}]}";
-            foreach (var (id, list) in new[] { ("slip-shared", photoAsset("p1", host.Server.Url + "media/photo.png") + "," + photoAsset("p2", host.Server.Url + "media/photo.png")), ("slip-retry", photoAsset("big", slowUrl + "big.png") + "," + photoAsset("none", slowUrl + "none.png")) })
+            foreach (var (id, list) in new[] { ("slip-icons", icons), ("slip-shared", photoAsset("p1", host.Server.Url + "media/photo.png") + "," + photoAsset("p2", host.Server.Url + "media/photo.png")), ("slip-retry", photoAsset("big", slowUrl + "big.png") + "," + photoAsset("none", slowUrl + "none.png")) })
             {
                 Write(Path.Combine(server, "contents", id + ".json"), "{\"data\":" + experienceJson.Replace("slip-icons", id) + "}");
                 Write(Path.Combine(server, "experiences", id, "play.json"), "{\"data\":{\"script\":\"{}\",\"assets\":" + System.Text.Json.JsonSerializer.Serialize("[" + list + "]") + "}}");
