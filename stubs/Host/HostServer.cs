@@ -60,7 +60,14 @@ public class HostServer
             {
                 return;
             }
-            Answer(context);
+            try
+            {
+                Answer(context);
+            }
+            catch (Exception)
+            {
+                // The client hung up (an aborted download); the next request is still answered.
+            }
         }
     }
 
