@@ -162,7 +162,7 @@ public class SlipTests
             Assert.True(downloads.AddContentToQueue(missing, 1080));
             Assert.True(downloads.AddContentToQueue(experience, 0));
             Assert.True(downloads.AddContentToQueue(ContentUtils.ContentDeserialize(experienceJson.Replace("slip-icons", "slip-shared")), 0));
-            Func<ContentInfo, bool> failed = c => downloads.GetQueueItemInfoByContent(c) != null && downloads.GetQueueItemInfoByContent(c).Status == ContentDownloaderStatus.Error;
+            Func<ContentInfo, bool> failed = c => downloads.GetQueueItemInfoByContent(c)?.Status == ContentDownloaderStatus.Error;
             ContentInfo retried = ContentUtils.ContentDeserialize(experienceJson.Replace("slip-icons", "slip-retry"));
             Assert.True(downloads.AddContentToQueue(retried, 0));
             HostTests.FramesUntil(host, () => failed(retried));
